@@ -1,0 +1,1 @@
+<%@ Page language="c#" Codebehind="Summary.aspx.cs" AutoEventWireup="false" Inherits="ELM.WebViewer.Summary" %>

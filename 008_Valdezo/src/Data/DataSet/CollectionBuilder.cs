@@ -1,0 +1,165 @@
+using System;
+using System.Collections;
+namespace Valdezo.Data.DataSet
+{
+	public class CollectionBuilder : AbstractDataBuilder
+	{
+		private ValdezoDataSet arraydata;
+	
+		public override void BuildValdezoDataSet(string cType,ref Object builderObject)
+		{
+			int x=1 ;
+			int y=1 ;
+			if(CheckType(builderObject)==1)
+			{
+				System.Array k = (System.Array)builderObject;
+				x= k.GetLength(1);
+				y= k.GetLength(0);	
+						
+			}
+			else if(CheckType(builderObject)==2)
+			{
+				ArrayList k = (ArrayList)builderObject;
+				x= k.Count;		
+			}
+			else
+			{
+				Console.WriteLine("Error");
+			}
+			Console.WriteLine("Debug Length = {0},{1}",y,x.ToString());			
+			// Created Valdezo Data Structure
+	
+			if(cType =="single")
+			{
+				this.arraydata = new ValdezoSingleArray(x);
+				if (!CopyOneDimensionalArray(ref builderObject,this.arraydata.ArrayBucket,x))
+				{
+					Console.WriteLine("Can't Copy Array");
+					return;
+				}
+			
+
+			}
+			else
+			{
+				this.arraydata = new ValdezoMultiArray(y,x);	
+				if (!CopyOneDimensionalArray(ref builderObject,this.arraydata.ArrayBucket,y*x))
+				{
+					Console.WriteLine("Can't Copy Array");
+				}			
+			
+			}
+				
+		}
+
+	
+		public override void BuildValdezoDataSet(object typedObject)
+		{
+	
+		}
+
+		public void BuildValdezoDataSet(string cType,object builderObject)
+		{
+			int x=1 ;
+			int y=1 ;
+			if(CheckType(builderObject)==1)
+			{
+				Array k = (Array)builderObject;
+				if (k.Rank==1)
+				{
+					x= k.GetLength(0);
+					y=x;
+				}
+				else
+				{
+					x= k.GetLength(1);
+					y= k.GetLength(0);	
+				}				
+						
+			}
+			else if(CheckType(builderObject)==2)
+			{
+				ArrayList k = (ArrayList)builderObject;
+				x= k.Count;		
+			}
+			else
+			{
+				Console.WriteLine("Error");
+			}
+			// Created Valdezo Data Structure
+	
+			if(cType =="single")
+			{
+				this.arraydata = new ValdezoSingleArray(x);
+				if (!CopyOneDimensionalArray(ref builderObject,this.arraydata.ArrayBucket,x))
+				{
+					Console.WriteLine("Can't Copy Array");
+					return;
+				}
+			
+
+			}
+			else
+			{
+				this.arraydata = new ValdezoMultiArray(y,x);	
+				if (!CopyOneDimensionalArray(ref builderObject,this.arraydata.ArrayBucket,y*x))
+				{
+					Console.WriteLine("Can't Copy Array");
+				}			
+			
+			}
+				
+		}
+		public override ValdezoDataSet GetValdezoDataSet()
+		{
+			return arraydata;	
+		}
+
+
+		private bool CopyOneDimensionalArray(ref Object sourceArray,Double[,] destinationArray,int len)
+		{
+			Array ld = destinationArray;
+			if(CheckType(sourceArray) == 1)
+			{
+				try
+				{
+					Array.Copy((Array)sourceArray,ld,len);
+
+					return true;
+				}
+				catch (Exception e)
+				{
+					Console.WriteLine("Debug "+e.Message);				
+					return false;
+				}	
+					
+			}
+			else if(CheckType(sourceArray) == 2)
+			{
+				try
+				{
+					ld = (Array)((ArrayList)sourceArray).ToArray();
+					return true;
+				}
+				catch
+				{
+					return false;
+				}
+
+			}	
+			return false;
+				
+
+		}
+		private int CheckType(Object ob)
+		{
+			Type T = ob.GetType();
+			if(ob.GetType().HasElementType)
+				return 1;
+			if(T == typeof(ArrayList))
+				return 2;
+			return 0;
+		}
+	
+	}
+}

@@ -1,0 +1,7 @@
+namespace Valdezo.Elements.ToolTip
+{
+    public enum MouseEvent
+    {
+        MouseMove, MouseClick
+    }
+}

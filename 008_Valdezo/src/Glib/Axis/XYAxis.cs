@@ -1,0 +1,887 @@
+namespace Valdezo.Glib.Axis
+{
+    using Valdezo.Elements.Background;
+    using Valdezo.Glib.Axis.Label;
+    using Valdezo.Glib.Container.Layout;
+    using Valdezo.Glib.Drawing;
+    using Valdezo.Glib.Drawing.Drawing2D;
+    using Valdezo.Glib.Grid;
+    using Valdezo.Utils.Debug;
+    using System;
+    using System.Drawing;
+    using System.Drawing.Drawing2D;
+
+    public class XYAxis : Valdezo.Glib.Axis.Axis
+    {
+        private Valdezo.Glib.Axis.AxisStyle style;
+        private bool opppositeAxisInverted;
+
+        protected XYAxis()
+        {
+            base.LabelType = AxisLabelTypes.ValueLabel;
+        }
+
+        public XYAxis(string axisName, AxisTypes axisType) : this()
+        {
+            MDebug.Log(" (XYAxis) Constructor ");
+            this.style = new XYAxisStyle(axisName, axisType);
+            this.BindAxisStyle();
+        }
+
+        public void DrawMajorGrid(Plot plot, System.Drawing.Graphics g)
+        {
+            if (this.Style.Visible && this.XYStyle.MajorGrid.Visible)
+            {
+                AxisLabels labels = this.GenerateLabel();
+                if (labels != null)
+                {
+                    System.Drawing.Color color = System.Drawing.Color.FromArgb((int) this.XYStyle.MajorGrid.Alpha, this.XYStyle.MajorGrid.Color);
+                    Pen pen = new Pen(color, (float) this.XYStyle.MajorGrid.Thickness);
+                    pen.DashStyle = this.XYStyle.MajorGrid.DashStyle;
+                    bool flag = this.Style.AxisType == AxisTypes.Horizontal;
+                    PointF empty = System.Drawing.Point.Empty;
+                    PointF zero = System.Drawing.Point.Empty;
+                    if (flag)
+                    {
+                        empty.Y = (float) plot.ViewportBound.Top;
+                        zero.Y = (float) plot.ViewportBound.Bottom;
+                        if (!this.XYStyle.Interlaced)
+                        {
+                            for (int i = 0; i < labels.Count; i++)
+                            {
+                                PointF tf4 = plot.World2Screen(labels[i].Location);
+                                empty.X = (zero.X = tf4.X);
+                                g.DrawLine(pen, empty, zero);
+                            }
+                        }
+                        else
+                        {
+                            float num4 = 0f;
+                            System.Drawing.Color color3 = System.Drawing.Color.FromArgb((int) this.XYStyle.MajorGrid.Alpha, this.XYStyle.AlternateColor);
+                            System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(color3);
+                            labels.SortbyValue();
+                            for (int j = 0; j < labels.Count; j++)
+                            {
+                                PointF tf = plot.World2Screen(labels[j].Location);
+                                if (j == 0)
+                                {
+                                    num4 = plot.World2Screen(plot.WorldBound.Left, plot.WorldBound.Top).X;
+                                }
+                                empty.X = zero.X = tf.X;
+                                if ((j % 2) == 0)
+                                {
+                                    RectangleF rect = RectangleF.FromLTRB(Math.Min(num4, empty.X), empty.Y, Math.Max(num4, empty.X), zero.Y);
+                                    g.FillRectangle(brush, rect);
+                                }
+                                g.DrawLine(pen, empty, zero);
+                                num4 = empty.X;
+                            }
+                            if (((labels.Count % 2) == 0) && (labels.Count > 2))
+                            {
+                                PointF tf3;
+                                PointF tf5;
+                                int right;
+                                if (this.XYStyle.Inverted)
+                                {
+                                    tf5 = (PointF) plot.World2Screen(labels[labels.Count - 1].Location);
+                                    tf3 = (PointF) plot.World2Screen(labels[0].Location);
+                                }
+                                else
+                                {
+                                    tf5 = (PointF) plot.World2Screen(labels[0].Location);
+                                    tf3 = (PointF) plot.World2Screen(labels[labels.Count - 1].Location);
+                                }
+                                if (tf5.X > plot.ViewportBound.Left)
+                                {
+                                    right = plot.ViewportBound.Left;
+                                    RectangleF num7 = RectangleF.FromLTRB(Math.Min(tf5.X, (float) right), empty.Y, Math.Max(tf5.X, (float) right), zero.Y);
+                                    g.FillRectangle(brush, num7);
+                                }
+                                if (tf3.X < plot.ViewportBound.Right)
+                                {
+                                    right = plot.ViewportBound.Right;
+                                    RectangleF num8 = RectangleF.FromLTRB(Math.Min(tf3.X, (float) right), empty.Y, Math.Max(tf3.X, (float) right), zero.Y);
+                                    g.FillRectangle(brush, num8);
+                                }
+                            }
+                            brush.Dispose();
+                        }
+                    }
+                    else
+                    {
+                        empty.X = (float) plot.ViewportBound.Left;
+                        zero.X = (float) plot.ViewportBound.Right;
+                        if (!this.XYStyle.Interlaced)
+                        {
+                            for (int k = 0; k < labels.Count; k++)
+                            {
+                                PointF tf6 = plot.World2Screen(labels[k].Location);
+                                empty.Y = zero.Y = tf6.Y;
+                                g.DrawLine(pen, empty, zero);
+                            }
+                        }
+                        else
+                        {
+                            float num10 = 0f;
+                            System.Drawing.Color color4 = System.Drawing.Color.FromArgb((int) this.XYStyle.MajorGrid.Alpha, this.XYStyle.AlternateColor);
+                            System.Drawing.SolidBrush brush2 = new System.Drawing.SolidBrush(color4);
+                            labels.SortbyValue();
+                            for (int m = 0; m < labels.Count; m++)
+                            {
+                                PointF tf7 = plot.World2Screen(labels[m].Location);
+                                if (m == 0)
+                                {
+                                    num10 = plot.World2Screen(plot.WorldBound.Left, plot.WorldBound.Top).Y;
+                                }
+                                empty.Y = zero.Y = tf7.Y;
+                                if ((m % 2) == 0)
+                                {
+                                    RectangleF ef5 = RectangleF.FromLTRB(empty.X, Math.Min(empty.Y, num10), zero.X, Math.Max(empty.Y, num10));
+                                    g.FillRectangle(brush2, ef5);
+                                }
+                                g.DrawLine(pen, empty, zero);
+                                num10 = empty.Y;
+                            }
+                            if (((labels.Count % 2) == 0) && (labels.Count > 2))
+                            {
+                                PointF tf8;
+                                PointF tf9;
+                                int bottom;
+                                if (this.XYStyle.Inverted)
+                                {
+                                    tf8 = (PointF) plot.World2Screen(labels[labels.Count - 1].Location);
+                                    tf9 = (PointF) plot.World2Screen(labels[0].Location);
+                                }
+                                else
+                                {
+                                    tf8 = (PointF) plot.World2Screen(labels[0].Location);
+                                    tf9 = (PointF) plot.World2Screen(labels[labels.Count - 1].Location);
+                                }
+                                if (tf8.Y < plot.ViewportBound.Bottom)
+                                {
+                                    bottom = plot.ViewportBound.Bottom;
+                                    RectangleF ef7 = RectangleF.FromLTRB(empty.X, Math.Min(tf8.Y, (float) bottom), zero.X, Math.Max(tf8.Y, (float) bottom));
+                                    g.FillRectangle(brush2, ef7);
+                                }
+                                if (tf9.Y > plot.ViewportBound.Top)
+                                {
+                                    bottom = plot.ViewportBound.Top;
+                                    RectangleF ef8 = RectangleF.FromLTRB(empty.X, Math.Min(tf9.Y, (float) bottom), zero.X, Math.Max(tf9.Y, (float) bottom));
+                                    g.FillRectangle(brush2, ef8);
+                                }
+                            }
+                            brush2.Dispose();
+                        }
+                    }
+                    pen.Dispose();
+                }
+                this.DrawMinorGrid(plot, g, labels);
+            }
+        }
+
+        private void DrawMinorGrid(Plot plot, System.Drawing.Graphics g, AxisLabels labels)
+        {
+            if ((labels != null) && this.XYStyle.MinorGrid.Visible)
+            {
+                System.Drawing.Color color = System.Drawing.Color.FromArgb((int) this.XYStyle.MinorGrid.Alpha, this.XYStyle.MinorGrid.Color);
+                Pen pen = new Pen(color, (float) this.XYStyle.MinorGrid.Thickness);
+                pen.DashStyle = this.XYStyle.MinorGrid.DashStyle;
+                bool flag = this.Style.AxisType == AxisTypes.Horizontal;
+                GridScaleType scaleType = this.XYStyle.MinorGrid.ScaleType;
+                float stepScale = (float) this.XYStyle.MinorGrid.StepScale;
+                float num3 = 0f;
+                if ((scaleType != GridScaleType.Percent) || (stepScale < 100f))
+                {
+                    PointF empty = System.Drawing.Point.Empty;
+                    PointF zero = System.Drawing.Point.Empty;
+                    labels.SortbyValue();
+                    if (flag)
+                    {
+                        if (scaleType == GridScaleType.World)
+                        {
+                            PointF tf3 = plot.World2Screen(stepScale, 0f);
+                            stepScale = tf3.X - plot.World2Screen(0f, 0f).X;
+                        }
+                        empty.Y = (float) plot.ViewportBound.Top;
+                        zero.Y = (float) plot.ViewportBound.Bottom;
+                        for (int i = 0; i < (labels.Count - 1); i++)
+                        {
+                            PointF tf = plot.World2Screen(labels[i].Location);
+                            PointF tf2 = plot.World2Screen(labels[i + 1].Location);
+                            if (scaleType == GridScaleType.Percent)
+                            {
+                                for (num3 = stepScale; num3 < 100f; num3 += stepScale)
+                                {
+                                    empty.X = (zero.X = tf.X + ((((float) Math.Abs((float) (tf.X - tf2.X))) * num3) * 0.01f));
+                                    g.DrawLine(pen, empty, zero);
+                                }
+                            }
+                            else
+                            {
+                                for (num3 = tf.X + stepScale; num3 < tf2.X; num3 += stepScale)
+                                {
+                                    empty.X = zero.X = num3;
+                                    g.DrawLine(pen, empty, zero);
+                                }
+                            }
+                        }
+                    }
+                    else
+                    {
+                        if (scaleType == GridScaleType.World)
+                        {
+                            PointF tf4 = plot.World2Screen(0f, stepScale);
+                            stepScale = Math.Abs((float) (tf4.Y - plot.World2Screen(0f, 0f).Y));
+                        }
+                        empty.X = (float) plot.ViewportBound.Left;
+                        zero.X = (float) plot.ViewportBound.Right;
+                        for (int j = 0; j < (labels.Count - 1); j++)
+                        {
+                            PointF tf5 = plot.World2Screen(labels[j].Location);
+                            PointF tf6 = plot.World2Screen(labels[j + 1].Location);
+                            if (scaleType == GridScaleType.Percent)
+                            {
+                                for (num3 = stepScale; num3 < 100f; num3 += stepScale)
+                                {
+                                    empty.Y = (zero.Y = tf5.Y - ((((float) Math.Abs((float) (tf5.Y - tf6.Y))) * num3) * 0.01f));
+                                    g.DrawLine(pen, empty, zero);
+                                }
+                            }
+                            else
+                            {
+                                for (num3 = tf5.Y - stepScale; num3 > tf6.Y; num3 -= stepScale)
+                                {
+                                    empty.Y = zero.Y = num3;
+                                    g.DrawLine(pen, empty, zero);
+                                }
+                            }
+                        }
+                    }
+                }
+                pen.Dispose();
+            }
+        }
+
+        public void DrawMinorThickMark(Plot plot, System.Drawing.Graphics g)
+        {
+            PointF tf2;
+            PointF tf3;
+            int num;
+            int num2;
+            PointF tf4;
+            PointF tf6;
+            if ((this.Style.MinorTickMark != TickMark.None) && (this.Style.MinorTickMarkWidth != 0))
+            {
+                AxisLabels labels = this.GenerateLabel();
+                if (labels != null)
+                {
+                    System.Drawing.Color color = this.Style.Color;
+                    Pen pen = new Pen(color);
+                    bool flag = this.Style.AxisType == AxisTypes.Horizontal;
+                    GridScaleType scaleType = this.XYStyle.MinorGrid.ScaleType;
+                    float stepScale = (float) this.XYStyle.MinorGrid.StepScale;
+                    float num3 = 0f;
+                    AxisSide side = this.Side;
+                    bool flag2 = this.Style.MinorTickMark == TickMark.Inside;
+                    bool flag3 = this.Style.MinorTickMark == TickMark.Outside;
+                    bool flag4 = this.Style.MinorTickMark == TickMark.Cross;
+                    float minorTickMarkWidth = this.Style.MinorTickMarkWidth;
+                    if ((scaleType != GridScaleType.Percent) || (stepScale < 100f))
+                    {
+                        PointF empty = System.Drawing.Point.Empty;
+                        PointF zero = System.Drawing.Point.Empty;
+                        labels.SortbyValue();
+                        GraphicsContainer graphics = g.BeginContainer();
+                        if (flag)
+                        {
+                            if (scaleType == GridScaleType.World)
+                            {
+                                PointF tf = plot.World2Screen(stepScale, 0f);
+                                stepScale = tf.X - plot.World2Screen(0f, 0f).X;
+                            }
+                            switch (side)
+                            {
+                                case AxisSide.Bottom:
+                                case AxisSide.VerticalInside:
+                                    if (!flag2)
+                                    {
+                                        if (flag3)
+                                        {
+                                            empty = new PointF(0f, base.Bound.Y);
+                                            zero = new PointF(empty.X, base.Bound.Y + minorTickMarkWidth);
+                                        }
+                                        else if (flag4)
+                                        {
+                                            float num8 = minorTickMarkWidth / 2f;
+                                            empty = new PointF(0f, base.Bound.Y - num8);
+                                            zero = new PointF(empty.X, base.Bound.Y + num8);
+                                        }
+                                        break;
+                                    }
+                                    empty = new PointF(0f, base.Bound.Y - minorTickMarkWidth);
+                                    zero = new PointF(empty.X, base.Bound.Y);
+                                    break;
+
+                                case AxisSide.Top:
+                                    if (!flag2)
+                                    {
+                                        if (flag3)
+                                        {
+                                            empty = new PointF(0f, base.Bound.Bottom - minorTickMarkWidth);
+                                            zero = new PointF(empty.X, base.Bound.Bottom);
+                                        }
+                                        else if (flag4)
+                                        {
+                                            RectangleF ef2 = base.Bound;
+                                            float num7 = ef2.X;
+                                            RectangleF ef6 = base.Bound;
+                                            float num5 = ef6.Bottom - (minorTickMarkWidth / 2f);
+                                            empty = new PointF(num7, num5);
+                                            ef2 = base.Bound;
+                                            num7 = ef2.X;
+                                            ef6 = base.Bound;
+                                            num5 = ef6.Bottom + (minorTickMarkWidth / 2f);
+                                            zero = new PointF(num7, num5);
+                                        }
+                                        break;
+                                    }
+                                    empty = new PointF(0f, base.Bound.Bottom);
+                                    zero = new PointF(empty.X, base.Bound.Bottom + minorTickMarkWidth);
+                                    break;
+                            }
+                            for (num = 0; num < (labels.Count - 1); num++)
+                            {
+                                tf2 = (PointF) plot.World2Screen(labels[num].Location);
+                                tf3 = (PointF) plot.World2Screen(labels[num + 1].Location);
+                                if (scaleType == GridScaleType.Percent)
+                                {
+                                    for (num3 = stepScale; num3 < 100f; num3 += stepScale)
+                                    {
+                                        empty.X = zero.X = tf2.X + ((((float) Math.Abs((float) (tf2.X - tf3.X))) * num3) * 0.01f);
+                                        g.DrawLine(pen, empty, zero);
+                                    }
+                                }
+                                else
+                                {
+                                    for (num3 = tf2.X + stepScale; num3 < tf3.X; num3 += stepScale)
+                                    {
+                                        empty.X = zero.X = num3;
+                                        g.DrawLine(pen, empty, zero);
+                                    }
+                                }
+                            }
+                        }
+                        else
+                        {
+                            if (scaleType == GridScaleType.World)
+                            {
+                                PointF tf5 = plot.World2Screen(0f, stepScale);
+                                stepScale = Math.Abs((float) (tf5.Y - plot.World2Screen(0f, 0f).Y));
+                            }
+                            switch (side)
+                            {
+                                case AxisSide.Left:
+                                    if (!flag2)
+                                    {
+                                        if (flag3)
+                                        {
+                                            empty = new PointF(base.Bound.Right, 0f);
+                                            zero = new PointF(base.Bound.Right - minorTickMarkWidth, 0f);
+                                        }
+                                        else if (flag4)
+                                        {
+                                            float num9 = minorTickMarkWidth / 2f;
+                                            empty = new PointF(base.Bound.Right - num9, 0f);
+                                            zero = new PointF(base.Bound.Right + num9, 0f);
+                                        }
+                                        break;
+                                    }
+                                    empty = new PointF(base.Bound.Right, 0f);
+                                    zero = new PointF(base.Bound.Right + minorTickMarkWidth, 0f);
+                                    break;
+
+                                case AxisSide.Right:
+                                case AxisSide.HorizontalInside:
+                                    if (!flag2)
+                                    {
+                                        if (flag3)
+                                        {
+                                            empty = new PointF(base.Bound.Left, 0f);
+                                            zero = new PointF(base.Bound.Left + minorTickMarkWidth, 0f);
+                                        }
+                                        else if (flag4)
+                                        {
+                                            float num10 = minorTickMarkWidth / 2f;
+                                            empty = new PointF(base.Bound.Left - num10, 0f);
+                                            zero = new PointF(base.Bound.Left + (minorTickMarkWidth / 2f), 0f);
+                                        }
+                                        break;
+                                    }
+                                    empty = new PointF(base.Bound.Left, 0f);
+                                    zero = new PointF(base.Bound.Left - minorTickMarkWidth, 0f);
+                                    break;
+                            }
+                            for (num2 = 0; num2 < (labels.Count - 1); num2++)
+                            {
+                                tf4 = (PointF) plot.World2Screen(labels[num2].Location);
+                                tf6 = (PointF) plot.World2Screen(labels[num2 + 1].Location);
+                                if (scaleType == GridScaleType.Percent)
+                                {
+                                    for (num3 = stepScale; num3 < 100f; num3 += stepScale)
+                                    {
+                                        empty.Y = zero.Y = tf4.Y - ((((float) Math.Abs((float) (tf4.Y - tf6.Y))) * num3) * 0.01f);
+                                        g.DrawLine(pen, empty, zero);
+                                    }
+                                }
+                                else
+                                {
+                                    for (num3 = tf4.Y - stepScale; num3 > tf6.Y; num3 -= stepScale)
+                                    {
+                                        empty.Y = zero.Y = num3;
+                                        g.DrawLine(pen, empty, zero);
+                                    }
+                                }
+                            }
+                        }
+                        g.EndContainer(graphics);
+                    }
+                    pen.Dispose();
+                }
+            }
+        }
+
+        public void DrawPerspectiveMajorGrid(Plot plot, System.Drawing.Graphics g, System.Drawing.Size depth, WallStyle wall)
+        {
+            if (this.Style.Visible && this.XYStyle.MajorGrid.Visible)
+            {
+                AxisLabels labels = this.GenerateLabel();
+                if (labels != null)
+                {
+                    System.Drawing.Color color = System.Drawing.Color.FromArgb((int) this.XYStyle.MajorGrid.Alpha, this.XYStyle.MajorGrid.Color);
+                    Pen pen = new Pen(color, (float) this.XYStyle.MajorGrid.Thickness);
+                    pen.DashStyle = this.XYStyle.MajorGrid.DashStyle;
+                    bool flag = this.Style.AxisType == AxisTypes.Horizontal;
+                    RectangleF viewportBound = plot.ViewportBound;
+                    PointF empty = System.Drawing.Point.Empty;
+                    PointF zero = System.Drawing.Point.Empty;
+                    PointF tf4 = System.Drawing.Point.Empty;
+                    PointF tf5 = System.Drawing.Point.Empty;
+                    if (flag)
+                    {
+                        empty.Y = viewportBound.Top;
+                        zero.Y = viewportBound.Bottom;
+                        tf4.Y = viewportBound.Top;
+                        if (!this.XYStyle.Interlaced)
+                        {
+                            for (int i = 0; i < labels.Count; i++)
+                            {
+                                PointF tf2 = plot.World2Screen(labels[i].Location);
+                                if (this.opppositeAxisInverted)
+                                {
+                                    empty.Y = zero.Y = viewportBound.Bottom;
+                                    tf4.Y = tf5.Y = viewportBound.Top;
+                                }
+                                else
+                                {
+                                    empty.Y = zero.Y = viewportBound.Top;
+                                    tf4.Y = tf5.Y = viewportBound.Bottom;
+                                }
+                                empty.X = zero.X = tf4.X = tf5.X = tf2.X;
+                                zero = Graphics2D.MakeDepth(zero, (SizeF) depth);
+                                tf4 = Graphics2D.MakeDepth(tf4, (SizeF) depth);
+                                if (wall.Top)
+                                {
+                                    g.DrawLine(pen, empty, zero);
+                                }
+                                if (wall.Back)
+                                {
+                                    g.DrawLine(pen, zero, tf4);
+                                }
+                                if (wall.Bottom)
+                                {
+                                    g.DrawLine(pen, tf4, tf5);
+                                }
+                            }
+                        }
+                        else
+                        {
+                            float x = 0f;
+                            float num4 = 0f;
+                            System.Drawing.Color color2 = System.Drawing.Color.FromArgb((int) this.XYStyle.MajorGrid.Alpha, this.XYStyle.AlternateColor);
+                            System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(color2);
+                            labels.SortbyValue();
+                            for (int j = 0; j < labels.Count; j++)
+                            {
+                                PointF tf8 = plot.World2Screen(labels[j].Location);
+                                if (this.opppositeAxisInverted)
+                                {
+                                    empty.Y = zero.Y = viewportBound.Bottom;
+                                    tf4.Y = tf5.Y = viewportBound.Top;
+                                }
+                                else
+                                {
+                                    empty.Y = zero.Y = viewportBound.Top;
+                                    tf4.Y = tf5.Y = viewportBound.Bottom;
+                                }
+                                empty.X = zero.X = tf4.X = tf5.X = tf8.X;
+                                zero = Graphics2D.MakeDepth(zero, (SizeF) depth);
+                                tf4 = Graphics2D.MakeDepth(tf4, (SizeF) depth);
+                                if ((j != 0) && ((j % 2) == 0))
+                                {
+                                    if (wall.Top)
+                                    {
+                                        brush.Color = Wall.GetSideColor(color2, WallSide.Top);
+                                        g.FillPolygon(brush, new PointF[] { empty, zero, new PointF(num4, zero.Y), new PointF(x, empty.Y) });
+                                    }
+                                    if (wall.Back)
+                                    {
+                                        brush.Color = color2;
+                                        g.FillPolygon(brush, new PointF[] { zero, tf4, new PointF(num4, tf4.Y), new PointF(num4, zero.Y) });
+                                    }
+                                    if (wall.Bottom)
+                                    {
+                                        brush.Color = Wall.GetSideColor(color2, WallSide.Bottom);
+                                        g.FillPolygon(brush, new PointF[] { tf4, tf5, new PointF(x, tf5.Y), new PointF(num4, tf4.Y) });
+                                    }
+                                }
+                                if (wall.Top)
+                                {
+                                    g.DrawLine(pen, empty, zero);
+                                }
+                                if (wall.Back)
+                                {
+                                    g.DrawLine(pen, zero, tf4);
+                                }
+                                if (wall.Bottom)
+                                {
+                                    g.DrawLine(pen, tf4, tf5);
+                                }
+                                x = empty.X;
+                                num4 = zero.X;
+                            }
+                            if (((labels.Count % 2) == 0) && (labels.Count > 1))
+                            {
+                                PointF tf10;
+                                PointF tf11;
+                                if (this.XYStyle.Inverted)
+                                {
+                                    tf10 = (PointF) plot.World2Screen(labels[labels.Count - 1].Location);
+                                    tf11 = (PointF) plot.World2Screen(labels[0].Location);
+                                }
+                                else
+                                {
+                                    tf10 = (PointF) plot.World2Screen(labels[0].Location);
+                                    tf11 = (PointF) plot.World2Screen(labels[labels.Count - 1].Location);
+                                }
+                                if (tf10.X > plot.ViewportBound.Left)
+                                {
+                                    int left = plot.ViewportBound.Left;
+                                    RectangleF ef7 = RectangleF.FromLTRB(Math.Min(tf10.X, (float) left), empty.Y, Math.Max(tf10.X, (float) left), tf5.Y);
+                                    if (wall.Top)
+                                    {
+                                        brush.Color = Wall.GetSideColor(color2, WallSide.Top);
+                                        g.FillPolygon(brush, new PointF[] { new PointF(ef7.Left, ef7.Top), new PointF(ef7.Right, ef7.Top), Graphics2D.MakeDepth(new PointF(ef7.Right, ef7.Top), (SizeF) depth), Graphics2D.MakeDepth(new PointF(ef7.Left, ef7.Top), (SizeF) depth) });
+                                    }
+                                    if (wall.Back)
+                                    {
+                                        brush.Color = color2;
+                                        g.FillPolygon(brush, new PointF[] { Graphics2D.MakeDepth(new PointF(ef7.Left, ef7.Top), (SizeF) depth), Graphics2D.MakeDepth(new PointF(ef7.Right, ef7.Top), (SizeF) depth), Graphics2D.MakeDepth(new PointF(ef7.Right, ef7.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(ef7.Left, ef7.Bottom), (SizeF) depth) });
+                                    }
+                                    if (wall.Bottom)
+                                    {
+                                        brush.Color = Wall.GetSideColor(color2, WallSide.Right);
+                                        g.FillPolygon(brush, new PointF[] { new PointF(ef7.Left, ef7.Bottom), new PointF(ef7.Right, ef7.Bottom), Graphics2D.MakeDepth(new PointF(ef7.Right, ef7.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(ef7.Left, ef7.Bottom), (SizeF) depth) });
+                                    }
+                                }
+                                if (tf11.X < plot.ViewportBound.Right)
+                                {
+                                    int num12 = plot.ViewportBound.Right;
+                                    RectangleF ef8 = RectangleF.FromLTRB(Math.Min(tf11.X, (float) num12), empty.Y, Math.Max(tf11.X, (float) num12), tf5.Y);
+                                    if (wall.Top)
+                                    {
+                                        brush.Color = Wall.GetSideColor(color2, WallSide.Top);
+                                        g.FillPolygon(brush, new PointF[] { new PointF(ef8.Left, ef8.Top), new PointF(ef8.Right, ef8.Top), Graphics2D.MakeDepth(new PointF(ef8.Right, ef8.Top), (SizeF) depth), Graphics2D.MakeDepth(new PointF(ef8.Left, ef8.Top), (SizeF) depth) });
+                                    }
+                                    if (wall.Back)
+                                    {
+                                        brush.Color = color2;
+                                        g.FillPolygon(brush, new PointF[] { Graphics2D.MakeDepth(new PointF(ef8.Left, ef8.Top), (SizeF) depth), Graphics2D.MakeDepth(new PointF(ef8.Right, ef8.Top), (SizeF) depth), Graphics2D.MakeDepth(new PointF(ef8.Right, ef8.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(ef8.Left, ef8.Bottom), (SizeF) depth) });
+                                    }
+                                    if (wall.Bottom)
+                                    {
+                                        brush.Color = Wall.GetSideColor(color2, WallSide.Right);
+                                        g.FillPolygon(brush, new PointF[] { new PointF(ef8.Left, ef8.Bottom), new PointF(ef8.Right, ef8.Bottom), Graphics2D.MakeDepth(new PointF(ef8.Right, ef8.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(ef8.Left, ef8.Bottom), (SizeF) depth) });
+                                    }
+                                }
+                            }
+                            brush.Dispose();
+                        }
+                    }
+                    else if (this.XYStyle.Interlaced)
+                    {
+                        float num6 = 0f;
+                        float num7 = 0f;
+                        System.Drawing.Color color3 = System.Drawing.Color.FromArgb((int) this.XYStyle.MajorGrid.Alpha, this.XYStyle.AlternateColor);
+                        System.Drawing.SolidBrush brush2 = new System.Drawing.SolidBrush(color3);
+                        labels.SortbyValue();
+                        for (int m = 0; m < labels.Count; m++)
+                        {
+                            PointF tf9 = plot.World2Screen(labels[m].Location);
+                            if (this.opppositeAxisInverted)
+                            {
+                                empty.X = zero.X = viewportBound.Right;
+                                tf4.X = tf5.X = viewportBound.Left;
+                            }
+                            else
+                            {
+                                empty.X = zero.X = viewportBound.Left;
+                                tf4.X = tf5.X = viewportBound.Right;
+                            }
+                            empty.Y = zero.Y = tf4.Y = tf5.Y = tf9.Y;
+                            zero = Graphics2D.MakeDepth(zero, (SizeF) depth);
+                            tf4 = Graphics2D.MakeDepth(tf4, (SizeF) depth);
+                            if ((m != 0) && ((m % 2) == 0))
+                            {
+                                if (wall.Left)
+                                {
+                                    brush2.Color = Wall.GetSideColor(color3, WallSide.Left);
+                                    g.FillPolygon(brush2, new PointF[] { empty, zero, new PointF(zero.X, num7), new PointF(empty.X, num6) });
+                                }
+                                if (wall.Back)
+                                {
+                                    brush2.Color = color3;
+                                    g.FillPolygon(brush2, new PointF[] { zero, tf4, new PointF(tf4.X, num7), new PointF(zero.X, num7) });
+                                }
+                                if (wall.Right)
+                                {
+                                    brush2.Color = Wall.GetSideColor(color3, WallSide.Right);
+                                    g.FillPolygon(brush2, new PointF[] { tf4, tf5, new PointF(tf5.X, num6), new PointF(tf4.X, num7) });
+                                }
+                            }
+                            if (wall.Left)
+                            {
+                                g.DrawLine(pen, empty, zero);
+                            }
+                            if (wall.Back)
+                            {
+                                g.DrawLine(pen, zero, tf4);
+                            }
+                            if (wall.Right)
+                            {
+                                g.DrawLine(pen, tf4, tf5);
+                            }
+                            num6 = empty.Y;
+                            num7 = zero.Y;
+                        }
+                        if (((labels.Count % 2) == 0) && (labels.Count > 1))
+                        {
+                            PointF tf16;
+                            PointF tf23;
+                            if (this.XYStyle.Inverted)
+                            {
+                                tf16 = (PointF) plot.World2Screen(labels[labels.Count - 1].Location);
+                                tf23 = (PointF) plot.World2Screen(labels[0].Location);
+                            }
+                            else
+                            {
+                                tf16 = (PointF) plot.World2Screen(labels[0].Location);
+                                tf23 = (PointF) plot.World2Screen(labels[labels.Count - 1].Location);
+                            }
+                            if (tf16.Y < plot.ViewportBound.Bottom)
+                            {
+                                int num13 = plot.ViewportBound.Bottom;
+                                RectangleF ef11 = RectangleF.FromLTRB(empty.X, Math.Min(tf16.Y, (float) num13), tf5.X, Math.Max(tf16.Y, (float) num13));
+                                if (wall.Left)
+                                {
+                                    brush2.Color = Wall.GetSideColor(color3, WallSide.Left);
+                                    g.FillPolygon(brush2, new PointF[] { new PointF(ef11.Left, ef11.Top), new PointF(ef11.Left, ef11.Bottom), Graphics2D.MakeDepth(new PointF(ef11.Left, ef11.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(ef11.Left, ef11.Top), (SizeF) depth) });
+                                }
+                                if (wall.Back)
+                                {
+                                    brush2.Color = color3;
+                                    g.FillPolygon(brush2, new PointF[] { Graphics2D.MakeDepth(new PointF(ef11.Left, ef11.Top), (SizeF) depth), Graphics2D.MakeDepth(new PointF(ef11.Right, ef11.Top), (SizeF) depth), Graphics2D.MakeDepth(new PointF(ef11.Right, ef11.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(ef11.Left, ef11.Bottom), (SizeF) depth) });
+                                }
+                                if (wall.Right)
+                                {
+                                    brush2.Color = Wall.GetSideColor(color3, WallSide.Right);
+                                    g.FillPolygon(brush2, new PointF[] { new PointF(ef11.Right, ef11.Top), new PointF(ef11.Right, ef11.Bottom), Graphics2D.MakeDepth(new PointF(ef11.Right, ef11.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(ef11.Right, ef11.Top), (SizeF) depth) });
+                                }
+                            }
+                            if (tf23.Y > plot.ViewportBound.Top)
+                            {
+                                int num14 = plot.ViewportBound.Top;
+                                RectangleF ef12 = RectangleF.FromLTRB(empty.X, Math.Min(tf23.Y, (float) num14), tf5.X, Math.Max(tf23.Y, (float) num14));
+                                if (wall.Left)
+                                {
+                                    brush2.Color = Wall.GetSideColor(color3, WallSide.Left);
+                                    g.FillPolygon(brush2, new PointF[] { new PointF(ef12.Left, ef12.Top), new PointF(ef12.Left, ef12.Bottom), Graphics2D.MakeDepth(new PointF(ef12.Left, ef12.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(ef12.Left, ef12.Top), (SizeF) depth) });
+                                }
+                                if (wall.Back)
+                                {
+                                    brush2.Color = color3;
+                                    g.FillPolygon(brush2, new PointF[] { Graphics2D.MakeDepth(new PointF(ef12.Left, ef12.Top), (SizeF) depth), Graphics2D.MakeDepth(new PointF(ef12.Right, ef12.Top), (SizeF) depth), Graphics2D.MakeDepth(new PointF(ef12.Right, ef12.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(ef12.Left, ef12.Bottom), (SizeF) depth) });
+                                }
+                                if (wall.Right)
+                                {
+                                    brush2.Color = Wall.GetSideColor(color3, WallSide.Right);
+                                    g.FillPolygon(brush2, new PointF[] { new PointF(ef12.Right, ef12.Top), new PointF(ef12.Right, ef12.Bottom), Graphics2D.MakeDepth(new PointF(ef12.Right, ef12.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(ef12.Right, ef12.Top), (SizeF) depth) });
+                                }
+                            }
+                        }
+                        brush2.Dispose();
+                    }
+                    else
+                    {
+                        for (int n = 0; n < labels.Count; n++)
+                        {
+                            PointF tf26 = plot.World2Screen(labels[n].Location);
+                            if (this.opppositeAxisInverted)
+                            {
+                                empty.X = zero.X = viewportBound.Right;
+                                tf4.X = tf5.X = viewportBound.Left;
+                            }
+                            else
+                            {
+                                empty.X = zero.X = viewportBound.Left;
+                                tf4.X = tf5.X = viewportBound.Right;
+                            }
+                            empty.Y = zero.Y = tf4.Y = tf5.Y = tf26.Y;
+                            zero = Graphics2D.MakeDepth(zero, (SizeF) depth);
+                            tf4 = Graphics2D.MakeDepth(tf4, (SizeF) depth);
+                            if (wall.Left)
+                            {
+                                g.DrawLine(pen, empty, zero);
+                            }
+                            if (wall.Back)
+                            {
+                                g.DrawLine(pen, zero, tf4);
+                            }
+                            if (wall.Right)
+                            {
+                                g.DrawLine(pen, tf4, tf5);
+                            }
+                        }
+                    }
+                    pen.Dispose();
+                }
+            }
+        }
+
+        public virtual void DrawScrollBar(System.Drawing.Graphics g)
+        {
+            if (this.XYStyle.ScrollBar.Visible)
+            {
+                this.XYStyle.ScrollBar.Type = this.XYStyle.AxisType;
+                this.XYStyle.ScrollBar.Bound = LayoutUtils.CalculateScrollBarSpace(base.Bound, this.Side, this.XYStyle.ScrollBar.Size);
+                this.XYStyle.ScrollBar.DrawScrollBar(g);
+            }
+        }
+
+        public override AxisSpaceInfo PreRenderInfo(Plot plot, System.Drawing.Graphics g, RectangleF testBound)
+        {
+            AxisSpaceInfo info = base.PreRenderInfo(plot, g, testBound);
+            if (this.XYStyle.ScrollBar.Visible)
+            {
+                info.SrollBarWidth = this.XYStyle.ScrollBar.Size;
+            }
+            return info;
+        }
+
+        public void SetAxisDataRange(float min, float max)
+        {
+            RectangleF dataBound = base.DataBound;
+            if (this.Style.AxisType == AxisTypes.Horizontal)
+            {
+                dataBound = RectangleF.FromLTRB(min, dataBound.Top, max, dataBound.Bottom);
+            }
+            else
+            {
+                dataBound = RectangleF.FromLTRB(dataBound.Left, min, dataBound.Right, max);
+            }
+            base.SetDataBound(dataBound);
+            base.OnDataBoundChanged(new DataBoundEventArgs(dataBound, this.Style.AxisType, AxisScaleTypes.Unit));
+            base.OnInvalidated(EventArgs.Empty);
+        }
+
+        public override AxisStyle Style
+        {
+            get
+            {
+                return this.style;
+            }
+            set
+            {
+                if (!object.ReferenceEquals(this.style, value))
+                {
+                    this.style = value;
+                    this.BindAxisStyle();
+                    this.OnStyleChanged(EventArgs.Empty);
+                }
+            }
+        }
+
+        internal bool OpppositeAxisInverted
+        {
+            get
+            {
+                return this.opppositeAxisInverted;
+            }
+            set
+            {
+                if (this.opppositeAxisInverted != value)
+                {
+                    this.opppositeAxisInverted = value;
+                }
+            }
+        }
+
+        protected override Valdezo.Glib.Axis.AxisSide Side
+        {
+            get
+            {
+                bool flag = this.Style.AxisType == AxisTypes.Horizontal;
+                Valdezo.Glib.Axis.AxisPosition position = this.Style.Position;
+                if (this.opppositeAxisInverted)
+                {
+                    if (position == Valdezo.Glib.Axis.AxisPosition.Near)
+                    {
+                        position = Valdezo.Glib.Axis.AxisPosition.Far;
+                    }
+                    else if (position == Valdezo.Glib.Axis.AxisPosition.Far)
+                    {
+                        position = Valdezo.Glib.Axis.AxisPosition.Near;
+                    }
+                }
+                if (flag)
+                {
+                    if (position == Valdezo.Glib.Axis.AxisPosition.Near)
+                    {
+                        return Valdezo.Glib.Axis.AxisSide.Bottom;
+                    }
+                    if (position == Valdezo.Glib.Axis.AxisPosition.Far)
+                    {
+                        return Valdezo.Glib.Axis.AxisSide.Top;
+                    }
+                    return Valdezo.Glib.Axis.AxisSide.VerticalInside;
+                }
+                if (position == Valdezo.Glib.Axis.AxisPosition.Near)
+                {
+                    return Valdezo.Glib.Axis.AxisSide.Left;
+                }
+                if (position == Valdezo.Glib.Axis.AxisPosition.Far)
+                {
+                    return Valdezo.Glib.Axis.AxisSide.Right;
+                }
+                return Valdezo.Glib.Axis.AxisSide.HorizontalInside;
+            }
+        }
+
+        private Valdezo.Glib.Axis.XYAxisStyle XYStyle
+        {
+            get
+            {
+                return (XYAxisStyle) this.Style;
+            }
+        }
+    }
+}

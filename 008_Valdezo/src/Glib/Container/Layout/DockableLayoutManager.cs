@@ -1,0 +1,38 @@
+using System;
+using System.Diagnostics;
+using System.Windows.Forms;
+
+using Valdezo.Glib.CustomControl;
+
+namespace Valdezo.Glib.Container.Layout
+{
+	/// <summary>
+	/// Summary description for LayoutManager.
+	/// </summary>
+	public class DockableLayoutManager
+	{
+		private static Control parentControl;
+
+		internal static void Layout (IDockableObject [] dockables) {
+		}
+
+		internal static void Layout (Control control) {
+			parentControl = control;
+
+			for (int i = 0; i < parentControl.Controls.Count; i++)
+			{	
+				try {
+					IDockableObject doc = (IDockableObject) parentControl.Controls[i];
+					Valdezo.Utils.Debug.MDebug.Log ("Attempting to layout dockable... " + doc.ToString());
+					LayoutDockableObject (doc);
+				}
+				catch (Exception ex) {
+					Valdezo.Utils.Debug.MDebug.Log ("A Control Does not Implement the Dockable Interface... " + ex.StackTrace);
+				}
+			}
+		}
+
+		internal static void LayoutDockableObject (IDockableObject ido) {
+		}
+	}
+}

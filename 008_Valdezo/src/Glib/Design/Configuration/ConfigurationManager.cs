@@ -1,0 +1,176 @@
+namespace Valdezo.Glib.Design.Configuration
+{
+	using System;
+	using System.Xml;
+	using System.IO;
+	using Microsoft.Win32;
+	using Valdezo.Utils.Debug;
+
+	public class ConfigurationManager
+	{
+		public ConfigurationManager()
+		{
+			
+		}
+
+		private static string winInstallDirectory = String.Empty;
+		private static string webInstallDirectory = String.Empty;
+		private static string webTempDirectory = String.Empty;
+
+		public static string WinInstallDirectory
+		{
+			get
+			{
+				if( winInstallDirectory == null )
+				{
+					RegistryKey RK = Registry.LocalMachine;
+					RegistryKey installmode = RK.OpenSubKey("SOFTWARE\\Valdezo Technologies\\ValdezoChartWin");
+					if (installmode == null)
+					{
+						installmode = RK.CreateSubKey("SOFTWARE\\Valdezo Technologies\\ValdezoChartWin");
+					}
+					winInstallDirectory = (String) installmode.GetValue("Install_Directory");
+					if (winInstallDirectory == null)
+					{
+						MDebug.Log("Registry Entry could not find/generate an Install Directory", MDebug.Level.Red);
+					}
+				}
+				return winInstallDirectory;
+			}
+		}
+
+		public static string WebInstallDirectory
+		{
+			get
+			{
+				if( webInstallDirectory == null)
+				{
+					RegistryKey RK = Registry.LocalMachine;		
+					RegistryKey webInstallmode = RK.OpenSubKey("SOFTWARE\\Valdezo Technologies\\ValdezoChart");
+					if (webInstallmode == null)
+					{
+						webInstallmode = RK.CreateSubKey("SOFTWARE\\Valdezo Technologies\\ValdezoChart");
+					}
+					webInstallDirectory = (String) webInstallmode.GetValue("Install_Directory");
+					if (webInstallDirectory == null)
+					{
+						MDebug.Log("Registry Entry could not find/generate an Install Directory", MDebug.Level.Red);
+					}
+				}
+				return webInstallDirectory;
+			}
+		}
+
+		public static string WebTempDirectory
+		{
+			get
+			{
+				if( webTempDirectory == null)
+				{
+					RegistryKey RK = Registry.LocalMachine;		
+					RegistryKey webInstallmode = RK.OpenSubKey("SOFTWARE\\Valdezo Technologies\\ValdezoChart");
+					if (webInstallmode == null)
+					{
+						webInstallmode = RK.CreateSubKey("SOFTWARE\\Valdezo Technologies\\ValdezoChart");
+					}
+					webTempDirectory = (String) webInstallmode.GetValue("WebTemp_Directory");
+					if (webTempDirectory == null)
+					{
+						MDebug.Log("Registry Entry could not find/generate a Web Temp Directory", MDebug.Level.Red);
+					}
+				}
+				return webTempDirectory;
+			}
+		}
+
+		/// <summary>
+		/// Gets the configuration value.
+		/// </summary>
+		/// <param name="webMode">Whether the web installation's config file is read.</param>
+		/// <param name="key">The key for the value.</param>
+		/// <returns>The value to be returned.</returns>
+		public string GetChartConfiguration(bool webMode, string key)
+		{
+			string file = string.Empty;
+			if( webMode )
+			{
+				file = WebInstallDirectory + "\\config\\config.xml";
+			}
+			else
+			{
+				file = WinInstallDirectory + "\\config\\config.xml";
+			}
+			FileInfo info = new FileInfo(file);
+			if (!info.Exists)
+			{
+				return string.Empty;
+			}
+			XmlTextReader reader = null;
+			string str = string.Empty;
+			try
+			{
+				reader = new XmlTextReader(file);
+				reader.XmlResolver = null;
+				reader.MoveToContent();
+				while (reader.Read())
+				{
+					
+					if (!reader.IsEmptyElement && reader.Name.Equals(key))
+					{
+						
+						str = reader.ReadString();
+						break;
+					}
+				}
+			}
+			finally
+			{
+				if (reader != null)
+				{
+					reader.Close();
+				}
+			}
+			return str;
+		}
+
+		/// <summary>
+		/// Modifies the configuration file value.
+		/// </summary>
+		/// <param name="webMode">Whether the web installation's config file is changed.</param>
+		/// <param name="mode">Win mode or Web mode</param>
+		/// <param name="key">Key of the value.</param>
+		/// <param name="value">The value to alter the key with.</param>
+		public void SetChartConfiguration(bool webMode, ConfigutionMode mode, string key, object value)
+		{
+			string file = string.Empty;
+			if( webMode )
+			{
+				file = WebInstallDirectory + "\\config\\config.xml";
+			}
+			else
+			{
+				file = WinInstallDirectory + "\\config\\config.xml";
+			}
+			XmlDocument document = null;
+			try
+			{
+				document = new XmlDocument();
+				document.XmlResolver = null;
+				document.Load(file);
+				XmlNode node = document.SelectSingleNode("configuration/" + mode.ToString().ToLower() + "/" + key);
+				if (node != null)
+				{
+					node.InnerXml = value.ToString();
+					document.Save(file);
+				}
+			}
+			finally
+			{
+				if (document != null)
+				{
+					document = null;
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using Valdezo.Elements;
+
+namespace Valdezo.Glib.Design.Configuration
+{
+    public enum ConfigutionMode
+    {
+        Startup,
+        DesignTime,
+        RunTime       
+    }
+}

@@ -1,0 +1,10 @@
+namespace Valdezo.Glib.Grid
+{
+    public sealed class MajorGrid: Grid
+    {
+        public MajorGrid()
+            : base()
+        {
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace System
+{
+	public delegate void RefEventHandler(
+		    object sender,
+		    RefEventArgs e);
+}

@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+namespace System
+{
+	public class RefProviderCollection	:	List<IRefProvider>
+	{
+		#region Constructor
+
+		public RefProviderCollection()
+		{}
+		#endregion Constructor
+	}
+}

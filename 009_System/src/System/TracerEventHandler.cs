@@ -1,0 +1,6 @@
+namespace System
+{
+	public delegate void TracerEventHandler(
+		    object sender, 
+		    TracerEventArgs e);
+}
