@@ -7,7 +7,7 @@ using EvnoVia;
 
 namespace CalbeNia.ELM
 {
-    class PELVAVIOTrace : IDisposable
+    public class PELVAVIOTrace : IDisposable
     {
         #region Static Member Variables
         static DateTime s_dateTimeStart = new DateTime();
