@@ -1026,7 +1026,7 @@ namespace ELM.Common.Database
                                     string sColumnName = colinfos[0];
                                     if (sColumnName.StartsWith("PELVAVIO"))
                                     {
-                                        sColumnName = sColumnName.Substring(3);
+                                        sColumnName = sColumnName.Substring(8);
                                     }
                                     if (sColumnName.StartsWith("PD"))
                                     {
@@ -1286,7 +1286,13 @@ namespace ELM.Common.Database
 		LastWeek,
 		LastMonth,
 		LastQuarter,
-		LastYear
+		LastYear,
+		LastHour,
+		LastTwoHours,
+		Last6Months,
+		LastSSDYear,
+		ByYearMonthDay,
+		ByLast24HourPeriods
 	}
 
 }

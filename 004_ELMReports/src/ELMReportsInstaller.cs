@@ -11,7 +11,6 @@ using System.Runtime.InteropServices;
 using System.ComponentModel;
 using Microsoft.Win32;
 using ELM.Common.Utils;
-using ELM.Common.Wizards;
 
 
 namespace ELM.Reports

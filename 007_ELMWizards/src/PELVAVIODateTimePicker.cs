@@ -9,7 +9,6 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using System.ComponentModel;
-using PELVAVIOWizard.Wizards;
 
 
 namespace ELM.Wizards

@@ -6,7 +6,6 @@
  */
 using System.Windows.Forms;
 using System.Drawing;
-using PELVAVIOWizard.Wizards;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 

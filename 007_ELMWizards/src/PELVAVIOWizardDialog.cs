@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using ELM.Common.DataAccess;
 using ELM.Common.Utils;
 using CalbeNia.ELM;
 

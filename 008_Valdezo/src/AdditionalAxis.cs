@@ -1,13 +1,11 @@
 using System;
 using Valdezo.Glib.Axis;
-using scale = Valdezo.Glib.Axis.Scale;
 using label = Valdezo.Glib.Axis.Label;
 using System.Drawing;
 using Valdezo.Glib.Drawing;
 using System.ComponentModel;
 using Valdezo.Glib.Axis.Label;
 using Valdezo.Glib.Drawing.Drawing2D;
-using Valdezo.Glib.Design.SerializedObjects;
 using Valdezo.Glib.Design.TypeConverters;
 using Valdezo.Glib.Grid;
 using Valdezo.Utils.Debug;

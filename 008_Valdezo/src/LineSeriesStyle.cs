@@ -10,7 +10,6 @@ using Valdezo.Glib.Design.TypeConverters;
 
 using Valdezo.Glib.Drawing;
 
-using Valdezo.Elements.Drawing.LineTypes;
 using Valdezo.Elements.Markers;
 namespace Valdezo
 {

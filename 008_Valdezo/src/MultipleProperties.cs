@@ -19,13 +19,8 @@ using Valdezo.Charts.Bar;
 using Valdezo.Charts.Line;
 using Valdezo.Charts.Area;
 using Valdezo.Charts.Pie;
-using Valdezo.Charts.Pyramid;
-using Valdezo.Charts.Funnel;
-using Valdezo.Charts.HiLo;
-using Valdezo.Charts.Arrow;
     using Valdezo.Elements.Markers;
 using System.Xml;
-using Valdezo.Charts.FastMark;
 
 using Valdezo.Data;
 using System.Web.UI;

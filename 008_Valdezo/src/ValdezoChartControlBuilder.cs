@@ -5,7 +5,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 
 
-using Valdezo.Data.Provider;
 using Valdezo.Data.DataSet;
 
 namespace Valdezo

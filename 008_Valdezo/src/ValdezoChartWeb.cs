@@ -19,11 +19,8 @@ using System.ComponentModel.Design;
 using Valdezo.Elements;
 using Valdezo.Elements.Background;
 using Valdezo.Elements.Frame;
-using Valdezo.Elements.Header;
-using Valdezo.Elements.Footer;
 using Valdezo.Elements.Label;
 using Valdezo.Elements.Legend;
-using Valdezo.Elements.editors;
 using Valdezo.Utils.Serialization;
 
 using Valdezo.Charts;
@@ -34,7 +31,6 @@ using Valdezo.Glib.Drawing;
 using Valdezo.Glib.Drawing.Drawing3D;
 
 using Valdezo.Glib.Axis;
-using Valdezo.Glib.Buffering;
 using Valdezo.Glib.Container;
 using Valdezo.Glib.Container.Layout;
 using Valdezo.Glib.Design;
@@ -42,11 +38,6 @@ using Valdezo.Glib.Design;
 using Valdezo.Glib.Design.Configuration;
 
 using Valdezo.Glib.Styles;
-using Valdezo.Glib.Styles.editors;
-using Valdezo.Glib.UIStyles;
-using Valdezo.Glib.UIStyles.editors;
-using Valdezo.Glib.Util;
-using Valdezo.Foundation.UIUtil;
 using Valdezo.Utils.Debug;
 
 

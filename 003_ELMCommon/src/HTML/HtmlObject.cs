@@ -6,12 +6,7 @@ using System.Runtime.InteropServices;
 using System.Diagnostics;
 using ELM.Resources;
 using ELM.Common.Utils;
-using Valdezo.WebCharts;
 using CalbeNia.ELM;
-using CalbeNia.Framework;
-using PELVAVIONetLib.ELM;
-using CalbeNia.FileLib;
-using EvnoVia.ELM;
 
 namespace ELM.Common.HTML
 {

@@ -5,7 +5,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Xml;
 using PELVAVIO.Utils;
-using PELVAVIO.Utils.Web.UI;
 
 namespace ELM.Common.HTML
 {

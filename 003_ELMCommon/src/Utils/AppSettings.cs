@@ -218,7 +218,7 @@ namespace ELM.Common.Utils
 			{
 				String sCurDir = Paths.Executing;
 
-				int iLastSlash = sCurDir.LastIndexOf(@"\");
+				int iLastSlash = sCurDir.LastIndexOfAny(new char[] { '\\', '/' });
 				sCurDir = sCurDir.Substring(0, iLastSlash + 1);
                 DirectoryInfo di = new DirectoryInfo(sCurDir);
                 

@@ -163,17 +163,7 @@ namespace ELM.Common.Utils
                 }
                 else
                 {
-                    Type type = System.Type.GetTypeFromProgID("MSXML2.XMLHTTP");
-                    MSXML2.IXMLHTTPRequest xmlHTTP = (MSXML2.IXMLHTTPRequest)Activator.CreateInstance(type);
-                    try
-                    {
-                        xmlHTTP.open("GET", sUrl, false, "", "");
-                        xmlHTTP.send("");
-                    }
-                    catch (Exception)
-                    {
-                    }
-                    StringReader sr = new StringReader(xmlHTTP.responseText);
+                    StringReader sr = new StringReader(LoadResourceString(sUrl));
                     System.Xml.XmlReader xmlRdr = System.Xml.XmlReader.Create(sr);
                     xslt.Load(xmlRdr, settings, null);
                 }
@@ -187,18 +177,17 @@ namespace ELM.Common.Utils
 
         public static string LoadResourceString(string sUrl)
         {
-            Type type = System.Type.GetTypeFromProgID("MSXML2.XMLHTTP");
-            MSXML2.IXMLHTTPRequest xmlHTTP = (MSXML2.IXMLHTTPRequest)Activator.CreateInstance(type);
+            // res://tntlen.dll/<path> names a file shipped beside the part, under the application directory
+            string sPath = sUrl.Substring(sUrl.IndexOf('/', "res://".Length) + 1);
             try
             {
-                xmlHTTP.open("GET", sUrl, false, "", "");
-                xmlHTTP.send("");
+                return File.ReadAllText(AppSettings.GetApplicationDirectory() + sPath);
             }
             catch (Exception)
             {
             }
 
-            return xmlHTTP.responseText;
+            return string.Empty;
         }
 
         public static string Transform(object xmlObject, object xsltObject)

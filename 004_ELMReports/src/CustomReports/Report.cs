@@ -16,13 +16,11 @@ using TNTRELib;
 
 using ELM.Common;
 using ELM.Common.AtAGlance;
-using ELM.Common.Configuration;
 using ELM.Common.Database;
 using ELM.Common.MHTML;
 using ELM.Common.Utils;
 using ELM.Common.HTML;
-using ELM.Common.HTML.HtmlObject;
-using ELM.Resources.Controls;
+using ReportSectionStyle = ELM.Common.HTML.HtmlObject.ReportSectionStyle;
 using ELM.Wizards;
 
 using PELVAVIO.Tpf.Reports;
@@ -437,9 +435,9 @@ namespace ELM.Reports.CustomReports
                     {
                         foreach (ReportSection rsCurrent in rdCurrent.ReportSections)
                         {
-                            if ((rsCurrent.Style == ReportSectionStyle.sqlme)
-                                || (rsCurrent.Style == ReportSectionStyle.eventlog)
-                                || (rsCurrent.Style == ReportSectionStyle.perfcounters))
+                            if ((rsCurrent.Style == ReportSectionStyle.RowGrid)
+                                || (rsCurrent.Style == ReportSectionStyle.SummaryGrid)
+                                || (rsCurrent.Style == ReportSectionStyle.Chart))
                             {
                                 if (false == string.IsNullOrEmpty(rsCurrent.Sql))
                                 {
@@ -501,9 +499,9 @@ namespace ELM.Reports.CustomReports
                     {
                         foreach (ReportSection rsCurrent in rdCurrent.ReportSections)
                         {
-                            if ((rsCurrent.Style == ReportSectionStyle.sqlme)
-                                || (rsCurrent.Style == ReportSectionStyle.eventlog)
-                                || (rsCurrent.Style == ReportSectionStyle.perfcounters))
+                            if ((rsCurrent.Style == ReportSectionStyle.RowGrid)
+                                || (rsCurrent.Style == ReportSectionStyle.SummaryGrid)
+                                || (rsCurrent.Style == ReportSectionStyle.Chart))
                             {
                                 if (false == string.IsNullOrEmpty(rsCurrent.Sql))
                                 {
@@ -979,7 +977,7 @@ namespace ELM.Reports.CustomReports
         /// <param name="sValue"></param>
         public void AddSection(string sName, string sDescription, string sValue)
         {
-            ReportDefinition.AddSection(sName, sDescription, sValue, ReportSectionStyle.sqlme);
+            ReportDefinition.AddSection(sName, sDescription, sValue, ReportSectionStyle.RowGrid);
         }
 
         /// <summary>
@@ -1152,13 +1150,13 @@ namespace ELM.Reports.CustomReports
         public bool ShowAddNewReportSectionDialog()
         {
             ReportSection rsReportSection = new ReportSection();
-            return ShowReportSectionDialog(rsReportSection, WizardStyleType.create);
+            return ShowReportSectionDialog(rsReportSection, WizardStyleType.Wizard);
         }
 
         public bool ShowReportSectionPropertiesDialog(
             ReportSection rsReportSection)
         {
-            return ShowReportSectionDialog(rsReportSection, WizardStyleType.edit);
+            return ShowReportSectionDialog(rsReportSection, WizardStyleType.Properties);
         }
 
         public string GetReportAsMht()
@@ -1294,13 +1292,13 @@ namespace ELM.Reports.CustomReports
                         {
                             DataContainer dataContainerContentXml = new DataContainer(typeof(DataContainer).Name);
 
-                            Ref iRootRef = new Ref(XtmlKeys.ROOT);
-                            iRootRef.Items.AddItem(XtmlKeys.VERSION, DataManager.FormatVersion);
-                            iRootRef.Items.AddItem(XtmlKeys.TIME, DateTime.Now);
-                            iRootRef.Items.AddItem(XtmlKeys.TYPE, typeof(ReportSchedule.ScheduleResult).Name);
+                            Ref iRootRef = new Ref(XtmlKeys.DataContainer);
+                            iRootRef.Items.AddItem(XtmlKeys.Version, DataManager.FormatVersion);
+                            iRootRef.Items.AddItem(XtmlKeys.TimeStamp, DateTime.Now);
+                            iRootRef.Items.AddItem(XtmlKeys.Root, typeof(ReportSchedule.ScheduleResult).Name);
 
                             Ref iResultRef = new Ref(typeof(ReportSchedule.ScheduleResult).Name);
-                            iResultRef.Items.AddItem(XtmlKeys.TITLE, this.ReportDefinition.Name);
+                            iResultRef.Items.AddItem(XtmlKeys.Title, this.ReportDefinition.Name);
                             iResultRef.Nodes.AddItem(dataContainerReportDefinitionXml);
 
                             iRootRef.Nodes.AddItem(iResultRef);

@@ -436,7 +436,7 @@ namespace ELM.Reports.CustomReports
 
                 foreach (ReportSection si in ReportSections)
                 {
-                    if (si.Style == ReportSectionStyle.HTML)
+                    if (si.Style == ReportSectionStyle.Html)
                     {
                         si.Sql = string.Empty;
                     }
@@ -778,7 +778,7 @@ namespace ELM.Reports.CustomReports
             oReportSection.Style = style;
 
 
-            if (oReportSection.Style == ReportSectionStyle.HTML)
+            if (oReportSection.Style == ReportSectionStyle.Html)
             {
                 oReportSection.Html = sValue;
             }
@@ -917,7 +917,7 @@ namespace ELM.Reports.CustomReports
             {
                 pReportDefinition = new ReportDefinition();
                 ReportSection oReportSection = new ReportSection();
-                oReportSection.Style = ReportSectionStyle.HTML;
+                oReportSection.Style = ReportSectionStyle.Html;
                 oReportSection.Html = "<center>No data to report while in failover.</center>";
                 pReportDefinition.AddReportSection(oReportSection);
                 return true;

@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using ELM.Common;
-using ELM.Common.HTML.HtmlObject;
+using ReportSectionStyle = ELM.Common.HTML.HtmlObject.ReportSectionStyle;
 using ELM.Reports.CustomReports.ReportChart;
 using ELM.Reports.CustomReports.ReportGlossary;
 using ELM.Wizards;
@@ -336,7 +336,7 @@ namespace ELM.Reports.CustomReports
 					m_grpRowGridOptions.Visible = true;
 				}
 			}
-			if ( WizardStyle == WizardStyleType.Simple && TabControl.TabCount > 1 )
+			if ( WizardStyle == WizardStyleType.Properties && TabControl.TabCount > 1 )
 				TabControl.SelectTab( 1 );
 		}
 

@@ -15,6 +15,7 @@ using ELM.Resources;
 using ELM;
 using ELM.WebViewer.Reports;
 using ELM.WebViewer.Data;
+using AppSettings = ELM.Common.Utils.AppSettings;
 
 namespace ELM
 {

@@ -27,7 +27,12 @@ namespace Valdezo.Advanced
 		/// <summary>
 		/// Specifies that the missing value should be treated as a zero
 		/// </summary>
-		ZeroValue
+		ZeroValue,
+
+		/// <summary>
+		/// A point with no style: the same as None.
+		/// </summary>
+		Default = None
 	}
 
 }

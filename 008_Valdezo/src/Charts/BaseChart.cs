@@ -35,7 +35,6 @@ using Valdezo.Elements.ToolTip;
 using Valdezo.Elements.Navigator;
 
 using Valdezo.Elements.Markers;
-using Valdezo.Elements.ScrollBar;
 
 using Valdezo.Charts.Line;
 
@@ -3286,12 +3285,4 @@ namespace Valdezo.Charts
         #endregion
 	}
 
-	public enum MouseState
-	{
-		Normal, Track
-	}
-	public enum KeyState
-	{
-		Normal, Hold
-	}
 }

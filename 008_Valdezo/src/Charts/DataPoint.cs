@@ -4,7 +4,6 @@ using System.Drawing;
 using Valdezo.Glib.Styles;
 using Valdezo.Glib.Drawing.Drawing3D;
 using Valdezo.Glib.Drawing.Drawing2D;
-using Valdezo.Glib.Primitives;
 using Valdezo.Utils.TxtFormat;
 
 namespace Valdezo.Charts

@@ -312,9 +312,9 @@ namespace Valdezo.Charts
 								if(usePlot)
 								{
 									if(dtp.Point.IsEmpty)
-										pt=plot2D.World2Screen(new PointF(dtp.RowNumber,dtp.Value), out visible);
+										pt=plot2D.World2Screen(new PointF(dtp.RowNumber,dtp.Value), ref visible);
 									else
-										pt=plot2D.World2Screen(new PointF(dtp.Point.X,dtp.Point.Y), out visible);
+										pt=plot2D.World2Screen(new PointF(dtp.Point.X,dtp.Point.Y), ref visible);
 								}
 								else
 								{

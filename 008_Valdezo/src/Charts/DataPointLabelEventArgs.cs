@@ -2,7 +2,6 @@ using System;
 using Drawing = System.Drawing;
 using SizeF = System.Drawing.SizeF;
 using StringFormat = System.Drawing.StringFormat;
-using Valdezo.Glib.Collections;
 using Valdezo.Glib.Drawing;
 
 namespace Valdezo.Charts {

@@ -9,8 +9,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Xml;
 using System.Xml.Serialization;
-using ValdezoLib = Valdezo.Glib.Library;
-using MychUtil = Valdezo.Glib.Utility;
 using ValdezoProperties = Valdezo.Glib.Styles;
 using ValdezoElement = Valdezo.Elements;
 

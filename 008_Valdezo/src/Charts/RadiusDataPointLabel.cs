@@ -9,12 +9,9 @@ using Valdezo.Glib.Drawing;
 using Valdezo.Glib.Drawing.Drawing2D;
 using Valdezo.Glib.Drawing.Drawing3D;
 using Valdezo.Utils.TxtFormat;
-using Valdezo.Utils.Collections;
 using Valdezo.Elements.Background;
-using Valdezo.Elements.Border;
 using Valdezo.Elements.Legend;
 using Valdezo.Utils.HitTest;
-using Valdezo.Elements.Font;
 namespace Valdezo.Charts
 {
 	public class RadiusDataPointLabel:DataPointLabel

@@ -10,9 +10,6 @@ using Valdezo.Glib.Styles;
 using Valdezo.Glib.Drawing;
 using Valdezo.Glib.Drawing.Drawing2D;
 using Valdezo.Glib.Drawing.Drawing3D;
-using Valdezo.Glib.Drawing.Drawing2D.GraphElements;
-using Valdezo.Glib.Drawing.Drawing2D.PartialGraphs;
-using Valdezo.Glib.Drawing.Drawing2D.Filters.FilterImplements;
 using Valdezo.Charts.Line;
 using Valdezo.Charts.Scatter;
 

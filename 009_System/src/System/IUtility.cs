@@ -17,15 +17,22 @@ namespace System
 	/// </summary>
 	public enum XtmlKeys
 	{
+		ApiLogVer,
 		Bottom,
 		Column,
 		Columns,
 		Comment,
 		Content,
 		Chart,
+		CoreGuid,
 		Csv,
+		DATA,
+		DATA_SET,
+		DATA_TYPE,
+		DataContainer,
 		Description,
 		Document,
+		Element,
 		Encoding,
 		Entry,
 		Enumeration,
@@ -46,13 +53,16 @@ namespace System
 		Name,
 		Namespace,
 		None,
+		Number,
 		Parent,
 		Path,
 		Pdf,
 		Property,
 		Properties,
+		ROW_INDEX,
 		Record,
 		Right,
+		Root,
 		Row,
 		Rows,
 		Style,
@@ -64,6 +74,8 @@ namespace System
 		Type,
 		Utf,
 		Value,
+		Version,
+		XTML_PRODUCER,
 		Xml
 	}
 }

@@ -266,9 +266,9 @@ namespace PELVAVIO.Data.Converters
                 oXmlWriter = new XmlTextWriter(oStringWriter);
                 oXmlWriter.Formatting = Formatting.Indented;
 
-                if (this.UTF == XtmlUtf.Utf8)
+                if (this.UTF == XtmlUtf.UTF8)
                     oXmlWriter.WriteProcessingInstruction("xml", "version='1.0' encoding='UTF-8'");
-                else if (this.UTF == XtmlUtf.Utf16)
+                else if (this.UTF == XtmlUtf.UTF16)
                     oXmlWriter.WriteProcessingInstruction("xml", "version='1.0' encoding='UTF-16'");
 
                 oResult = _ToXml_DataElement(oContainer.Content as IRef, oXmlWriter);

@@ -79,7 +79,7 @@ namespace PELVAVIO.Data.Formatters
                       {
                         if (oColumns.HasKey)
                         {
-                          if ((System.XtmlKeys)oColumns.Key == System.XtmlKeys.COLUMN)
+                          if ((System.XtmlKeys)oColumns.Key == System.XtmlKeys.Column)
                             oListColumnNames.Add(oColumns.Content.ToString());
                         }
                       }
@@ -105,7 +105,7 @@ namespace PELVAVIO.Data.Formatters
                   int iRowValueIndex = 0;
                   foreach (Ref oValues in oRow.Nodes)
                   {
-                    Object oRowValue = oValues.Items.GetItemContent(System.XtmlKeys.COLUMN);
+                    Object oRowValue = oValues.Items.GetItemContent(System.XtmlKeys.Column);
                     if (oRowValue != null)
                     {
                       if (iRowValueIndex >= 0 && iRowValueIndex < oListColumnNames.Count)
@@ -118,7 +118,7 @@ namespace PELVAVIO.Data.Formatters
                 {
                   foreach (Ref oValues in oRow.Nodes)
                   {
-                    Object oRowValue = oValues.Items.GetItemContent(System.XtmlKeys.COLUMN);
+                    Object oRowValue = oValues.Items.GetItemContent(System.XtmlKeys.Column);
                     Object oDataType = oValues.Items.GetItemContent(System.XtmlKeys.DATA_TYPE);
                     if (oDataType == null)
                       oDataType = "System.String";
@@ -178,7 +178,7 @@ namespace PELVAVIO.Data.Formatters
                 bool bIsForColumnNames = false;
                 foreach (System.Ref oValues in oRow.Items)
                 {
-                  System.Ref oValueNew = new System.Ref(System.XtmlKeys.VALUE);
+                  System.Ref oValueNew = new System.Ref(System.XtmlKeys.Value);
                   if (oValues.Key.ToString() == System.XtmlKeys.ROW_INDEX.ToString())
                   {
                     int iRowID = System.Convert.ToInt32(oValues.Content.ToString());
@@ -192,12 +192,12 @@ namespace PELVAVIO.Data.Formatters
                   {
                     if (bIsForColumnNames)
                     {
-                      oValueNew.Items.AddItem(new System.Ref(System.XtmlKeys.COLUMN, oValues.Key));
+                      oValueNew.Items.AddItem(new System.Ref(System.XtmlKeys.Column, oValues.Key));
                       oValueNew.Items.AddItem(new System.Ref(System.XtmlKeys.DATA_TYPE, oValues.Content));
                     }
                     else                                                                            // ..... column value.
                     {
-                      oValueNew.Items.AddItem(new System.Ref(System.XtmlKeys.COLUMN, oValues.Content));
+                      oValueNew.Items.AddItem(new System.Ref(System.XtmlKeys.Column, oValues.Content));
                     }
 
                     oRowNew.Nodes.AddItem(oValueNew);

@@ -17,7 +17,7 @@ namespace PELVAVIO.Data.Operations
                 {
                     if (oRef.Key is XtmlKeys)
                     {
-                        if ((XtmlKeys)oRef.Key == XtmlKeys.Dataset)
+                        if ((XtmlKeys)oRef.Key == XtmlKeys.Table)
                             m_listRef.Add(oRef);
                     }
                 }

@@ -74,7 +74,7 @@ namespace PELVAVIO.Data.Readers
         oContainer.Key = GetType().Name;
 
         // Function -----------------------------
-        oContainer.Items.AddItem(System.XtmlKeys.FILE_PATH, Path);
+        oContainer.Items.AddItem(System.XtmlKeys.Path, Path);
         System.Ref oRef = new Ref();
 
         while (Reader.Read())

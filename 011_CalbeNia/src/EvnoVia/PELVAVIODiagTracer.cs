@@ -1,7 +1,6 @@
 namespace EvnoVia
 {
 
-    [System.Runtime.InteropServices.TypeIdentifierAttribute("efd85149-f552-44e4-8f98-aa7339e9e46f", "EvnoVia.TRACE_TYPE")]
     [System.Runtime.InteropServices.GuidAttribute("F835C758-B06B-4BB8-91E4-5FEC40890AEB")]
     public enum TRACE_TYPE
     {
@@ -12,7 +11,6 @@ namespace EvnoVia
         PELVAVIO_TRACE_TYPE_WARNING,
         PELVAVIO_TRACE_TYPE_CRIT_SECTION
     }
-    [System.Runtime.InteropServices.TypeIdentifierAttribute()]
     [System.Runtime.InteropServices.ComImportAttribute()]
     [System.Runtime.InteropServices.GuidAttribute("09723F63-EB72-46BA-8B75-0321B3071F09")]
     public interface ITNTTracer2

@@ -1,7 +1,6 @@
 namespace TNTRELib
 {
 
-    [System.Runtime.InteropServices.TypeIdentifierAttribute()]
     [System.Runtime.InteropServices.ComImportAttribute()]
     [System.Runtime.InteropServices.InterfaceTypeAttribute(System.Runtime.InteropServices.ComInterfaceType.InterfaceIsIUnknown)]
     [System.Runtime.InteropServices.GuidAttribute("72C8CFBF-D3E2-4D47-9E34-A5629636715F")]
@@ -13,7 +12,6 @@ namespace TNTRELib
         void InsertTable([System.Runtime.InteropServices.InAttribute()][System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)] string bstrConnectionString, [System.Runtime.InteropServices.InAttribute()] int bUseTempTable);
     }
 
-    [System.Runtime.InteropServices.TypeIdentifierAttribute("bd75be77-8c0d-4cb4-ae57-eaa41d44c0ed", "TNTRELib.EventRowData")]
     [System.Runtime.InteropServices.StructLayoutAttribute(System.Runtime.InteropServices.LayoutKind.Sequential, Pack = 8)]
     [System.Runtime.InteropServices.GuidAttribute("0DA964A5-CA3D-4520-916C-7683C7B48B86")]
     public struct EventRowData
@@ -49,7 +47,6 @@ namespace TNTRELib
         public string bstrParameters;
     }
 
-    [System.Runtime.InteropServices.TypeIdentifierAttribute()]
     [System.Runtime.InteropServices.ComImportAttribute()]
     [System.Runtime.InteropServices.InterfaceTypeAttribute(System.Runtime.InteropServices.ComInterfaceType.InterfaceIsIUnknown)]
     [System.Runtime.InteropServices.GuidAttribute("7C1D28A2-3C88-4658-813B-2A8D11578471")]

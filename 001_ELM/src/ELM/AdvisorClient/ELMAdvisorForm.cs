@@ -23,6 +23,7 @@ using System.Text.RegularExpressions;
 using System.Runtime.CompilerServices;
 
 using ELM.AdvisorClient.Win32Support;
+using ELM.AdvisorLibrary;
 
 using CalbeNia.ELM;
 
@@ -1479,7 +1480,7 @@ namespace ELM.AdvisorClient
 				string sDirPath = Application.UserAppDataPath;
 				Directory.Delete(sDirPath, true);
 				// START KLUDGE: meant to fix issue of hanging on multiple builds in the MM debugger
-				int index = sDirPath.LastIndexOf (@"\");
+				int index = sDirPath.LastIndexOf (Path.DirectorySeparatorChar);
 				return (sDirPath.Substring(0, index));
 				// END KLUDGE
 			}
@@ -2068,9 +2069,9 @@ namespace ELM.AdvisorClient
 			AdvisorLibrary.ConnectEventType type = (ELM.AdvisorLibrary.ConnectEventType) drv["EventType"];
 			switch (type)
 			{
-				case AdvisorLibrary.ConnectEventType.Ok:
+				case AdvisorLibrary.ConnectEventType.Success:
 					return(0);
-				case AdvisorLibrary.ConnectEventType.Exception:
+				case AdvisorLibrary.ConnectEventType.Failure:
 					return(1);
 				default:
 					return(0);
@@ -2118,9 +2119,9 @@ namespace ELM.AdvisorClient
 			AdvisorLibrary.ConnectEventType eventLogEntryType = (AdvisorLibrary.ConnectEventType) dataRowView["EventType"];
 			switch (eventLogEntryType)
 			{
-				case AdvisorLibrary.ConnectEventType.Ok:
+				case AdvisorLibrary.ConnectEventType.Success:
 					return (System.Drawing.Color.FromArgb(0, 0, 128)); 
-				case AdvisorLibrary.ConnectEventType.Exception:
+				case AdvisorLibrary.ConnectEventType.Failure:
 					return (System.Drawing.Color.FromArgb(128, 0, 0));
 			}
 			return (System.Drawing.Color.FromArgb(0, 0, 128));
@@ -2590,7 +2591,7 @@ namespace ELM.AdvisorClient
 		{
 			foreach (AdvisorLibrary.Server server in m_servers)
 			{
-				if( server.State != AdvisorLibrary.ServerState.Normal)
+				if( server.State != AdvisorLibrary.ServerState.Connected)
 				{
 					AdvisorLibrary.ConnectEvent lastError = server.ConnectEvents.GetLastError();
 					if(lastError != null && server.Name.CompareTo(m_sLastErrorServer) != 0 && lastError.Message.CompareTo(m_sLastErrorMessage) != 0)

@@ -14,7 +14,7 @@ using System.Drawing;
 using System.Data;
 using System.ComponentModel;
 
-namespace IXLENO.AdvisorClient
+namespace ELM.AdvisorClient
 {
     /// <summary>
     /// This is our custom data grid control that allows multiple rows to be selected.  This control

@@ -4,14 +4,14 @@
  * the activate and terminate messages invoke that form's open and exit menu handlers. The other
  * constructor only seeds the popup deadline. A popup callback message carries a code in LParam
  * that selects shown, closed or clicked handling; each updates the static
- * IXLENOAdvisorForm.PopupBalloonShowing flag, this instance's own flag, or both. UpdateTimeOut
+ * ELMAdvisorForm.PopupBalloonShowing flag, this instance's own flag, or both. UpdateTimeOut
  * moves the deadline forward, and CheckPopupTimeOut clears the form's flag once that deadline has
  * passed.
  */
 using System;
 using System.Windows.Forms;
 
-namespace IXLENO.AdvisorClient
+namespace ELM.AdvisorClient
 {
 
     /// <summary>
@@ -34,13 +34,13 @@ namespace IXLENO.AdvisorClient
         private static TimeSpan s_timeSpanForFunctionCall = new TimeSpan(0, 0, 0, 0, 100);
 
         // This member variable contains the main advisor form, if any.
-        private IXLENOAdvisorForm m_formAdvisor;
+        private ELMAdvisorForm m_formAdvisor;
 
         /// <summary>
         /// This constructor is used to handle messages to the main form of the advisor client.
         /// </summary>
         /// <param name="formAdvisor">The main advisor form</param>
-        public AdvisorMessageWindow(IXLENOAdvisorForm formAdvisor)
+        public AdvisorMessageWindow(ELMAdvisorForm formAdvisor)
         {
             // Only this constructor sets the form. An instance built with the other constructor
             // ignores the activate and terminate messages.
@@ -58,13 +58,13 @@ namespace IXLENO.AdvisorClient
         }
 
         // This member variable contains the current desktop notification being displayed.
-        private IXLENO.AdvisorLibrary.DesktopNotification m_desktopNotification;
+        private ELM.AdvisorLibrary.DesktopNotification m_desktopNotification;
 
         /// <summary>
         /// This property sets the current desktop notification being displayed.  This is used when a callback occurs 
         ///   so this class can determine which desktop notification was clicked.
         /// </summary>
-        public IXLENO.AdvisorLibrary.DesktopNotification DesktopNotificationData
+        public ELM.AdvisorLibrary.DesktopNotification DesktopNotificationData
         {
             set
             {
@@ -81,7 +81,7 @@ namespace IXLENO.AdvisorClient
         {
             // Hands the stored notification to the form's static handler, then clears only the
             // local flag. The form's PopupBalloonShowing flag is not changed here.
-            IXLENOAdvisorForm.PopupBalloonRead(m_desktopNotification);
+            ELMAdvisorForm.PopupBalloonRead(m_desktopNotification);
             m_bPopupIsShowingOrWillShow = false;
         }
 
@@ -107,13 +107,13 @@ namespace IXLENO.AdvisorClient
         }
 
         /// <summary>
-        /// Member variable use to reset the IXLENOAdvisor.PopupBalloonShowing to flase because
+        /// Member variable use to reset the ELMAdvisorForm.PopupBalloonShowing to flase because
         /// the Windows message sometimes does not get sent.
         /// </summary>
         private DateTime m_DateTimeTimeOut = System.DateTime.Now;
         /// <summary>
         /// Sets the timeout for the popup balloon showing member variable
-        /// in IXLENOAdvisor Form.
+        /// in ELMAdvisor Form.
         /// </summary>
         public DateTime TimeOut
         {
@@ -143,13 +143,13 @@ namespace IXLENO.AdvisorClient
 
         /// <summary>
         /// If the current time is greater than the m_DateTimeTimeOut, 
-        /// the IXLENOAdvisor Form popup windows is reset.
+        /// the ELMAdvisor Form popup windows is reset.
         /// </summary>
         public void CheckPopupTimeOut()
         {
             // This only clears the form's static flag; this instance's own flag is left as it is.
             if (System.DateTime.Now >= m_DateTimeTimeOut)
-                IXLENOAdvisorForm.PopupBalloonShowing = false;
+                ELMAdvisorForm.PopupBalloonShowing = false;
         }
 
         /// <summary>
@@ -158,7 +158,7 @@ namespace IXLENO.AdvisorClient
         public void PopupShown()
         {
             // Sets both flags, so the form and this window agree that a popup is up.
-            IXLENOAdvisorForm.PopupBalloonShowing = true;
+            ELMAdvisorForm.PopupBalloonShowing = true;
             m_bPopupIsShowingOrWillShow = true;
         }
 
@@ -167,7 +167,7 @@ namespace IXLENO.AdvisorClient
         /// </summary>
         public void PopupClosed()
         {
-            IXLENOAdvisorForm.PopupBalloonShowing = false;
+            ELMAdvisorForm.PopupBalloonShowing = false;
             m_bPopupIsShowingOrWillShow = false;
         }
 

@@ -7,7 +7,7 @@
 using System.Windows.Forms;
 using System.Drawing;
 
-namespace IXLENO.AdvisorClient
+namespace ELM.AdvisorClient
 {
     /// <summary>
     /// This is our custom data grid icon text column which inherits from the IXLENO 

@@ -9,13 +9,13 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-namespace IXLENO.AdvisorClient
+namespace ELM.AdvisorClient
 {
 	/// <summary>
 	/// This is the class that contains the special sound file options for
 	/// our dlgpopupmanager and our dlgmessagepopupoption dialogs.
 	/// </summary>
-	public class SoundFileOptionsCtrl : IXLENO.AdvisorClient.ResponseOptionCtrl
+	public class SoundFileOptionsCtrl : ELM.AdvisorClient.ResponseOptionCtrl
 	{
         private System.Windows.Forms.GroupBox grpSoundFile;
         private System.Windows.Forms.Label label1;
@@ -68,7 +68,7 @@ namespace IXLENO.AdvisorClient
         /// Override to the IXLENO.Response call to provide an accessor for the 
         /// sound file response.
         /// </summary>
-        public override IXLENO.AdvisorClient.Response Response
+        public override ELM.AdvisorClient.Response Response
         {
             get
             {

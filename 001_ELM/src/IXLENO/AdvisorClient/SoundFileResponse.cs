@@ -12,14 +12,14 @@ using System.IO;
 using System.Diagnostics;
 
 
-namespace IXLENO.AdvisorClient
+namespace ELM.AdvisorClient
 {
     /// <summary>
     /// This is the actual sound file response class.  This class contains the sound file name and the
     /// volume the sounde file will be played at.
     /// </summary>
     [Serializable()]
-	public class SoundFileResponse : IXLENO.AdvisorClient.Response
+	public class SoundFileResponse : ELM.AdvisorClient.Response
 	{
         #region Imported DLL Functions
 
@@ -68,7 +68,7 @@ namespace IXLENO.AdvisorClient
         /// sound file.
         /// </summary>
         /// <param name="desktopNotification">This variable is currently ignored.</param>
-        public override void DoResponse(IXLENO.AdvisorLibrary.DesktopNotification desktopNotification)
+        public override void DoResponse(ELM.AdvisorLibrary.DesktopNotification desktopNotification)
         {
             // Make sure we have a sound file name.
             if (m_sFileName.Length == 0)

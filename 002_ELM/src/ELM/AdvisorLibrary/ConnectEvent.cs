@@ -16,7 +16,7 @@ namespace ELM.AdvisorLibrary
 			m_sMessage = sMessage;
 			m_exception = ex;
 			m_time = DateTime.Now;
-			m_eventType = (ex == null) ? ConnectEventType.Information : ConnectEventType.Exception;
+			m_eventType = (ex == null) ? ConnectEventType.Success : ConnectEventType.Failure;
 		}
 
 		public string Message

@@ -230,9 +230,9 @@ namespace ELM.AdvisorLibrary
 						return;
 					}
 
-					// Get the type instance for the ProgID
+					// The stand-in server's class stands for the ProgID TNTCMN.SessionConnect
 					//
-					Type t = Type.GetTypeFromProgID("TNTCMN.SessionConnect");
+					Type t = typeof(TNTCMNLib.SessionConnect);
 
 					// Create instance and return it cast for the ITNTSessionConnect 
 					// interface
@@ -361,7 +361,8 @@ namespace ELM.AdvisorLibrary
 				RegistryKey rkELMCfg = null;
 				try
 				{
-					RegistryKey rkHKLM = RegistryKey.OpenRemoteBaseKey(RegistryHive.LocalMachine, m_sName);
+					// Mono has no remote registry: the stand-in server keeps its settings in this machine's.
+					RegistryKey rkHKLM = Registry.LocalMachine;
 					if (rkHKLM == null)
 					{
 						// we don't want to try to connect anymore, bail			

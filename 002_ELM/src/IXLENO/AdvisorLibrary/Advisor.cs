@@ -14,7 +14,7 @@ using System.Windows.Forms;
 using System.IO;
 using System.DirectoryServices;
 
-namespace IXLENO.AdvisorLibrary
+namespace ELM.AdvisorLibrary
 {
 	#region ActiveDirectory Related Code
 

@@ -13,7 +13,6 @@ using ELM.Common.HTML;
 using ELM.Resources;
 using CalbeNia.ELM;
 using ELM.Common.Database;
-using CalbeNia.Framework;
 
 namespace ELM.Common.AtAGlance.AgentConfiguration
 {

@@ -4,11 +4,9 @@ using System.Windows.Forms;
 
 using CalbeNia.ELM;
 using PELVAVIO.Data;
-using CalbeNia.PELVAVIO3.ApplicationKit;
 using TNTWZLib;
 using TNTCMNLib;
 
-using ELM.Common.CoreControls;
 using ELM.Common.Database;
 using ELM.Common.Utils;
 using HtmlElement = System.Windows.Forms.HtmlElement;
@@ -63,7 +61,7 @@ namespace ELM.Common.AtAGlance.Containers
             if (!session.Connected)
             {
                 HtmlElement node = this.RenderDiv("");
-                node.InnerHtml = HandyLittleFunctions.GetSessionHasBeenDisconnectedStringHtml();
+                node.InnerHtml = HtmlObject.GetSessionHasBeenDisconnectedStringHtml();
                 return;
             }
 
@@ -71,14 +69,14 @@ namespace ELM.Common.AtAGlance.Containers
             if (session.AreDatabaseStoresUnavailable)
             {
                 HtmlElement node = this.RenderDiv("");
-                node.InnerHtml = HandyLittleFunctions.GetDivErrorMessageHtmlString(LocalizedString.GetLocalizedStringByID("DATABASE_CONTAINER_ALL_STORES_UNAVAILABLE_MESSAGE"));
+                node.InnerHtml = HtmlObject.GetDivErrorMessageHtmlString(LocalizedString.GetLocalizedStringByID("DATABASE_CONTAINER_ALL_STORES_UNAVAILABLE_MESSAGE"));
                 return;
             }
 
             if (session.IsFailoverMode)
             {
                 HtmlElement node = this.RenderDiv("");
-                node.InnerHtml = HandyLittleFunctions.GetDivErrorMessageHtmlString(LocalizedString.GetLocalizedStringByID("DATABASE_CONTAINER_FAILOVER_MESSAGE"));
+                node.InnerHtml = HtmlObject.GetDivErrorMessageHtmlString(LocalizedString.GetLocalizedStringByID("DATABASE_CONTAINER_FAILOVER_MESSAGE"));
                 return;
             }
 

@@ -6,7 +6,6 @@ using Valdezo;
 using Valdezo.Glib;
 using Valdezo.Glib.Container.Layout;
 using PELVAVIO;
-using Valdezo.Database;
 using ELM;
 using ELM.Common;
 using ELM.Wizards;

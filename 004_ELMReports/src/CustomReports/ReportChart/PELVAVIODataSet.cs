@@ -383,7 +383,7 @@ namespace ELM.Reports.CustomReports.ReportChart
             {
                 CreateColumnasSeriesDataSet();
             }
-            catch (PELVAVIO.TNTREException exRE)
+            catch (ELM.Reports.TNTREException exRE)
             {
                 if (OnTransformSeriesError != null)
                     OnTransformSeriesError(exRE);
@@ -413,7 +413,7 @@ namespace ELM.Reports.CustomReports.ReportChart
                 {
                     CreateColumnasSeriesDataSet();
                 }
-                catch (PELVAVIO.TNTREException exRE)
+                catch (ELM.Reports.TNTREException exRE)
                 {
                     if (OnTransformSeriesError != null)
                         OnTransformSeriesError(exRE);
@@ -506,14 +506,14 @@ namespace ELM.Reports.CustomReports.ReportChart
 
             if (dsOriginal == null || dsOriginal.Tables.Count == 0 || dsOriginal.Tables[0].Columns.Count < 3)
 			{
-				throw (new PELVAVIO.TNTREException("There was an error while trying to convert the dataset to a series dataset. " +
+				throw (new ELM.Reports.TNTREException("There was an error while trying to convert the dataset to a series dataset. " +
 					"The dataset either contains no data or does not contain three columns. " + 
 					"The dataset must contain at least three columns of data in order to create a series data set."));
 			}
 
             if (sPivotColumnName == DisableSeriesAsColumnString || sValueColumnName == DisableSeriesAsColumnString)
             {
-                throw (new PELVAVIO.TNTREException("You must select both a Pivot Column value and a Value Column Value in order to transform the data in this way."));
+                throw (new ELM.Reports.TNTREException("You must select both a Pivot Column value and a Value Column Value in order to transform the data in this way."));
             }
             if (dsOriginal.Tables[0].Columns.Contains(sPivotColumnName) == false)
 
@@ -524,7 +524,7 @@ namespace ELM.Reports.CustomReports.ReportChart
             if (dsOriginal.Tables[0].Columns.Contains(sGroupByColumnName) == false)
 
             {
-                throw (new PELVAVIO.TNTREException(string.Format("Your dataset does not contain a column named {0}", sGroupByColumnName)));
+                throw (new ELM.Reports.TNTREException(string.Format("Your dataset does not contain a column named {0}", sGroupByColumnName)));
             }
 
             if (dsOriginal.Tables[0].Columns.Contains(sValueColumnName) == false)
@@ -610,7 +610,7 @@ namespace ELM.Reports.CustomReports.ReportChart
             DataSet dsOriginal = this.m_pdsOrginalDataSet;
             if (dsOriginal == null || dsOriginal.Tables.Count == 0 || dsOriginal.Tables[0].Columns.Count < 1)
 			{
-				throw (new PELVAVIO.TNTREException("There was an error while trying to convert the dataset to a series dataset. " +
+				throw (new ELM.Reports.TNTREException("There was an error while trying to convert the dataset to a series dataset. " +
 					"The dataset contains no data. The dataset must contain data in order for the table to be displayed."));
 			}
 

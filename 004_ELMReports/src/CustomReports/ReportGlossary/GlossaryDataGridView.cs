@@ -15,7 +15,6 @@ using CalbeNia.ELM;
 
 using ELM.Common.Utils;
 using ELM.Reports;
-using ELM.Resources.Reports;
 using ELM.Wizards;
 
 namespace ELM.Reports.CustomReports.ReportGlossary

@@ -16,7 +16,6 @@ using Microsoft.Win32;
 using PELVAVIO;
 using ELM;
 using ELM.Wizards;
-using PELVAVIO.Tpf;
 using PELVAVIO.Tpf.Reports;
 using ELM.Common;
 using ELM.Resources;

@@ -10,17 +10,15 @@ using System.IO;
 
 using TNTRELib;
 using ELM.Common;
-using ELM.Common.HTML.HtmlObject;
+using ReportSectionStyle = ELM.Common.HTML.HtmlObject.ReportSectionStyle;
 using ELM.Common.Utils;
 using ELM.Common.Database;
-using ELM.Common.Extensions;
 using CalbeNia.ELM;
 
 using PELVAVIO;
 using PELVAVIO.Data;
 using PELVAVIO.Data.Formatters;
 using PELVAVIO.Data.Converters;
-using PELVAVIO.Tpf.Databases;
 using PELVAVIO.Tpf.Reports;
 using PELVAVIO.Utils.Strings;
 
@@ -643,9 +641,9 @@ namespace ELM.Reports.CustomReports.ReportSchedule
 					{
 						foreach ( ReportSection rs in rdef.ReportSections )
 						{
-							if (    rs.Style == ReportSectionStyle.Table
-								 || rs.Style == ReportSectionStyle.Bar
-								 || rs.Style == ReportSectionStyle.Pie )
+							if (    rs.Style == ReportSectionStyle.RowGrid
+								 || rs.Style == ReportSectionStyle.SummaryGrid
+								 || rs.Style == ReportSectionStyle.Chart )
 							{
 								if (  !string.IsNullOrEmpty( rs.Sql ) )
 								{
@@ -743,7 +741,7 @@ namespace ELM.Reports.CustomReports.ReportSchedule
 
 						IRef ref00				= new Ref(XtmlKeys.DataContainer);
 						ref00.Items.AddItem		(XtmlKeys.Version, DataManager.FormatVersion);
-						ref00.Items.AddItem		(XtmlKeys.Timestamp, DateTime.Now);
+						ref00.Items.AddItem		(XtmlKeys.TimeStamp, DateTime.Now);
 						ref00.Items.AddItem		(XtmlKeys.Root, typeof(ScheduleResult).Name);
 
 						IRef ref01				= new Ref(typeof(ScheduleResult).Name );
@@ -796,7 +794,7 @@ namespace ELM.Reports.CustomReports.ReportSchedule
 			ScheduleResult srResult = new ScheduleResult();
 			bool bExists = true;
 
-			bSuccess = ELM.Common.ReportDefinition.DoesReportDefinitionExist(session, this.ReportIDX, out bExists);
+			bSuccess = ELM.Reports.CustomReports.ReportDefinition.DoesReportDefinitionExist(session, this.ReportIDX, out bExists);
 			if(bSuccess && (!bExists))
 			{
 				srResult.SetErrorMessage("Unable to find the report definition associated with this Report Schedule.");

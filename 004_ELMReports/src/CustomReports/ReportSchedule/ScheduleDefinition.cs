@@ -5,7 +5,6 @@ using System.Xml.Serialization;
 
 using ELM.Common.Utils;
 using ELM.Common.Database;
-using ELM.Common.Exceptions;
 using ELM.Common;
 using System.Globalization;
 

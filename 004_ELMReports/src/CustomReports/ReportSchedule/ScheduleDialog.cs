@@ -63,7 +63,7 @@ namespace ELM.Reports.CustomReports.ReportSchedule
             {
                 m_ScheduleType.DateRange = m_pSchedule.Definition.DateRange;
                 BindData();
-                Show(WizardStyleType.Edit);
+                Show(WizardStyleType.Properties);
             }
         }
 
@@ -72,7 +72,7 @@ namespace ELM.Reports.CustomReports.ReportSchedule
             m_pSession = session;
             m_pSchedule = Schedule.New(session, guidReportIdx);
             BindData();
-            Show(WizardStyleType.Add);
+            Show(WizardStyleType.Wizard);
         }
 
         public void EmailReport(Report report)
@@ -101,7 +101,7 @@ namespace ELM.Reports.CustomReports.ReportSchedule
             if (m_Delivery != null)
             {
                 m_Delivery.SetEmailOnly();
-                this.ShowDialog(WizardStyleType.Edit);
+                this.ShowDialog(WizardStyleType.Properties);
             }
         }
 

@@ -4,7 +4,6 @@ using System.Xml.Schema;
 using System.Xml.Serialization;
 using ELM.Common.Utils;
 using ELM.Common.Database;
-using ELM.Common.Exceptions;
 using ELM.Common;
 using CalbeNia.ELM;
 using PELVAVIO.Data;

@@ -11,7 +11,6 @@ using System.Threading;
 using System.Windows.Forms;
 
 
-using ELM.Common.Configuration;
 
 namespace ELM.Reports.CustomReports.ReportSchedule
 {

@@ -2,11 +2,9 @@ using System;
 using Microsoft.Win32;
 using System.Collections.Generic;
 
-using ELM.Common.Setup;
 using ELM.Common;
 using ELM.Common.Database;
 using ELM.Common.Utils;
-using ELM.Common.Exceptions;
 
 using CalbeNia.ELM;
 

@@ -6,6 +6,7 @@ namespace ELM.Resources
         EEM     = 1,
         ELM     = 2,
         EPM     = 3,
-        EVM     = 4
+        EVM     = 4,
+        ELMGeneral = 5
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using ELM.Containers.WebControls;
 using ELM.Resources;
 
 namespace ELM.Containers

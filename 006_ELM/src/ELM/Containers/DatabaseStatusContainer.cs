@@ -60,7 +60,7 @@ namespace ELM.Containers
             SetDatabase(pITNTDatabase3);
             // The XML container type tells the base class to use the Xml property filled in
             // InternalPopulateNecessaryProperties.
-            this.ContainerType = BaseWebViewerContainer.WebViewerContainerType.XML;
+            this.ContainerType = WebViewerContainerType.XML;
         }
 
         protected override bool InternalPopulateNecessaryProperties()

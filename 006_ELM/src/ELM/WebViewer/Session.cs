@@ -4,6 +4,7 @@ using TNTWZLib;
 using ELM.WebViewer.Utilities;
 using Microsoft.Win32;
 using CalbeNia;
+using AppSettings = ELM.Common.Utils.AppSettings;
 
 namespace ELM.WebViewer
 {

@@ -1,1 +1,1 @@
-<%@ Page CodePage=65001 validateRequest="false" language="C#" aspCompat=true ResponseEncoding="UTF-8" Codebehind="default.aspx.cs" Inherits="ELM.WebViewer._default" %>
+<%@ Page validateRequest="false" language="C#" aspCompat=true ResponseEncoding="UTF-8" Codebehind="default.aspx.cs" Inherits="ELM.WebViewer._default" %>

@@ -9,6 +9,7 @@ using ELM.WebViewer;
 using ELM.WebViewer.Data;
 using ELM.WebViewer.Reports;
 using CalbeNia.ELM;
+using AppSettings = ELM.Common.Utils.AppSettings;
 
 namespace ELM.WebViewer
 {

@@ -10,7 +10,6 @@ using System;
 using System.Collections;
 
 using Valdezo.Glib.Design;
-using Valdezo.Plugic.Development.PlotType;
 
 namespace Valdezo.Charts.Area
 {

@@ -3,9 +3,7 @@ using System.Collections;
 using System.ComponentModel;
 using System.Drawing;
 using System.Data;
-using Valdezo.Charts.DataPointLabeling;
 using Valdezo.Glib.Axis;
-using Valdezo.Glib.Axis.Elements;
 using Valdezo.Glib.Drawing.Drawing2D;
 using Valdezo.Glib.Drawing.Drawing3D;
 using Valdezo.Data.DataSet;
@@ -271,7 +269,7 @@ namespace Valdezo.Charts.Area
 		{
 			XAxis.StringLabelType = StringLabelTypes.Series;
 		    this.XAxisStyle.MajorGrid.Visible = false;
-			this.YAxisStyle.LabelFormat.Format = Label.FormatType.Percent;
+			this.YAxisStyle.LabelFormat.Format = Valdezo.Glib.Axis.Label.FormatType.Percent;
 			this.YAxisStyle.LabelFormat.MultiNumber = 1.0E-2M;
 			
 		}
@@ -285,7 +283,7 @@ namespace Valdezo.Charts.Area
 		}
 		protected override void PreZAxis3D()
 		{
-			ZAxisStyle.LabelFormat.Format = Label.FormatType.Percent;
+			ZAxisStyle.LabelFormat.Format = Valdezo.Glib.Axis.Label.FormatType.Percent;
 			this.ZAxisStyle.LabelFormat.MultiNumber = 1.0E-2M;
 		}
 		protected override void PreAxis2D(RectangleF oldOrigin)
@@ -294,7 +292,7 @@ namespace Valdezo.Charts.Area
 			base.PreAxis2D ( oldOrigin );
 			
 			YAxis.LabelType = AxisLabelTypes.ValueLabel;
-			this.YAxisStyle.LabelFormat.Format = Label.FormatType.Percent;
+			this.YAxisStyle.LabelFormat.Format = Valdezo.Glib.Axis.Label.FormatType.Percent;
 			this.YAxisStyle.LabelFormat.MultiNumber = 1.0E-2M;
 			this.YAxisStyle.LabelStyle.Visible = true;
 

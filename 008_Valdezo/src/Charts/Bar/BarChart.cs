@@ -138,7 +138,7 @@ namespace Valdezo.Charts.Bar
 	            {
 	                input = 0.05f;
 	            }
-	            if (input == emptyStyle.GetHiddenValue() && emptyStyle.ConnectedStyle == EmptyDataPointConnectedStyle.Zero)
+	            if (input == emptyStyle.GetHiddenValue() && emptyStyle.ConnectedStyle == ConnectedStyle.ZeroValue)
 	            {
 	                input = 0f;
 	            }

@@ -8,8 +8,6 @@ using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Drawing;
 using System.Drawing.Design;
-using ValdezoLib = Valdezo.Glib.Library;
-using MychUtil = Valdezo.Glib.Utility;
 using ValdezoProperties = Valdezo.Glib.Styles;
 using ValdezoElement = Valdezo.Elements;
 

@@ -45,7 +45,7 @@ namespace Valdezo.Charts.Bar
 	        WriteLog(" (HorizontalBar) Pre_Layout Stacked " + Properties.Stacked.ToString());
 	        if (StackedDirty)
 	        {
-	            if (XAxisStyle.ScaleType == ScaleTypes.Linear)
+	            if (XAxisStyle.ScaleType == AxisScaleTypes.Linear)
 	            {
 	                if (Properties.Stacked)
 	                {

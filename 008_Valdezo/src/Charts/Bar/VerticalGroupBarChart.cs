@@ -15,7 +15,6 @@ using RectangleF = System.Drawing.RectangleF;
 using SizeF = System.Drawing.SizeF;
 
 using Valdezo.Glib.Axis;
-using Valdezo.Glib.Charts;
 using Valdezo.Glib.Drawing;
 using Valdezo.Glib.Drawing.Drawing2D;
 using Valdezo.Glib.Drawing.Drawing3D;
@@ -105,7 +104,7 @@ namespace Valdezo.Charts.Bar {
 
                 if (!IsReal3D()) {
                     this.SuspendLayout();
-                    if (YAxisStyle.ScaleType == AxisScaleType.Linear) {
+                    if (YAxisStyle.ScaleType == AxisScaleTypes.Linear) {
 
                         if (this.Properties.Stacked) {
                             this.CurrentDataRange = RectangleF.FromLTRB(CurrentDataRange.Left, 0, CurrentDataRange.Right, (float)stackedMax);

@@ -17,24 +17,16 @@ using System.Drawing.Design;
 using System.Windows.Forms;
 
 using Valdezo.Glib;
-using Valdezo.Elements.Core;
 using Valdezo.Elements.Markers;
 using Valdezo.Elements.Legend;
 using Valdezo.Data;
 using Valdezo.Data.DataSet;
-using Valdezo.Data.Foundation;
 using Valdezo.Utils.Debug;
 using Valdezo.Glib.Drawing;
 using Valdezo.Glib.Drawing.Drawing2D;
-using Valdezo.Glib.Drawing.Drawing2D.Drawing2DPlot;
-using Valdezo.Glib.Drawing.Drawing2D.Primitives;
 using Valdezo.Glib.Styles;
 using Valdezo.Glib.Axis;
-using Valdezo.Glib.Core;
-using Valdezo.Glib.Filter;
-using Valdezo.Glib.Interpolation;
 using Valdezo.Glib.Drawing.Drawing3D;
-using Valdezo.Glib.Prefab_Container;
 
 using System.Runtime.CompilerServices;
 using System.Xml.Serialization;

@@ -8,18 +8,15 @@ using Valdezo;
 using Valdezo.Data.DataSet;
 using Valdezo.Glib;
 using Valdezo.Glib.Drawing;
-using Valdezo.Glib.Drawing.Renderer;
 using Valdezo.Glib.Drawing.Drawing2D;
 using Valdezo.Glib.Drawing.Drawing3D;
 using Valdezo.Glib.Axis;
 using Valdezo.Glib.Styles;
 using Valdezo.Elements.Legend;
 using Valdezo.Elements.Markers;
-using Valdezo.Range;
 
 using Valdezo.Charts.Bubble;
 
-using Valdezo.Utils.Common;
 using Valdezo.Utils.Debug;
 
 namespace Valdezo.Charts.Bubble {

@@ -5,15 +5,12 @@ namespace Valdezo.Charts.Doughnut
     using System.Drawing;
     using System.Drawing.Drawing2D;
 
-    using Valdezo.Render.Graphic;
     using Valdezo.Glib.Styles;
     using Valdezo.Glib.Drawing.Drawing2D;
     using Valdezo.Glib.Drawing.Drawing3D;
-    using Valdezo.Glib.Drawing.Drawing3D.Shape3D;
     using Valdezo.Glib.Drawing;
 
     using Valdezo.Charts.Pie;
-    using Valdezo.Elements.Axis;
     using Valdezo.Elements.Legend;
     
 

@@ -10,7 +10,6 @@ using System.Xml.Serialization;
 
 using Valdezo.Charts.Pie;
 using Valdezo.Data.DataSet;
-using Valdezo.Data.Serialization;
 using Valdezo.Glib.Styles;
 using Valdezo.Elements.Background;
 using Valdezo.Utils.Serialization;

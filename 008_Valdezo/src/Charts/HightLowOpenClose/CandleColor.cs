@@ -5,7 +5,6 @@ using Valdezo.Elements.Background;
 using Valdezo.Glib.Axis;
 using Valdezo.Glib.Design.UIEditors;
 using Valdezo.Glib.Drawing;
-using Valdezo.Glib.Helpers;
 using Valdezo.Glib.Styles;
 
 namespace Valdezo.Charts.HightLowOpenClose

@@ -12,8 +12,6 @@ namespace Valdezo.Charts.Line
 	using Valdezo.Glib.Styles;
 	using Valdezo.Glib.Drawing.Drawing2D;
 	using Valdezo.Glib.Drawing.Drawing3D;
-	using Valdezo.Glib.Toolbar;
-	using Valdezo.Formatter;
 	using Valdezo.Advanced;
 	using Valdezo.Utils.HitTest;
 
@@ -441,7 +439,7 @@ namespace Valdezo.Charts.Line
 				{
 					SuspendLayout();
 
-					if(this.YAxisStyle.ScaleType == ScaleTypes.Linear)
+					if(this.YAxisStyle.ScaleType == AxisScaleTypes.Linear)
 					{
 						if(Properties.Stacked)
 						{

@@ -8,7 +8,6 @@ using Valdezo.Glib.Axis;
 using Valdezo.Glib.Styles;
 using Valdezo.Data.DataSet;
 using Valdezo.Elements.Background;
-using Valdezo.Elements.Border;
 using Valdezo.Elements.Legend;
 using Valdezo.Charts.Line;
 using Valdezo.Elements.Markers;
@@ -1773,7 +1772,7 @@ namespace Valdezo.Charts.Multiple
                 if (isStacked && minS > 0)
                     minS = 0;
 
-                if (XAxisStyle.ScaleType == ScaleTypes.Auto)
+                if (XAxisStyle.ScaleType == AxisScaleTypes.Auto)
                 {
                     right = maxCategoryCount - 1;
                     left = 0;
@@ -1782,13 +1781,13 @@ namespace Valdezo.Charts.Multiple
 
                 if (IsReal3D())
                 {
-                    if (YAxisStyle.ScaleType == ScaleTypes.Auto)
+                    if (YAxisStyle.ScaleType == AxisScaleTypes.Auto)
                     {
                         bottom = SeriesCount;
                         top = 0;
                     }
 
-                    if (ZAxisStyle.ScaleType == ScaleTypes.Auto)
+                    if (ZAxisStyle.ScaleType == AxisScaleTypes.Auto)
                     {
                         zbottom = (float)maxS;
                         zfloat = (float)minS;
@@ -1798,7 +1797,7 @@ namespace Valdezo.Charts.Multiple
                 }
                 else
                 {
-                    if (YAxisStyle.ScaleType == ScaleTypes.Auto)
+                    if (YAxisStyle.ScaleType == AxisScaleTypes.Auto)
                     {
                         bottom = (float)maxS;
                         top = (float)minS;
@@ -1810,7 +1809,7 @@ namespace Valdezo.Charts.Multiple
             }
             else
             {
-                if (XAxisStyle.ScaleType == ScaleTypes.Auto)
+                if (XAxisStyle.ScaleType == AxisScaleTypes.Auto)
                 {
                     if (CurrentDataRange.Width != OriginalDataRange.Width)
                     {
@@ -1824,14 +1823,14 @@ namespace Valdezo.Charts.Multiple
 
                 if (IsReal3D())
                 {
-                    if (YAxisStyle.ScaleType == ScaleTypes.Auto)
+                    if (YAxisStyle.ScaleType == AxisScaleTypes.Auto)
                     {
                         bottom = SeriesCount;
                         top = 0;
                         change = true;
                     }
 
-                    if (ZAxisStyle.ScaleType == ScaleTypes.Auto)
+                    if (ZAxisStyle.ScaleType == AxisScaleTypes.Auto)
                     {
                         zbottom = OriginalZDataRange.Y;
                         zfloat = OriginalZDataRange.X;
@@ -1842,7 +1841,7 @@ namespace Valdezo.Charts.Multiple
                 {
                     if (isStacked)
                     {
-                        if (YAxisStyle.ScaleType == ScaleTypes.Auto
+                        if (YAxisStyle.ScaleType == AxisScaleTypes.Auto
                             || CurrentDataRange.Height < OriginalDataRange.Height)
                         {
                             bottom = (float)singleStackedMax;
@@ -1851,7 +1850,7 @@ namespace Valdezo.Charts.Multiple
                             change = true;
                         }
                     }
-                    else if (YAxisStyle.ScaleType == ScaleTypes.Auto)
+                    else if (YAxisStyle.ScaleType == AxisScaleTypes.Auto)
                     {
                         if (CurrentDataRange.Height > OriginalDataRange.Height)
                         {

@@ -15,11 +15,8 @@ using Valdezo.Glib.Drawing.Drawing3D;
 using Valdezo.Utils.HitTest;
 using Valdezo.Utils.TxtFormat;
 using Valdezo.Elements.Legend;
-using Valdezo.Elements.Title;
 using Valdezo.Elements.Background;
-using Valdezo.Elements.Border;
 using Valdezo.Data.DataSet;
-using Valdezo.Elements.Font;
 
 namespace Valdezo.Charts.Pie
 {
@@ -600,7 +597,7 @@ namespace Valdezo.Charts.Pie
 				{
 					PointF end = PointF.Empty;
 
-					if ( (int)Properties.LabelStyle == (int)PieLabelStyle.INSIDE )
+					if ( (int)Properties.LabelStyle == (int)PieLabelStyle.Inside )
 					{
 						end = pie.Pieces[column].GetCenter();
 					}
@@ -611,7 +608,7 @@ namespace Valdezo.Charts.Pie
 
 					PointF	start = PointF.Empty;
 					
-					if ( (int)Properties.LabelStyle == (int)PieLabelStyle.INSIDE )
+					if ( (int)Properties.LabelStyle == (int)PieLabelStyle.Inside )
 					{
 						start = pie.Pieces[column].GetCenter();
 					}
@@ -643,7 +640,7 @@ namespace Valdezo.Charts.Pie
 					
 					PointF end = PointF.Empty;
 
-					if ( (int)Properties.LabelStyle == (int)PieLabelStyle.INSIDE )
+					if ( (int)Properties.LabelStyle == (int)PieLabelStyle.Inside )
 					{
 						end = pie.Pieces[row].GetCenter();
 					}
@@ -654,7 +651,7 @@ namespace Valdezo.Charts.Pie
 								
 					PointF	start = PointF.Empty;
 					
-					if ( (int)Properties.LabelStyle == (int)PieLabelStyle.INSIDE )
+					if ( (int)Properties.LabelStyle == (int)PieLabelStyle.Inside )
 					{
 						start = pie.Pieces[row].GetCenter();
 					}

@@ -12,16 +12,11 @@ using Valdezo.Glib.Axis;
 using Valdezo.Glib.Drawing;
 using Valdezo.Glib.Drawing.Drawing3D;
 using Valdezo.Glib.Drawing.Drawing2D;
-using Valdezo.Glib.Layouts;
 using Valdezo.Glib.Styles;
-using Valdezo.Glib.Util;
 
 
 using Valdezo.Elements;
 using Valdezo.Elements.Legend;
-using Valdezo.Elements.Titles;
-using Valdezo.Elements.Charts;
-using Valdezo.Elements.FloodBars;
 using Valdezo.Elements.Markers; 
 
 
@@ -265,7 +260,7 @@ namespace Valdezo.Charts.Scatter
             base.Dispose(disposing);
         }
 
-        public Valdezo.Glib.Styles.ScatterProperties Properties
+        public Valdezo.Charts.Scatter.ScatterProperties Properties
         {
             get
             {

@@ -3,7 +3,6 @@ using System.Drawing.Design;
 using System.ComponentModel.Design;
 using Valdezo.Utils.Debug;
 using System.Collections;
-using Valdezo.Charts.Axis;
 using Valdezo.Elements.Background;
 
 namespace Valdezo.Charts.Scatter

@@ -10,13 +10,9 @@ namespace Valdezo.Charts.Surface
 	using Valdezo.Glib.Styles;
 	using Valdezo.Glib.Axis;
 	using Valdezo.Glib.Axis.Label;
-	using Valdezo.Elements.Interlock;
-	using Valdezo.Elements.Scriptable;
 	using Valdezo.Glib.Drawing;
-	using Valdezo.Glib.Drawing.Diagrams;
 	using Valdezo.Glib.Drawing.Drawing3D;
 	using Valdezo.Elements.Legend;
-	using Valdezo.Elements.Legend.Labels;
 	using Valdezo.Data.DataSet;
 	#endregion
 
@@ -216,7 +212,7 @@ namespace Valdezo.Charts.Surface
 						((Surfaces)surfaces).Faces[(i * height) + j].FaceColor = GetValueColor(datapoint[i,j]);
 					}
 				}
-				if (base.Style.OutLineSameColor)
+				if (BaseChartStyle.OutLineSameColor)
 				{
 					surfaces.EdgeColor = Style.ForeColor;
 				}
@@ -225,7 +221,7 @@ namespace Valdezo.Charts.Surface
 					surfaces.EdgeColor = GetStyleColor(0);
 				}
 				// Draw the Surface	
-				plot.DrawObject3D(g, surfaces, Style.ColorPalette.Wireframe, true, BaseChartStyle.OutLineSameColor);				
+				((Graphics3D)plot).DrawObject3D(g, surfaces, Style.ColorPalette.Wireframe, true, BaseChartStyle.OutLineSameColor);				
 			}
 			#endregion
 		}

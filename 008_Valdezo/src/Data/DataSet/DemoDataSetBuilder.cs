@@ -1,7 +1,6 @@
 using Valdezo.Data.DataSet;
 using System.Data;
 using System.Data.SqlClient;
-using Valdezo.Glib.Drawing.Drawing2D.PartialGraphs;
 using Valdezo.Glib.Drawing.Drawing2D;
 using System.Drawing.Text;
 using Valdezo.Utils.Debug;

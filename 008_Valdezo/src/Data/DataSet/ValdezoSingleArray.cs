@@ -2,7 +2,6 @@ using System.Data;
 using Valdezo.Glib.Drawing.Drawing2D;
 using System.Drawing.Text;
 using System.Data.SqlClient;
-using Valdezo.Glib.Drawing.Drawing2D.PartialGraphs;
 using Valdezo.Utils.Debug;
 
 namespace Valdezo.Data.DataSet

@@ -16,7 +16,11 @@ namespace Valdezo.Elements.Background
 		/// <summary>
 		/// Stretched image.
 		/// </summary>
-		Stretch
+		Stretch,
+		/// <summary>
+		/// Centered image, drawn only where it fits.
+		/// </summary>
+		AutoCenter
 	}
 
 	/// <summary>

@@ -8,14 +8,10 @@ using System.Collections;
 using System.Web.UI.WebControls;
 using System.Xml;
 
-using Valdezo.Elements.Base;
-using Valdezo.Elements.Attribute;
-using Valdezo.Drawing.Base;
 using Valdezo.Utils.Serialization;
 using Valdezo.Glib.Design.UIEditors;
 using Valdezo.Glib.Drawing;
 using Valdezo.Glib.Container.Layout;
-using Valdezo.Glib.Xml;
 using Valdezo.Glib.Styles;
 using Valdezo;
 
@@ -25,7 +21,6 @@ using Hashtable = System.Collections.Hashtable;
 using Valdezo.Glib.Design.Configuration;
 using Valdezo.Utils.Debug;
 using Valdezo.Utils.Resource;
-using Valdezo.WebCharts;
 using System.Web.UI;
 
 namespace Valdezo.Elements.Frame {

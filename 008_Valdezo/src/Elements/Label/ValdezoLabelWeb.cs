@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using Valdezo.Glib.Container.Base;
 using Valdezo.Glib.Container.Layout;
 using Valdezo.Glib.Design.Configuration;
 using Valdezo.Glib.Drawing;

@@ -1,5 +1,4 @@
 using System;
-using Valdezo.Glib.Collections;
 using System.Collections;
 namespace Valdezo.Elements.Legend
 {

@@ -3,16 +3,13 @@ using System.ComponentModel;
 using System.Drawing; 
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using Valdezo.Glib.Utils;
 using Valdezo.Utils;
 using Valdezo.Utils.Serialization;
 using Valdezo.Utils.Debug;
 using Valdezo.Utils.TxtFormat;
 using Valdezo.Glib.Drawing.Drawing2D;
-using Valdezo.Glib.Drawing.Drawing2D.GraphElements;
 using Valdezo.Glib.Drawing;
 using Valdezo.Glib.Drawing.Drawing3D;
-using Valdezo.Glib.Drawing.Drawing2D.PartialGraphs;
 
 
 namespace Valdezo.Elements.Navigator

@@ -14,13 +14,13 @@ namespace Valdezo.Glib.Axis
     /// </summary>
     public enum AxisLabelTypes
     {
-        NumericLabel, DateTimeLabel, ValueLabel
+        NumericLabel, DateTimeLabel, ValueLabel, Value
     }
 
     [Serializable]
     public enum StringLabelTypes
     {
-        Default, Custom, Category, Series
+        Default, Custom, Category, Series, Value
     }
 
     [Serializable]
@@ -39,7 +39,7 @@ namespace Valdezo.Glib.Axis
     [Serializable]
     public enum AxisScaleTypes
     {
-        Auto, Percent, Unit, Log
+        Auto, Percent, Unit, Log, Linear
     }
 
     [Serializable]

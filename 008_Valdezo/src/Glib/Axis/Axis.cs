@@ -1,14 +1,13 @@
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.Drawing.Text;
 using System.ComponentModel;
 
 using Valdezo.Utils.Debug;
 
 using Valdezo.Glib.Axis.Label;
-using Valdezo.Glib.Container.Interface;
 using Valdezo.Glib.Drawing;
-using Valdezo.Glib.Drawing.GraphicUtil;
 using Valdezo.Glib.Drawing.Drawing2D;
 
 namespace Valdezo.Glib.Axis

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 
 using Valdezo.Utils.Debug;
-using Valdezo.Elements.Plotter;
 
 namespace Valdezo.Glib.Axis
 {

@@ -3,7 +3,6 @@ using System.Drawing;
 using Valdezo.Glib.Design;
 using Valdezo.Glib.Design.TypeConverters;
 using Valdezo.Glib.Drawing;
-using Valdezo.Enum.Appearance;
 using Valdezo.Glib.Axis.Label;
 namespace Valdezo.Glib.Axis
 {

@@ -108,7 +108,7 @@ namespace Valdezo.Glib.Axis
 				if( xLabel != null )
 				{	
 					//刻度線
-					if( axisX.Style.MajorTickMark != MajorTickType.None )
+					if( axisX.Style.MajorTickMark != TickMark.None )
 					{
 						if(axis)
 						{
@@ -184,7 +184,7 @@ namespace Valdezo.Glib.Axis
 				{	
 
 					//刻度線
-					if( axisY.Style.MajorTickMark != MajorTickType.None )
+					if( axisY.Style.MajorTickMark != TickMark.None )
 					{
 						if(axis)
 						{
@@ -264,7 +264,7 @@ namespace Valdezo.Glib.Axis
 				{	
 
 					//刻度線
-					if( axisZ.Style.MajorTickMark != MajorTickType.None )
+					if( axisZ.Style.MajorTickMark != TickMark.None )
 					{
 						if(axis)
 						{
@@ -360,7 +360,7 @@ namespace Valdezo.Glib.Axis
 			float x,y,z;
 			
 			//繪製X軸
-			if( axisX.Style.Visible &&  axisX.Style.MajorTickMark !=MajorTickType.None)
+			if( axisX.Style.Visible &&  axisX.Style.MajorTickMark !=TickMark.None)
 			{
 				linePen.Color = axisX.Style.Color;
 
@@ -387,7 +387,7 @@ namespace Valdezo.Glib.Axis
   
 			
 			//繪製Y軸
-			if( axisY.Style.Visible && axisY.Style.MajorTickMark !=MajorTickType.None )
+			if( axisY.Style.Visible && axisY.Style.MajorTickMark !=TickMark.None )
 			{
 				linePen.Color = axisY.Style.Color;
 
@@ -412,7 +412,7 @@ namespace Valdezo.Glib.Axis
 
 			}	
 			
-			if( axisZ.Style.Visible && axisZ.Style.MajorTickMark != MajorTickType.None )
+			if( axisZ.Style.Visible && axisZ.Style.MajorTickMark != TickMark.None )
 			{
 				linePen.Color = axisZ.Style.Color;
 

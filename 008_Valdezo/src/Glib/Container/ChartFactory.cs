@@ -6,18 +6,13 @@ using Valdezo.Utils;
 using Valdezo.Glib.Drawing.Drawing2D;
 using Valdezo.Charts.Line;
 using Valdezo.Glib.Drawing;
-using Valdezo.Data.DataBuilder;
 using Valdezo.Data.DataSet;
 using Valdezo.Elements.Background;
 using Valdezo.Glib.Styles;
 using Valdezo.Utils.Serialization;
 using Valdezo.Glib.Drawing.Drawing3D;
-using Valdezo.Glib.Objects;
-using Valdezo.Elements.Scale;
 using System.Resources;
 
-using Valdezo.Glib.Drawing.Drawing2D.GraphElements;
-using Valdezo.Glib.Drawing.Drawing2D.PartialGraphs;
 
 
 

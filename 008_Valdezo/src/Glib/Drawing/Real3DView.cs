@@ -10,7 +10,6 @@ using Valdezo.Glib.Styles;
 using Valdezo.Glib.Axis;
 using Valdezo.Glib.Design.UIEditors;
 using Valdezo.Glib.Drawing.Drawing3D;
-using Valdezo.Glib.Property;
 using Valdezo.Utils.Debug;
 using Valdezo.Utils.Serialization;
 using Valdezo.Elements.Frame;

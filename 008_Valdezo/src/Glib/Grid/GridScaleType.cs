@@ -5,6 +5,6 @@ namespace Valdezo.Glib.Grid
 {
     public enum GridScaleType
     {
-        Unit, Percent
+        Unit, Percent, World, ScaleValue
     }
 }

@@ -5,13 +5,9 @@ namespace Valdezo.Glib.Styles
 	using System.Drawing;
 	using System.Collections;
 	using Valdezo.Charts.Multiple;
-	using Valdezo.Elements.Axis;
-	using Valdezo.Adonis.Styles;
 	using System.Web.UI;
 	using System.Web.UI.WebControls;
 	using Valdezo.Charts;
-	using Valdezo.Glib.SeriesText;
-	using Valdezo.Glib.Text;
 	using Valdezo.Glib;
 	using Valdezo.Charts.Line;
 	using Valdezo.Charts.Custom;

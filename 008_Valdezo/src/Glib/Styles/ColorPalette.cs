@@ -8,7 +8,6 @@ using System.Xml;
 using System.ComponentModel.Design;
 using Valdezo.Utils;
 using Valdezo.Utils.Debug;
-using Valdezo.Utils.Resources;
 using Valdezo.Utils.Serialization;
 using Valdezo.Glib.Design.TypeConverters;
 

@@ -8,7 +8,6 @@ using System.Collections;
 using System.Xml;
 
 using Valdezo.Elements.Background;
-using Valdezo.Utils.Design;
 using Valdezo.Utils.Serialization;
 
 namespace Valdezo.Glib.Styles

@@ -19,12 +19,9 @@ using PELVAVIO.Utils.IO;
 using ELM.Common;
 using ELM.Common.Database;
 using ELM.Common.Utils;
-using ELM.Common.Forms.ReportFilter;
 
 using CalbeNia.ELM;
-using ELM.Reports.CustomForms.ReportFilter;
 using System.Xml.Xsl;
-using ELM.Reports.Containers;
 
 namespace ELM.Reports.CustomReports.ReportSchedule.Containers
 {
@@ -475,7 +472,7 @@ namespace ELM.Reports.CustomReports.ReportSchedule.Containers
 
                 ReportDetails details = new ReportDetails();
 
-                details.Format = Formats.PDF;
+                details.Format = Formats.Pdf;
                 details.Orientation = nOrientation;
                 details.ReportPath = path = path + "." + details.Format.ToString();
                 details.Content = container;

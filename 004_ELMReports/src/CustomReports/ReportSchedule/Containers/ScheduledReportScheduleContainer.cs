@@ -6,7 +6,6 @@ using ELM.Common.Database;
 using System.Xml.Xsl;
 using PELVAVIO;
 using ELM.Common.Utils;
-using PELVAVIO.Reports.Summary;
 using System.ComponentModel;
 
 namespace ELM.Reports.CustomReports.ReportSchedule.Containers
@@ -89,7 +88,7 @@ namespace ELM.Reports.CustomReports.ReportSchedule.Containers
                 {
                     sFrequency = " ";
                     string sScheduleDefinition = XmlHelper.GetAttribute(node,"ScheduleDefinition");
-                    scheduleDefinition = ELM.Common.Database.ScheduleDefinition.FromXml(sScheduleDefinition);
+                    scheduleDefinition = ScheduleDefinition.FromXml(sScheduleDefinition);
                     if(scheduleDefinition != null)
                     {
                         sFrequency = scheduleDefinition.Frequency.ToString();

@@ -6,6 +6,7 @@ using System.Data;
 using System.Threading;
 using System.Runtime.Serialization.Formatters.Binary;
 using ELM.Common.Database;
+using AppSettings = ELM.Common.Utils.AppSettings;
 
 namespace ELM.WebViewer.Data
 {

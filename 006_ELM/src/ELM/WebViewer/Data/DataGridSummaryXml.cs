@@ -14,6 +14,7 @@ using ELM.WebViewer.Reports;
 
 using System.Xml.Serialization;
 using ELM.Common;
+using AppSettings = ELM.Common.Utils.AppSettings;
 
 namespace ELM.WebViewer.Data
 {

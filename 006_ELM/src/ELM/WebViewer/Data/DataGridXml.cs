@@ -9,6 +9,7 @@ using ELM.Resources;
 using ELM.WebViewer.Reports;
 using ELM.WebViewer.Utilities;
 using ELM.WebViewer.WebControls;
+using AppSettings = ELM.Common.Utils.AppSettings;
 
 namespace ELM.WebViewer.Data
 {

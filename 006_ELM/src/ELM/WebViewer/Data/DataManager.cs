@@ -5,6 +5,7 @@ using System.Web;
 
 using ELM.WebViewer;
 using ELM.WebViewer.Reports;
+using AppSettings = ELM.Common.Utils.AppSettings;
 
 namespace ELM.WebViewer.Data
 {

@@ -74,7 +74,7 @@ namespace ELM.WebViewer.Data
 			{
 				base.CreateChildControls(); // Creates chart
 
-				m_objChart.Chart = ChartTypes.PieChart;
+				m_objChart.Chart = ChartTypes.Pie;
 				m_objChart.DataLayout.FirstColumnasLabel = true;
 				m_objChart.ChartStyle.PieProperties.StartAngle = StartAngle;
 				m_objChart.ChartStyle.PieProperties.LabelStyle = LabelLocation;

@@ -6,6 +6,7 @@ using System.Xml.Schema;
 using System.Xml.Serialization;
 using System.Security.Cryptography;
 using ELM.Common.Database;
+using AppSettings = ELM.Common.Utils.AppSettings;
 
 namespace ELM.WebViewer.Data
 {

@@ -288,7 +288,7 @@ namespace ELM.WebViewer.Data
             {
                 string strXPath = String.Format("//{0}", TNTREPORTCHAPTER);
 
-                string strProductCode = ELM.WebViewer.AppSettings.Value["ELMProductCode"];
+                string strProductCode = ELM.Common.Utils.AppSettings.Value["ELMProductCode"];
                 if (strProductCode.StartsWith("ELM"))
                 {
                     strXPath += String.Format(
@@ -566,7 +566,7 @@ namespace ELM.WebViewer.Data
         {
             string strXPath = String.Format("//{0}", MONITORITEM);
 
-            string strProductCode = ELM.WebViewer.AppSettings.Value["ELMProductCode"];
+            string strProductCode = ELM.Common.Utils.AppSettings.Value["ELMProductCode"];
             string strProductOnly = "";
 
             if (strProductCode.StartsWith("ELM"))
@@ -728,7 +728,7 @@ namespace ELM.WebViewer.Data
             {
                 if (s_sReportDefinitionsFolder == null)
                 {
-                    s_sReportDefinitionsFolder = Global.ApplicationPath + ELM.WebViewer.AppSettings.Value["ELMReportDefinitionsPath"];
+                    s_sReportDefinitionsFolder = Global.ApplicationPath + ELM.Common.Utils.AppSettings.Value["ELMReportDefinitionsPath"];
                     if (!s_sReportDefinitionsFolder.EndsWith("\\"))
                     {
                         s_sReportDefinitionsFolder += "\\";

@@ -10,7 +10,8 @@ namespace ELM.WebViewer.Data
 		SemiMonthly,
 		Quarterly,
 		SemiAnnually,
-		Annually
+		Annually,
+		Hourly
 	}
 	
 	public enum enumDeliveryType : uint

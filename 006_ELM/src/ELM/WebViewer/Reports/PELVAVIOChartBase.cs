@@ -191,7 +191,7 @@ namespace ELM.WebViewer.Reports
 				if (m_objChart.PrimaryLegend.Visible)
 				{
 					m_objChart.PrimaryLegend.DockPosition = LegendPosition;
-                    m_objChart.PrimaryLegend.Border = Valdezo.Glib.Styles.LegendBorder.Full;
+                    m_objChart.PrimaryLegend.Border = Valdezo.Glib.Styles.LegendBorder.External;
 					m_objChart.PrimaryLegend.BackgroundObject.BorderObject.BorderWidth = 1;
 
 					if ((m_objChart.PrimaryLegend.DockPosition == Position.Left) || (m_objChart.PrimaryLegend.DockPosition == Position.Right))

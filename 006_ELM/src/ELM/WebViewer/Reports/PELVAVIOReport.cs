@@ -12,7 +12,6 @@ using System.Collections;
 using System.Collections.Specialized;
 using System.IO;
 using System.Runtime.InteropServices;
-using ELM.Common;
 using ELM.Resources;
 using ELM.WebViewer.Data;
 using ELM.WebViewer.Utilities;

@@ -3,6 +3,7 @@ using System.Data.Common;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
+using AppSettings = ELM.Common.Utils.AppSettings;
 
 namespace ELM.WebViewer.Reports {
 	/// <summary>

@@ -9,6 +9,8 @@ using ELM.WebViewer;
 using ELM.WebViewer.Utilities;
 using ELM.WebViewer.WebControls;
 using ELM.WebViewer.Data;
+using AppSettings = ELM.Common.Utils.AppSettings;
+using ELM.Resources;
 
 namespace ELM.WebViewer.Reports
 {

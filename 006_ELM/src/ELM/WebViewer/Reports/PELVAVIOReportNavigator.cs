@@ -11,6 +11,7 @@ using ELM.WebViewer;
 using ELM.WebViewer.Utilities;
 using ELM.WebViewer.WebControls;
 using ELM.WebViewer.Data;
+using AppSettings = ELM.Common.Utils.AppSettings;
 
 
 

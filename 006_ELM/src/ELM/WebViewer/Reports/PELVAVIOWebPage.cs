@@ -79,14 +79,14 @@ namespace ELM.WebViewer.Reports
 
 
 			// Get the timeFormat and dateFormat if they exist and set it to the thread wide culture.
-			string timeFormat = ELM.WebViewer.AppSettings.Value[ "timeFormat" ];
+			string timeFormat = ELM.Common.Utils.AppSettings.Value[ "timeFormat" ];
             if (timeFormat != null && timeFormat != string.Empty)
             {
                 ci.DateTimeFormat.ShortTimePattern = timeFormat;
                 ci.DateTimeFormat.LongTimePattern = timeFormat;
             }
 
-            string dateFormat = ELM.WebViewer.AppSettings.Value["dateFormat"];
+            string dateFormat = ELM.Common.Utils.AppSettings.Value["dateFormat"];
             if (dateFormat != null && dateFormat != string.Empty)
             {
                 ci.DateTimeFormat.ShortDatePattern = dateFormat;

@@ -5,12 +5,13 @@ using System.IO;
 using System.Text;
 using System.Threading;
 using System.Web;
-using MHTML;
+using ELM.Common.MHTML;
 using TNTCMNLib;
 using CalbeNia.ELM;
 using ELM.Common;
 using ELM.Resources;
 using ELM.WebViewer.Data;
+using AppSettings = ELM.Common.Utils.AppSettings;
 
 namespace ELM.WebViewer.Reports
 {
@@ -413,6 +414,12 @@ namespace ELM.WebViewer.Reports
               sjd.FrequencyDate = sjd.FrequencyDate.AddYears(1);
               break;
 
+            case enumFreqType.Hourly:
+              sjd.FrequencyTime = sjd.FrequencyTime.AddHours(1);
+              if (sjd.FrequencyTime.Hour == 0)
+                sjd.FrequencyDate = sjd.FrequencyDate.AddDays(1);
+              break;
+
             default:
               throw new InvalidOperationException(LocalizedString.FormatMessage("IDS_ERROR_INVALID_FREQUENCY", sjd.Frequency));
           }
@@ -460,6 +467,11 @@ namespace ELM.WebViewer.Reports
 
             case enumFreqType.Annually:
               sjd.FrequencyDate = DateTime.Today.AddYears(1);
+              break;
+
+            case enumFreqType.Hourly:
+              sjd.FrequencyDate = DateTime.Now.AddHours(1);
+              sjd.FrequencyTime = DateTime.Now.AddHours(1);
               break;
 
             default:

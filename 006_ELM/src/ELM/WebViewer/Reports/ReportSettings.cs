@@ -6,9 +6,9 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Xml;
 using ELM.WebViewer.Data;
-using ELM.WebViewer.LayoutControls;
 using ELM.WebViewer.Utilities;
 using ELM.WebViewer.WebControls;
+using ButtonType = ELM.WebViewer.WebControls.ButtonType;
 
 using Valdezo.Charts;
 

@@ -1,6 +1,5 @@
 using System;
 using ELM.Resources;
-using ELM.WebViewer.Controls;
 using ELM.WebViewer.WebControls;
 using ELM.WebViewer.Data;
 

@@ -7,6 +7,7 @@ using System.Xml;
 using ELM.WebViewer.Data;
 using ELM.WebViewer.WebControls;
 using ELM.Resources;
+using AppSettings = ELM.Common.Utils.AppSettings;
 
 namespace ELM.WebViewer.Reports
 {

@@ -15,6 +15,7 @@ using System.Security.Policy;
 using ELM.Common;
 using ELM.WebViewer.Data;
 using ELM.WebViewer.Reports;
+using AppSettings = ELM.Common.Utils.AppSettings;
 
 namespace ELM.WebViewer.UnitTests
 {

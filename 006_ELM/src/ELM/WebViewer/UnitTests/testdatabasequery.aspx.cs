@@ -281,7 +281,7 @@ namespace ELM.WebViewer.UnitTests
 						{
 						this.Controls.Add(new LiteralControl(String.Format("</td></tr><tr><td colspan=2>") ));
 						this.DateChooser.ID = "DateChooser";
-						this.DateChooser.Value = Database.PELVAVIODateRange.ThisWeek;
+						this.DateChooser.Value = Common.Database.PELVAVIODateRange.ThisWeek;
                         this.DateChooser.Attributes["style"] = "font-size:8pt;margin-left=3px;";
 						this.DateChooser.ListboxControl.SelectedIndexChanged += new EventHandler(DateChooser_SelectedIndexChanged);
 						this.DateChooser.ListboxControl.AutoPostBack = true;
@@ -449,7 +449,7 @@ namespace ELM.WebViewer.UnitTests
 			string		sQuery;		
 			string		sDate = "";
 
-			Query.ParseDateFormat(Database.PELVAVIODateRange.LastWeek);
+			Query.ParseDateFormat(Common.Database.PELVAVIODateRange.LastWeek);
 			sDate	= Global.FormattedDateTimeforDatabase(this.DateChooser.StartDate);
 			Query.ReplaceInQuery("@PELVAVIOStartRange", sDate);
 			sDate	= Global.FormattedDateTimeforDatabase(this.DateChooser.EndDate);

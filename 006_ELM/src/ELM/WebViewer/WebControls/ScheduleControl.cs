@@ -118,7 +118,7 @@ namespace ELM.WebViewer.WebControls {
                         }
 
                         string sResult, sResultTooltip;
-                        if (descr.FrequencyCompleted && descr.Frequency == FrequencyType.Weekly) {
+                        if (descr.FrequencyCompleted && descr.Frequency == enumFreqType.Weekly) {
                             sResult = LocalizedString.GetLocalizedStringByID("IDS_COMPLETED");
                             sResultTooltip = LocalizedString.GetLocalizedStringByID("IDS_COMPLETED_TOOLTIP");
                         }

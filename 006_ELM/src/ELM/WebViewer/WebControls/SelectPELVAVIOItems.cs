@@ -8,7 +8,6 @@ using System.Web.UI.HtmlControls;
 using System.Xml;
 using ELM.WebViewer.Data;
 using ELM.WebViewer.Reports;
-using ELM.WebViewer.LayoutControls;
 using TNTWZLib;
 
 

@@ -6,15 +6,14 @@
 using System;
 using System.Xml;
 
-using Valdezo.Text;
 using Valdezo.Glib.Axis;
 
-using IXLENO.Common;
-using IXLENO.Common.Database;
-using IXLENO.WebViewer.Reports;
+using ELM.Common;
+using ELM.Common.Database;
+using ELM.WebViewer.Reports;
 
 
-namespace IXLENO.WebViewer.Data
+namespace ELM.WebViewer.Data
 {
 	public class BarChartXml:PELVAVIOChartBase
 	{
@@ -65,12 +64,12 @@ namespace IXLENO.WebViewer.Data
 			try
 			{
 				base.CreateChildControls();
-				// A vertical setting selects ChartTypes.Bar, and anything else selects
-				// ChartTypes.BarVert.
+				// A vertical setting selects ChartTypes.VerticalBar, and anything else selects
+				// ChartTypes.HorizontalBar.
 				if(this.IsVerticalChart)
-                    m_objChart.Chart = Valdezo.ChartTypes.Bar;
+                    m_objChart.Chart = Valdezo.ChartTypes.VerticalBar;
 				else
-                    m_objChart.Chart = Valdezo.ChartTypes.BarVert;
+                    m_objChart.Chart = Valdezo.ChartTypes.HorizontalBar;
 
 				m_objChart.ChartStyle.BarProperties.Cylinder = this.Cylinder;
 				m_objChart.ChartStyle.BarProperties.Stacked = this.Stacked;

@@ -7,11 +7,11 @@ using System.Xml;
 
 using Valdezo.Charts.Pie;
 
-using IXLENO.Common;
-using IXLENO.Common.Database;
-using IXLENO.WebViewer.Reports;
+using ELM.Common;
+using ELM.Common.Database;
+using ELM.WebViewer.Reports;
 
-namespace IXLENO.WebViewer.Data
+namespace ELM.WebViewer.Data
 {
 	public class DoughnutChartXml:PELVAVIOChartBase
 	{

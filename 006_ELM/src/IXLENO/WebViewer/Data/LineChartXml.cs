@@ -7,17 +7,16 @@
 using System;
 using System.Xml;
 
-using Valdezo.Text;
 using Valdezo.Charts.Pie;
 
-using IXLENO.Common;
-using IXLENO.Common.Database;
-using IXLENO.WebViewer.Reports;
+using ELM.Common;
+using ELM.Common.Database;
+using ELM.WebViewer.Reports;
 using Valdezo.Charts.Line;
 using System.Drawing.Drawing2D;
 
 
-namespace IXLENO.WebViewer.Data
+namespace ELM.WebViewer.Data
 {
 	public class LineChartXml : PELVAVIOChartBase
 	{
@@ -33,29 +32,29 @@ namespace IXLENO.WebViewer.Data
 		{
 			get 
 			{
-				LineSeriesType lineType = LineSeriesType.Plain;
+				LineSeriesType lineType = LineSeriesType.Line;
 				try 
 				{
 					string sValue = XmlHelper.AttributeValue(m_objXMLNode,"lineseriesstyle","Curved");
 					switch(sValue.ToLower()) 
 					{
 						case "plain":
-							lineType = LineSeriesType.Plain;
+							lineType = LineSeriesType.Line;
 							break;
 						case "curved":
 							lineType = LineSeriesType.Curved;
 							break;
 						case "stepped":
-							lineType = LineSeriesType.Stepped;
+							lineType = LineSeriesType.StepLine;
 							break;
 						default:
-							lineType = LineSeriesType.Plain;
+							lineType = LineSeriesType.Line;
 							break;
 					}
 				} 
 				catch(System.SystemException)
 				{
-					lineType = LineSeriesType.Plain;
+					lineType = LineSeriesType.Line;
 				}
 				return lineType;
 			}

@@ -7,9 +7,9 @@
  */
 using System;
 
-using IXLENO.Common.Database;
+using ELM.Common.Database;
 
-namespace IXLENO.WebViewer.Reports
+namespace ELM.WebViewer.Reports
 {
 	public class PELVAVIODateRangeType
 	{

@@ -13,11 +13,11 @@ using System.Web.UI.WebControls;
 using System.Xml;
 using System.Collections;
 
-using IXLENO.Common;
-using IXLENO.Common.Database;
-using IXLENO.WebViewer.Data;
+using ELM.Common;
+using ELM.Common.Database;
+using ELM.WebViewer.Data;
 
-namespace IXLENO.WebViewer.Reports
+namespace ELM.WebViewer.Reports
 {
 	public class PELVAVIOReportChapter : WebControl
 	{

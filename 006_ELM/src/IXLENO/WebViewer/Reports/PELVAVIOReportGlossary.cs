@@ -7,10 +7,11 @@ using System.Web.UI.WebControls;
 using System.Drawing;
 using System.Xml;
 
-using IXLENO.Resources;
-using IXLENO.WebViewer.Data;
+using ELM.Resources;
+using ELM.WebViewer.Data;
+using AppSettings = ELM.Common.Utils.AppSettings;
 
-namespace IXLENO.WebViewer.Reports
+namespace ELM.WebViewer.Reports
 {
 	public class PELVAVIOReportGlossary : WebControl
 	{

@@ -9,11 +9,10 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
-using IXLENO.WebViewer.Reports;
-using IXLENO.WebViewer.Data;
-using IXLENO.WebViewer.WebControls;
+using ELM.WebViewer.Data;
+using ELM.WebViewer.WebControls;
 
-namespace IXLENO.WebViewer.Reports
+namespace ELM.WebViewer.Reports
 {
 	public class ScheduleWizardWelcome : PELVAVIOWizardControl
 	{

@@ -8,10 +8,10 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
-using IXLENO.WebViewer.Reports;
-using IXLENO.Common.Database;
+using ELM.WebViewer.Reports;
+using ELM.Common.Database;
 
-namespace IXLENO.WebViewer.WebControls
+namespace ELM.WebViewer.WebControls
 {
 	public class DateChooser : UserControl
 	{

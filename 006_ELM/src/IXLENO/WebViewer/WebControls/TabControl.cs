@@ -11,7 +11,7 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 
 
-namespace IXLENO.WebViewer.WebControls
+namespace ELM.WebViewer.WebControls
 {
 	public class TabControl : UserControl
 	{

@@ -54,7 +54,7 @@ namespace Valdezo.Glib.Axis.Label {
                     }
                     
 
-                    if (style.AxisType == AxisTypes.HorizontalAxis) {
+                    if (style.AxisType == AxisTypes.Horizontal) {
                         position.X += incre;
                     } else {
                         position.Y += incre;

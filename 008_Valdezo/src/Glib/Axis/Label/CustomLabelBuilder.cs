@@ -50,7 +50,7 @@ namespace Valdezo.Glib.Axis.Label
 						// Only the coordinate along the axis changes; the other one keeps the data
 						// bound's left or top, and PointF is a struct, so each Add receives its
 						// own copy.
-						if( style.AxisType == DataElementType.XAxis )								
+						if( style.AxisType == AxisTypes.Horizontal )								
 							point.X = (float)dataValue;
 						else
 							point.Y = (float)dataValue;
@@ -82,7 +82,7 @@ namespace Valdezo.Glib.Axis.Label
 				float pos = 0;				
 				PointF point = PointF.Empty ;
 
-				if( style.AxisType == DataElementType.XAxis )								
+				if( style.AxisType == AxisTypes.Horizontal )								
 					pos = point.X;
 				else
 					pos = point.Y;
@@ -104,7 +104,7 @@ namespace Valdezo.Glib.Axis.Label
 					{						
 						// Position is (pos + value) * Scale / xUnitScale; for example, value 4
 						// with Scale 10 and xUnitScale 2 gives 20.
-						if( style.AxisType == DataElementType.XAxis )								
+						if( style.AxisType == AxisTypes.Horizontal )								
 							point.X = (float)(pos + dataValue) * _factor;
 						else
 							point.Y = (float)(pos + dataValue) * _factor;

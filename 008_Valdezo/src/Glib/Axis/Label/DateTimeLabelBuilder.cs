@@ -107,14 +107,14 @@ namespace Valdezo.Glib.Axis.Label
 					tmpStart += scale;
 					if (xUnitScale == 0.0)
 					{
-						if (style.AxisType == AxisType.X)
+						if (style.AxisType == AxisTypes.Horizontal)
 							location.X += (float)scale;
 						else
 							location.Y += (float)scale;
 					}
 					else
 					{
-						if (style.AxisType == AxisType.X)
+						if (style.AxisType == AxisTypes.Horizontal)
 							location.X += (float)(scale / xUnitScale);
 						else
 							location.Y += (float)(scale / xUnitScale);

@@ -6,6 +6,6 @@ namespace Valdezo.Glib.Axis.Label
     public enum FormatType
     {
         None, ShortDate, LongDate, ShortTime, LongTime, LongDateShortTime, LongDateLongTime, MonthDay, YearMonth, Currency,
-        Decimal, Scientific, Fixed_Point, Number, Roundtrip, Percent, General, Custom
+        Decimal, Scientific, Fixed_Point, Number, Roundtrip, Percent, General, Custom, Object
     }
 }

@@ -64,7 +64,7 @@ namespace Valdezo.Glib.Axis.Label
 				MDebug.Log(" (NumbericLabelBuilder) Two Side");
 				//Positive Space
 				
-				if (style.AxisType == AxisTypes.X)
+				if (style.AxisType == AxisTypes.Horizontal)
 				{
 					startPoint = new PointF(0, dataBound.Top);
 				}
@@ -77,7 +77,7 @@ namespace Valdezo.Glib.Axis.Label
 				{
 					axisLabel.Add(new NumberItem(startPoint, index));
 					
-					if (style.AxisType == AxisTypes.X)
+					if (style.AxisType == AxisTypes.Horizontal)
 					{
 						startPoint.X += (float)scale;
 					}
@@ -88,7 +88,7 @@ namespace Valdezo.Glib.Axis.Label
 				}
 
 				//Negative Space.
-				if (style.AxisType == AxisTypes.X)
+				if (style.AxisType == AxisTypes.Horizontal)
 					startPoint = new PointF(-(float)scale, dataBound.Top);
 				else
 					startPoint = new PointF(dataBound.Left, -(float)scale);
@@ -97,7 +97,7 @@ namespace Valdezo.Glib.Axis.Label
 				{
 					axisLabel.Add(new NumberItem(startPoint, index));
 					
-					if (style.AxisType == AxisTypes.X)
+					if (style.AxisType == AxisTypes.Horizontal)
 					{
 						startPoint.X -= (float)scale;
 					}
@@ -117,7 +117,7 @@ namespace Valdezo.Glib.Axis.Label
 			{
 				MDebug.Log(" (NumbericLabelBuilder) Positive one side");
 				//Positive Space only!
-				if (style.AxisType == AxisTypes.X)
+				if (style.AxisType == AxisTypes.Horizontal)
 				{
 					startPoint = new PointF( (float)startValue, dataBound.Top);
 				}
@@ -130,7 +130,7 @@ namespace Valdezo.Glib.Axis.Label
 				{
 					axisLabel.Add(new NumberItem(startPoint, index));
 					
-					if (style.AxisType == AxisTypes.X)
+					if (style.AxisType == AxisTypes.Horizontal)
 					{
 						startPoint.X += (float)scale;
 					}
@@ -145,7 +145,7 @@ namespace Valdezo.Glib.Axis.Label
 
 			MDebug.Log(" (NumbericLabelBuilder) Negative one side");
 			//Negative Space only! 
-			if (style.AxisType == AxisTypes.X)
+			if (style.AxisType == AxisTypes.Horizontal)
 			{
 				startPoint = new PointF(-(float)scale, dataBound.Top);
 			}
@@ -158,7 +158,7 @@ namespace Valdezo.Glib.Axis.Label
 			{
 				axisLabel.Add(new NumberItem(startPoint, index));
 				
-				if (style.AxisType == AxisTypes.X)
+				if (style.AxisType == AxisTypes.Horizontal)
 				{
 					startPoint.X -= (float)scale;
 				}
@@ -195,7 +195,7 @@ namespace Valdezo.Glib.Axis.Label
 				for(index = startValue; index <= stopValue ; index += scale)
 				{
 					axisLabel.Add(new NumberItem(startPoint, index));
-					if (style.AxisType == AxisTypes.X)
+					if (style.AxisType == AxisTypes.Horizontal)
 					{
 						startPoint.X += (float)(scale/xScale);
 					}

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.Windows.Forms;
 
-using Valdezo.Glib.CustomControl;
 
 namespace Valdezo.Glib.Container.Layout
 {

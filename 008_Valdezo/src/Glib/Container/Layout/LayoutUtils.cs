@@ -4,7 +4,6 @@ using System.Drawing;
 using System.ComponentModel;
 using Valdezo.Glib.Axis;
 using Valdezo.Glib.Axis.Label;
-using Valdezo.Glib.Element;
 using Valdezo.Glib.Container;
 
 namespace Valdezo.Glib.Container.Layout {
@@ -86,7 +85,7 @@ namespace Valdezo.Glib.Container.Layout {
                                                              fullBound.Bottom);
 
             if (control is AdditionalAxis) {
-                if (((AdditionalAxis)control).AxisType == AxisTypes.HorizontalAxis) {
+                if (((AdditionalAxis)control).AxisType == AxisTypes.Horizontal) {
                     ((AdditionalAxis)control).Bound = RectangleF.Intersect(((AdditionalAxis)control).Bound,
                                                                            horizontalBound);
 
@@ -98,7 +97,7 @@ namespace Valdezo.Glib.Container.Layout {
             } else if (control is XYAxis ||
                        control is Axis.Axis) {
 
-                if (((Axis.Axis)control).Style.AxisType == AxisTypes.HorizontalAxis) {
+                if (((Axis.Axis)control).Style.AxisType == AxisTypes.Horizontal) {
                     ((Axis.Axis)control).Bound = RectangleF.Intersect(((Axis.Axis)control).Bound,
                                                                       horizontalBound);
                 } else {

@@ -7,8 +7,6 @@ using System.Collections;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
-using Valdezo.WebForms.Design;
-using Valdezo.ClickHandling;
 using Valdezo.Utils;
 
 namespace Valdezo.Glib.Container.Layout

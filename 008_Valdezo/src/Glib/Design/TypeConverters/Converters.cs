@@ -10,7 +10,6 @@ using System.Drawing;
 using Valdezo.Elements;
 using Valdezo.Elements.Markers;
 using Valdezo.Glib.Styles;
-using Valdezo.Utils.Resources;
 
 namespace Valdezo.Glib.Design.TypeConverters
 {

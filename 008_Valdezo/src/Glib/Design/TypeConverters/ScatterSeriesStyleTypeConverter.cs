@@ -4,7 +4,6 @@ using System.Reflection;
 using System.ComponentModel.Design.Serialization;
 using System.Globalization;
 using Valdezo.Glib.Drawing;
-using Valdezo.Glib.Drawing.Texts;
 
 namespace Valdezo.Glib.Design.TypeConverters
 {

@@ -6,7 +6,6 @@ using System.Collections;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using Valdezo.Utils.Debug;
-using Valdezo.Glib.Utils;
 
 namespace Valdezo.Glib.Design.UIEditors
 {

@@ -5,7 +5,6 @@ using System.Windows.Forms.Design;
 using System.Windows.Forms;
 using System.Drawing.Design;
 using Valdezo.Glib.Drawing;
-using Valdezo.Glib.Drawing.Texts;
 
 namespace Valdezo.Glib.Design.UIEditors
 {

@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using System.Drawing.Design;
 using Valdezo.Glib.Drawing;
 using Valdezo.Glib.Drawing.Drawing3D;
-using Valdezo.Glib.Drawing.Texts;
 
 namespace Valdezo.Glib.Design.UIEditors
 {

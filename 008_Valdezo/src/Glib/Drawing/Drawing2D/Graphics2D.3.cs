@@ -2,9 +2,6 @@ using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Runtime;
-using Valdezo.Glib.Drawing.Text;
-using Valdezo.Glib.Drawing.Design;
-using Valdezo.Glib.Drawing.Design.Unit;
 using Valdezo.Glib.Drawing;
 using Valdezo.Elements.Background;
 
@@ -14,7 +11,7 @@ namespace Valdezo.Glib.Drawing.Drawing2D
 	/// <summary>
 	/// Provides class for drawing 2d plot on Graphics object.
 	/// </summary>
-	public partial class Graphics2D : Valdezo.Glib.Drawing.Drawing2D.Plot, IDisposable
+	public partial class Graphics2D : Valdezo.Glib.Drawing.Plot, IDisposable
 	{
         /// <summary>
         /// Draw two side wall with out-line permission according to the perspective 

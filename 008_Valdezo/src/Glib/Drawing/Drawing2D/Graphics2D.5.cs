@@ -5,7 +5,7 @@ using Valdezo.Elements.Background;
 
 namespace Valdezo.Glib.Drawing.Drawing2D
 {
-	public partial class Graphics2D : Valdezo.Core.Plot, IDisposable
+	public partial class Graphics2D : Valdezo.Glib.Drawing.Plot, IDisposable
 	{
 		#region DrawPerspective.cs
 

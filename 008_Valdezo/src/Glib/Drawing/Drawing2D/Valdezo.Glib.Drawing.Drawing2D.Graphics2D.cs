@@ -4,8 +4,6 @@ namespace Valdezo.Glib.Drawing.Drawing2D
     using System.Drawing;
     using System.Drawing.Drawing2D;
     using Valdezo.Elements.Background;
-    using Valdezo.Elements.Border;
-    using Valdezo.Glib.Collections;
 
 
     public partial class Graphics2D : Plot, IDisposable

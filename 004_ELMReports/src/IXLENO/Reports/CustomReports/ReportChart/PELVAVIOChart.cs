@@ -9,9 +9,9 @@ using Valdezo.Glib.Container.Layout;
 using System.Xml.Serialization;
 using System.Xml;
 using System.Drawing.Imaging;
-using IXLENO.Common.Database;
+using ELM.Common.Database;
 
-namespace IXLENO.Reports.CustomReports.ReportChart
+namespace ELM.Reports.CustomReports.ReportChart
 {
 	///	<summary>
 	///	Serializable wrapper around the Valdezo web chart component.
@@ -398,20 +398,20 @@ namespace IXLENO.Reports.CustomReports.ReportChart
 		}
 		public void CustomizeChartAppearance()
 		{
-			if (IXLENO.Common.Utils.AppSettings.GetStringNodeValue("Chart.Customize","true").ToLower() == "true")
+			if (ELM.Common.Utils.AppSettings.GetStringNodeValue("Chart.Customize","true").ToLower() == "true")
 			{
-				ValdezoChart.View = (ChartViews)IXLENO.Common.Utils.AppSettings.GetEnumNodeValue(typeof(ChartViews),"Chart.View",ChartViews.Dimensional);
-				ValdezoChart.ChartStyle.BarProperties.Cylinder = IXLENO.Common.Utils.AppSettings.GetBoolNodeValue("ShowChartAsCylinder", true);
+				ValdezoChart.View = (ChartViews)ELM.Common.Utils.AppSettings.GetEnumNodeValue(typeof(ChartViews),"Chart.View",ChartViews.Dimensional);
+				ValdezoChart.ChartStyle.BarProperties.Cylinder = ELM.Common.Utils.AppSettings.GetBoolNodeValue("ShowChartAsCylinder", true);
 
-				ValdezoChart.PrimaryLegend.Border = (Valdezo.Glib.Styles.LegendBorder)IXLENO.Common.Utils.AppSettings.GetEnumNodeValue(typeof(Valdezo.Glib.Styles.LegendBorder),"Chart.PrimaryLegend.Border",default(Valdezo.Glib.Styles.LegendBorder));
-				ValdezoChart.InnerChartBackground.FillObjectWeb.BackColor = Color.FromName(IXLENO.Common.Utils.AppSettings.GetStringNodeValue("Chart.InnerChart.BackGroundColor","GhostWhite"));
-				ValdezoChart.InnerChartBackground.FillObjectWeb.ForeColor = Color.FromName(IXLENO.Common.Utils.AppSettings.GetStringNodeValue("Chart.InnerChart.ForeColor","LightGrey"));
+				ValdezoChart.PrimaryLegend.Border = (Valdezo.Glib.Styles.LegendBorder)ELM.Common.Utils.AppSettings.GetEnumNodeValue(typeof(Valdezo.Glib.Styles.LegendBorder),"Chart.PrimaryLegend.Border",default(Valdezo.Glib.Styles.LegendBorder));
+				ValdezoChart.InnerChartBackground.FillObjectWeb.BackColor = Color.FromName(ELM.Common.Utils.AppSettings.GetStringNodeValue("Chart.InnerChart.BackGroundColor","GhostWhite"));
+				ValdezoChart.InnerChartBackground.FillObjectWeb.ForeColor = Color.FromName(ELM.Common.Utils.AppSettings.GetStringNodeValue("Chart.InnerChart.ForeColor","LightGrey"));
 				ValdezoChart.YAxis.AlternateColor= Color.LightGray;
-				ValdezoChart.Palette = (Valdezo.Glib.Styles.Palette)IXLENO.Common.Utils.AppSettings.GetEnumNodeValue(typeof(Valdezo.Glib.Styles.Palette),"Chart.PaletteType",default(Valdezo.Glib.Styles.Palette));
+				ValdezoChart.Palette = (Valdezo.Glib.Styles.Palette)ELM.Common.Utils.AppSettings.GetEnumNodeValue(typeof(Valdezo.Glib.Styles.Palette),"Chart.PaletteType",default(Valdezo.Glib.Styles.Palette));
 
 				if (ValdezoChart.Palette == Valdezo.Glib.Styles.Palette.Custom)
 				{
-					string sColorList = IXLENO.Common.Utils.AppSettings.GetStringNodeValue("Chart.CustomPaletteColors","Green, Blue, Purple, Red");
+					string sColorList = ELM.Common.Utils.AppSettings.GetStringNodeValue("Chart.CustomPaletteColors","Green, Blue, Purple, Red");
 					string[] sColorArray = sColorList.Split(',');
 					ValdezoChart.SeriesCustomPalette.Clear();
 					foreach( string s in sColorArray)
@@ -580,7 +580,7 @@ namespace IXLENO.Reports.CustomReports.ReportChart
 					adsChartSource = new Valdezo.Data.DataSet.AutoDataSet(this.PELVAVIODataSet.DataSet);
 			
 					ValdezoChart.BindDataAndListenForErrors(adsChartSource.GetValdezoDataSet());
-                    if (this.PELVAVIODataSet.DataSet.Tables[0].Rows.Count > IXLENO.Common.Utils.AppSettings.GetIntNodeValue("Chart.MaxXAxisUnitCount", 1))
+                    if (this.PELVAVIODataSet.DataSet.Tables[0].Rows.Count > ELM.Common.Utils.AppSettings.GetIntNodeValue("Chart.MaxXAxisUnitCount", 1))
                     {
                         SetAxesStepScale(this.PELVAVIODataSet.DataSet);
                     }

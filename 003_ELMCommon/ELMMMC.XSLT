@@ -1,0 +1,1 @@
+ELMMMC.xslt

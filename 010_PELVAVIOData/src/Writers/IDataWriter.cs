@@ -1,0 +1,6 @@
+namespace PELVAVIO.Data
+{
+  public interface IDataWriter : IDataProcess
+  {
+  }
+}

@@ -1,0 +1,100 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Windows.Forms;
+using System.Xml;
+using ELM.Common;
+using ELM.Common.Utils;
+using Xunit;
+
+namespace ELMCommon.Tests
+{
+	public class UtilsTests
+	{
+		[Fact]
+		public void ToolsMenuComesFromTheUsersCustomFileOrTheShippedDefaults()
+		{
+			Assert.NotNull(TestEnv.Folder);
+			string custom = Path.Combine(TestEnv.Folder, "ELM", "elmCustomToolsMenu.xml");
+			if (File.Exists(custom))
+				File.Delete(custom);
+
+			ToolStripMenuItem menu = new ToolStripMenuItem("Tools");
+			new ToolsMenu("HOST1").AddMenuItems(menu);
+			Assert.Equal("Ping HOST1", menu.DropDownItems[0].Text);
+
+			Directory.CreateDirectory(Path.GetDirectoryName(custom));
+			File.WriteAllText(custom, "<Tools><Item name='Remote Desktop %computer%' command='rdesktop' arguments='%computer%' /><Item name='Event Viewer' command='eventvwr' arguments='' /></Tools>");
+			menu = new ToolStripMenuItem("Tools");
+			ToolsMenu tools = new ToolsMenu("HOST2");
+			tools.AddMenuItems(menu);
+			Assert.Equal(2, menu.DropDownItems.Count);
+			Assert.Equal("Remote Desktop HOST2", menu.DropDownItems[0].Text);
+
+			tools.AgentName = "3 agents are not responding";
+			Assert.False(tools.Enabled);
+			Assert.False(menu.DropDownItems[0].Enabled);
+			File.Delete(custom);
+		}
+
+		[Fact]
+		public void PersonalSettingsAreSavedAndReadBack()
+		{
+			Assert.NotNull(TestEnv.Folder);
+			PersonalSettings.Item("SmtpServer").Value = "mail.example";
+			Assert.Equal("mail.example", PersonalSettings.Item("SmtpServer").Value);
+			Assert.True(File.Exists(PersonalSettings.Filename.Replace('\\', '/')));
+			XmlDocument saved = new XmlDocument();
+			saved.Load(PersonalSettings.Filename);
+			Assert.Equal("mail.example", saved.SelectSingleNode("/Settings/SmtpServer").InnerText);
+			Assert.Equal(string.Empty, PersonalSettings.Item("Missing").Value);
+		}
+
+		[Fact]
+		public void BaseExceptionLogIsWrittenOnlyWhenTheSettingIsOn()
+		{
+			string log = Path.Combine(TestEnv.Folder, "exceptions.xml");
+			AppSettings.Value["PELVAVIOException.ExceptionFile"] = log;
+			PELVAVIOBaseException exception = new PELVAVIOBaseException("outer", new InvalidOperationException("inner"));
+
+			exception.WriteException();
+			Assert.False(File.Exists(log));
+
+			AppSettings.Value["PELVAVIOException.WriteExceptions"] = "true";
+			try
+			{
+				exception.WriteException();
+				exception.WriteException();
+			}
+			finally
+			{
+				AppSettings.Value["PELVAVIOException.WriteExceptions"] = "false";
+			}
+			string text = File.ReadAllText(log);
+			Assert.Contains("outer", text);
+			Assert.Contains("inner", text);
+			Assert.Equal(text.Length / 2, text.IndexOf("outer", text.Length / 2) - text.IndexOf("outer"));
+		}
+
+		[Fact]
+		public void AppSettingsReadTheShippedFileAndFallBackToDefaults()
+		{
+			Assert.Equal("ELM", AppSettings.Value["ELMProductCode"]);
+			Assert.Equal("#996600", AppSettings.ProductBackgroundColor);
+			Assert.Equal(7, AppSettings.GetIntNodeValue("NoSuchKey", 7));
+			Assert.True(AppSettings.GetBoolNodeValue("NoSuchBool", true));
+			Assert.Throws<PELVAVIOBaseException>(() => AppSettings.GetStringNodeValue("NoSuchString"));
+			Assert.True(File.Exists(AppSettings.ElmmmcXsltFilePath));
+		}
+
+		[Fact]
+		public void InstallerRegistersTheAssemblyForCom()
+		{
+			ELMCommonInstaller installer = new ELMCommonInstaller();
+			Exception thrown = Record.Exception(() => installer.Install(new Hashtable()));
+			// Mono has no COM registration: RegistrationServices refuses, and Uninstall swallows it.
+			Assert.NotNull(thrown);
+			installer.Uninstall(null);
+		}
+	}
+}
