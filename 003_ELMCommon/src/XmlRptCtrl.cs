@@ -428,8 +428,7 @@ namespace ELM.Common
 			{
 				if (m_ITNTSession == null)
 			{
-				Type objType = Type.GetTypeFromProgID("TNTCMN.SessionConnect");
-				TNTCMNLib.SessionConnect session = (TNTCMNLib.SessionConnect) Activator.CreateInstance(objType);
+				TNTCMNLib.SessionConnect session = new TNTCMNLib.SessionConnect();
 					m_ITNTSession = (TNTCMNLib.ITNTSession3) ((TNTCMNLib.ITNTSessionConnect)session).get_Session(this.Server);
 			}
 				return m_ITNTSession;

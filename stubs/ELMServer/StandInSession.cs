@@ -19,6 +19,14 @@ namespace ELMServer
 				throw new COMException("The RPC server is unavailable.", unchecked((int)0x800706BA));
 			ItemIndex = StandInServer.Name;
 			Description = "ELM server stand-in";
+			try
+			{
+				StandInServer.SetRunning(true);
+			}
+			catch (Exception)
+			{
+				// the registry is not writable here: clients find no running server
+			}
 		}
 
 		public string ServerName
@@ -58,17 +66,17 @@ namespace ELMServer
 			get { return StandInServer.AgentCategories; }
 		}
 
-		public ITNTItemCollection AgentCollection
+		public TNTWZLib.ITNTItemCollection AgentCollection
 		{
 			get { return StandInServer.Agents; }
 		}
 
-		public ITNTItemCollection MonitorCollection
+		public TNTWZLib.ITNTItemCollection MonitorCollection
 		{
 			get { return StandInServer.Monitors; }
 		}
 
-		public ITNTItem AlertView
+		public TNTWZLib.ITNTItem AlertView
 		{
 			get { return StandInServer.AlertView; }
 		}
@@ -86,6 +94,23 @@ namespace ELMServer
 		public override void set_Properties(object PropertyId, object Value)
 		{
 			StandInServer.set_Properties(PropertyId, Value);
+		}
+
+		/// <summary>
+		/// Flag 17: the server as &lt;Item Name Index Type Registration&gt; holding an &lt;Item Type
+		/// Index Name Description/&gt; for each of its views.
+		/// </summary>
+		public override string get_XML(int Flags)
+		{
+			if (Flags != 17)
+				return base.get_XML(Flags);
+			System.Text.StringBuilder xml = new System.Text.StringBuilder();
+			xml.AppendFormat("<Item Name=\"{0}\" Index=\"{1}\" Type=\"{2}\" Registration=\"{3}\">",
+				System.Security.SecurityElement.Escape(ItemName), ItemIndex, ItemType, StandInServer.Registration);
+			foreach (StandInView view in StandInServer.Views)
+				xml.AppendFormat("<Item Type=\"{0}\" Index=\"{1}\" Name=\"{2}\" Description=\"{3}\"/>",
+					view.ItemType, view.ItemIndex, System.Security.SecurityElement.Escape(view.ItemName), System.Security.SecurityElement.Escape(view.Description));
+			return xml.Append("</Item>").ToString();
 		}
 
 		public string GetHTML(string Page, string Parameters)
@@ -120,7 +145,7 @@ namespace ELMServer
 	{
 		public string LicenseExpires
 		{
-			get { return "Expired"; }
+			get { return StandInServer.Registration; }
 		}
 	}
 }

@@ -1,5 +1,7 @@
 // Stand-in for the ELM server's TNTCMN type library (TNTCMNLib): sessions, items and item
-// collections, encryption and XML parsing helpers. Only the members the ELM parts call.
+// collections, the Advisor's advise sink, report import. Only the members the ELM parts call.
+// The item interfaces of TNTWZLib and TNTAELib derive from these, and members answer the most
+// derived interface, so one stand-in object serves every library's view of an item.
 using System;
 using System.Collections;
 
@@ -19,6 +21,7 @@ namespace TNTCMNLib
 		int ItemType { get; }
 		string Description { get; set; }
 		int Enabled { get; set; }
+		/// <summary>A property by id (a PELVAVIOPropertyIdEnum member or its number) or by name.</summary>
 		object get_Properties(object PropertyId);
 		void set_Properties(object PropertyId, object Value);
 		string get_XML(int Flags);
@@ -26,21 +29,21 @@ namespace TNTCMNLib
 		void ReleaseWriteLock(object pLock);
 	}
 
-	/// <summary>A collection of server items, by name, index or position.</summary>
+	/// <summary>A collection of server items, by name, index or position; a missing one throws DISP_E_MEMBERNOTFOUND.</summary>
 	public interface ITNTItemCollection : ITNTItem, IEnumerable
 	{
 		int Count { get; }
 		[System.Runtime.CompilerServices.IndexerName("ItemAt")]
-		ITNTItem this[object Index] { get; }
-		ITNTItem get_Item(object Index);
-		ITNTItem Find(string Query);
-		ITNTItem get_Find(string Query);
+		TNTWZLib.ITNTItem this[object Index] { get; }
+		TNTWZLib.ITNTItem get_Item(object Index);
+		TNTWZLib.ITNTItem Find(string Query);
+		TNTWZLib.ITNTItem get_Find(string Query);
 		void AddXMLItems(string Xml);
 		void DeleteItem(object Item);
 	}
 
-	/// <summary>Categories of agents (each one an agent collection).</summary>
-	public interface PELVAVIOFavoritesCollection : ITNTItemCollection
+	/// <summary>The agent categories (each one an agent collection).</summary>
+	public interface PELVAVIOFavoritesCollection : TNTWZLib.ITNTItemCollection
 	{
 	}
 
@@ -49,14 +52,19 @@ namespace TNTCMNLib
 		void SendDesktopNotification(string sEventData, string sMessage);
 	}
 
+	public interface ITNTConfiguration
+	{
+		string LicenseExpires { get; }
+	}
+
 	public interface ITNTSession : ITNTItem
 	{
 		string ServerName { get; }
 		object Database { get; }
 		PELVAVIOFavoritesCollection AgentCategoryCollection { get; }
-		ITNTItemCollection AgentCollection { get; }
-		ITNTItemCollection MonitorCollection { get; }
-		ITNTItem AlertView { get; }
+		TNTWZLib.ITNTItemCollection AgentCollection { get; }
+		TNTWZLib.ITNTItemCollection MonitorCollection { get; }
+		TNTWZLib.ITNTItem AlertView { get; }
 		object Configuration { get; }
 		void connect(string ServerName);
 		void Disconnect();
@@ -76,13 +84,8 @@ namespace TNTCMNLib
 	{
 	}
 
-	public interface ITNTSession4 : ITNTSession3
+	public interface ITNTSession4 : ITNTSession3, TNTWZLib.ITNTSession3
 	{
-	}
-
-	public interface ITNTConfiguration
-	{
-		string LicenseExpires { get; }
 	}
 
 	public interface ITNTSessionConnect
@@ -90,7 +93,13 @@ namespace TNTCMNLib
 		object get_Session(string ServerName);
 	}
 
-	/// <summary>Connects to the stand-in server; it runs in this process.</summary>
+	/// <summary>Implemented by the report folder the console imports a report into.</summary>
+	public interface ITNTImportEditorReport
+	{
+		void ImportReportXml(ITNTSession4 iPELVAVIOSession4, string sReportXml);
+	}
+
+	/// <summary>Connects to the stand-in server; it runs in this process and serves this machine.</summary>
 	public class SessionConnect : ITNTSessionConnect
 	{
 		public object get_Session(string ServerName)

@@ -1093,9 +1093,9 @@ namespace ELM.Reports.CustomReports
                         // Try to load it....
                         oReportSection = ReportSection.FromXml(xnReportSection.OuterXml);
 
-                        if (oReportSection != null && oReportSection.Chart.ChartType == Valdezo.ChartTypes.chtDoughnut)
+                        if (oReportSection != null && oReportSection.Chart.ChartType == Valdezo.ChartTypes.Doughnut)
                         {
-                            oReportSection.Chart.ChartType = Valdezo.ChartTypes.chtVertBar;
+                            oReportSection.Chart.ChartType = Valdezo.ChartTypes.VerticalBar;
 
                             // Add this at the beginning of the Description
                             oReportSection.Description = "In ELM 6.7, Doughnut charts were removed. This section was auto-converted to a Vertical Bar chart.  " + oReportSection.Description;

@@ -1661,8 +1661,8 @@ namespace ELM.AdvisorClient
 						m_responses.Add(EventLogEntryType.FailureAudit, new PopupWindow());
 					}
 
-					m_advisorDataGrid.SetDataView("Notifications", m_dataViewNotifications);
 					m_dataViewNotifications.Table = m_notificationDataSet.DesktopNotifications;
+					m_advisorDataGrid.SetDataView("Notifications", m_dataViewNotifications);
 
 					// add localhost to list of servers if no servers exist
 					if(m_servers.Count == 0)
@@ -2767,13 +2767,13 @@ namespace ELM.AdvisorClient
             {
                 for (int i = m_dataViewConnectEvents.Count - 1; i >= 0; i--)
                 {
-                    m_notificationDataSet.ConnectEvents.Rows.RemoveAt(i);
+                    m_notificationDataSet.ConnectEvents.Rows.Remove(m_dataViewConnectEvents[i].Row);
                 }
                 return;
             }
 			for (int i = m_dataViewNotifications.Count - 1; i >= 0; i--)
 			{
-				m_notificationDataSet.DesktopNotifications.Rows.RemoveAt(i);
+				m_notificationDataSet.DesktopNotifications.Rows.Remove(m_dataViewNotifications[i].Row);
 			}
 			m_nUnreadCount = 0;
 			UpdateIcon();

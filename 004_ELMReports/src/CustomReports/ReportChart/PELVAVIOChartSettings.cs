@@ -96,13 +96,13 @@ namespace ELM.Reports.CustomReports.ReportChart
             switch (eType)
             {
                 case PELVAVIOChartType.VerticalBar:
-                    PELVAVIOChartUserControl.ChartType = ChartTypes.ctBarVerticalClustered;
+                    PELVAVIOChartUserControl.ChartType = ChartTypes.VerticalBar;
                     break;
                 case PELVAVIOChartType.HorizontalBar:
-                    PELVAVIOChartUserControl.ChartType = ChartTypes.ctBarHorizontalClustered;
+                    PELVAVIOChartUserControl.ChartType = ChartTypes.HorizontalBar;
                     break;
                 case PELVAVIOChartType.Line:
-                    PELVAVIOChartUserControl.ChartType = ChartTypes.ctLine;
+                    PELVAVIOChartUserControl.ChartType = ChartTypes.Line;
                     break;
             }
         }
@@ -352,33 +352,33 @@ namespace ELM.Reports.CustomReports.ReportChart
             switch (pos) 
             {
                 case PELVAVIOChartLegendPosition.Bottom:
-                    if (Chart.LegendPosition != Position.PositionBottom)
+                    if (Chart.LegendPosition != Position.Bottom)
                     {
-                        Chart.LegendPosition = Position.PositionBottom;
+                        Chart.LegendPosition = Position.Bottom;
                         Chart.LegendVisible = true;
                         bChanged = true;
                     }
                     break;
                 case PELVAVIOChartLegendPosition.Left:
-                    if (Chart.LegendPosition != Position.PositionLeft)
+                    if (Chart.LegendPosition != Position.Left)
                     {
-                        Chart.LegendPosition = Position.PositionLeft;
+                        Chart.LegendPosition = Position.Left;
                         Chart.LegendVisible = true;
                         bChanged = true;
                     }
                     break;
                 case PELVAVIOChartLegendPosition.Right:
-                    if (Chart.LegendPosition != Position.PositionRight)
+                    if (Chart.LegendPosition != Position.Right)
                     {
-                        Chart.LegendPosition = Position.PositionRight;
+                        Chart.LegendPosition = Position.Right;
                         Chart.LegendVisible = true;
                         bChanged = true;
                     }
                     break;
                 case PELVAVIOChartLegendPosition.Top:
-                    if (Chart.LegendPosition != Position.PositionTop)
+                    if (Chart.LegendPosition != Position.Top)
                     {
-                        Chart.LegendPosition = Position.PositionTop;
+                        Chart.LegendPosition = Position.Top;
                         Chart.LegendVisible = true;
                         bChanged = true;
                     }
@@ -667,9 +667,9 @@ namespace ELM.Reports.CustomReports.ReportChart
             // PELVAVIOChartUserControl
             // 
             this.PELVAVIOChartUserControl.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
-            this.PELVAVIOChartUserControl.Chart.ChartType = Valdezo.ChartTypes.ctBarVerticalClustered;
+            this.PELVAVIOChartUserControl.Chart.ChartType = Valdezo.ChartTypes.VerticalBar;
             this.PELVAVIOChartUserControl.Chart.Height = 248;
-            this.PELVAVIOChartUserControl.Chart.LegendPosition = Valdezo.Glib.Container.Layout.Position.PositionLeft;
+            this.PELVAVIOChartUserControl.Chart.LegendPosition = Valdezo.Glib.Container.Layout.Position.Left;
             this.PELVAVIOChartUserControl.Chart.LegendPositionValue = 2;
             this.PELVAVIOChartUserControl.Chart.LegendVisible = false;
             this.PELVAVIOChartUserControl.Chart.Width = 380;

@@ -345,7 +345,7 @@ namespace ELM.Reports.CustomReports.ReportGlossary
                 string sTemp = string.Empty;
                 if (bReturn)
                 {
-                    bReturn = PELVAVIOUtils.GetClipboardText(typeof(Entry), out sTemp);
+                    bReturn = PELVAVIOUtils.GetClipboardText(typeof(Glossary), out sTemp);
                 }
                 // Empty clipboard text is treated as nothing to paste and still returns true.
                 if (bReturn && sTemp != string.Empty)

@@ -486,7 +486,7 @@ namespace ELM.Reports.CustomReports.ReportSchedule
 				// Store the Defaults in the Registry
 				ELM.Common.Utils.PersonalSettings.Item("SMTPGateway").Value			= this.Definition.Delivery.EmailServer;
 
-				ELM.Common.Utils.PersonalSettings.Item("ScheduleDelivery").Value	= this.Definition.Delivery.ToString();
+				ELM.Common.Utils.PersonalSettings.Item("ScheduleDelivery").Value	= this.Definition.Delivery.DeliveryType.ToString();
 				ELM.Common.Utils.PersonalSettings.Item("ScheduleSendTo").Value		= this.Definition.Delivery.EmailSendTo;
 				ELM.Common.Utils.PersonalSettings.Item("ScheduleSendFrom").Value	= this.Definition.Delivery.EmailFrom;
 				ELM.Common.Utils.PersonalSettings.Item("ScheduleFrequency").Value	= this.Definition.Frequency.ToString();

@@ -130,7 +130,7 @@ namespace ELM.Reports.CustomReports.ReportSchedule
 
             psdRet.Filename = String.Format("{0}\\Reports\\ELM Editor Reports\\%ReportName%\\%Year%_%Month%_%Day% %Time%", sPath.Substring(0, nIdx));
 
-            if ( PersonalSettings.Item( CONST_ATTR_NAME_USE_SMTP_AUTHENTICATION).Value == "true")
+            if ( string.Equals(PersonalSettings.Item( CONST_ATTR_NAME_USE_SMTP_AUTHENTICATION).Value, "true", StringComparison.OrdinalIgnoreCase))
 				psdRet.UseSmtpAuthentication = true;
 
             psdRet.SmtpUsername = PersonalSettings.Item(CONST_ATTR_NAME_SMTP_USERNAME).Value;

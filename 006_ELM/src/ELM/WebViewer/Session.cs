@@ -42,7 +42,7 @@ namespace ELM.WebViewer
 
 				// Create
 				whileExecutingFunction = "NormalShutdown";	
-				System.Type theType = System.Type.GetTypeFromProgID("TNTCMN.SessionConnect");
+				System.Type theType = typeof(TNTCMNLib.SessionConnect);
 				pConnector = (TNTCMNLib.ITNTSessionConnect)System.Activator.CreateInstance(theType);
 
 				// QI
@@ -81,12 +81,12 @@ namespace ELM.WebViewer
 			{
 				AgentsCollection = m_ITNTSession3.AgentCategoryCollection;
 				if ( AgentsCollection != null )
-					System.Runtime.InteropServices.Marshal.ReleaseComObject( AgentsCollection );
+					if (System.Runtime.InteropServices.Marshal.IsComObject(AgentsCollection)) System.Runtime.InteropServices.Marshal.ReleaseComObject(AgentsCollection);
 			}
 			catch (Exception e)
 			{
 				m_ITNTSession3.Disconnect();
-				System.Runtime.InteropServices.Marshal.ReleaseComObject( m_ITNTSession3 );
+				if (System.Runtime.InteropServices.Marshal.IsComObject(m_ITNTSession3)) System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ITNTSession3);
 				throw new Exception(string.Format("Unable to connect to ELM Server on 'TNTSVR.SessionConnect' progid. {0}\n",whileExecutingFunction), e);
 			}
 		}
@@ -106,7 +106,7 @@ namespace ELM.WebViewer
                     m_ITNTSession3.Disconnect();
 
                 if (m_ITNTSession3 != null)
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ITNTSession3);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(m_ITNTSession3)) System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ITNTSession3);
                 m_ITNTSession3 = null;
 
                 if (DataManager != null)

@@ -14,7 +14,9 @@ namespace Valdezo.Glib.Axis
     /// </summary>
     public enum AxisLabelTypes
     {
-        NumericLabel, DateTimeLabel, ValueLabel, Value
+        NumericLabel, DateTimeLabel, ValueLabel,
+        // the category axis, whose values are indices: the scale keeps whole steps and pads one unit each side
+        Value = NumericLabel
     }
 
     [Serializable]
@@ -39,7 +41,9 @@ namespace Valdezo.Glib.Axis
     [Serializable]
     public enum AxisScaleTypes
     {
-        Auto, Percent, Unit, Log, Linear
+        Auto, Percent, Unit, Log,
+        // the automatic linear scale
+        Linear = Auto
     }
 
     [Serializable]

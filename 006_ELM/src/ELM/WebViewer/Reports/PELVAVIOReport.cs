@@ -672,7 +672,7 @@ public class PELVAVIOReport : WebControl, INamingContainer
                             finally
                             {
                                 if (pITNTPerformanceCounterCollection != null)
-                                    Marshal.ReleaseComObject(pITNTPerformanceCounterCollection);
+                                    if (Marshal.IsComObject(pITNTPerformanceCounterCollection)) Marshal.ReleaseComObject(pITNTPerformanceCounterCollection);
                             }
                         }
 
@@ -689,14 +689,14 @@ public class PELVAVIOReport : WebControl, INamingContainer
 				finally
 				{
 					if (pITNTItem != null) // release COM
-						Marshal.ReleaseComObject(pITNTItem);
+						if (Marshal.IsComObject(pITNTItem)) Marshal.ReleaseComObject(pITNTItem);
 				}
 			}
 		}
 		finally
 		{
 			if (pITNTItemCollectionMonitors != null)
-				Marshal.ReleaseComObject(pITNTItemCollectionMonitors);
+				if (Marshal.IsComObject(pITNTItemCollectionMonitors)) Marshal.ReleaseComObject(pITNTItemCollectionMonitors);
 		}
 	}
 
@@ -738,7 +738,7 @@ public class PELVAVIOReport : WebControl, INamingContainer
 		finally
 		{
 			if (pITNTItemCollectionMonitors != null)
-				Marshal.ReleaseComObject(pITNTItemCollectionMonitors);
+				if (Marshal.IsComObject(pITNTItemCollectionMonitors)) Marshal.ReleaseComObject(pITNTItemCollectionMonitors);
 		}
 		return objItemArray;
 	}
@@ -769,7 +769,7 @@ public class PELVAVIOReport : WebControl, INamingContainer
 		finally
 		{
 			if (pITNTAgentCategoryCollection != null)
-				Marshal.ReleaseComObject(pITNTAgentCategoryCollection);
+				if (Marshal.IsComObject(pITNTAgentCategoryCollection)) Marshal.ReleaseComObject(pITNTAgentCategoryCollection);
 		}
 		return objItemArray;
 	}
@@ -795,7 +795,7 @@ public class PELVAVIOReport : WebControl, INamingContainer
 						objAgents.Add(agent);
 					}
 					else
-						Marshal.ReleaseComObject(agent);
+						if (Marshal.IsComObject(agent)) Marshal.ReleaseComObject(agent);
 		}
 			}
 		}
@@ -803,7 +803,7 @@ public class PELVAVIOReport : WebControl, INamingContainer
 		{
 			objAgentCategories.Dispose();
 			if (pITNTAgentCategoryCollection != null)
-				Marshal.ReleaseComObject(pITNTAgentCategoryCollection);
+				if (Marshal.IsComObject(pITNTAgentCategoryCollection)) Marshal.ReleaseComObject(pITNTAgentCategoryCollection);
 		}
 		return objAgents;
 	}
@@ -851,10 +851,10 @@ public class PELVAVIOReport : WebControl, INamingContainer
 						if (!bFound)
 							pITNTMonitorCollectionAgents.Add(pITNTItem);
 					}
-					Marshal.ReleaseComObject(pITNTMonitorCollectionAgents);
+					if (Marshal.IsComObject(pITNTMonitorCollectionAgents)) Marshal.ReleaseComObject(pITNTMonitorCollectionAgents);
 				}
 				if (pITNTAgentCollectionCategory != null)
-					Marshal.ReleaseComObject(pITNTAgentCollectionCategory);
+					if (Marshal.IsComObject(pITNTAgentCollectionCategory)) Marshal.ReleaseComObject(pITNTAgentCollectionCategory);
 			}
 
 			PELVAVIO.ITNTItemCollection pITNTItemCollectionMonitors = (PELVAVIO.ITNTItemCollection) ELMSession.PELVAVIOSession.MonitorCollection;
@@ -918,8 +918,8 @@ public class PELVAVIOReport : WebControl, INamingContainer
 					}
 					finally
 					{
-						Marshal.ReleaseComObject(pITNTAgentCollections);
-						Marshal.ReleaseComObject(pITNTAgentDefaultCollections);
+						if (Marshal.IsComObject(pITNTAgentCollections)) Marshal.ReleaseComObject(pITNTAgentCollections);
+						if (Marshal.IsComObject(pITNTAgentDefaultCollections)) Marshal.ReleaseComObject(pITNTAgentDefaultCollections);
 					}
 
 				}
@@ -927,14 +927,14 @@ public class PELVAVIOReport : WebControl, INamingContainer
 			finally
 			{
 				if (pITNTItemCollectionMonitors != null)
-					Marshal.ReleaseComObject(pITNTItemCollectionMonitors);
+					if (Marshal.IsComObject(pITNTItemCollectionMonitors)) Marshal.ReleaseComObject(pITNTItemCollectionMonitors);
 			}
 		}	
 		finally
 		{
 			objMonitorItems.Dispose();
 			if (pITNTAgentCategoryCollection != null)
-				Marshal.ReleaseComObject(pITNTAgentCategoryCollection);
+				if (Marshal.IsComObject(pITNTAgentCategoryCollection)) Marshal.ReleaseComObject(pITNTAgentCategoryCollection);
 		}
 	}
 }

@@ -98,7 +98,7 @@ namespace ELM.WebViewer.UnitTests
             rdoSession.connect("");
 
             rdoSession.Disconnect();
-            Marshal.ReleaseComObject(rdoSession);
+            if (Marshal.IsComObject(rdoSession)) Marshal.ReleaseComObject(rdoSession);
           }
 
           if (Request.QueryString["PELVAVIOAgentCategories"] == "true")
@@ -115,7 +115,7 @@ namespace ELM.WebViewer.UnitTests
             {
               if (ex.ErrorCode != PELVAVIOReport.HRESULT.DISP_E_MEMBERNOTFOUND) throw ex;
             }
-            Marshal.ReleaseComObject(rdoColl);
+            if (Marshal.IsComObject(rdoColl)) Marshal.ReleaseComObject(rdoColl);
           }
 
           if (Request.QueryString["PELVAVIOAgent"] == "true")
@@ -127,9 +127,9 @@ namespace ELM.WebViewer.UnitTests
             ITNTAgent rdoAgent = (ITNTAgent)rdoColl.New;
             ITNTMonitorCollection rdoMonitor = (ITNTMonitorCollection)rdoAgent.MonitorCollection;
 
-            Marshal.ReleaseComObject(rdoColl);
-            Marshal.ReleaseComObject(rdoAgent);
-            Marshal.ReleaseComObject(rdoMonitor);
+            if (Marshal.IsComObject(rdoColl)) Marshal.ReleaseComObject(rdoColl);
+            if (Marshal.IsComObject(rdoAgent)) Marshal.ReleaseComObject(rdoAgent);
+            if (Marshal.IsComObject(rdoMonitor)) Marshal.ReleaseComObject(rdoMonitor);
           }
 
           if (Request.QueryString["PELVAVIOMonitorItem"] == "true")
@@ -166,8 +166,8 @@ namespace ELM.WebViewer.UnitTests
               item = (ITNTItem)rdoColl.get_Find("XmlParsed.Index=" + sIndex);
 
             rdoColl.DeleteItem(item);
-            Marshal.ReleaseComObject(item);
-            Marshal.ReleaseComObject(rdoColl);
+            if (Marshal.IsComObject(item)) Marshal.ReleaseComObject(item);
+            if (Marshal.IsComObject(rdoColl)) Marshal.ReleaseComObject(rdoColl);
           }
 
           if (Request.QueryString["PELVAVIODatabase"] == "true")

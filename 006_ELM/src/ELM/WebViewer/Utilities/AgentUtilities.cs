@@ -75,7 +75,7 @@ namespace ELM.WebViewer.Utilities
 			finally
 			{
 				if (pCategories != null)
-					System.Runtime.InteropServices.Marshal.ReleaseComObject (pCategories);
+					if (System.Runtime.InteropServices.Marshal.IsComObject(pCategories)) System.Runtime.InteropServices.Marshal.ReleaseComObject(pCategories);
 			}
 			return categories;
 		}
@@ -99,7 +99,7 @@ namespace ELM.WebViewer.Utilities
 			finally
 			{
 				if (pCategories != null)
-					System.Runtime.InteropServices.Marshal.ReleaseComObject (pCategories);
+					if (System.Runtime.InteropServices.Marshal.IsComObject(pCategories)) System.Runtime.InteropServices.Marshal.ReleaseComObject(pCategories);
 			}
 			return categories;
 		}
@@ -136,9 +136,9 @@ namespace ELM.WebViewer.Utilities
 				{}
 			}
 			if (pAgents != null)
-				System.Runtime.InteropServices.Marshal.ReleaseComObject (pAgents);
+				if (System.Runtime.InteropServices.Marshal.IsComObject(pAgents)) System.Runtime.InteropServices.Marshal.ReleaseComObject(pAgents);
 			if (pCategories != null)
-				System.Runtime.InteropServices.Marshal.ReleaseComObject (pCategories);
+				if (System.Runtime.InteropServices.Marshal.IsComObject(pCategories)) System.Runtime.InteropServices.Marshal.ReleaseComObject(pCategories);
 			return agents;
 		}
 		

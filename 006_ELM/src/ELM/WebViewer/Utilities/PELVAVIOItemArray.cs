@@ -9,7 +9,7 @@ namespace ELM.WebViewer.Utilities
 		public virtual void Dispose()
 		{
 			foreach ( ITNTItem o in this )
-				Marshal.ReleaseComObject( o );
+				if (Marshal.IsComObject(o)) Marshal.ReleaseComObject(o);
 		}
 	}
 }

@@ -25,20 +25,20 @@ namespace Valdezo.Glib.Drawing.Drawing3D {
 				}
 			}
 			int tess2 = tess1 -1;
-			faces = new Face[tess2*tess0];
+			faces = new Face[tess2*(tess0-1)];
 			for(int x = 0; x < tess2; x++) {
-				for(int j=0;j<tess0;j++) {
+				for(int j=0;j<tess0-1;j++) {
 					if(x == (tess2-1)) {
 						if(j==0) {
-							faces[x*tess0 + j] = new Face(fillcolor,new int[]{j+1, j, x*tess0 + j, x*tess0 + j + 1});
+							faces[x*(tess0-1) + j] = new Face(fillcolor,new int[]{j+1, j, x*tess0 + j, x*tess0 + j + 1});
 						} else {
-							faces[x*tess0 + j] = new Face(fillcolor, new int[]{x*tess0+j, x*tess0 + j + 1, j + 1, j});
+							faces[x*(tess0-1) + j] = new Face(fillcolor, new int[]{x*tess0+j, x*tess0 + j + 1, j + 1, j});
 						}
 					}else {
 						if(j==0) {
-							faces[x*tess0 + j] = new Face(Color.Green, new int[]{(x+1)*tess0+j + 1, (x+1)*tess0 + j, x*tess0+j, x*tess0 + j + 1});
+							faces[x*(tess0-1) + j] = new Face(Color.Green, new int[]{(x+1)*tess0+j + 1, (x+1)*tess0 + j, x*tess0+j, x*tess0 + j + 1});
 						}else {
-							faces[x*tess0 + j] = new Face(fillcolor, new int[]{x*tess0+j, x*tess0 + j + 1, (x+1)*tess0+j + 1, (x+1)*tess0 + j});
+							faces[x*(tess0-1) + j] = new Face(fillcolor, new int[]{x*tess0+j, x*tess0 + j + 1, (x+1)*tess0+j + 1, (x+1)*tess0 + j});
 						}
 					}
 				}

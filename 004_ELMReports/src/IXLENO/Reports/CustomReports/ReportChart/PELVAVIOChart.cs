@@ -400,7 +400,7 @@ namespace ELM.Reports.CustomReports.ReportChart
 		{
 			if (ELM.Common.Utils.AppSettings.GetStringNodeValue("Chart.Customize","true").ToLower() == "true")
 			{
-				ValdezoChart.View = (ChartViews)ELM.Common.Utils.AppSettings.GetEnumNodeValue(typeof(ChartViews),"Chart.View",ChartViews.Dimensional);
+				ValdezoChart.View = (ChartViews)ELM.Common.Utils.AppSettings.GetEnumNodeValue(typeof(ChartViews),"Chart.View",ChartViews.View3D);
 				ValdezoChart.ChartStyle.BarProperties.Cylinder = ELM.Common.Utils.AppSettings.GetBoolNodeValue("ShowChartAsCylinder", true);
 
 				ValdezoChart.PrimaryLegend.Border = (Valdezo.Glib.Styles.LegendBorder)ELM.Common.Utils.AppSettings.GetEnumNodeValue(typeof(Valdezo.Glib.Styles.LegendBorder),"Chart.PrimaryLegend.Border",default(Valdezo.Glib.Styles.LegendBorder));
@@ -478,13 +478,13 @@ namespace ELM.Reports.CustomReports.ReportChart
 			PELVAVIOChartType ePELVAVIOChart = PELVAVIOChartType.VerticalBar;
 			switch (eValdezoChartTypes)
 			{
-				case ChartTypes.Bar:
+				case ChartTypes.VerticalBar:
 					ePELVAVIOChart = PELVAVIOChartType.VerticalBar;
 					break;
-				case ChartTypes.BarHorizontal:
+				case ChartTypes.HorizontalBar:
 					ePELVAVIOChart = PELVAVIOChartType.HorizontalBar;
 					break;
-				case ChartTypes.ColumnLine:
+				case ChartTypes.Multiple:
 					ePELVAVIOChart = PELVAVIOChartType.VerticalBar;
 					break;
 				case ChartTypes.Area:
@@ -602,17 +602,17 @@ namespace ELM.Reports.CustomReports.ReportChart
 
 		private bool SetOneColumnChartSettings()
 		{
-			if (ValdezoChart.Chart == ChartTypes.Bar)
+			if (ValdezoChart.Chart == ChartTypes.VerticalBar)
 			{
 				ValdezoChart.XAxis.MajorTickMark = TickMark.None;
 				ValdezoChart.XAxis.LabelStyle.LabelColor = ValdezoChart.Background.FillObjectWeb.BackColor;
 			}
-			else if (ValdezoChart.Chart == ChartTypes.BarHorizontal)
+			else if (ValdezoChart.Chart == ChartTypes.HorizontalBar)
 			{
 				ValdezoChart.YAxis.MajorTickMark = TickMark.None;
 				ValdezoChart.YAxis.LabelStyle.LabelColor = ValdezoChart.Background.FillObjectWeb.BackColor;
 			}
-			if (ValdezoChart.Chart != ChartTypes.BarHorizontal)
+			if (ValdezoChart.Chart != ChartTypes.HorizontalBar)
 			{
 				this.YAxisLabel = this.PELVAVIODataSet.DataColumns[0].ColumnName;
 				this.XAxisLabel = "";
@@ -650,7 +650,7 @@ namespace ELM.Reports.CustomReports.ReportChart
 			}
 			if (this.PELVAVIODataSet.DataColumns.Count == 2)
 			{
-				if (this.ChartType == ChartTypes.BarHorizontal)
+				if (this.ChartType == ChartTypes.HorizontalBar)
 				{
 					this.XAxisLabel = this.PELVAVIODataSet.DataColumns[1].ColumnName;
 					this.YAxisLabel = this.PELVAVIODataSet.DataColumns[0].ColumnName;
@@ -663,7 +663,7 @@ namespace ELM.Reports.CustomReports.ReportChart
 			}
 			else if (this.PELVAVIODataSet.DataColumns.Count > 2)
 			{
-				if (this.ChartType == ChartTypes.BarHorizontal)
+				if (this.ChartType == ChartTypes.HorizontalBar)
 				{
 					this.XAxisLabel = string.Empty;
 					this.YAxisLabel = this.PELVAVIODataSet.DataColumns[0].ColumnName;
@@ -688,7 +688,7 @@ namespace ELM.Reports.CustomReports.ReportChart
 	
 			if (iColumnCount > 2)
 			{
-				if (ChartType == ChartTypes.BarHorizontal)
+				if (ChartType == ChartTypes.HorizontalBar)
 				{
 					this.XAxisLabel = string.Empty;
 					this.YAxisLabel = GroupByColumnName;
@@ -763,7 +763,7 @@ namespace ELM.Reports.CustomReports.ReportChart
 			ciStepScaleCount = Convert.ToInt32(ciStepScaleCount/10);
 			if (ciStepScaleCount > 1)
 			{
-				ValdezoChart.XAxis.ScaleType = AxisScaleTypes.Step;
+				ValdezoChart.XAxis.ScaleType = AxisScaleTypes.Unit;
 				ValdezoChart.XAxis.StepScale = ciStepScaleCount;
 			}
 			else

@@ -1,0 +1,141 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+
+namespace ELM.WebViewer.Tests
+{
+	/// <summary>
+	/// Serves a copy of the WebViewer through the stand-in web host on a loopback port, with its own
+	/// stand-in database, and fetches its pages over HTTP with one session's cookies.
+	/// </summary>
+	public sealed class WebViewerHost : IDisposable
+	{
+		public readonly string Root;
+		public readonly string AppFolder;
+		public readonly int Port;
+		readonly Process m_process;
+		readonly CookieContainer m_cookies = new CookieContainer();
+		readonly StringBuilder m_log = new StringBuilder();
+
+		public WebViewerHost()
+		{
+			string repo = AppDomain.CurrentDomain.BaseDirectory;
+			while (!File.Exists(Path.Combine(repo, "ELM.sln")))
+				repo = Path.GetDirectoryName(repo.TrimEnd(Path.DirectorySeparatorChar));
+
+			Root = Path.Combine(Path.GetTempPath(), "elm-webviewer-" + Guid.NewGuid().ToString("N"));
+			AppFolder = Path.Combine(Root, "WebViewer");
+			Copy(Path.Combine(repo, "006_ELM", "src", "ELM", "WebViewer"), AppFolder);
+
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			Port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+
+			ProcessStartInfo start = new ProcessStartInfo("mono", string.Format("\"{0}\" {1} \"{2}\"",
+				Path.Combine(repo, "stubs", "WebHost", "bin", "Debug", "net48", "WebHost.exe"), Port, AppFolder));
+			start.UseShellExecute = false;
+			start.RedirectStandardOutput = true;
+			start.RedirectStandardError = true;
+			start.WorkingDirectory = Root;
+			start.EnvironmentVariables["MONO_IOMAP"] = "all";
+			start.EnvironmentVariables["ELM_DATABASE"] = Path.Combine(Root, "elm.db");
+			m_process = Process.Start(start);
+			m_process.OutputDataReceived += (s, e) => { lock (m_log) m_log.AppendLine(e.Data); };
+			m_process.ErrorDataReceived += (s, e) => { lock (m_log) m_log.AppendLine(e.Data); };
+			m_process.BeginOutputReadLine();
+			m_process.BeginErrorReadLine();
+
+			for (int i = 0; i < 100; i++)
+			{
+				try
+				{
+					using (TcpClient c = new TcpClient("127.0.0.1", Port))
+						return;
+				}
+				catch (SocketException)
+				{
+					if (m_process.HasExited)
+						break;
+					Thread.Sleep(200);
+				}
+			}
+			throw new InvalidOperationException("The web host did not start: " + Log);
+		}
+
+		public string Log
+		{
+			get { lock (m_log) return m_log.ToString(); }
+		}
+
+		static void Copy(string from, string to)
+		{
+			Directory.CreateDirectory(to);
+			foreach (string f in Directory.GetFiles(from))
+				File.Copy(f, Path.Combine(to, Path.GetFileName(f)));
+			foreach (string d in Directory.GetDirectories(from))
+				Copy(d, Path.Combine(to, Path.GetFileName(d)));
+		}
+
+		public HttpStatusCode Status;
+
+		/// <summary>Fetches a page (a POST when form data is given) and answers its text.</summary>
+		public string Fetch(string path, string form = null)
+		{
+			HttpWebRequest request = (HttpWebRequest)WebRequest.Create(string.Format("http://127.0.0.1:{0}/{1}", Port, path.TrimStart('/')));
+			request.CookieContainer = m_cookies;
+			request.Timeout = 120000;
+			request.AllowAutoRedirect = true;
+			if (form != null)
+			{
+				byte[] body = Encoding.UTF8.GetBytes(form);
+				request.Method = "POST";
+				request.ContentType = "application/x-www-form-urlencoded";
+				request.ContentLength = body.Length;
+				using (Stream s = request.GetRequestStream())
+					s.Write(body, 0, body.Length);
+			}
+			HttpWebResponse response;
+			try
+			{
+				response = (HttpWebResponse)request.GetResponse();
+			}
+			catch (WebException e)
+			{
+				response = (HttpWebResponse)e.Response;
+				if (response == null)
+					throw;
+			}
+			using (response)
+			using (StreamReader r = new StreamReader(response.GetResponseStream()))
+			{
+				Status = response.StatusCode;
+				return r.ReadToEnd();
+			}
+		}
+
+		public void Dispose()
+		{
+			try
+			{
+				if (!m_process.HasExited)
+					m_process.Kill();
+				m_process.WaitForExit(10000);
+			}
+			catch (InvalidOperationException)
+			{
+			}
+			try
+			{
+				Directory.Delete(Root, true);
+			}
+			catch (IOException)
+			{
+			}
+		}
+	}
+}

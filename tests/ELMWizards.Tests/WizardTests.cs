@@ -1,0 +1,155 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using ELM.Common;
+using ELM.Wizards;
+using ELM.Wizards.UserControls;
+using Xunit;
+
+namespace ELMWizards.Tests
+{
+	public class WizardTests
+	{
+		static WizardTests()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "ELMWizards.Tests." + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			Environment.SetEnvironmentVariable("ELM_DATABASE", Path.Combine(folder, "ELM.db"));
+		}
+
+		// A three page wizard, shown, with every button and page event recorded.
+		static PELVAVIOWizardDialog NewWizard(List<string> events)
+		{
+			PELVAVIOWizardDialog wizard = new PELVAVIOWizardDialog();
+			wizard.TabControl.TabPages.Add(new TabPage("two"));
+			wizard.TabControl.TabPages.Add(new TabPage("three"));
+			wizard.OnNext += delegate { events.Add("next"); return true; };
+			wizard.OnBack += delegate { events.Add("back"); return true; };
+			wizard.OnFinish += delegate { events.Add("finish"); return true; };
+			wizard.OnCancel += delegate { events.Add("cancel"); return true; };
+			wizard.OnWizardPageChanging += delegate(object sender, TabControlCancelEventArgs e) { events.Add("changing " + e.TabPageIndex); return true; };
+			wizard.Show();
+			wizard.WizardStyle = WizardStyleType.Wizard;
+			wizard.EnableDisableNextBackButtons();
+			return wizard;
+		}
+
+		[Fact]
+		public void WizardStepsThroughItsPagesAndFinishes()
+		{
+			List<string> events = new List<string>();
+			PELVAVIOWizardDialog wizard = NewWizard(events);
+
+			Assert.False(wizard.btnBack.Enabled);
+			Assert.False(wizard.btnFinish.Enabled);
+			wizard.btnNext.PerformClick();
+			wizard.btnNext.PerformClick();
+			Assert.Equal(2, wizard.TabControl.SelectedIndex);
+			Assert.False(wizard.btnNext.Enabled);
+			Assert.True(wizard.btnFinish.Enabled);
+			wizard.btnBack.PerformClick();
+			Assert.Equal(1, wizard.TabControl.SelectedIndex);
+			Assert.Contains("changing 2", events);
+
+			wizard.btnFinish.PerformClick();
+			Assert.Equal(DialogResult.OK, wizard.DialogResult);
+			Assert.Equal(new[] { "next", "next", "back", "finish" }, events.FindAll(s => !s.StartsWith("changing")).ToArray());
+		}
+
+		[Fact]
+		public void CancelClosesTheWizardThroughOnCancel()
+		{
+			List<string> events = new List<string>();
+			PELVAVIOWizardDialog wizard = NewWizard(events);
+			wizard.btnCancel.PerformClick();
+			Assert.Equal(new[] { "cancel" }, events.FindAll(s => !s.StartsWith("changing")).ToArray());
+			Assert.False(wizard.Visible);
+		}
+
+		[Fact]
+		public void InvalidInputKeepsTheWizardOnItsPage()
+		{
+			List<string> events = new List<string>();
+			PELVAVIOWizardDialog wizard = NewWizard(events);
+			PELVAVIOTextBox required = new PELVAVIOTextBox();
+			required.InputRequired = true;
+			wizard.TabControl.TabPages[0].Controls.Add(required);
+
+			wizard.btnNext.PerformClick();
+			Assert.Equal(0, wizard.TabControl.SelectedIndex);
+
+			required.Text = "filled in";
+			wizard.btnNext.PerformClick();
+			Assert.Equal(1, wizard.TabControl.SelectedIndex);
+		}
+
+		static string ValidationMessage(PELVAVIOBaseUserControl control)
+		{
+			PELVAVIOValidationException e = Assert.Throws<PELVAVIOValidationException>(() => control.ValidateInput());
+			Assert.Same(control, e.Control);
+			return e.Message;
+		}
+
+		[Fact]
+		public void ValidatingControlsRefuseWithTheirMessages()
+		{
+			PELVAVIOTextBox text = new PELVAVIOTextBox();
+			text.InputRequired = true;
+			Assert.Equal("This field is required.", ValidationMessage(text));
+
+			text.ControlType = PELVAVIOBaseUserControl.PELVAVIOControlValidationType.IntegerOnly;
+			text.Text = "12a";
+			Assert.Equal("Enter a whole number.", ValidationMessage(text));
+			text.Text = "12";
+			text.ValidateInput();
+
+			text.ControlType = PELVAVIOBaseUserControl.PELVAVIOControlValidationType.EmailFormat;
+			text.Text = "nobody";
+			Assert.Equal("Enter a valid e-mail address.", ValidationMessage(text));
+
+			PELVAVIOComboBox combo = new PELVAVIOComboBox();
+			combo.InputRequired = true;
+			Assert.Equal("This field is required.", ValidationMessage(combo));
+			combo.Items.Add("one");
+			combo.SelectedIndex = 0;
+			combo.ValidateInput();
+		}
+
+		[Fact]
+		public void IpAddressMaskAddsTheDotsAndStopsAtFourGroups()
+		{
+			PELVAVIOTextBox text = new PELVAVIOTextBox();
+			text.ControlType = PELVAVIOBaseUserControl.PELVAVIOControlValidationType.IPAddressOnly;
+			TextBox inner = (TextBox)text.Controls[0];
+			MethodInfo keyPress = typeof(PELVAVIOTextBox).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance);
+			foreach (char c in "10.1.2.2555x")
+			{
+				KeyPressEventArgs e = new KeyPressEventArgs(c);
+				keyPress.Invoke(text, new object[] { inner, e });
+				if (!e.Handled)
+					inner.AppendText(c.ToString());
+			}
+			Assert.Equal("10.1.2.255", inner.Text);
+		}
+
+		[Fact]
+		public void QueryBuilderChecksTheSqlOnTheSession()
+		{
+			Session session = new Session();
+			session.Server = "localhost";
+			PELVAVIOQueryBuilder builder = new PELVAVIOQueryBuilder();
+			Assert.Equal("Unable to connect to database to validate query.", ValidationMessage(builder));
+
+			Assert.True(builder.Connect(session));
+			builder.SQLQuery = "SELECT COUNT(*) AS Reports FROM PELVAVIOReportDefinitions";
+			builder.ValidateInput();
+
+			builder.SQLQuery = "SELECT FROM WHERE";
+			Assert.NotEqual(string.Empty, ValidationMessage(builder));
+			builder.SQLQuery = " ";
+			Assert.Equal("This requires a SQL query.", ValidationMessage(builder));
+		}
+	}
+}
