@@ -639,8 +639,7 @@ namespace ELM.Common
 		/// </summary> 
 		public TNTCMNLib.ITNTEncryption GetEncryption()
 		{
-			Type objType = Type.GetTypeFromProgID("TNTCMN.PELVAVIOEncryption");
-			return (TNTCMNLib.ITNTEncryption) Activator.CreateInstance(objType);
+			return new TNTCMNLib.PELVAVIOEncryption();
 		}
 
 
@@ -648,8 +647,7 @@ namespace ELM.Common
 		public TNTCMNLib.ITNTXmlParser2 GetXmlParser()
 		{
 
-			Type objType = Type.GetTypeFromProgID("TNTCMN.PELVAVIOXmlParser");
-			return  (TNTCMNLib.ITNTXmlParser2) Activator.CreateInstance(objType);
+			return new TNTCMNLib.PELVAVIOXmlParser();
 		}
 
 
@@ -676,8 +674,7 @@ namespace ELM.Common
 			{
 				try
 				{
-					Type objType = Type.GetTypeFromProgID("TNTWZ.WizardManager");
-					return (TNTWZLib.ITNTWizardManager3)Activator.CreateInstance(objType);
+					return new TNTWZLib.WizardManager();
 				}
 				catch (System.Exception ex)
 				{

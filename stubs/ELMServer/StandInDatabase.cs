@@ -1,8 +1,8 @@
 // Stand-in for the ELM server's database objects (TNTRE Database, SQL query): the code's SQL runs,
 // turned into SQLite by SqlTranslator, on the SQLite file named by the environment variable
 // ELM_DATABASE (default: ELM.db in the temporary folder), created from ELMServer.sql when missing.
-// Rows come back as <TNTROWSET><TNTROW .../></TNTROWSET>, one attribute a column, named without
-// its PELVAVIO prefix, a null column left out.
+// Rows come back as <TNTROWSET><TNTROW .../></TNTROWSET>, one attribute a column in the query's
+// order, named without its PELVAVIO prefix, a null column empty.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -19,7 +19,6 @@ namespace ELMServer
 	public class StandInSQLQuery : ITNTDatabaseSQLQuery
 	{
 		private static readonly object s_lock = new object();
-		private static string s_created;
 
 		private string m_sql = "";
 		private string m_xml = "<TNTROWSET></TNTROWSET>";
@@ -30,6 +29,8 @@ namespace ELMServer
 		{
 			SqliteFunction.RegisterFunction(typeof(XmlValueFunction));
 			SqliteFunction.RegisterFunction(typeof(CompletedReportScheduleHeaderFunction));
+			SqliteFunction.RegisterFunction(typeof(InDateRangeFunction));
+			SqliteFunction.RegisterFunction(typeof(DateFunction));
 		}
 
 		public static string FileName
@@ -67,13 +68,12 @@ namespace ELMServer
 					Directory.CreateDirectory(Path.GetDirectoryName(file));
 				SqliteConnection connection = new SqliteConnection("Data Source=" + file + ";Version=3;Default Timeout=30");
 				connection.Open();
-				if (create && s_created != file)
+				if (create)
 				{
 					using (Stream schema = typeof(StandInSQLQuery).Assembly.GetManifestResourceStream("ELMServer.sql"))
 					using (StreamReader reader = new StreamReader(schema))
 					using (SqliteCommand command = new SqliteCommand(reader.ReadToEnd(), connection))
 						command.ExecuteNonQuery();
-					s_created = file;
 				}
 				return connection;
 			}
@@ -210,8 +210,7 @@ namespace ELMServer
 			{
 				xml.Append("<TNTROW");
 				for (int i = 0; i < row.Length; i++)
-					if (!(row[i] is DBNull) && row[i] != null)
-						xml.AppendFormat(" {0}=\"{1}\"", attributes[i], SecurityElement.Escape(Text(row[i])));
+					xml.AppendFormat(" {0}=\"{1}\"", attributes[i], row[i] is DBNull || row[i] == null ? "" : SecurityElement.Escape(Text(row[i])));
 				xml.Append("/>");
 			}
 			xml.Append("</TNTROWSET>");

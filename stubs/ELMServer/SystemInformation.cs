@@ -1,6 +1,6 @@
 // Stand-in for what the ELM agent of this machine reports to the server: its performance counters
 // (PerfData, counter ids as the agent dashboard names them) and its configuration report
-// (SystemInformation categories, the XSLT that shows one, history snapshots), read from this machine.
+// (SystemInformation categories and the XSLT that shows one), read from this machine.
 using System;
 using System.Diagnostics;
 using System.Globalization;

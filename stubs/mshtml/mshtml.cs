@@ -7,6 +7,7 @@ namespace mshtml
 {
 	public interface IHTMLStyle
 	{
+		object backgroundColor { get; set; }
 		string display { get; set; }
 		string margin { get; set; }
 		string styleFloat { get; set; }

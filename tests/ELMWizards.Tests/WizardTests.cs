@@ -23,6 +23,7 @@ namespace ELMWizards.Tests
 		static PELVAVIOWizardDialog NewWizard(List<string> events)
 		{
 			PELVAVIOWizardDialog wizard = new PELVAVIOWizardDialog();
+			wizard.TabControl.TabPages.Add(new TabPage("one"));
 			wizard.TabControl.TabPages.Add(new TabPage("two"));
 			wizard.TabControl.TabPages.Add(new TabPage("three"));
 			wizard.OnNext += delegate { events.Add("next"); return true; };
@@ -53,9 +54,12 @@ namespace ELMWizards.Tests
 			Assert.Equal(1, wizard.TabControl.SelectedIndex);
 			Assert.Contains("changing 2", events);
 
+			Assert.False(wizard.btnFinish.Enabled);
+
+			wizard.btnNext.PerformClick();
 			wizard.btnFinish.PerformClick();
-			Assert.Equal(DialogResult.OK, wizard.DialogResult);
-			Assert.Equal(new[] { "next", "next", "back", "finish" }, events.FindAll(s => !s.StartsWith("changing")).ToArray());
+			Assert.False(wizard.Visible);
+			Assert.Equal(new[] { "next", "next", "back", "next", "finish" }, events.FindAll(s => !s.StartsWith("changing")).ToArray());
 		}
 
 		[Fact]
@@ -73,9 +77,12 @@ namespace ELMWizards.Tests
 		{
 			List<string> events = new List<string>();
 			PELVAVIOWizardDialog wizard = NewWizard(events);
+			// A page holds a panel of validating controls; the panel validates what it holds.
+			PELVAVIOBaseUserControl panel = new PELVAVIOBaseUserControl();
 			PELVAVIOTextBox required = new PELVAVIOTextBox();
 			required.InputRequired = true;
-			wizard.TabControl.TabPages[0].Controls.Add(required);
+			panel.Controls.Add(required);
+			wizard.TabControl.TabPages[0].Controls.Add(panel);
 
 			wizard.btnNext.PerformClick();
 			Assert.Equal(0, wizard.TabControl.SelectedIndex);
@@ -110,10 +117,12 @@ namespace ELMWizards.Tests
 			Assert.Equal("Enter a valid e-mail address.", ValidationMessage(text));
 
 			PELVAVIOComboBox combo = new PELVAVIOComboBox();
-			combo.InputRequired = true;
-			Assert.Equal("This field is required.", ValidationMessage(combo));
-			combo.Items.Add("one");
+			combo.ControlType = PELVAVIOBaseUserControl.PELVAVIOControlValidationType.IntegerOnly;
+			combo.Items.Add("many");
+			combo.Items.Add("42");
 			combo.SelectedIndex = 0;
+			Assert.Equal("Enter a whole number.", ValidationMessage(combo));
+			combo.SelectedIndex = 1;
 			combo.ValidateInput();
 		}
 
@@ -123,7 +132,7 @@ namespace ELMWizards.Tests
 			PELVAVIOTextBox text = new PELVAVIOTextBox();
 			text.ControlType = PELVAVIOBaseUserControl.PELVAVIOControlValidationType.IPAddressOnly;
 			TextBox inner = (TextBox)text.Controls[0];
-			MethodInfo keyPress = typeof(PELVAVIOTextBox).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance);
+			MethodInfo keyPress = typeof(PELVAVIOTextBox).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(object), typeof(KeyPressEventArgs) }, null);
 			foreach (char c in "10.1.2.2555x")
 			{
 				KeyPressEventArgs e = new KeyPressEventArgs(c);

@@ -484,7 +484,7 @@ namespace ELM.Reports.CustomReports
         {
             get
             {
-                PELVAVIODateRange eRange = PELVAVIODateRange.NotSet;
+                PELVAVIODateRange eRange = PELVAVIODateRange.NoChange;
                 this.SqlDateRange = eRange;
 
                 try
@@ -521,7 +521,7 @@ namespace ELM.Reports.CustomReports
                                             {
                                                 string sName = asParams[1].Replace("'", "");
                                                 PELVAVIODateRange eFoundDateRange = EnumHandler<PELVAVIODateRange>.FromString(sName);
-                                                if (eRange == PELVAVIODateRange.NotSet)
+                                                if (eRange == PELVAVIODateRange.NoChange)
                                                 {
                                                     eRange = eFoundDateRange;
                                                 }
@@ -552,7 +552,7 @@ namespace ELM.Reports.CustomReports
                                             sName = sName.Replace("End", "");
 
                                             PELVAVIODateRange eFoundDateRange = EnumHandler<PELVAVIODateRange>.FromString(sName);
-                                            if (eRange == PELVAVIODateRange.NotSet)
+                                            if (eRange == PELVAVIODateRange.NoChange)
                                             {
                                                 eRange = eFoundDateRange;
                                             }
@@ -575,7 +575,7 @@ namespace ELM.Reports.CustomReports
                     Tracer.Exception(null, e);
                 }
 
-                if (PELVAVIODateRange.NotSet != eRange)
+                if (PELVAVIODateRange.NoChange != eRange)
                 {
                     this.SqlDateRange = eRange;
                     return true;
@@ -666,7 +666,7 @@ namespace ELM.Reports.CustomReports
                     return;
                 }
 
-                PELVAVIODateRange eRange = PELVAVIODateRange.NotSet;
+                PELVAVIODateRange eRange = PELVAVIODateRange.NoChange;
                 if (false == string.IsNullOrEmpty(dateRange))
                 {
                     eRange = EnumHandler<PELVAVIODateRange>.FromDisplayString(dateRange);

@@ -226,7 +226,7 @@ namespace ELM.Reports.CustomReports
                     return sSql;
 
                 if (Properties.ContainsKey(CONST_SQL_DATERANGE)
-                    && Properties[CONST_SQL_DATERANGE].ToString() != PELVAVIODateRange.NotSet.ToString())
+                    && Properties[CONST_SQL_DATERANGE].ToString() != PELVAVIODateRange.NoChange.ToString())
                 {
                     foreach (string sTag in new string[] { "PELVAVIOInDateRange", "FN_DateFunction" })
                     {
@@ -271,6 +271,16 @@ namespace ELM.Reports.CustomReports
                     grids.BreakOnColumnName = BreakOnColumn ? dtResults.Columns[0].ColumnName : string.Empty;
                     grids.Databind();
                     sHtml = AppSettings.GetInnerHtml(grids);
+                    if (Style == ReportSectionStyle.SummaryGrid)
+                    {
+                        // Summary grids, one a row, are listed but not placed in the collection.
+                        foreach (PELVAVIODataGrid grid in grids.DataGridList)
+                        {
+                            string sGridHtml = string.Empty;
+                            grid.GetHtmlString(ref sGridHtml);
+                            sHtml += sGridHtml;
+                        }
+                    }
                 }
             }
             catch (Exception ex)
@@ -315,7 +325,7 @@ namespace ELM.Reports.CustomReports
         {
             Result oResult = DataManager.Execute(new DataConverterDataTable(dtResults));
             if (oResult.IsOK)
-                m_iRef = oResult.Content as IRef;
+                m_iRef = ((DataContainer)oResult.Content).Content as IRef;
         }
 
         private void SetRenderedHtml(string sHtml)

@@ -319,7 +319,7 @@ namespace ELM.Common.AtAGlance.Containers
         private ValdezoChartWeb MakeChart(int[] arrayData, string[] arrayNames, int[] thresholds, string title, string xaxis, string yaxis)
         {
             ValdezoChartWeb m1 = new ValdezoChartWeb();
-            m1.Chart = ChartTypes.Cylinder_BarLG;
+            m1.Chart = ChartTypes.VerticalBar;
             m1.Height = 200;
             m1.Width = 300;
 
@@ -327,7 +327,7 @@ namespace ELM.Common.AtAGlance.Containers
             m1.PrimaryLabel.Visible = (title != null);
 
             m1.RoundCorner.SetRoundFactor(false, true, false, true);
-            m1.View = ChartViews.Full;
+            m1.View = ChartViews.View3D;
 
             m1.ChartStyle.BarProperties.Cylinder = true;
             m1.ChartStyle.BarProperties.BarSpacing = 10;
@@ -337,7 +337,7 @@ namespace ELM.Common.AtAGlance.Containers
             m1.DataLayout.FirstColumnasLabel = false;
             m1.DataLayout.FirstRowasLabel = false;
 
-            m1.YAxis.ScaleType = AxisScaleTypes.Million;
+            m1.YAxis.ScaleType = AxisScaleTypes.Unit;
             Valdezo.Charts.Bar.VerticalGroupBarChart chart = (Valdezo.Charts.Bar.VerticalGroupBarChart)m1.CurrentChart;
 
             m1.YAxis.TitleStyle.Text = yaxis;
@@ -349,7 +349,7 @@ namespace ELM.Common.AtAGlance.Containers
                 // Assume the values are within the scale defined below.
                 max = 100;
                 min = 0;
-                m1.YAxis.ScaleType = AxisScaleTypes.Percentage;
+                m1.YAxis.ScaleType = AxisScaleTypes.Percent;
                 m1.YAxis.Min = 0;
                 m1.YAxis.Max = 100;
                 m1.YAxis.StepScale = 20;

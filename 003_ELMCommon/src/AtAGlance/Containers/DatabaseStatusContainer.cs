@@ -61,7 +61,7 @@ namespace ELM.Common.AtAGlance.Containers
             if (!session.Connected)
             {
                 HtmlElement node = this.RenderDiv("");
-                node.InnerHtml = HtmlObject.GetSessionHasBeenDisconnectedStringHtml();
+                node.InnerHtml = HTML.HtmlObject.GetSessionHasBeenDisconnectedStringHtml();
                 return;
             }
 
@@ -69,14 +69,14 @@ namespace ELM.Common.AtAGlance.Containers
             if (session.AreDatabaseStoresUnavailable)
             {
                 HtmlElement node = this.RenderDiv("");
-                node.InnerHtml = HtmlObject.GetDivErrorMessageHtmlString(LocalizedString.GetLocalizedStringByID("DATABASE_CONTAINER_ALL_STORES_UNAVAILABLE_MESSAGE"));
+                node.InnerHtml = HTML.HtmlObject.GetDivErrorMessageHtmlString(LocalizedString.GetLocalizedStringByID("DATABASE_CONTAINER_ALL_STORES_UNAVAILABLE_MESSAGE"));
                 return;
             }
 
             if (session.IsFailoverMode)
             {
                 HtmlElement node = this.RenderDiv("");
-                node.InnerHtml = HtmlObject.GetDivErrorMessageHtmlString(LocalizedString.GetLocalizedStringByID("DATABASE_CONTAINER_FAILOVER_MESSAGE"));
+                node.InnerHtml = HTML.HtmlObject.GetDivErrorMessageHtmlString(LocalizedString.GetLocalizedStringByID("DATABASE_CONTAINER_FAILOVER_MESSAGE"));
                 return;
             }
 

@@ -686,7 +686,7 @@ namespace ELM.Reports.CustomReports.ReportSchedule
 						}
 					}
 					// Set the Date Range Options only if we had them set...
-						if ( this.Definition.DateRange != PELVAVIODateRange.NONE )
+						if ( this.Definition.DateRange != PELVAVIODateRange.NoChange )
 					{
 						ReportDefinition reportDef = rReport.ReportDefinition;
 						if (   reportDef != null 
@@ -1104,7 +1104,7 @@ namespace ELM.Reports.CustomReports.ReportSchedule
 				}
 
 				sBody			 += string.Format(	strTD, "Date Range");
-				if(this.Definition.DateRange == PELVAVIODateRange.NONE)
+				if(this.Definition.DateRange == PELVAVIODateRange.NoChange)
 				{
 					sBody		 += string.Format(	strTD2, "N/A");
 				}

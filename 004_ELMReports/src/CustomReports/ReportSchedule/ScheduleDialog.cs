@@ -184,7 +184,7 @@ namespace ELM.Reports.CustomReports.ReportSchedule
 					{
 						if (m_ScheduleType._ComboBox_ReportDateRange.Items.Count > 0)
 						{
-							if (m_ScheduleType.DateRange != PELVAVIODateRange.None)
+							if (m_ScheduleType.DateRange != PELVAVIODateRange.NoChange)
 							{
 								nFindString = m_ScheduleType._ComboBox_ReportDateRange.FindString(m_ScheduleType.DateRange.ToDisplayString());
 							}

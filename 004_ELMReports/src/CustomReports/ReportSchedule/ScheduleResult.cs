@@ -309,7 +309,7 @@ namespace ELM.Reports.CustomReports.ReportSchedule
                 this.FileName = sFileName;
 
                 string sReportResult = string.Empty;
-                bResult = XmlHelper.GetXMLNodeContent(xnResult, ScheduleResult.CONST_ELEMENT_RESULT, XmlHelper.XmlContentType.CData, out sReportResult);
+                bResult = XmlHelper.GetXMLNodeContent(xnResult, ScheduleResult.CONST_ELEMENT_RESULT, XmlHelper.XmlContentType.Text, out sReportResult);
                 string sDecodedReportResult = HtmlEncodedString.Decode(sReportResult);
                 this.ReportResult = sDecodedReportResult;
             }

@@ -234,7 +234,7 @@ namespace ELM.Reports.CustomReports.ReportSchedule
                     foreach (PELVAVIODateRange dateRange in EnumHandler<PELVAVIODateRange>.GetValues)
                     {
                         // None is never offered, so the user cannot pick it from the list.
-                        if (dateRange != PELVAVIODateRange.None) //Exclude "None"
+                        if (dateRange != PELVAVIODateRange.NoChange) //Exclude "None"
                         {
                             // The combo holds display strings, not enum values. SelectedDateRange
                             // converts the selected string back with FromDisplayString.

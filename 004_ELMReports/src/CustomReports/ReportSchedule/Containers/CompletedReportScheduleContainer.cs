@@ -246,7 +246,7 @@ namespace ELM.Reports.CustomReports.ReportSchedule.Containers
                         XmlAttribute nwDateRange = xmlNode.OwnerDocument.CreateAttribute("Date_x0020_Range");
                         xmlNode.Attributes.InsertBefore(nwDateRange, xmlNode.Attributes["Result_x0020_Location"]);
                         string sDateRange = string.Format(new StringFormatterCase(), "{0:camel-space}", sDefinition.DateRange.ToString());
-                        if (sDefinition.DateRange == PELVAVIODateRange.Result)
+                        if (sDefinition.DateRange == PELVAVIODateRange.NoChange)
                         {
                             sDateRange = "N/A";
                         }

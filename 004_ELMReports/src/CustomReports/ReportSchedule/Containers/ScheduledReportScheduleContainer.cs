@@ -96,7 +96,7 @@ namespace ELM.Reports.CustomReports.ReportSchedule.Containers
                         XmlHelper.SetAttribute(node, "Frequency", sFrequency);
 
                         sDateRangeType = "N/A";
-                        if(scheduleDefinition.DateRange != PELVAVIODateRange.None)
+                        if(scheduleDefinition.DateRange != PELVAVIODateRange.NoChange)
                             sDateRangeType = String.Format(new PELVAVIO.Utils.Strings.StringFormatterCase(), "{0:camel-space}", scheduleDefinition.DateRange.ToString());
                         XmlHelper.SetAttribute(node, "Date_x0020_Range", sDateRangeType);
                     }

@@ -1003,9 +1003,9 @@ namespace ELM.WebViewer.Data
         private static bool IsInReportDefinitionsFolder(FileInfo info)
         {
             string folder = Path.GetFullPath(ReportDefinitionsFolder);
-            if (!folder.EndsWith("\\"))
+            if (!folder.EndsWith(Path.DirectorySeparatorChar.ToString()))
             {
-                folder += "\\";
+                folder += Path.DirectorySeparatorChar;
             }
             return info.FullName.StartsWith(folder, StringComparison.OrdinalIgnoreCase);
         }

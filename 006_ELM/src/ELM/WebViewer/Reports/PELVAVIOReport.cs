@@ -838,7 +838,7 @@ public class PELVAVIOReport : WebControl, INamingContainer
 
 				if (pITNTMonitorCollectionAgents != null)
 				{
-					foreach (PELVAVIO.ITNTItem pITNTItem in objMonitorItems)
+					foreach (TNTWZLib.ITNTItem pITNTItem in objMonitorItems)
 					{
 						bool bFound = false;
 						try
@@ -857,7 +857,7 @@ public class PELVAVIOReport : WebControl, INamingContainer
 					if (Marshal.IsComObject(pITNTAgentCollectionCategory)) Marshal.ReleaseComObject(pITNTAgentCollectionCategory);
 			}
 
-			PELVAVIO.ITNTItemCollection pITNTItemCollectionMonitors = (PELVAVIO.ITNTItemCollection) ELMSession.PELVAVIOSession.MonitorCollection;
+			TNTWZLib.ITNTItemCollection pITNTItemCollectionMonitors = (TNTWZLib.ITNTItemCollection) ELMSession.PELVAVIOSession.MonitorCollection;
 			try
 			{
 				string sCategoryFilter = sbAssignedCategories.ToString();
@@ -877,7 +877,7 @@ public class PELVAVIOReport : WebControl, INamingContainer
 							alreports.Add(objReportDefinitionXml);
 					}
 					
-					PELVAVIO.ITNTItemCollection pITNTAgentCollections, pITNTAgentDefaultCollections;
+					TNTWZLib.ITNTItemCollection pITNTAgentCollections, pITNTAgentDefaultCollections;
 					PELVAVIO.ITNTMonitorItem2 pITNTMonitorItem2 = (PELVAVIO.ITNTMonitorItem2) pITNTItem;
 					pITNTMonitorItem2.GetAgentCollectionsEx(sGuid,out pITNTAgentCollections,out pITNTAgentDefaultCollections);
 
