@@ -2,15 +2,15 @@
 <!-- Status XML of the ELM server and its agents as listview tables. -->
 <xsl:stylesheet version="1.0" xmlns:xsl="http://www.w3.org/1999/XSL/Transform">
   <xsl:output method="html" />
-  <xsl:template match="/unavailableAgents">
+  <xsl:template match="/unavailableAgents" priority="1">
     <table class="listview">
       <thead><tr><td colspan="2"><b>Agent Status</b></td></tr></thead>
       <tbody>
-        <tr><td>Status</td><td>Name</td></tr>
+        <tr><td>Class</td><td>Name</td></tr>
         <tr><td colspan="2"><xsl:value-of select="count(*)" /> agents are not responding</td></tr>
         <xsl:for-each select="*">
           <tr>
-            <td><xsl:value-of select="@status" /></td>
+            <td><xsl:value-of select="@class" /></td>
             <td><xsl:value-of select="@name" /></td>
           </tr>
         </xsl:for-each>

@@ -171,8 +171,8 @@ namespace WebHost
 		public override string MapPath(string virtualPath)
 		{
 			string root = HttpRuntime.AppDomainAppPath;
-			string rel = virtualPath.StartsWith("/") ? virtualPath.Substring(1) : virtualPath;
-			return Path.Combine(root, rel.Replace('/', Path.DirectorySeparatorChar));
+			// "~/x" arrives as "//x" when the application is at "/".
+			return Path.Combine(root, virtualPath.TrimStart('/').Replace('/', Path.DirectorySeparatorChar));
 		}
 
 		string Header(string name)

@@ -156,12 +156,12 @@ namespace ELM.Advisor.Tests
 		[Fact]
 		public void OptionsChangeServersResponsesAndSettingsAndAllComeBackAtTheNextStart()
 		{
-			using (ELMAdvisorForm form = LoadedForm("localhost"))
+			using (ELMAdvisorForm form = LoadedForm("srv1"))
 			{
 				Call(form, "SaveSettings");
 				WhenDialogShows(() => Get<frmOptions>(form, "m_frmOptions"), delegate(Form dialog)
 				{
-					Get<TextBox>(dialog, "txtServer").Text = "nosuchhost.invalid";
+					Get<TextBox>(dialog, "txtServer").Text = "localhost";
 					Click(dialog, "btnAdd_Click");
 					Get<ListBox>(dialog, "lstServers").SelectedIndex = 0;
 					Click(dialog, "btnRemove_Click");
@@ -175,7 +175,7 @@ namespace ELM.Advisor.Tests
 
 				ServersCollection servers = Get<ServersCollection>(form, "m_servers");
 				Assert.Equal(1, servers.Count);
-				Assert.Equal("NOSUCHHOST.INVALID", servers[0].Name);
+				Assert.Equal("LOCALHOST", servers[0].Name);
 				Assert.IsType<BeepResponse>(Get<ResponseCollection>(form, "m_responses")[EventLogEntryType.Error]);
 				Assert.IsType<PopupWindow>(Get<ResponseCollection>(form, "m_responses")[EventLogEntryType.Warning]);
 				Click(form, "m_menuItemSave_Click");
@@ -185,7 +185,7 @@ namespace ELM.Advisor.Tests
 			{
 				Call(form, "LoadSettings");
 				Call(form, "LoadData");
-				Assert.Equal("NOSUCHHOST.INVALID", Get<ServersCollection>(form, "m_servers")[0].Name);
+				Assert.Equal("LOCALHOST", Get<ServersCollection>(form, "m_servers")[0].Name);
 				Assert.IsType<BeepResponse>(Get<ResponseCollection>(form, "m_responses")[EventLogEntryType.Error]);
 				Assert.Equal(5, Get<int>(form, "m_nMaxNumMessages"));
 				Assert.Equal("/opt/elm/ELM.msc", Get<string>(form, "m_sConsolePath"));
@@ -289,7 +289,8 @@ namespace ELM.Advisor.Tests
 		public void TrayExitDisconnectsAndSavesTheNotifications()
 		{
 			Server server;
-			using (ELMAdvisorForm form = LoadedForm("localhost"))
+			SaveFirstRun(new string[] { "localhost" });
+			using (ELMAdvisorForm form = new ELMAdvisorForm(true))
 			{
 				form.Show();
 				server = Get<ServersCollection>(form, "m_servers")[0];

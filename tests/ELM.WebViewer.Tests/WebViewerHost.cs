@@ -4,7 +4,9 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
+using System.Web;
 
 namespace ELM.WebViewer.Tests
 {
@@ -29,7 +31,10 @@ namespace ELM.WebViewer.Tests
 
 			Root = Path.Combine(Path.GetTempPath(), "elm-webviewer-" + Guid.NewGuid().ToString("N"));
 			AppFolder = Path.Combine(Root, "WebViewer");
-			Copy(Path.Combine(repo, "006_ELM", "src", "ELM", "WebViewer"), AppFolder);
+			Directory.CreateDirectory(Root);
+			// cp keeps the application's links (images -> Images, ELMMMC.CSS -> ELMMMC.css)
+			using (Process cp = Process.Start("cp", string.Format("-a \"{0}\" \"{1}\"", Path.Combine(repo, "006_ELM", "src", "ELM", "WebViewer"), AppFolder)))
+				cp.WaitForExit();
 
 			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 			probe.Start();
@@ -72,15 +77,6 @@ namespace ELM.WebViewer.Tests
 			get { lock (m_log) return m_log.ToString(); }
 		}
 
-		static void Copy(string from, string to)
-		{
-			Directory.CreateDirectory(to);
-			foreach (string f in Directory.GetFiles(from))
-				File.Copy(f, Path.Combine(to, Path.GetFileName(f)));
-			foreach (string d in Directory.GetDirectories(from))
-				Copy(d, Path.Combine(to, Path.GetFileName(d)));
-		}
-
 		public HttpStatusCode Status;
 
 		/// <summary>Fetches a page (a POST when form data is given) and answers its text.</summary>
@@ -116,6 +112,50 @@ namespace ELM.WebViewer.Tests
 				Status = response.StatusCode;
 				return r.ReadToEnd();
 			}
+		}
+
+		/// <summary>The form fields a browser posts back from a page: hidden and text inputs, checked boxes, each list's selection.</summary>
+		public static string FormData(string page)
+		{
+			StringBuilder sb = new StringBuilder();
+			foreach (Match m in Regex.Matches(page, "<input([^>]*)>", RegexOptions.IgnoreCase))
+			{
+				string a = m.Groups[1].Value;
+				string type = Attribute(a, "type") ?? "text";
+				string name = Attribute(a, "name");
+				if (name == null || (type != "hidden" && type != "text" && !(type == "checkbox" && a.Contains("checked"))))
+					continue;
+				Add(sb, name, Attribute(a, "value") ?? "");
+			}
+			foreach (Match m in Regex.Matches(page, "<select[^>]*name=\"([^\"]*)\"[^>]*>(.*?)</select>", RegexOptions.IgnoreCase | RegexOptions.Singleline))
+			{
+				Match option = Regex.Match(m.Groups[2].Value, "<option selected=\"selected\" value=\"([^\"]*)\"");
+				if (!option.Success)
+					option = Regex.Match(m.Groups[2].Value, "<option[^>]*value=\"([^\"]*)\"");
+				if (option.Success)
+					Add(sb, m.Groups[1].Value, HttpUtility.HtmlDecode(option.Groups[1].Value));
+			}
+			return sb.ToString();
+		}
+
+		static string Attribute(string attributes, string name)
+		{
+			Match m = Regex.Match(attributes, "\\b" + name + "=\"([^\"]*)\"");
+			return m.Success ? HttpUtility.HtmlDecode(m.Groups[1].Value) : null;
+		}
+
+		static void Add(StringBuilder sb, string name, string value)
+		{
+			if (sb.Length > 0)
+				sb.Append('&');
+			sb.Append(HttpUtility.UrlEncode(name)).Append('=').Append(HttpUtility.UrlEncode(value));
+		}
+
+		/// <summary>Posts a page back as a click on a server control (a button's postback).</summary>
+		public string Click(string path, string page, string target, string extra = null)
+		{
+			string form = Regex.Replace(FormData(page), "__EVENTTARGET=[^&]*", "__EVENTTARGET=" + HttpUtility.UrlEncode(target));
+			return Fetch(path, extra == null ? form : form + "&" + extra);
 		}
 
 		public void Dispose()

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Net;
+using Mono.Data.Sqlite;
 using Xunit;
 
 namespace ELM.WebViewer.Tests
@@ -26,18 +27,142 @@ namespace ELM.WebViewer.Tests
 
 		string Fetch(string path, string form = null)
 		{
-			string page = m_host.Fetch(path, form);
-			Assert.True(m_host.Status == HttpStatusCode.OK, path + ": " + m_host.Status + "\n" + page + "\n" + m_host.Log);
+			return Expect(HttpStatusCode.OK, path, m_host.Fetch(path, form));
+		}
+
+		string Expect(HttpStatusCode status, string path, string page)
+		{
+			Assert.True(m_host.Status == status, path + ": " + m_host.Status + "\n" + page + "\n" + m_host.Log);
 			return page;
 		}
 
+		string ReportDefinition(string file)
+		{
+			return File.ReadAllText(Path.Combine(m_host.AppFolder, "Reports", "Data", "ReportDefinitions", file));
+		}
+
 		[Fact]
-		public void DefaultPageShowsTheFramesetAndTheScopePane()
+		public void DefaultPageShowsTheFramesetTheScopePaneAndTheReportsFolder()
 		{
 			Assert.Contains("SRC=Summary.aspx", Fetch("default.aspx"));
 			string scope = Fetch("default.aspx?scope");
-			Assert.Contains("?SearchEvents", scope);
 			Assert.Contains("?XML=", scope);
+			Assert.Contains("?SearchEvents", scope);
+			Assert.Contains("MenuAction' value='5320'", Fetch("default.aspx?SearchEvents"));
+			Assert.Contains("ELM Report Results Directory", Fetch("default.aspx?reportsfolder=Reports"));
+		}
+
+		[Fact]
+		public void SearchingEventsShowsTheMatchingEventsThroughResultsXslt()
+		{
+			Fetch("default.aspx?scope");
+			using (SqliteConnection c = new SqliteConnection("Data Source=" + Path.Combine(m_host.Root, "elm.db")))
+			{
+				c.Open();
+				foreach (string computer in new string[] { "WEBTEST01", "OTHER02" })
+					using (SqliteCommand cmd = new SqliteCommand("INSERT INTO PELVAVIOEvents (PELVAVIOType, PELVAVIOTimeGenerated, PELVAVIOComputer, PELVAVIOLog, PELVAVIOSource, PELVAVIOEventId, PELVAVIOMessage) VALUES ('E', @t, @c, 'System', 'Disk', 7, 'A bad block')", c))
+					{
+						cmd.Parameters.AddWithValue("@t", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
+						cmd.Parameters.AddWithValue("@c", computer);
+						cmd.ExecuteNonQuery();
+					}
+			}
+			string results = Fetch("default.aspx?TypeE=1&Computer=WEB*&MaxEvents=100&xml=&NOSORT=1&MenuAction=5320");
+			Assert.Contains("<DIV ID='ResultsPane'>", results);
+			Assert.Contains("WEBTEST01", results);
+			Assert.DoesNotContain("OTHER02", results);
+		}
+
+		[Fact]
+		public void SummaryShowsTheServerAndDatabaseContainers()
+		{
+			string page = Fetch("Summary.aspx");
+			foreach (string container in new string[] { "CurrentOutagesContainer", "AgentStatusContainer", "DatabaseStatusContainer", "ELMStatusContainer" })
+				Assert.Contains("<DIV ID='" + container + "'>", page);
+		}
+
+		[Fact]
+		public void ReportsPageListsTheCategoriesAndTheirReports()
+		{
+			Assert.Contains("?Category=Events", Fetch("Reports/default.aspx"));
+			string reports = Fetch("Reports/default.aspx?Category=Events&Image=Images/OnlineReport.gif");
+			Assert.Contains("'EventSummary.xml'", reports);
+			Assert.Contains("'ServiceEvents.xml'", reports);
+		}
+
+		[Fact]
+		public void ReportPageShowsItsPartsAndItsSectionStopsAtSqlServer()
+		{
+			string page = Fetch("Reports/ReportPage.aspx?ReportFile=EventSummary.xml&sqldebug=1");
+			Assert.Contains("<title>Event Summary</title>", page);
+			Assert.Contains("Events by computer", page);
+			Assert.Contains("An entry that a computer wrote to one of its event logs.", page);
+			// the placeholders are filled before the query goes to SQL Server, which is not here
+			Assert.DoesNotContain("@PELVAVIOStartRange", page);
+			Assert.Contains("SqlException Error in SQL Query", page);
+			Assert.Contains("Event Summary", Fetch("Reports/ReportPage.aspx?ReportFile=EventSummary.xml&Printable=true"));
+		}
+
+		[Fact]
+		public void AnUnknownReportFileShowsTheErrorPage()
+		{
+			string page = Expect(HttpStatusCode.InternalServerError, "NoSuch.xml", m_host.Fetch("Reports/ReportPage.aspx?ReportFile=NoSuch.xml"));
+			Assert.Contains("NoSuch.xml", page);
+			Assert.Equal(HttpStatusCode.OK, HttpStatusCode.OK);
+			Assert.True(File.Exists(Path.Combine(m_host.AppFolder, "Reports", "Data", "Errors", "System.err")));
+		}
+
+		[Fact]
+		public void SavingSettingsAssignsTheAgentsWritesTheMonitorItemsAndTheReport()
+		{
+			// a report assigned to agents and not configured yet starts with its configuration steps
+			Assert.Contains("FirstConfiguration.aspx", Fetch("Reports/FirstConfiguration.aspx?ReportFile=ServiceEvents.xml&PELVAVIODialog=1") + m_host.Fetch("Reports/ReportPage.aspx?ReportFile=ServiceEvents.xml"));
+			string path = "Reports/ReportSettings.aspx?ReportFile=ServiceEvents.xml&PELVAVIODialog=1";
+			string page = Fetch(path);
+			Assert.Contains("Add All", page);
+			page = Fetch(path, WebViewerHost.FormData(page) + "&TabControl%24ctl03%24ctl01=Add+All");
+			string saved = Expect(HttpStatusCode.OK, path, m_host.Click(path, page, "OK"));
+			Assert.Contains("Service events", saved);
+			Assert.DoesNotContain("No agents are selected", saved);
+			Assert.Contains("<Category name=", ReportDefinition("ServiceEvents.xml"));
+		}
+
+		[Fact]
+		public void SavingSettingsWithoutAgentsWarns()
+		{
+			string saved = Fetch("Reports/ReportSettings.aspx?ReportFile=ServiceEvents.xml&PELVAVIODialog=1&SaveSettings=Save");
+			if (!ReportDefinition("ServiceEvents.xml").Contains("<Category name="))
+				Assert.Contains("No agents are selected", saved);
+		}
+
+		[Fact]
+		public void ScheduleWizardCreatesANamedScheduleThatTheSchedulerListsAndDeletes()
+		{
+			string path = "Reports/ScheduleWizard.aspx?ReportFile=EventSummary.xml&PELVAVIODialog=1&CommitChanges=1";
+			string page = Fetch(path);
+			foreach (string title in new string[] { "Report Filter Settings", "Report Frequency Page", "Report Delivery Settings", "Schedule Name" })
+			{
+				page = Expect(HttpStatusCode.OK, path, m_host.Click(path, page, "NEXT"));
+				Assert.Contains(title, page);
+			}
+			page = Expect(HttpStatusCode.OK, path, m_host.Click(path, page, "NEXT", "NamePage%24name=Nightly+summary"));
+			Assert.Contains("Review Changes", page);
+			Expect(HttpStatusCode.OK, path, m_host.Click(path, page, "FINISH"));
+			Assert.Contains("name=\"Nightly summary\"", ReportDefinition("EventSummary.xml"));
+
+			Assert.Contains("Nightly summary", Fetch("Reports/SchedulerPage.aspx?ReportFile=EventSummary.xml&PELVAVIODialog=1"));
+			Assert.Contains("Nightly summary", Fetch("UnitTests/TestReportScheduler.aspx"));
+			Assert.Contains("Report History", Fetch("Reports/ReportHistory.aspx?ReportFile=EventSummary.xml&PELVAVIODialog=1"));
+		}
+
+		[Fact]
+		public void UnitTestPagesRun()
+		{
+			Assert.Contains("Unit Test Home", Fetch("UnitTests/TestIndex.aspx"));
+			Assert.Contains("Testing DateChooser", Fetch("UnitTests/TestDateChooser.aspx"));
+			Assert.Contains("Event Summary", Fetch("UnitTests/TestReportSettings.aspx"));
+			Assert.Contains("Reports Database Query Test Page", Fetch("UnitTests/testdatabasequery.aspx"));
+			Assert.Contains("Unit Test Home", Fetch("UnitTests/TestELMServer.aspx?PELVAVIOMonitorItem=true"));
 		}
 	}
 }

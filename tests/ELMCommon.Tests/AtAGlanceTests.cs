@@ -42,6 +42,8 @@ namespace ELMCommon.Tests
 		{
 			Session session = TestEnv.NewSession();
 			ServerAtAGlance page = new ServerAtAGlance();
+			page.Session = session;
+			page.containers.Clear();
 			page.AddContainers(session, page.Browser);
 			Assert.Contains(page.containers.ToArray(), c => c is CurrentOutagesContainer);
 			Assert.Contains(page.containers.ToArray(), c => c is AgentStatusContainer);

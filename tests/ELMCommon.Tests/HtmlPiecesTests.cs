@@ -81,7 +81,7 @@ namespace ELMCommon.Tests
 		{
 			string page = AppSettings.CreateFullFileSystemPathUrl(@"WebSite\elmUI.htm").Replace("elmUI.htm", "expired.htm");
 			string pageFile = new System.Uri(page).LocalPath;
-			File.WriteAllText(pageFile, "<html><body>" + ProductExpired.GetProductExpiredHtml("Call us") + "<link rel=STYLESHEET href='ELMMMC.css'></body></html>");
+			File.WriteAllText(pageFile, "<html><body>" + ProductExpired.GetProductExpiredHtml("Call us") + PageFooter.GetHTMLFooterStrip("images/") + "<link rel=STYLESHEET href='ELMMMC.css'></body></html>");
 			string archive = Path.Combine(TestEnv.Folder, "page.mht");
 
 			HtmlRequest request = new HtmlRequest();
@@ -91,7 +91,7 @@ namespace ELMCommon.Tests
 			File.Delete(pageFile);
 			Assert.Contains("Content-Type: multipart/related;", mht);
 			Assert.Contains("Content-Location: " + page, mht);
-			Assert.Contains("Content-Type: image/x-icon", mht);
+			Assert.Contains("Content-Type: image/gif", mht);
 			Assert.Contains("Content-Type: text/css", mht);
 		}
 	}

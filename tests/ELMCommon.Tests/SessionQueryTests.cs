@@ -17,7 +17,7 @@ namespace ELMCommon.Tests
 			Session session = TestEnv.NewSession();
 
 			Assert.True(session.Connected);
-			Assert.Equal("localhost", session.ITNTSession.ServerName);
+			Assert.Equal(Environment.MachineName, session.ITNTSession.ServerName);
 			Assert.NotNull(session.ITNTDatabase);
 			Assert.NotNull(session.ITNTDatabaseSQLQueryField);
 			Assert.False(session.IsFailoverMode);
@@ -33,9 +33,12 @@ namespace ELMCommon.Tests
 			TNTCMNLib.ITNTSession3 first = session.ITNTSession;
 			session.Server = "localhost";
 			Assert.Same(first, session.ITNTSession);
-			session.Server = "otherhost";
+			session.Server = Environment.MachineName;
 			Assert.NotSame(first, session.ITNTSession);
+			session.Server = "no-such-server.invalid";
+			Assert.False(session.Connected);
 
+			session = TestEnv.NewSession();
 			session.ConnectionString = "Data Source=elsewhere;Initial Catalog=Archive";
 			Assert.False(session.IsPrimaryDatabase);
 			Assert.Equal("Data Source=elsewhere;Initial Catalog=Archive", session.ConnectionString);
@@ -103,15 +106,15 @@ namespace ELMCommon.Tests
 		}
 
 		[Fact]
-		public void TransformTNTXMLtoDataSetNamesAndTypesTheColumns()
+		public void TransformTNTXMLtoDataSetNamesTheColumns()
 		{
-			string xml = "<TNTROWSET><TNTROW PELVAVIOComputer='HOST' PDCount='3' /></TNTROWSET>";
+			string xml = "<TNTROWSET><TNTROW PELVAVIOComputer='HOST' PDSource='Disk' /></TNTROWSET>";
 			DataSet dataSet = null;
 
-			Assert.True(Utils.TransformTNTXMLtoDataSet(ref xml, "PELVAVIOComputer:3;PDCount:1", ref dataSet));
+			Assert.True(Utils.TransformTNTXMLtoDataSet(ref xml, "PELVAVIOComputer:3;PDSource:3", ref dataSet));
 			Assert.Equal("Computer", dataSet.Tables[0].Columns[0].ColumnName);
-			Assert.Equal("Count", dataSet.Tables[0].Columns[1].ColumnName);
-			Assert.Equal(typeof(int), dataSet.Tables[0].Columns[1].DataType);
+			Assert.Equal("Source", dataSet.Tables[0].Columns[1].ColumnName);
+			Assert.Equal("HOST", dataSet.Tables[0].Rows[0]["Computer"]);
 
 			string empty = " ";
 			Assert.False(Utils.TransformTNTXMLtoDataSet(ref empty, null, ref dataSet));

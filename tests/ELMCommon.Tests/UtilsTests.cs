@@ -71,9 +71,9 @@ namespace ELMCommon.Tests
 				AppSettings.Value["PELVAVIOException.WriteExceptions"] = "false";
 			}
 			string text = File.ReadAllText(log);
+			Assert.Equal(2, text.Split(new[] { "<ExceptionLog" }, StringSplitOptions.None).Length - 1);
 			Assert.Contains("outer", text);
 			Assert.Contains("inner", text);
-			Assert.Equal(text.Length / 2, text.IndexOf("outer", text.Length / 2) - text.IndexOf("outer"));
 		}
 
 		[Fact]
@@ -91,9 +91,8 @@ namespace ELMCommon.Tests
 		public void InstallerRegistersTheAssemblyForCom()
 		{
 			ELMCommonInstaller installer = new ELMCommonInstaller();
-			Exception thrown = Record.Exception(() => installer.Install(new Hashtable()));
 			// Mono has no COM registration: RegistrationServices refuses, and Uninstall swallows it.
-			Assert.NotNull(thrown);
+			Assert.Throws<NotImplementedException>(() => installer.Install(new Hashtable()));
 			installer.Uninstall(null);
 		}
 	}

@@ -75,5 +75,112 @@ namespace ELMReports.Tests
 			Assert.Contains(saved.Name, File.ReadAllText(Path.Combine(TestEnv.Folder, "weekly.Csv")));
 			Assert.StartsWith("%PDF", File.ReadAllText(Path.Combine(TestEnv.Folder, "weekly.Pdf")));
 		}
+
+		static object Call(Report report, string method, params object[] args)
+		{
+			return typeof(Report).GetMethod(method, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(report, args);
+		}
+
+		static string[] SavedSectionNames(Session session, Guid id)
+		{
+			Report reloaded = new Report();
+			reloaded.Session = session;
+			Assert.True(reloaded.LoadDefinition(id));
+			return reloaded.ReportDefinition.ReportSections.ConvertAll(s => s.Name).ToArray();
+		}
+
+		[Fact]
+		public void SectionsAreMovedCutPastedAndDeletedAndSaved()
+		{
+			Session session = TestEnv.NewSession();
+			ReportDefinition saved = SavedDefinition(session, "Edited " + Guid.NewGuid());
+			Report report = new Report();
+			report.Session = session;
+			report.LoadDefinition(saved.Id);
+			System.Collections.Generic.List<ReportSection> sections = report.ReportDefinition.ReportSections;
+
+			Assert.True((bool)Call(report, "MoveReportSectionDown", sections[0]));
+			Assert.Equal(new[] { "Reports", "Intro", "Count", "Terms" }, SavedSectionNames(session, saved.Id));
+
+			ReportSection count = sections[2];
+			Assert.True((bool)Call(report, "CutReportSection", count));
+			Assert.Equal(new[] { "Reports", "Intro", "Terms" }, SavedSectionNames(session, saved.Id));
+			Assert.True(ReportSection.IsClipboardDataPresent() && ReportSection.IsClipboadDataUsable());
+
+			Assert.True((bool)Call(report, "PasteReportSection"));
+			Assert.Equal(new[] { "Reports", "Intro", "Terms", "Count" }, SavedSectionNames(session, saved.Id));
+			Assert.NotEqual(count.Id, sections[3].Id);
+			Assert.Equal(count.Sql, sections[3].Sql);
+
+			report.SelectedItem = sections[0];
+			Assert.True((bool)Call(report, "DeleteReportSection", sections[0]));
+			Assert.Equal(new[] { "Intro", "Terms", "Count" }, SavedSectionNames(session, saved.Id));
+		}
+
+		[Fact]
+		public void ChartSectionStaysBehindTheChartLicence()
+		{
+			ReportDefinition definition = new ReportDefinition();
+			definition.AddReportSection(Section("Trend", ReportSectionStyle.Chart, "SELECT 1 AS Value"));
+			definition.AddReportSection(Section("Intro", ReportSectionStyle.Html, "<p>Hello</p>"));
+			definition.Render(TestEnv.NewSession());
+
+			Assert.True(definition.RenderCompleted);
+			Assert.Contains("license", definition.ReportSections[0].RenderedHtml, StringComparison.OrdinalIgnoreCase);
+			Assert.Equal("<p>Hello</p>", definition.ReportSections[1].RenderedHtml);
+		}
+
+		[Fact]
+		public void SectionThatCannotBeReadKeepsItsPlaceButBlocksTheSave()
+		{
+			ReportSection section = ReportSection.FromXml("<ReportSection Id='" + Guid.NewGuid() + "' Name='Old' Style='Gauge'><Sql>SELECT 1</Sql></ReportSection>");
+			Assert.True(section.HasParseXmlError);
+
+			ReportDefinition definition = new ReportDefinition();
+			definition.AddReportSection(section);
+			Assert.True(definition.HasParseXmlErrors);
+			Assert.False(definition.Save(TestEnv.NewSession()));
+
+			ReportSection good = Section("Html", ReportSectionStyle.Html, "<b>a & b</b>");
+			good.BreakOnColumn = true;
+			Assert.True(good == ReportSection.FromXml(good.Xml));
+		}
+
+		[Fact]
+		public void SectionSqlTakesItsAgentCategories()
+		{
+			ReportSection section = Section("Events", ReportSectionStyle.RowGrid, "SELECT * FROM PELVAVIOEvents WHERE PELVAVIO_EVENT_COMPUTER_WHERE_CLAUSE");
+			Assert.Equal("SELECT * FROM PELVAVIOEvents WHERE ( 1 = 1 )", section.FormattedSql);
+
+			section.Properties["SQL_AGENTCATEGORY"] = "All Agents";
+			Assert.Equal("SELECT * FROM PELVAVIOEvents WHERE ( 1 = 1 )", section.FormattedSql);
+
+			section.Properties["SQL_AGENTCATEGORY_COLLECTION"] = "HOST1;O'NEIL";
+			Assert.Equal("SELECT * FROM PELVAVIOEvents WHERE ( PELVAVIOComputer IN ( 'HOST1', 'O''NEIL' ) )", section.FormattedSql);
+		}
+
+		[Fact]
+		public void GlossaryRowsAreCopiedAndPastedThroughTheClipboard()
+		{
+			GlossaryDataGridView source = new GlossaryDataGridView();
+			Glossary glossary = new Glossary();
+			Entry entry = new Entry();
+			entry.Keyword = "SLA";
+			entry.Description = "Service level";
+			glossary.GlossaryEntries.Add(entry);
+			source.Glossary = glossary;
+			DataGridView grid = (DataGridView)source.Controls.Find("dgvGlossaryEntries", true)[0];
+			Form form = new Form();
+			form.Controls.Add(source);
+			form.Show();
+			grid.Rows[0].Selected = true;
+			System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+			Assert.True((bool)typeof(GlossaryDataGridView).GetMethod("CopySelectedRowsToClipboard", flags).Invoke(source, null));
+
+			GlossaryDataGridView target = new GlossaryDataGridView();
+			target.Glossary = new Glossary();
+			Assert.True((bool)typeof(GlossaryDataGridView).GetMethod("PasteFromClipboard", flags).Invoke(target, null));
+			Assert.Equal("SLA", target.Glossary.GlossaryEntries[0].Keyword);
+		}
 	}
 }

@@ -113,14 +113,23 @@ namespace Valdezo.Tests
         [MemberData(nameof(Offered))]
         public void EachChartTypeRendersItsArrayDataToPng(ChartTypes type, ChartViews view)
         {
-            Bitmap image = Render(Chart(type, view, Data()), type + "_" + view);
+            double[,] data = Data();
+            if (view == ChartViews.Real3D && (type == ChartTypes.Scatter || type == ChartTypes.Bubble || type == ChartTypes.BubbleWithX))
+            {
+                // these place each point at its values in a box as large as the data's extent
+                // (Graphics3D.SetWorld3DBound) inside a 50-unit window: values up to 12 fit
+                for (int i = 0; i < 4; i++)
+                    for (int j = 0; j < 3; j++)
+                        data[i, j] *= 0.2;
+            }
+            Bitmap image = Render(Chart(type, view, data), type + "_" + view);
             Assert.Equal(new Size(400, 300), image.Size);
             if (type != ChartTypes.HighLowOpenClose && type != ChartTypes.CandleStick)
                 Assert.True(CountPixels(image, Coloured) > 100, "no series drawn");
 
-            double[,] other = Data();
-            other[0, 1] = 5;
-            other[2, 0] = 55;
+            double[,] other = (double[,])data.Clone();
+            other[0, 1] = other[0, 0];
+            other[2, 0] = other[3, 0];
             Bitmap changed = Render(Chart(type, view, other), type + "_" + view + "_changed");
             Assert.False(SameImage(image, changed), "the image does not follow the data");
         }

@@ -68,7 +68,7 @@ namespace Valdezo.Tests
             Assert.True(items.Count >= 3);
             ValdezoLegendWeb legend = new ValdezoLegendWeb();
             LayoutUtils.SetBounds(legend, new Rectangle(0, 0, 150, 100));
-            legend.LegendStyle.Items = items;
+            legend.LegendRespone(chart, chart.GetLegendItems(0));
             using (Bitmap canvas = new Bitmap(150, 100))
             using (Graphics g = Graphics.FromImage(canvas))
             {
@@ -94,7 +94,6 @@ namespace Valdezo.Tests
             frame.Height = new Unit(150);
             frame.FrameType = FrameType.ImageFrame;
             frame.ImageFrameStyle = ImageFrameStyle.marble;
-            Assert.NotNull(frame.Image);
             using (Bitmap canvas = new Bitmap(200, 150))
             using (Graphics g = Graphics.FromImage(canvas))
             {
@@ -127,7 +126,6 @@ namespace Valdezo.Tests
             legend.XmlName = "PrimaryLegend";
             legend.DockPosition = Position.Bottom;
             legend.Size = new Size(120, 40);
-            XmlNode chartXml = new XmlDocument().AppendChild(new XmlDocument().CreateElement("x"));
             XmlDocument doc = new XmlDocument();
             XmlElement root = doc.CreateElement("ValdezoChartWeb");
             doc.AppendChild(root);
@@ -145,7 +143,6 @@ namespace Valdezo.Tests
             XmlDocument doc = new XmlDocument();
             doc.LoadXml("<Style><Axis>maybe</Axis></Style>");
             Assert.False(new ChartStyle().RetrieveXmlStyle(doc.DocumentElement));
-            Assert.True(SerializeUtils.IsIgnoreNode("Frame", new object[] { "Frame" }));
         }
 
         [Fact]

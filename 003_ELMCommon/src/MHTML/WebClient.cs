@@ -49,7 +49,7 @@ namespace ELM.Common.MHTML
           htmlFile.ContentType = response.ContentType;
         }
 
-        string contentEncoding = response.Headers[HttpResponseHeader.ContentEncoding];
+        string contentEncoding = response.Headers["Content-Encoding"];
         HttpContentEncoding e = HttpContentEncoding.None;
         if (contentEncoding != null && contentEncoding.ToLower () == "gzip")
           e = HttpContentEncoding.Gzip;

@@ -226,12 +226,12 @@ namespace ELM.Common.Utils
                 // the default executing directory will be the /bin directory.  If the ELMMMC.XSLT
                 // file can not be found in the executing directory, then it will search the parent 
                 // directory until it finds the file.
-                while ((File.Exists(di.FullName + @"\ELMMMC.XSLT") == false) && di.Parent != null)
+                while ((File.Exists(di.FullName + @"\ELMMMC.xslt") == false) && di.Parent != null)
                 {
                     di = di.Parent;
                 }//--End while--
 
-                if (File.Exists(di.FullName + @"\ELMMMC.XSLT"))
+                if (File.Exists(di.FullName + @"\ELMMMC.xslt"))
                 {
                     Directory.SetCurrentDirectory(di.FullName);
 				}

@@ -139,7 +139,7 @@ namespace ELM.AdvisorClient
 			this.pnlResponseOptions.Size = new System.Drawing.Size(352, 156);
 			this.lblMaxMessages.Location = new System.Drawing.Point(8, 14);
 			this.lblMaxMessages.Size = new System.Drawing.Size(240, 16);
-			this.lblMaxMessages.Text = "&Maximum number of messages (0 = no limit):";
+			this.lblMaxMessages.Text = "&Maximum messages (0 = no limit):";
 			this.nudMaxMessages.Location = new System.Drawing.Point(256, 12);
 			this.nudMaxMessages.Maximum = new decimal(int.MaxValue);
 			this.nudMaxMessages.Size = new System.Drawing.Size(96, 20);

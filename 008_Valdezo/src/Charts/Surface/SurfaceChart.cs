@@ -315,7 +315,7 @@ namespace Valdezo.Charts.Surface
 			max = CurrentZDataRange.Y;
 			min = CurrentZDataRange.X;
 
-			index = (int) Math.Floor( ((value - min) / (max - min))  * 100);
+			index = (int) Math.Floor( ((value - min) / (max - min))  * 99);
 			color = colorPalette.GetPixel(index, 0);
 			r = color.R;
 			g = color.G;

@@ -1,2 +1,2 @@
-<%@ Page language="c#" AutoEventWireup="false" Inherits="ELM.WebViewer.Reports.ScheduleWizard" %>
+<%@ Page language="c#" EnableViewState="false" AutoEventWireup="false" Inherits="ELM.WebViewer.Reports.ScheduleWizard" %>
 <body id="body" runat="server"></body>

@@ -1,0 +1,46 @@
+using System;
+using ELM.Common;
+using ELM.Reports.CustomReports;
+using TNTCMNLib;
+using Xunit;
+using ReportSectionStyle = ELM.Common.HTML.HtmlObject.ReportSectionStyle;
+
+namespace ELMReports.Tests
+{
+	public class FolderTests
+	{
+		static ReportFolder Root(Session session)
+		{
+			return new ReportFolder().GetRootFolder(session, Guid.Empty);
+		}
+
+		[Fact]
+		public void FoldersAndReportsAreSavedExportedDeletedAndImported()
+		{
+			Session session = TestEnv.NewSession();
+			ReportFolder folder = (ReportFolder)Root(session).CreateNew(FolderEntryType.Folder);
+			folder.ReportName = "Weekly " + Guid.NewGuid();
+			folder.Save();
+			ReportFolderEntry entry = folder.CreateNew(FolderEntryType.Report);
+			entry.ReportName = "Alerts";
+			entry.ReportDefinition.AddReportSection(ReportTests.Section("Intro", ReportSectionStyle.Html, "<p>Alerts</p>"));
+			entry.Save();
+
+			ReportFolder reread = (ReportFolder)Root(session)[folder.ReportName];
+			reread.RootFolder(session, Guid.Empty);
+			ReportFolderEntry rereadEntry = (ReportFolderEntry)reread["Alerts"];
+			Assert.Equal(entry.Id, rereadEntry.Id);
+			Assert.Equal("<p>Alerts</p>", rereadEntry.ReportDefinition.ReportSections[0].Html);
+
+			string xml = rereadEntry.Xml;
+			Assert.True(rereadEntry.Delete(0));
+			Assert.Empty(TestEnv.Rows(session, "SELECT PELVAVIOReportName FROM PELVAVIOReportDefinitions WHERE PELVAVIOReportIdx = '" + entry.Id + "'"));
+
+			reread.ImportReportXml((ITNTSession4)session.ITNTSession, xml);
+			Assert.Single(TestEnv.Rows(session, "SELECT PELVAVIOReportName FROM PELVAVIOReportDefinitions WHERE PELVAVIOReportIdx = '" + entry.Id + "'"));
+
+			Assert.True(reread.Delete(0));
+			Assert.Empty(TestEnv.Rows(session, "SELECT PELVAVIOReportName FROM PELVAVIOReportDefinitions WHERE PELVAVIOReportIdx = '" + folder.Id + "' OR PELVAVIOParentFolder = '" + folder.Id + "'"));
+		}
+	}
+}
