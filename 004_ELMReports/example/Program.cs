@@ -31,7 +31,9 @@ static class Program
 			TreeView tree = new TreeView();
 			tree.Dock = DockStyle.Left;
 			tree.Width = 250;
-			tree.Nodes.Add(AddEntries(new ReportFolder().GetRootFolder(session)));
+			ReportFolder root = new ReportFolder();
+			root.Id = Guid.Empty;
+			tree.Nodes.Add(AddEntries(root.GetRootFolder(session)));
 			tree.AfterSelect += delegate(object sender, TreeViewEventArgs e)
 			{
 				ReportFolderEntry entry = (ReportFolderEntry)e.Node.Tag;

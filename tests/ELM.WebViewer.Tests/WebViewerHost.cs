@@ -155,7 +155,11 @@ namespace ELM.WebViewer.Tests
 		public string Click(string path, string page, string target, string extra = null)
 		{
 			string form = Regex.Replace(FormData(page), "__EVENTTARGET=[^&]*", "__EVENTTARGET=" + HttpUtility.UrlEncode(target));
-			return Fetch(path, extra == null ? form : form + "&" + extra);
+			if (extra == null)
+				return Fetch(path, form);
+			foreach (string pair in extra.Split('&'))
+				form = Regex.Replace(form, "(^|&)" + Regex.Escape(pair.Substring(0, pair.IndexOf('=') + 1)) + "[^&]*", "");
+			return Fetch(path, form + "&" + extra);
 		}
 
 		public void Dispose()

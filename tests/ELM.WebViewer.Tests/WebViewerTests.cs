@@ -108,7 +108,6 @@ namespace ELM.WebViewer.Tests
 		{
 			string page = Expect(HttpStatusCode.InternalServerError, "NoSuch.xml", m_host.Fetch("Reports/ReportPage.aspx?ReportFile=NoSuch.xml"));
 			Assert.Contains("NoSuch.xml", page);
-			Assert.Equal(HttpStatusCode.OK, HttpStatusCode.OK);
 			Assert.True(File.Exists(Path.Combine(m_host.AppFolder, "Reports", "Data", "Errors", "System.err")));
 		}
 
@@ -116,7 +115,7 @@ namespace ELM.WebViewer.Tests
 		public void SavingSettingsAssignsTheAgentsWritesTheMonitorItemsAndTheReport()
 		{
 			// a report assigned to agents and not configured yet starts with its configuration steps
-			Assert.Contains("FirstConfiguration.aspx", Fetch("Reports/FirstConfiguration.aspx?ReportFile=ServiceEvents.xml&PELVAVIODialog=1") + m_host.Fetch("Reports/ReportPage.aspx?ReportFile=ServiceEvents.xml"));
+			Assert.Contains("has not been configured", Fetch("Reports/ReportPage.aspx?ReportFile=ServiceEvents.xml"));
 			string path = "Reports/ReportSettings.aspx?ReportFile=ServiceEvents.xml&PELVAVIODialog=1";
 			string page = Fetch(path);
 			Assert.Contains("Add All", page);
@@ -130,9 +129,10 @@ namespace ELM.WebViewer.Tests
 		[Fact]
 		public void SavingSettingsWithoutAgentsWarns()
 		{
-			string saved = Fetch("Reports/ReportSettings.aspx?ReportFile=ServiceEvents.xml&PELVAVIODialog=1&SaveSettings=Save");
-			if (!ReportDefinition("ServiceEvents.xml").Contains("<Category name="))
-				Assert.Contains("No agents are selected", saved);
+			string path = "Reports/ReportSettings.aspx?ReportFile=ServiceEvents.xml&PELVAVIODialog=1";
+			string page = Fetch(path);
+			Fetch(path, WebViewerHost.FormData(page) + "&TabControl%24ctl03%24ctl04=Remove+All");
+			Assert.Contains("No agents are selected", Fetch(path + "&SaveSettings=Save"));
 		}
 
 		[Fact]
@@ -153,6 +153,13 @@ namespace ELM.WebViewer.Tests
 			Assert.Contains("Nightly summary", Fetch("Reports/SchedulerPage.aspx?ReportFile=EventSummary.xml&PELVAVIODialog=1"));
 			Assert.Contains("Nightly summary", Fetch("UnitTests/TestReportScheduler.aspx"));
 			Assert.Contains("Report History", Fetch("Reports/ReportHistory.aspx?ReportFile=EventSummary.xml&PELVAVIODialog=1"));
+
+			string scheduler = Fetch("Reports/SchedulerPage.aspx?ReportFile=EventSummary.xml&PELVAVIODialog=1");
+			string key = System.Text.RegularExpressions.Regex.Match(scheduler, "fnShow\\('Menu\\d','(ReportFile=[^']*ScheduleID=[^']*)'").Groups[1].Value;
+			string delete = "Reports/SchedulerPage.aspx?" + key + "&deleteschedule=1&saveonok=True&PELVAVIODialog=1";
+			Assert.Contains("will be deleted", page = Fetch(delete));
+			Expect(HttpStatusCode.OK, delete, m_host.Click(delete, page, "OK"));
+			Assert.DoesNotContain("Nightly summary", ReportDefinition("EventSummary.xml"));
 		}
 
 		[Fact]

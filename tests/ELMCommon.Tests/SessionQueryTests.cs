@@ -42,8 +42,22 @@ namespace ELMCommon.Tests
 			session.ConnectionString = "Data Source=elsewhere;Initial Catalog=Archive";
 			Assert.False(session.IsPrimaryDatabase);
 			Assert.Equal("Data Source=elsewhere;Initial Catalog=Archive", session.ConnectionString);
-			session.ConnectionString = "PrimaryDatabaseConnectionString";
+			session.ConnectionString = (string)session.ITNTSession.get_Properties(PELVAVIOConstantsLib.PELVAVIOPropertyIdEnum.tntpiPDConnectionString);
 			Assert.True(session.IsPrimaryDatabase);
+			Assert.Equal("PrimaryDatabaseConnectionString", session.ConnectionString);
+
+			string database = Environment.GetEnvironmentVariable("ELM_DATABASE");
+			string notAFolder = Path.Combine(TestEnv.Folder, "not-a-folder");
+			File.WriteAllText(notAFolder, "");
+			Environment.SetEnvironmentVariable("ELM_DATABASE", Path.Combine(notAFolder, "ELM.db"));
+			try
+			{
+				Assert.True(TestEnv.NewSession().AreDatabaseStoresUnavailable);
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("ELM_DATABASE", database);
+			}
 		}
 
 		[Fact]

@@ -9,9 +9,12 @@ namespace ELMReports.Tests
 {
 	public class FolderTests
 	{
+		// The console's root folder: the entry with the empty Id.
 		static ReportFolder Root(Session session)
 		{
-			return new ReportFolder().GetRootFolder(session, Guid.Empty);
+			ReportFolder root = new ReportFolder();
+			root.Id = Guid.Empty;
+			return root.GetRootFolder(session, Guid.Empty);
 		}
 
 		[Fact]

@@ -103,6 +103,7 @@ namespace ELMReports.Tests
 			Assert.Equal(new[] { "Reports", "Intro", "Count", "Terms" }, SavedSectionNames(session, saved.Id));
 
 			ReportSection count = sections[2];
+			report.SelectedItem = count;
 			Assert.True((bool)Call(report, "CutReportSection", count));
 			Assert.Equal(new[] { "Reports", "Intro", "Terms" }, SavedSectionNames(session, saved.Id));
 			Assert.True(ReportSection.IsClipboardDataPresent() && ReportSection.IsClipboadDataUsable());

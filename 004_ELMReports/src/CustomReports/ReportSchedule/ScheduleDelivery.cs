@@ -126,7 +126,7 @@ namespace ELM.Reports.CustomReports.ReportSchedule
             string sPathLower = sPath.ToLower();
             int nIdx = sPathLower.LastIndexOf("\\bin\\");
             if (nIdx == -1)
-                nIdx = sPath.LastIndexOf("\\");
+                nIdx = sPath.LastIndexOfAny(new char[] { '\\', '/' });
 
             psdRet.Filename = String.Format("{0}\\Reports\\ELM Editor Reports\\%ReportName%\\%Year%_%Month%_%Day% %Time%", sPath.Substring(0, nIdx));
 

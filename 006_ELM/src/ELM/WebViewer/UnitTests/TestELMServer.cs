@@ -93,8 +93,8 @@ namespace ELM.WebViewer.UnitTests
             string rdoProgID = AppSettings.Value["ELMProductCode"];
 
             // Create an ITNTSession object and manage the connection to the ELM server
-            Type t = Type.GetTypeFromProgID(rdoProgID);
-            ITNTSession rdoSession = (ITNTSession)Activator.CreateInstance(t);
+            Type t = typeof(ELMServer.StandInSession);
+            ITNTSession rdoSession = (ITNTSession)Activator.CreateInstance(t, "");
             rdoSession.connect("");
 
             rdoSession.Disconnect();

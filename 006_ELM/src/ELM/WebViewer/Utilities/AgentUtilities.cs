@@ -66,7 +66,7 @@ namespace ELM.WebViewer.Utilities
 
 			try
 			{
-				XmlDocument			 xmlDoc	= DocumentManagerXml.LoadXml (pCategories, XmlXformType.xform_xml);
+				XmlDocument			 xmlDoc	= DocumentManagerXml.LoadXml (pCategories, (int)XmlXformType.xform_xml);
 				foreach (XmlNode node in xmlDoc.SelectNodes ("/TNTITEM/TNTITEMCOLLECTION/TNTITEM"))
 				{
 					categories.Add (XmlHelper.NodeValue (node, "NAME"));
@@ -90,7 +90,7 @@ namespace ELM.WebViewer.Utilities
 
 			try
 			{
-				XmlDocument			 xmlDoc	= DocumentManagerXml.LoadXml (pCategories, XmlXformType.xform_xml);
+				XmlDocument			 xmlDoc	= DocumentManagerXml.LoadXml (pCategories, (int)XmlXformType.xform_xml);
 				foreach (XmlNode node in xmlDoc.SelectNodes ("/TNTITEM/TNTITEMCOLLECTION/TNTITEM"))
 				{
 					categories[XmlHelper.NodeValue (node, "INDEX")] = XmlHelper.NodeValue (node, "NAME");
@@ -149,7 +149,7 @@ namespace ELM.WebViewer.Utilities
 		{
 			NameValueCollection		agents	= new NameValueCollection();
 			ITNTItemCollection pItems = ELMSession.PELVAVIOSession.AgentCollection;
-			XmlDocument			 xmlDoc	= DocumentManagerXml.LoadXml (pItems, XmlXformType.xform_xml);
+			XmlDocument			 xmlDoc	= DocumentManagerXml.LoadXml (pItems, (int)XmlXformType.xform_xml);
 			XmlNodeList children = xmlDoc.SelectNodes("/TNTITEM/TNTITEMCOLLECTION/TNTITEM");
 			foreach(XmlNode node in children)
 			{

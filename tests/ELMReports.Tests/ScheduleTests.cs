@@ -1,0 +1,165 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Xml;
+using ELM.Common;
+using ELM.Reports.CustomReports;
+using ELM.Reports.CustomReports.ReportSchedule;
+using ELM.Reports.CustomReports.ReportSchedule.Containers;
+using PELVAVIO.Tpf.Reports;
+using Xunit;
+
+namespace ELMReports.Tests
+{
+	public class ScheduleTests
+	{
+		// A schedule that runs once, now, for a saved report.
+		static Schedule DueSchedule(Session session, ReportDefinition report)
+		{
+			Schedule schedule = Schedule.New(session, report.Id);
+			schedule.ScheduleIDX = Guid.NewGuid();
+			schedule.Definition.Frequency = ScheduleTypeEnum.Once;
+			DateTime now = DateTime.Now.AddMinutes(-1);
+			schedule.Definition.RunOnDay = now.ToString(System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern);
+			schedule.Definition.RunAtTime = now.ToString(System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortTimePattern);
+			return schedule;
+		}
+
+		static string Status(Session session, Guid scheduleIdx)
+		{
+			XmlNodeList rows = TestEnv.Rows(session, "SELECT PELVAVIOScheduleStatus FROM PELVAVIOReportSchedules WHERE PELVAVIOScheduleIdx = '" + scheduleIdx + "'");
+			return rows.Count == 0 ? null : rows[0].Attributes["ScheduleStatus"].Value;
+		}
+
+		[Fact]
+		public void ScheduleIsStoredListedRunAndDeleted()
+		{
+			Session session = TestEnv.NewSession();
+			ReportDefinition report = ReportTests.SavedDefinition(session, "Scheduled " + Guid.NewGuid());
+			Schedule schedule = DueSchedule(session, report);
+			schedule.SetFile(Path.Combine(TestEnv.Folder, "%ReportName%"));
+			schedule.Definition.Delivery.DeliveryFormat = Formats.Csv;
+			Assert.True(schedule.StoreScheduleData(session));
+
+			ArrayList due;
+			Assert.True(Schedule.GetArrayListOfReportsScheduledToRun(session, out due));
+			Schedule stored = null;
+			foreach (Schedule s in due)
+				if (s.ScheduleIDX == schedule.ScheduleIDX)
+					stored = s;
+			Assert.NotNull(stored);
+			Assert.True(stored.ScheduledToRunAtDateTime <= DateTime.Now);
+			Assert.Equal(ScheduleDeliveryType.File, stored.Definition.Delivery.DeliveryType);
+
+			ScheduleList list = new ScheduleList();
+			list.AddContainers(session, list.Browser);
+			Assert.Contains(list.containers.ToArray(), c => c is ScheduledReportScheduleContainer);
+			Assert.Contains(list.containers.ToArray(), c => c is CompletedReportScheduleContainer);
+
+			Assert.True(stored.RunReportSchedule(session));
+			Assert.Equal("Completed", Status(session, schedule.ScheduleIDX));
+			string csv = File.ReadAllText(Path.Combine(TestEnv.Folder, report.Name + ".csv"));
+			Assert.Contains(report.Name, csv);
+			XmlNodeList result = TestEnv.Rows(session, "SELECT PELVAVIOScheduleResult FROM PELVAVIOReportSchedules WHERE PELVAVIOScheduleIdx = '" + schedule.ScheduleIDX + "'");
+			Assert.Contains(report.Name, result[0].Attributes["ScheduleResult"].Value);
+
+			Assert.True(Schedule.DeleteResult(session, schedule.ScheduleIDX));
+			Assert.Null(Status(session, schedule.ScheduleIDX));
+		}
+
+		// Takes one mail on a port of this machine, as an SMTP server does, and gives back what was sent.
+		static string ReceiveOneMail(TcpListener listener)
+		{
+			using (TcpClient client = listener.AcceptTcpClient())
+			{
+				NetworkStream stream = client.GetStream();
+				StreamReader reader = new StreamReader(stream, Encoding.ASCII);
+				StreamWriter writer = new StreamWriter(stream, Encoding.ASCII);
+				writer.NewLine = "\r\n";
+				writer.AutoFlush = true;
+				writer.WriteLine("220 localhost");
+				StringBuilder mail = new StringBuilder();
+				string line;
+				while ((line = reader.ReadLine()) != null)
+				{
+					if (line.StartsWith("EHLO") || line.StartsWith("HELO"))
+						writer.WriteLine("250 localhost");
+					else if (line == "DATA")
+					{
+						writer.WriteLine("354 go on");
+						while ((line = reader.ReadLine()) != null && line != ".")
+							mail.AppendLine(line);
+						writer.WriteLine("250 queued");
+					}
+					else if (line == "QUIT")
+					{
+						writer.WriteLine("221 bye");
+						break;
+					}
+					else
+						writer.WriteLine("250 ok");
+				}
+				return mail.ToString();
+			}
+		}
+
+		[Fact]
+		public void ScheduledRunIsMailedAsPdfToTheSmtpServer()
+		{
+			Session session = TestEnv.NewSession();
+			ReportDefinition report = ReportTests.SavedDefinition(session, "Mailed " + Guid.NewGuid());
+			Schedule schedule = DueSchedule(session, report);
+			TcpListener listener = new TcpListener(IPAddress.Loopback, 25);
+			listener.Start();
+			schedule.SetSendTo("ops@example.com", "127.0.0.1", "elm@example.com");
+			schedule.Definition.Delivery.DeliveryFormat = Formats.Pdf;
+			Assert.True(schedule.StoreScheduleData(session));
+
+			string mail = null;
+			Thread server = new Thread(() => mail = ReceiveOneMail(listener));
+			server.Start();
+			Assert.True(schedule.RunReportSchedule(session));
+			Assert.True(server.Join(30000));
+			listener.Stop();
+
+			Assert.Contains("ops@example.com", mail);
+			Assert.Contains(report.Name, mail);
+			Assert.Contains("Content-Disposition: attachment", mail);
+			Assert.Contains("JVBERi0", mail);
+		}
+
+		[Fact]
+		public void SchedulerResetsInterruptedRunsAndSkipsWhileTheLicenceIsRefused()
+		{
+			Session session = TestEnv.NewSession();
+			ReportDefinition report = ReportTests.SavedDefinition(session, "Interrupted " + Guid.NewGuid());
+			Schedule schedule = DueSchedule(session, report);
+			schedule.SetNone();
+			Assert.True(schedule.StoreScheduleData(session));
+			lock (session.ITNTDatabase)
+			{
+				session.ITNTDatabase.SQLQuery = "UPDATE PELVAVIOReportSchedules SET PELVAVIOScheduleStatus = 'Running' WHERE PELVAVIOScheduleIdx = '" + schedule.ScheduleIDX + "'";
+				session.ITNTDatabase.Execute();
+			}
+
+			Scheduler scheduler = new Scheduler();
+			scheduler.Start();
+			try
+			{
+				Thread.Sleep(3000);
+				Assert.Equal("Scheduled", Status(session, schedule.ScheduleIDX));
+				// The first poll comes 20 seconds after the start; the refused licence keeps the due run waiting.
+				Thread.Sleep(20000);
+				Assert.Equal("Scheduled", Status(session, schedule.ScheduleIDX));
+			}
+			finally
+			{
+				scheduler.Stop();
+			}
+		}
+	}
+}
