@@ -48,6 +48,7 @@ static class Program
 			form.Controls.Add(tree);
 		}
 		Application.Run(form);
+		CalbeNia.ELM.PELVAVIOTrace.StopTracerThread();
 	}
 
 	static TreeNode AddEntries(ReportFolderEntry entry)

@@ -17,5 +17,6 @@ static class Program
 		else
 			Console.ReadLine();
 		scheduler.Stop();
+		CalbeNia.ELM.PELVAVIOTrace.StopTracerThread();
 	}
 }

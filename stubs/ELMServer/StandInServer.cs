@@ -253,13 +253,15 @@ namespace ELMServer
 			Sql = sql;
 		}
 
-		/// <summary>Setting CloseAlertsPropertyId closes the open alerts its WHERE clause selects.</summary>
+		/// <summary>Setting CloseAlertsPropertyId ("assignments \u001A condition \u001A") updates the open alerts the condition selects (all when it is empty).</summary>
 		public override void set_Properties(object PropertyId, object Value)
 		{
 			if (!(PropertyId is string) && Convert.ToInt32(PropertyId) == StandInServer.CloseAlertsPropertyId)
 			{
+				string[] parts = Convert.ToString(Value).Split('\u001A');
+				string condition = parts.Length > 1 ? parts[1].Trim() : string.Empty;
 				StandInSQLQuery query = new StandInSQLQuery();
-				query.SQLQuery = "UPDATE PELVAVIOAlerts SET PELVAVIOStatus = 1 WHERE PELVAVIOStatus = 0 AND (" + Value + ")";
+				query.SQLQuery = "UPDATE PELVAVIOAlerts SET " + parts[0] + " WHERE PELVAVIOStatus = 0" + (condition.Length > 0 ? " AND (" + condition + ")" : string.Empty);
 				query.Execute();
 				return;
 			}

@@ -50,7 +50,7 @@ namespace ELMCommon.Tests
 			return value == null ? null : value.Value;
 		}
 
-		[Fact(Skip = "the stand-in's alert view reads the close value as one WHERE clause, not as 'SET part \\u001A WHERE part \\u001A'")]
+		[Fact]
 		public void CloseAnAlertAndAllAlertsOnTheDatabase()
 		{
 			Session session = TestEnv.NewSession();

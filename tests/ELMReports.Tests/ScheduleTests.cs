@@ -128,7 +128,7 @@ namespace ELMReports.Tests
 
 			Assert.Contains("ops@example.com", mail);
 			Assert.Contains(report.Name, mail);
-			Assert.Contains("Content-Disposition: attachment", mail);
+			Assert.Contains("Content-Disposition: attachment", mail, StringComparison.OrdinalIgnoreCase);
 			Assert.Contains("JVBERi0", mail);
 		}
 

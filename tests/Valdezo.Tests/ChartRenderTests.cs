@@ -74,6 +74,19 @@ namespace Valdezo.Tests
             return n;
         }
 
+        private static List<int> SeriesAreas(Bitmap image)
+        {
+            List<int> areas = new List<int>();
+            foreach (Color colour in new[] { Color.ForestGreen, Color.Gold, Color.BlueViolet, Color.Tomato, Color.FromArgb(240, 245, 52) })
+            {
+                int n = CountPixels(image, c => c.ToArgb() == colour.ToArgb());
+                if (n > 0)
+                    areas.Add(n);
+            }
+            areas.Sort();
+            return areas;
+        }
+
         internal static bool Coloured(Color c)
         {
             return Math.Max(c.R, Math.Max(c.G, c.B)) - Math.Min(c.R, Math.Min(c.G, c.B)) > 40;
@@ -151,11 +164,15 @@ namespace Valdezo.Tests
             BaseChart chart = ChartFactory.MakeChart(ChartTypes.VerticalBar, true);
             chart.Size = new Size(400, 300);
             ValdezoDataLayout layout = new ValdezoDataLayout();
+            layout.FirstColumnasLabel = true;
             chart.BindData(new AutoDataSet(ds).GetValdezoDataSet(), layout);
             Bitmap image = Render(chart, "VerticalBar_DataSet");
 
             Assert.Equal(60f, chart.VerticalMax);
-            Assert.True(CountPixels(image, Coloured) > 300);
+            Bitmap fromArray = Render(Chart(ChartTypes.VerticalBar, ChartViews.View2D, data), "VerticalBar_Array");
+            // the same bars: the DataSet's label column takes the first palette colour, so compare
+            // the areas drawn in each series colour, whatever colour each series gets
+            Assert.Equal(SeriesAreas(fromArray), SeriesAreas(image));
         }
 
         [Fact]

@@ -22,7 +22,7 @@ namespace ELM.Common.HTML
 		{
 			Session = session;
 
-			if (browser != null && browser.Document != null)
+			if (browser.Document != null)
 			{
 				HtmlContainer = browser.Document.CreateElement("div");
 				if (browser.Document.Body != null)

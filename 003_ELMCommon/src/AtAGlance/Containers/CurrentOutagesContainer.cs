@@ -270,7 +270,7 @@ namespace ELM.Common.AtAGlance.Containers
 
             XmlNode computerRoot = xDocument.SelectSingleNode(@"//TNTROW");
 
-            nComputerIdx = (int)XmlHelper.GetAttributeNumber(computerRoot, @"PELVAVIOComputerIdx");
+            nComputerIdx = (int)XmlHelper.GetAttributeNumber(computerRoot, @"ComputerIdx");
 
             string sQuery = string.Format(
                 @"DELETE FROM PELVAVIOOutage
@@ -341,7 +341,7 @@ namespace ELM.Common.AtAGlance.Containers
 
             XmlNode computerRoot = xDocument.SelectSingleNode(@"//TNTROW");
 
-            nComputerIdx = (int)XmlHelper.GetAttributeNumber(computerRoot, @"PELVAVIOComputerIdx");
+            nComputerIdx = (int)XmlHelper.GetAttributeNumber(computerRoot, @"ComputerIdx");
 
             {
                 string sQuery = string.Format(
