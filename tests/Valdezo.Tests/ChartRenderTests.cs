@@ -170,8 +170,7 @@ namespace Valdezo.Tests
 
             Assert.Equal(60f, chart.VerticalMax);
             Bitmap fromArray = Render(Chart(ChartTypes.VerticalBar, ChartViews.View2D, data), "VerticalBar_Array");
-            // the same bars: the DataSet's label column takes the first palette colour, so compare
-            // the areas drawn in each series colour, whatever colour each series gets
+            // the same bars in the same series colours as from the array
             Assert.Equal(SeriesAreas(fromArray), SeriesAreas(image));
         }
 
