@@ -36,6 +36,9 @@ namespace ELM.WebViewer.Tests
 			using (Process cp = Process.Start("cp", string.Format("-a \"{0}\" \"{1}\"", Path.Combine(repo, "006_ELM", "src", "ELM", "WebViewer"), AppFolder)))
 				cp.WaitForExit();
 
+			// The ELM server (its stand-in) is running: the WebViewer's Session looks for that first.
+			ELMServer.StandInServer.SetRunning(true);
+
 			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 			probe.Start();
 			Port = ((IPEndPoint)probe.LocalEndpoint).Port;

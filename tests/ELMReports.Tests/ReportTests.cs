@@ -3,6 +3,7 @@ using System.IO;
 using System.Windows.Forms;
 using System.Xml;
 using ELM.Common;
+using ELM.Common.Database;
 using ELM.Reports.CustomReports;
 using ELM.Reports.CustomReports.ReportGlossary;
 using PELVAVIO.Data;
@@ -148,8 +149,14 @@ namespace ELMReports.Tests
 		}
 
 		[Fact]
-		public void SectionSqlTakesItsAgentCategories()
+		public void SectionSqlTakesItsDateRangeAndAgentCategories()
 		{
+			ReportSection ranged = Section("Today", ReportSectionStyle.RowGrid, "SELECT * FROM PELVAVIOEvents WHERE PELVAVIOInDateRange(PELVAVIOEventDate,'LastWeek')");
+			ranged.Properties["SQL_DATERANGE"] = PELVAVIODateRange.Today;
+			Assert.Equal("SELECT * FROM PELVAVIOEvents WHERE PELVAVIOInDateRange(PELVAVIOEventDate,'Today')", ranged.FormattedSql);
+			ranged.Properties["SQL_DATERANGE"] = PELVAVIODateRange.NoChange;
+			Assert.Equal(ranged.Sql, ranged.FormattedSql);
+
 			ReportSection section = Section("Events", ReportSectionStyle.RowGrid, "SELECT * FROM PELVAVIOEvents WHERE PELVAVIO_EVENT_COMPUTER_WHERE_CLAUSE");
 			Assert.Equal("SELECT * FROM PELVAVIOEvents WHERE ( 1 = 1 )", section.FormattedSql);
 

@@ -7,6 +7,7 @@ using System.Text;
 using System.Threading;
 using System.Xml;
 using ELM.Common;
+using ELM.Common.Database;
 using ELM.Reports.CustomReports;
 using ELM.Reports.CustomReports.ReportSchedule;
 using ELM.Reports.CustomReports.ReportSchedule.Containers;
@@ -21,7 +22,6 @@ namespace ELMReports.Tests
 		static Schedule DueSchedule(Session session, ReportDefinition report)
 		{
 			Schedule schedule = Schedule.New(session, report.Id);
-			schedule.ScheduleIDX = Guid.NewGuid();
 			schedule.Definition.Frequency = ScheduleTypeEnum.Once;
 			DateTime now = DateTime.Now.AddMinutes(-1);
 			schedule.Definition.RunOnDay = now.ToString(System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern);
@@ -69,6 +69,48 @@ namespace ELMReports.Tests
 
 			Assert.True(Schedule.DeleteResult(session, schedule.ScheduleIDX));
 			Assert.Null(Status(session, schedule.ScheduleIDX));
+		}
+
+		[Fact]
+		public void ScheduleDialogStoresANewScheduleAndEditsIt()
+		{
+			Session session = TestEnv.NewSession();
+			ReportDefinition report = ReportTests.SavedDefinition(session, "Dialog " + Guid.NewGuid());
+			string byReport = "SELECT PELVAVIOScheduleIdx FROM PELVAVIOReportSchedules WHERE PELVAVIOReportIdx = '" + report.Id + "'";
+
+			// The dialog starts from the last stored delivery: make it one that needs no more input.
+			ELM.Common.Utils.PersonalSettings.Item("ScheduleDelivery").Value = ScheduleDeliveryType.Database.ToString();
+			ELM.Common.Utils.PersonalSettings.Item("UseSmtpAuthentication").Value = bool.FalseString;
+			ScheduleDialog dialog = new ScheduleDialog(session, true, false, PELVAVIODateRange.NoChange);
+			dialog.New(session, report.Id);
+			dialog.btnNext.PerformClick();
+			dialog.btnFinish.PerformClick();
+			XmlNodeList rows = TestEnv.Rows(session, byReport);
+			Assert.Single(rows);
+			Guid scheduleIdx = new Guid(rows[0].Attributes["ScheduleIdx"].Value);
+			Assert.Equal(dialog.ScheduleIdx, scheduleIdx);
+
+			ScheduleDialog edit = new ScheduleDialog(session, true, false, PELVAVIODateRange.NoChange);
+			edit.Edit(session, scheduleIdx);
+			Assert.Equal(report.Id, edit.ReportIdx);
+			edit.btnFinish.PerformClick();
+			Assert.Single(TestEnv.Rows(session, byReport));
+		}
+
+		[Fact]
+		public void StoredDeliveryBecomesTheNextSchedulesDefault()
+		{
+			Session session = TestEnv.NewSession();
+			ReportDefinition report = ReportTests.SavedDefinition(session, "Defaults " + Guid.NewGuid());
+			Schedule schedule = DueSchedule(session, report);
+			schedule.SetSendTo("ops@example.com", "mail.example.com", "elm@example.com");
+			schedule.Definition.Delivery.UseSmtpAuthentication = true;
+			Assert.True(schedule.StoreScheduleData(session));
+
+			ScheduleDelivery next = ScheduleDelivery.New();
+			Assert.Equal(ScheduleDeliveryType.Email, next.DeliveryType);
+			Assert.Equal("mail.example.com", next.EmailServer);
+			Assert.True(next.UseSmtpAuthentication);
 		}
 
 		// Takes one mail on a port of this machine, as an SMTP server does, and gives back what was sent.

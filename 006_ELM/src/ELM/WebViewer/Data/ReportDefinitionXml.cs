@@ -244,7 +244,7 @@ namespace ELM.WebViewer.Data
                 // "none" is a special condition that exists for the query report to chart report interface
                 if (sDateRange.ToLower() == "none")
                 {
-                    return Common.Database.PELVAVIODateRange.NoDateRange;
+                    return Common.Database.PELVAVIODateRange.NoChange;
                 }
 
                 return Reports.PELVAVIODateRangeType.Convert(sDateRange);

@@ -35,7 +35,7 @@ namespace ELM.WebViewer.Data
 				BaseClassXml.SetAttributeValue(node, "id", System.Guid.NewGuid().ToString() );
 
 				node.InnerXml = 
-					" <DateRange type='" + ELM.Common.Database.PELVAVIODateRange.NONE.ToString() + "' />\n" + 
+					" <DateRange type='" + ELM.Common.Database.PELVAVIODateRange.NoChange.ToString() + "' />\n" + 
 					" <Agents />\n" + 
 					" <NumRecordsToQuery count='" + "1000" + "' />\n";
 

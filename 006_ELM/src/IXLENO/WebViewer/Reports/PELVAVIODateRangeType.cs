@@ -50,7 +50,7 @@ namespace ELM.WebViewer.Reports
 		/// <summary>
 		/// Weeks and months are reached by stepping back from dateValue, so its time of day
 		/// survives in every case except the two year cases, which build a new midnight date.
-		/// Default leaves dateValue as it is. ThisWeek goes back DayOfWeek days to Sunday: a
+		/// NoChange leaves dateValue as it is. ThisWeek goes back DayOfWeek days to Sunday: a
 		/// Wednesday has DayOfWeek 3, so it goes back three days, and LastWeek goes back 3 + 7 = 10
 		/// days.
 		/// </summary>
@@ -63,7 +63,7 @@ namespace ELM.WebViewer.Reports
 
 			switch (rangeValue) 
 			{
-				case PELVAVIODateRange.Default:
+				case PELVAVIODateRange.NoChange:
 					break;
 				case PELVAVIODateRange.Today:
 					time = new TimeSpan(0);
