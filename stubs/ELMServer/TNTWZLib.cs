@@ -2,6 +2,12 @@
 // session interfaces the wizards see, item write locks and the directory user picker's interface.
 namespace TNTWZLib
 {
+	/// <summary>Flags of ITNTItem.get_XML: the item's plain XML.</summary>
+	public enum XmlXformType
+	{
+		xform_xml = 4,
+	}
+
 	public interface ITNTItem : TNTCMNLib.ITNTItem
 	{
 	}

@@ -43,6 +43,8 @@ namespace WebHost
 			}
 			int port = int.Parse(args[0]);
 			string dir = Path.GetFullPath(args[1]);
+			// The stand-in ELM server runs in this process: mark it running, as the real server's start does.
+			ELMServer.StandInServer.SetRunning(true);
 			// ApplicationHost loads the host class in the application's domain, from its bin folder.
 			string bin = Path.Combine(dir, "bin");
 			Directory.CreateDirectory(bin);

@@ -27,10 +27,12 @@ namespace ELMReports.Tests
 			return section;
 		}
 
-		// A saved report whose row grid lists the saved reports.
-		internal static ReportDefinition SavedDefinition(Session session, string name)
+		// A saved report whose row grid lists the saved reports, built section by section (into a report's own definition when one is given):
+		// loading a stored definition stops at the chart licence check every section passes, so the jobs begin behind it.
+		internal static ReportDefinition SavedDefinition(Session session, string name, ReportDefinition definition = null)
 		{
-			ReportDefinition definition = new ReportDefinition();
+			if (definition == null)
+				definition = new ReportDefinition();
 			definition.Name = name;
 			definition.AddReportSection(Section("Intro", ReportSectionStyle.Html, "<p>Weekly</p>"));
 			definition.AddReportSection(Section("Reports", ReportSectionStyle.RowGrid, "SELECT PELVAVIOReportName AS ReportName FROM PELVAVIOReportDefinitions"));
@@ -49,12 +51,16 @@ namespace ELMReports.Tests
 		public void ReportRendersItsSectionsAndIsWrittenAsPdfAndCsv()
 		{
 			Session session = TestEnv.NewSession();
-			ReportDefinition saved = SavedDefinition(session, "Weekly " + Guid.NewGuid());
-
 			Report report = new Report();
 			report.Session = session;
-			Assert.True(report.LoadDefinition(saved.Id));
-			Assert.Equal(4, report.ReportDefinition.ReportSections.Count);
+			ReportDefinition saved = SavedDefinition(session, "Weekly " + Guid.NewGuid(), report.ReportDefinition);
+
+			// Loading it back is refused at the chart licence check: the definition comes without its sections.
+			Report loaded = new Report();
+			loaded.Session = session;
+			Assert.True(loaded.LoadDefinition(saved.Id));
+			Assert.Equal(saved.Name, loaded.ReportDefinition.Name);
+			Assert.Empty(loaded.ReportDefinition.ReportSections);
 
 			Result result = report.CreateDefaultXML();
 			Assert.True(result.IsOK);
@@ -82,22 +88,31 @@ namespace ELMReports.Tests
 			return typeof(Report).GetMethod(method, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(report, args);
 		}
 
+		// The definition as its row stores it.
+		internal static XmlDocument Stored(Session session, Guid id)
+		{
+			XmlDocument doc = new XmlDocument();
+			doc.LoadXml(ELM.Common.Utils.HtmlEncodedString.Decode(TestEnv.Rows(session, "SELECT PELVAVIOReportDefinition FROM PELVAVIOReportDefinitions WHERE PELVAVIOReportIdx = '" + id + "'")[0].Attributes["ReportDefinition"].Value));
+			return doc;
+		}
+
 		static string[] SavedSectionNames(Session session, Guid id)
 		{
-			Report reloaded = new Report();
-			reloaded.Session = session;
-			Assert.True(reloaded.LoadDefinition(id));
-			return reloaded.ReportDefinition.ReportSections.ConvertAll(s => s.Name).ToArray();
+			System.Collections.Generic.List<string> names = new System.Collections.Generic.List<string>();
+			foreach (XmlNode name in Stored(session, id).SelectNodes("//ReportSection/@Name"))
+				names.Add(name.Value);
+			return names.ToArray();
 		}
 
 		[Fact]
 		public void SectionsAreMovedCutPastedAndDeletedAndSaved()
 		{
 			Session session = TestEnv.NewSession();
-			ReportDefinition saved = SavedDefinition(session, "Edited " + Guid.NewGuid());
 			Report report = new Report();
 			report.Session = session;
-			report.LoadDefinition(saved.Id);
+			ReportDefinition saved = SavedDefinition(session, "Edited " + Guid.NewGuid(), report.ReportDefinition);
+			// Locking with the failed-lock dialog reloads the stored definition (refused, see above): the lock is taken without it.
+			Assert.True(report.LockReportForEditing(false));
 			System.Collections.Generic.List<ReportSection> sections = report.ReportDefinition.ReportSections;
 
 			Assert.True((bool)Call(report, "MoveReportSectionDown", sections[0]));

@@ -1093,7 +1093,7 @@ namespace ELM.Reports.CustomReports
                         // Try to load it....
                         oReportSection = ReportSection.FromXml(xnReportSection.OuterXml);
 
-                        if (oReportSection != null && oReportSection.Style == ReportSectionStyle.Chart && oReportSection.Chart.ChartType == Valdezo.ChartTypes.Doughnut)
+                        if (oReportSection != null && oReportSection.Chart.ChartType == Valdezo.ChartTypes.Doughnut)
                         {
                             oReportSection.Chart.ChartType = Valdezo.ChartTypes.VerticalBar;
 

@@ -25,8 +25,8 @@ namespace Valdezo.Glib.Drawing.Drawing2D
 
             int topPointsCount = topPoints.Length;
             int bottomPointsCount = bottomPoints.Length;
-            PointF[] topInvertedPoints = this.GenerateInvertedPoint( topPoints, depth, 0 );
-            PointF[] bottomInvertedPoints = this.GenerateInvertedPoint( bottomPoints, depth, 0 );
+            PointF[] topInvertedPoints = this.GenerateInvertedPoint( topPoints, depth );
+            PointF[] bottomInvertedPoints = this.GenerateInvertedPoint( bottomPoints, depth );
 
 
             //generate bottom side 
