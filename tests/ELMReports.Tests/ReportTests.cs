@@ -111,7 +111,8 @@ namespace ELMReports.Tests
 			Report report = new Report();
 			report.Session = session;
 			ReportDefinition saved = SavedDefinition(session, "Edited " + Guid.NewGuid(), report.ReportDefinition);
-			// Locking with the failed-lock dialog reloads the stored definition (refused, see above): the lock is taken without it.
+			// Locking with the failed-lock dialog reloads the stored definition, which the chart licence check refuses: the lock is taken without
+			// that reload, each edit nests in it and saves, and the lock's own finish saves the last one.
 			Assert.True(report.LockReportForEditing(false));
 			System.Collections.Generic.List<ReportSection> sections = report.ReportDefinition.ReportSections;
 
@@ -131,6 +132,7 @@ namespace ELMReports.Tests
 
 			report.SelectedItem = sections[0];
 			Assert.True((bool)Call(report, "DeleteReportSection", sections[0]));
+			Assert.True(report.Edit_Finish(null, null));
 			Assert.Equal(new[] { "Intro", "Terms", "Count" }, SavedSectionNames(session, saved.Id));
 		}
 
