@@ -85,9 +85,7 @@ namespace Valdezo.Charts.Multiple
         /// </summary>
         private void ForEachSeries(Plot plot, Action<PointF[], object[], int, int> draw)
         {
-            bool isStacked = BaseChartStyle.Stacked;
             double[] cumulatives = new double[Math.Max(CategoryCount, 1)];
-            double dataValue;
 
             if (BaseChartStyle.MultiDataBinding)
             {
@@ -96,25 +94,7 @@ namespace Valdezo.Charts.Multiple
                     if (Series[h].Data != null && Series[h].Data.Count > 0)
                     {
                         object[] seriesData = Series[h].InnerData;
-                        PointF[] points = new PointF[seriesData.Length];
-                        if (cumulatives.Length < seriesData.Length)
-                            Array.Resize(ref cumulatives, seriesData.Length);
-
-                        for (int i = 0; i < seriesData.Length; i++)
-                        {
-                            dataValue = (double)seriesData[i];
-                            if (isStacked)
-                            {
-                                cumulatives[i] += dataValue;
-                                dataValue = cumulatives[i];
-                            }
-                            points[i] = (PointF)plot.World2Screen
-                                (
-                                    CheckValueRef(Series[h].ValueAxis, dataValue),
-                                    CheckLabelRef(Series[h].LabelAxis, i)
-                                );
-                        }
-                        draw(points, seriesData, h, h);
+                        draw(SeriesPoints(plot, seriesData, h, ref cumulatives), seriesData, h, h);
                     }
                 }
             }
@@ -129,8 +109,6 @@ namespace Valdezo.Charts.Multiple
                 int mapSeries;
                 int rowCount = datapoint.GetLength(0);
                 int colCount = datapoint.GetLength(1);
-                if (cumulatives.Length < colCount)
-                    Array.Resize(ref cumulatives, colCount);
 
                 for (int c = 0; c < Series.Count; c++)
                 {
@@ -141,26 +119,39 @@ namespace Valdezo.Charts.Multiple
 
                     if (mapSeries < rowCount)
                     {
-                        PointF[] points = new PointF[colCount];
                         object[] data = new object[colCount];
                         for (int i = 0; i < colCount; i++)
-                        {
-                            data[i] = dataValue = datapoint[mapSeries, i];
-                            if (isStacked)
-                            {
-                                cumulatives[i] += dataValue;
-                                dataValue = cumulatives[i];
-                            }
-                            points[i] = (PointF)plot.World2Screen
-                                (
-                                    CheckValueRef(Series[c].ValueAxis, dataValue),
-                                    CheckLabelRef(Series[c].LabelAxis, i)
-                                );
-                        }
-                        draw(points, data, mapSeries, c);
+                            data[i] = datapoint[mapSeries, i];
+                        draw(SeriesPoints(plot, data, c, ref cumulatives), data, mapSeries, c);
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// The screen points of a series' values (running sums when stacked) on its axes.
+        /// </summary>
+        private PointF[] SeriesPoints(Plot plot, object[] values, int seriesIndex, ref double[] cumulatives)
+        {
+            if (cumulatives.Length < values.Length)
+                Array.Resize(ref cumulatives, values.Length);
+
+            PointF[] points = new PointF[values.Length];
+            for (int i = 0; i < values.Length; i++)
+            {
+                double dataValue = (double)values[i];
+                if (BaseChartStyle.Stacked)
+                {
+                    cumulatives[i] += dataValue;
+                    dataValue = cumulatives[i];
+                }
+                points[i] = (PointF)plot.World2Screen
+                    (
+                        CheckValueRef(Series[seriesIndex].ValueAxis, dataValue),
+                        CheckLabelRef(Series[seriesIndex].LabelAxis, i)
+                    );
+            }
+            return points;
         }
 
         /// <summary>
