@@ -1,11 +1,13 @@
 using System;
 using System.IO;
 using System.Windows.Forms;
+using System.Xml;
 using ELM.Common;
 
 namespace ELMCommon.Tests
 {
-	// The part reads %TEMP%, %APPDATA% and the stand-in's ELM_DATABASE: each test run gets its own.
+	// The parts read %TEMP%, %APPDATA% and the stand-in's ELM_DATABASE: each test run gets its own.
+	// Shared with tests/ELMReports.Tests, which compiles this file too.
 	static class TestEnv
 	{
 		public static readonly string Folder = Path.Combine(Path.GetTempPath(), "ELMCommon.Tests." + Guid.NewGuid().ToString("N"));
@@ -32,6 +34,18 @@ namespace ELMCommon.Tests
 				session.ITNTDatabase.SQLQuery = sql;
 				session.ITNTDatabase.Execute();
 			}
+		}
+
+		// Runs SQL on the stand-in's database and gives back its TNTROW rows.
+		public static XmlNodeList Rows(Session session, string sql)
+		{
+			XmlDocument doc = new XmlDocument();
+			lock (session.ITNTDatabase)
+			{
+				Sql(session, sql);
+				doc.LoadXml(session.ITNTDatabase.XML);
+			}
+			return doc.SelectNodes("//TNTROW");
 		}
 
 		// Answers the modal MessageBox that the code shows with the given button.

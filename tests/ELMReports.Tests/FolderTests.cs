@@ -1,5 +1,6 @@
 using System;
 using ELM.Common;
+using ELMCommon.Tests;
 using ELM.Reports.CustomReports;
 using TNTCMNLib;
 using Xunit;

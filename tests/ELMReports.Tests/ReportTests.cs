@@ -3,6 +3,7 @@ using System.IO;
 using System.Windows.Forms;
 using System.Xml;
 using ELM.Common;
+using ELMCommon.Tests;
 using ELM.Common.Database;
 using ELM.Reports.CustomReports;
 using ELM.Reports.CustomReports.ReportGlossary;

@@ -7,6 +7,7 @@ using System.Text;
 using System.Threading;
 using System.Xml;
 using ELM.Common;
+using ELMCommon.Tests;
 using ELM.Common.Database;
 using ELM.Reports.CustomReports;
 using ELM.Reports.CustomReports.ReportSchedule;
