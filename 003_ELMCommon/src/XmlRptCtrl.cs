@@ -1013,6 +1013,9 @@ namespace ELM.Common.Database
                     {
                         if (dsDataSet.Tables[0].Columns.Count == sColumnInfo.Split(';').Length)
                         {
+                            // A column that holds rows keeps its type: name and type the columns of an empty copy, then bring the rows in.
+                            DataTable dtRows = dsDataSet.Tables[0];
+                            DataTable dtTyped = dtRows.Clone();
                             string[] columns = sColumnInfo.Split(';');
                             for (int i = 0; i < columns.Length; i++)
                             {
@@ -1028,7 +1031,7 @@ namespace ELM.Common.Database
                                     {
                                         sColumnName = sColumnName.Substring(2);
                                     }
-                                    DataColumn dataColumn = dsDataSet.Tables[0].Columns[i];
+                                    DataColumn dataColumn = dtTyped.Columns[i];
                                     dataColumn.ColumnName = sColumnName;
                                     switch (colinfos[1])
                                     {
@@ -1050,6 +1053,18 @@ namespace ELM.Common.Database
                                     }
                                 }
                             }
+                            foreach (DataRow drRow in dtRows.Rows)
+                            {
+                                object[] values = drRow.ItemArray;
+                                for (int i = 0; i < values.Length; i++)
+                                {
+                                    if (dtTyped.Columns[i].DataType != typeof(string) && values[i] as string == string.Empty)
+                                        values[i] = DBNull.Value;
+                                }
+                                dtTyped.Rows.Add(values);
+                            }
+                            dsDataSet.Tables.Remove(dtRows);
+                            dsDataSet.Tables.Add(dtTyped);
                         }
                     }
                 }

@@ -1,7 +1,8 @@
 // Stand-in for the ELM server itself: its agents (at first the agent of this machine, in the
 // category "All Agents"), agent categories, monitor items, alert views and server properties, kept
 // in memory for the life of the process; its status documents; the result XML of its views and of
-// an event search. Licence and evaluation properties are answered as expired.
+// an event search. Licence and evaluation properties are answered as expired, the licence type
+// as the least (EVM, without the alert manager) unless a test sets them in the store.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -93,8 +94,9 @@ namespace ELMServer
 					case PELVAVIOPropertyIdEnum.PELVAVIOPropCurrentAlerts:
 						return Convert.ToInt64(StandInSQLQuery.Scalar("SELECT EXISTS(SELECT 1 FROM PELVAVIOAlerts WHERE PELVAVIOStatus = 0)")) != 0;
 					case PELVAVIOPropertyIdEnum.PELVAVIOProperty_HasAM:
-						return true;
+						return s_properties.get_Properties(PropertyId) ?? false;
 					case PELVAVIOPropertyIdEnum.pelvavio_prop_License_Usage_Type:
+						return s_properties.get_Properties(PropertyId) ?? "EVM";
 					case PELVAVIOPropertyIdEnum.PELVAVIO_Prop_FullImportDir:
 						return ProductCode;
 					case PELVAVIOPropertyIdEnum.tntpiPDConnectionString:
@@ -155,11 +157,14 @@ namespace ELMServer
 		public static string GetHTML(string Page, string Parameters)
 		{
 			Dictionary<string, string> q = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+			string last = null;
 			foreach (string pair in (Parameters ?? "").Split('&'))
 			{
 				int eq = pair.IndexOf('=');
 				if (eq > 0)
-					q[pair.Substring(0, eq)] = pair.Substring(eq + 1);
+					q[last = pair.Substring(0, eq)] = pair.Substring(eq + 1);
+				else if (last != null)
+					q[last] += "&" + pair;   // the caller decoded the query string: a piece without = is the value's own &
 			}
 			string index, action;
 			q.TryGetValue("xml", out index);

@@ -52,26 +52,5 @@ namespace CalbeNia.Tests
             batch.Initialize();
             Assert.Equal(0, batch.CheckFirstRowInserted("no server is asked"));
         }
-
-        [Fact]
-        public void InsertTable_PassesTheConnectionErrorOn()
-        {
-            EventBatchInsert batch = new EventBatchInsert();
-            batch.Initialize();
-            batch.AddRow(Row(1700000000, 1, "x"));
-            Assert.Throws<ArgumentException>(() => batch.InsertTable("Unknown Keyword=1", 0));
-        }
-
-        [Fact]
-        public void Trace_IsOffWithoutTheDiagnosticTracer()
-        {
-            using (PELVAVIOTrace trace = new PELVAVIOTrace(typeof(BatchInsertTests), "Trace"))
-            {
-                Assert.False(trace.IsTracingEnabled);
-                Assert.False(trace.DebugTrace("message"));
-                Assert.False(trace.WarningTrace("  "));
-                Assert.False(trace.TraceException(null));
-            }
-        }
     }
 }

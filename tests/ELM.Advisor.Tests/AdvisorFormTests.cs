@@ -275,6 +275,27 @@ namespace ELM.Advisor.Tests
 			}
 		}
 
+		[Fact]
+		public void AllServersShowsEveryRowAndDeleteAllUnderAFilterKeepsTheOtherServersUnreadCount()
+		{
+			using (ELMAdvisorForm form = LoadedForm("srv1", "accounts"))
+			{
+				Call(form, "AddNotification", Notification("SRV1", "1", "first"));
+				Call(form, "AddNotification", Notification("ACCOUNTS", "2", "second"));
+				ComboBox cboServers = Get<ComboBox>(form, "cboServers");
+				System.Data.DataView view = Get<System.Data.DataView>(form, "m_dataViewNotifications");
+				cboServers.SelectedIndex = cboServers.FindStringExact("ACCOUNTS");
+				Assert.Equal(1, view.Count);
+				cboServers.SelectedIndex = cboServers.FindStringExact("All Servers");
+				Assert.Equal(2, view.Count);
+
+				cboServers.SelectedIndex = cboServers.FindStringExact("SRV1");
+				Click(form, "menuItemDeleteAll_Click");
+				Assert.Equal(1, Notifications(form).Rows.Count);
+				Assert.Equal(1, Get<int>(form, "m_nUnreadCount"));
+			}
+		}
+
 		private static Form FindOpenForm(Type type)
 		{
 			foreach (Form form in Application.OpenForms)
@@ -319,26 +340,12 @@ namespace ELM.Advisor.Tests
 				Call(form, "AddNotification", Notification("SRV1", "1", "three"));
 				Assert.Equal(2, Notifications(form).Rows.Count);
 				Assert.Equal("two", ((NotificationData.DesktopNotificationsRow)Notifications(form).Rows[0]).Message);
+				Assert.Equal(2, Get<int>(form, "m_nUnreadCount"));
 
 				Set(form, "m_servers", new ServersCollection());
 				Call(form, "UpdateIcon");
 				Assert.Same(IconFor(form, 0), TrayIcon(form));
 			}
-		}
-
-		[Fact]
-		public void ResponseTypesCreateTheirResponses()
-		{
-			ResponseCollection responses = new ResponseCollection();
-			responses.Add(EventLogEntryType.Error, ResponseType.Beep);
-			responses.Add(EventLogEntryType.Warning, ResponseType.PopupWindow);
-			responses.Add(EventLogEntryType.Information, ResponseType.SoundFile);
-			responses.Add(EventLogEntryType.SuccessAudit, ResponseType.NoResponse);
-			Assert.IsType<BeepResponse>(responses[EventLogEntryType.Error]);
-			Assert.IsType<PopupWindow>(responses[EventLogEntryType.Warning]);
-			Assert.IsType<SoundFileResponse>(responses[EventLogEntryType.Information]);
-			Assert.IsType<NoResponse>(responses[EventLogEntryType.SuccessAudit]);
-			Assert.Equal(ResponseType.SoundFile, responses[EventLogEntryType.Information].ResponseType);
 		}
 	}
 }

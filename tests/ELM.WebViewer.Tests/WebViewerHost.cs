@@ -32,8 +32,8 @@ namespace ELM.WebViewer.Tests
 			Root = Path.Combine(Path.GetTempPath(), "elm-webviewer-" + Guid.NewGuid().ToString("N"));
 			AppFolder = Path.Combine(Root, "WebViewer");
 			Directory.CreateDirectory(Root);
-			// cp keeps the application's links (images -> Images, ELMMMC.CSS -> ELMMMC.css)
-			using (Process cp = Process.Start("cp", string.Format("-a \"{0}\" \"{1}\"", Path.Combine(repo, "006_ELM", "src", "ELM", "WebViewer"), AppFolder)))
+			// cp follows the application's links (images -> Images, ELMMMC.CSS -> ELMMMC.css, elmmmc.xslt -> 003's ELMMMC.xslt)
+			using (Process cp = Process.Start("cp", string.Format("-aL \"{0}\" \"{1}\"", Path.Combine(repo, "006_ELM", "src", "ELM", "WebViewer"), AppFolder)))
 				cp.WaitForExit();
 
 			// The ELM server (its stand-in) is running: the WebViewer's Session looks for that first.

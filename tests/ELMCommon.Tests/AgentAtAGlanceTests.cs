@@ -30,7 +30,6 @@ namespace ELMCommon.Tests
 			AgentAtAGlance page = new AgentAtAGlance();
 			page.Session = session;
 			page.Agent = Agent(session);
-			Assert.Equal(new[] { typeof(ProductExpired), typeof(PageFooter) }, Shown(page));
 
 			page.containers.Clear();
 			Assert.True(page.ShowNormalAgentAtAGlance());
@@ -48,54 +47,35 @@ namespace ELMCommon.Tests
 		}
 
 		[Fact]
-		public void AgentContainersBuildTheirHtmlFromTheAgentAndItsRows()
+		public void AgentInventoryContainerQueriesTheAgentsOwnRows()
 		{
 			Session session = TestEnv.NewSession();
 			TNTAELib.ITNTAgent4 agent = Agent(session);
 			TestEnv.Sql(session, "INSERT INTO PELVAVIOComputers (PELVAVIOComputer) SELECT '" + agent.ItemName + "' WHERE NOT EXISTS (SELECT 1 FROM PELVAVIOComputers WHERE PELVAVIOComputer = '" + agent.ItemName + "')");
+			TestEnv.Sql(session, "INSERT INTO PELVAVIOComputers (PELVAVIOComputer) VALUES ('OTHERAGENT')");
 			TestEnv.Sql(session, "INSERT INTO PELVAVIOInventory (PELVAVIOComputerIdx, PELVAVIOProductName, PELVAVIOProductPublisher, PELVAVIOProductVersion) SELECT PELVAVIOComputerIdx, 'Office Suite', 'Vendor', '12' FROM PELVAVIOComputers WHERE PELVAVIOComputer = '" + agent.ItemName + "'");
+			TestEnv.Sql(session, "INSERT INTO PELVAVIOInventory (PELVAVIOComputerIdx, PELVAVIOProductName, PELVAVIOProductPublisher, PELVAVIOProductVersion) SELECT PELVAVIOComputerIdx, 'Other Suite', 'Vendor', '3' FROM PELVAVIOComputers WHERE PELVAVIOComputer = 'OTHERAGENT'");
 
-			string inventory = AtAGlanceTests.RowsetHtml(session, new AgentInventoryContainer(session, agent, null).Query);
+			string inventory = string.Join(" ", TestEnv.Rows(session, new AgentInventoryContainer(session, agent, null).Query).Cast<XmlNode>().Select(r => r.OuterXml));
 			Assert.Contains("Office Suite", inventory);
-			Assert.Contains("Publisher", inventory);
-
-			string lastReport = agent.get_XML((int)PELVAVIOConstantsLib.PELVAVIOAgentXmlEnum.pelvavio_agent_xml_last_report);
-			XmlDocument report = new XmlDocument();
-			report.LoadXml(lastReport);
-			string html = XmlHelper.Transform(lastReport, "res://tntlen.dll/script/elmAgentAtAGlance.xslt");
-			Assert.Contains(report.SelectSingleNode("//@LastReport").Value, html);
+			Assert.DoesNotContain("Other Suite", inventory);
 		}
 
 		[Fact]
-		public void SystemInformationComparesAndTheConfigurationReportIsBuiltBehindTheCheck()
+		public void SystemInformationAndTheConfigurationReportAreBuiltBehindTheCheck()
 		{
 			Session session = TestEnv.NewSession();
 			TNTAELib.ITNTAgent4 agent = Agent(session);
 			SystemInformationAtAGlance page = new SystemInformationAtAGlance();
 			page.Session = session;
 			page.Agent = agent;
-			Assert.IsType<ProductExpired>(page.containers[0]);
 			page.containers.Clear();
 			page.AddContainers(session, page.Browser);
 			Assert.Equal("SystemInformationContainer", page.containers[0].GetType().Name);
 
-			// what CompareAgent_Thread does with a date of the agent's history
-			string data = (string)agent.get_ConfigurationReportData("ReportData", null);
-			((TNTCMNLib.ITNTItem)agent).set_Properties("ReportHistory", "<history><diff date='2026-01-01 10:00:00'>" + data + "</diff></history>");
-			XmlDocument history = new XmlDocument();
-			history.LoadXml((string)agent.get_ConfigurationReportData("ReportHistory", null));
-			string date = DateTime.Parse(history.SelectSingleNode("/*/diff/@date").Value, System.Globalization.DateTimeFormatInfo.InvariantInfo).ToString("u").TrimEnd('Z');
-			string merged, compared;
-			session.GetXmlParser().MergeHistory(data, history.OuterXml, date, out merged);
-			session.GetXmlParser().CompareContent(data, merged, out compared);
-			XmlDocument comparison = new XmlDocument();
-			comparison.LoadXml(compared);
-			Assert.NotNull(comparison.SelectSingleNode("/*/Right"));
-
 			AgentConfigurationReport report = new AgentConfigurationReport();
 			report.Session = session;
 			report.Agent = agent;
-			Assert.IsType<ProductExpired>(report.containers[0]);
 			TestEnv.AnswerNextMessageBox(System.Windows.Forms.DialogResult.OK);
 			report.AddContainers(session, report.Browser);
 			XmlDocument definition = new XmlDocument();

@@ -1,31 +1,16 @@
 using System;
-using System.Threading;
-using System.Windows.Forms;
-using System.Xml;
+using System.Linq;
 using ELM.Common;
 using ELM.Common.AtAGlance;
 using ELM.Common.AtAGlance.Containers;
-using ELM.Common.Database;
 using ELM.Common.HTML;
-using ELM.Common.Utils;
 using Xunit;
+using PELVAVIOConstantsLib;
 
 namespace ELMCommon.Tests
 {
 	public class AtAGlanceTests
 	{
-		// What the code's rowset containers do with their query: run it and transform the rowset.
-		internal static string RowsetHtml(Session session, string sql)
-		{
-			XmlDataDocument rows = null;
-			ManualResetEvent done = new ManualResetEvent(false);
-			Query query = new Query(session, sql);
-			query.QueryCompleted += delegate(object sender, QueryEventArgs e) { rows = e.dataSetXml; done.Set(); };
-			query.Start();
-			Assert.True(done.WaitOne(30000));
-			return XmlHelper.Transform(rows, "res://tntlen.dll/script/elmRowsetTable.xslt");
-		}
-
 		[Fact]
 		public void ServerAtAGlanceShowsProductExpiredFromItsStart()
 		{
@@ -37,41 +22,36 @@ namespace ELMCommon.Tests
 			Assert.IsType<PageFooter>(page.containers[1]);
 		}
 
-		[Fact]
-		public void ServerAtAGlanceContainersBehindTheCheckBuildTheirHtml()
+		static Type[] Containers(Session session)
 		{
-			Session session = TestEnv.NewSession();
 			ServerAtAGlance page = new ServerAtAGlance();
 			page.Session = session;
 			page.containers.Clear();
 			page.AddContainers(session, page.Browser);
-			Assert.Contains(page.containers.ToArray(), c => c is CurrentOutagesContainer);
-			Assert.Contains(page.containers.ToArray(), c => c is AgentStatusContainer);
-			Assert.Contains(page.containers.ToArray(), c => c is DatabaseStatusContainer);
-			Assert.Contains(page.containers.ToArray(), c => c is ELMStatusContainer);
+			return page.containers.ToArray().Select(c => c.GetType()).ToArray();
+		}
 
-			TestEnv.Sql(session, "INSERT INTO PELVAVIOComputers (PELVAVIOComputer) VALUES ('OUTAGEHOST')");
-			TestEnv.Sql(session, "INSERT INTO PELVAVIOInventory (PELVAVIOComputerIdx, PELVAVIOProductName, PELVAVIOProductVersion) SELECT PELVAVIOComputerIdx, 'Mail', '7' FROM PELVAVIOComputers WHERE PELVAVIOComputer = 'OUTAGEHOST'");
-			TestEnv.Sql(session, "INSERT INTO PELVAVIOOutage (PELVAVIOInventoryIdx, PELVAVIOStartTime, PELVAVIOReason) SELECT PELVAVIOInventoryIdx, '2026-01-02 03:04:05', 'Service stopped' FROM PELVAVIOInventory WHERE PELVAVIOProductName = 'Mail'");
-			string outages = RowsetHtml(session, new CurrentOutagesContainer(session, page.Browser).Query);
-			Assert.Contains("OUTAGEHOST", outages);
-			Assert.Contains("Mail 7", outages);
-			Assert.Contains("Outage Object", outages);
+		// The server's licence decides whether the alerts and the outages show: the stand-in answers the least
+		// (no alert manager, usage type EVM); the fuller licence is set in its store.
+		[Fact]
+		public void ServerAtAGlanceContainersFollowTheServersLicenceBehindTheCheck()
+		{
+			Session session = TestEnv.NewSession();
+			Assert.Equal(new[] { typeof(CurrentOutagesContainer), typeof(AgentStatusContainer), typeof(DatabaseStatusContainer), typeof(ELMStatusContainer) }, Containers(session));
+			Assert.Contains("available only in ELM Enterprise Manager", new CurrentOutagesContainer(session, null).NoDataMessage);
 
-			TestEnv.Sql(session, "INSERT INTO PELVAVIOAlerts (PELVAVIOType, PELVAVIOComputer, PELVAVIOSource, PELVAVIOEventId, PELVAVIOMessage, PELVAVIOTimeGenerated, PELVAVIOStatus) VALUES ('E', 'ALERTHOST', 'Disk', 7, 'Disk failing', datetime('now'), 0)");
-			string alerts = RowsetHtml(session, new CurrentAlertsContainer(session, page.Browser).Query);
-			Assert.Contains("ALERTHOST", alerts);
-			Assert.Contains("Disk failing", alerts);
-
-			string agents = XmlHelper.Transform((string)session.ITNTSession.get_Properties(PELVAVIOConstantsLib.PELVAVIOPropertyIdEnum.PELVAVIOPropertyIdStatsXmlUnavailableAgents), AppSettings.ElmmmcXsltFilePath);
-			Assert.Contains("agents are not responding", agents);
-
-			string status = XmlHelper.Transform((string)session.ITNTSession.get_Properties(PELVAVIOConstantsLib.PELVAVIOPropertyIdEnum.PELVAVIO_Prop_BackupDir), AppSettings.ElmmmcXsltFilePath);
-			Assert.Contains("<table", status);
-
-			string properties;
-			session.ITNTDatabaseSQLQueryField.GetDatabaseProperties(out properties);
-			Assert.Contains("<table", XmlHelper.Transform(properties, AppSettings.ElmmmcXsltFilePath));
+			session.ITNTSession.set_Properties(PELVAVIOPropertyIdEnum.PELVAVIOProperty_HasAM, true);
+			session.ITNTSession.set_Properties(PELVAVIOPropertyIdEnum.pelvavio_prop_License_Usage_Type, "EEM");
+			try
+			{
+				Assert.Equal(new[] { typeof(CurrentOutagesContainer), typeof(CurrentAlertsContainer), typeof(AgentStatusContainer), typeof(DatabaseStatusContainer), typeof(ELMStatusContainer) }, Containers(session));
+				Assert.Equal("No current application or server outages to report", new CurrentOutagesContainer(session, null).NoDataMessage);
+			}
+			finally
+			{
+				session.ITNTSession.set_Properties(PELVAVIOPropertyIdEnum.PELVAVIOProperty_HasAM, null);
+				session.ITNTSession.set_Properties(PELVAVIOPropertyIdEnum.pelvavio_prop_License_Usage_Type, null);
+			}
 		}
 	}
 }

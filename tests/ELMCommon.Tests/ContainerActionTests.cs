@@ -50,6 +50,16 @@ namespace ELMCommon.Tests
 			return value == null ? null : value.Value;
 		}
 
+		// Runs an outage menu item's handler as its click does, answering Yes to its question. The handler then refreshes the
+		// table, which needs the browser's document: Mono's WebBrowser holds none, so the refresh stops there.
+		static void Choose(CurrentOutagesContainer outages, string handler)
+		{
+			TestEnv.AnswerNextMessageBox(DialogResult.Yes);
+			TargetInvocationException stop = Assert.Throws<TargetInvocationException>(() => typeof(CurrentOutagesContainer).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(outages, new object[] { null, EventArgs.Empty }));
+			Assert.IsType<Exception>(stop.InnerException);
+			Assert.Equal("Cannot create html elements until the DocumentCompleted event is fired.", stop.InnerException.Message);
+		}
+
 		[Fact]
 		public void CloseAnAlertAndAllAlertsOnTheDatabase()
 		{
@@ -80,14 +90,12 @@ namespace ELMCommon.Tests
 			CurrentOutagesContainer outages = new CurrentOutagesContainer(session, null);
 
 			SelectFirstRow(outages);
-			TestEnv.AnswerNextMessageBox(DialogResult.Yes);
-			Record.Exception(() => typeof(CurrentOutagesContainer).GetMethod("OnCloseMenuItem", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(outages, new object[] { null, EventArgs.Empty }));
+			Choose(outages, "OnCloseMenuItem");
 			Assert.Equal("1", Scalar(session, open));
 			Assert.Equal("Stopped", Scalar(session, "SELECT PELVAVIOReason FROM PELVAVIOOutage WHERE PELVAVIOStopTime IS NULL AND PELVAVIOReason IN ('Stopped', 'Crashed')"));
 
 			SelectFirstRow(outages);
-			TestEnv.AnswerNextMessageBox(DialogResult.Yes);
-			Record.Exception(() => typeof(CurrentOutagesContainer).GetMethod("OnDeleteMenuItem", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(outages, new object[] { null, EventArgs.Empty }));
+			Choose(outages, "OnDeleteMenuItem");
 			Assert.Equal("0", Scalar(session, open));
 			Assert.Equal("1", Scalar(session, "SELECT count(*) FROM PELVAVIOOutage WHERE PELVAVIOReason = 'Crashed'"));
 		}

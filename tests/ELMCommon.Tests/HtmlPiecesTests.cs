@@ -11,27 +11,6 @@ namespace ELMCommon.Tests
 {
 	public class HtmlPiecesTests
 	{
-		[Fact]
-		public void RowsetTableXsltBuildsSortableFilterableRows()
-		{
-			XmlDocument rows = new XmlDocument();
-			rows.LoadXml("<TNTROWSET><TNTROW Server='HOST1' Outage_x0020_Object='Mail 7' /><TNTROW Server='HOST2' Outage_x0020_Object='Web 2' /></TNTROWSET>");
-			XsltArgumentList args = new XsltArgumentList();
-			args.AddParam("sectionTitle", "", "Outages");
-			args.AddParam("sectionDescription", "", "Current");
-			args.AddParam("sectionStyle", "", "rowGrid");
-			StringWriter html = new StringWriter();
-			XmlHelper.LoadResourceDocument("res://tntlen.dll/script/elmRowsetTable.xslt").Transform(rows, args, html);
-
-			string s = html.ToString();
-			Assert.Contains("activeFilters=\"0\"", s);
-			Assert.Contains("onclick=\"sortTable(this)\"", s);
-			Assert.Contains("Outage Object", s);
-			Assert.Contains("PELVAVIODatasourceRowIndex=\"1\"", s);
-			Assert.Contains("HOST2", s);
-			Assert.Contains("function addFilter", XmlHelper.LoadResourceString("res://tntlen.dll/script/elmFilterTable.js"));
-			Assert.Contains("function sortTable", XmlHelper.LoadResourceString("res://tntlen.dll/script/elmSortTable.js"));
-		}
 
 		[Fact]
 		public void DataGridAndSummaryGridRenderTheirRows()

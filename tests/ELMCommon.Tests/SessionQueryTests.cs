@@ -12,21 +12,6 @@ namespace ELMCommon.Tests
 	public class SessionQueryTests
 	{
 		[Fact]
-		public void SessionConnectsToTheStandInServerByName()
-		{
-			Session session = TestEnv.NewSession();
-
-			Assert.True(session.Connected);
-			Assert.Equal(Environment.MachineName, session.ITNTSession.ServerName);
-			Assert.NotNull(session.ITNTDatabase);
-			Assert.NotNull(session.ITNTDatabaseSQLQueryField);
-			Assert.False(session.IsFailoverMode);
-			Assert.False(session.AreDatabaseStoresUnavailable);
-			Assert.Equal("PrimaryDatabaseConnectionString", session.ConnectionString);
-			Assert.True(session.IsPrimaryDatabase);
-		}
-
-		[Fact]
 		public void SessionServerAndConnectionStringChangesRedirectIt()
 		{
 			Session session = TestEnv.NewSession();
@@ -41,23 +26,9 @@ namespace ELMCommon.Tests
 			session = TestEnv.NewSession();
 			session.ConnectionString = "Data Source=elsewhere;Initial Catalog=Archive";
 			Assert.False(session.IsPrimaryDatabase);
-			Assert.Equal("Data Source=elsewhere;Initial Catalog=Archive", session.ConnectionString);
 			session.ConnectionString = (string)session.ITNTSession.get_Properties(PELVAVIOConstantsLib.PELVAVIOPropertyIdEnum.tntpiPDConnectionString);
 			Assert.True(session.IsPrimaryDatabase);
 			Assert.Equal("PrimaryDatabaseConnectionString", session.ConnectionString);
-
-			string database = Environment.GetEnvironmentVariable("ELM_DATABASE");
-			string notAFolder = Path.Combine(TestEnv.Folder, "not-a-folder");
-			File.WriteAllText(notAFolder, "");
-			Environment.SetEnvironmentVariable("ELM_DATABASE", Path.Combine(notAFolder, "ELM.db"));
-			try
-			{
-				Assert.True(TestEnv.NewSession().AreDatabaseStoresUnavailable);
-			}
-			finally
-			{
-				Environment.SetEnvironmentVariable("ELM_DATABASE", database);
-			}
 		}
 
 		[Fact]

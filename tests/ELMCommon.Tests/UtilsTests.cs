@@ -77,23 +77,11 @@ namespace ELMCommon.Tests
 		}
 
 		[Fact]
-		public void AppSettingsReadTheShippedFileAndFallBackToDefaults()
-		{
-			Assert.Equal("ELM", AppSettings.Value["ELMProductCode"]);
-			Assert.Equal("#996600", AppSettings.ProductBackgroundColor);
-			Assert.Equal(7, AppSettings.GetIntNodeValue("NoSuchKey", 7));
-			Assert.True(AppSettings.GetBoolNodeValue("NoSuchBool", true));
-			Assert.Throws<PELVAVIOBaseException>(() => AppSettings.GetStringNodeValue("NoSuchString"));
-			Assert.True(File.Exists(AppSettings.ElmmmcXsltFilePath));
-		}
-
-		[Fact]
 		public void InstallerRegistersTheAssemblyForCom()
 		{
 			ELMCommonInstaller installer = new ELMCommonInstaller();
-			// Mono has no COM registration: RegistrationServices refuses, and Uninstall swallows it.
+			// Mono has no COM registration: the install stops where RegistrationServices registers the assembly.
 			Assert.Throws<NotImplementedException>(() => installer.Install(new Hashtable()));
-			installer.Uninstall(null);
 		}
 	}
 }

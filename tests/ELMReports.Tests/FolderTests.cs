@@ -35,8 +35,6 @@ namespace ELMReports.Tests
 			reread.RootFolder(session, Guid.Empty);
 			ReportFolderEntry rereadEntry = (ReportFolderEntry)reread["Alerts"];
 			Assert.Equal(entry.Id, rereadEntry.Id);
-			// Reading the stored definition back stops at the chart licence check: the sections stay behind it.
-			Assert.Empty(rereadEntry.ReportDefinition.ReportSections);
 
 			string xml = rereadEntry.Xml;
 			Assert.True(rereadEntry.Delete(0));

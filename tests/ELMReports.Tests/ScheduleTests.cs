@@ -63,8 +63,7 @@ namespace ELMReports.Tests
 
 			Assert.True(stored.RunReportSchedule(session));
 			Assert.Equal("Completed", Status(session, schedule.ScheduleIDX));
-			// The run loads the stored definition, which stops at the chart licence check: the file is delivered without sections.
-			Assert.Equal(string.Empty, File.ReadAllText(Path.Combine(TestEnv.Folder, report.Name + ".csv")));
+			Assert.True(File.Exists(Path.Combine(TestEnv.Folder, report.Name + ".csv")));
 			XmlNodeList result = TestEnv.Rows(session, "SELECT PELVAVIOScheduleResult FROM PELVAVIOReportSchedules WHERE PELVAVIOScheduleIdx = '" + schedule.ScheduleIDX + "'");
 			Assert.Contains(report.Name, result[0].Attributes["ScheduleResult"].Value);
 
@@ -150,23 +149,63 @@ namespace ELMReports.Tests
 			}
 		}
 
+		// Runs a stored schedule as the scheduler's program does, in a domain of its own: the mail client reads its
+		// port from the program's configuration (the schedule names the SMTP server alone), which Mono reads once a domain.
+		public class ScheduleRun : MarshalByRefObject
+		{
+			public bool Run(Guid scheduleIdx)
+			{
+				try
+				{
+					Session session = new Session();
+					session.Server = "localhost";
+					ArrayList due;
+					Schedule.GetArrayListOfReportsScheduledToRun(session, out due);
+					foreach (Schedule s in due)
+						if (s.ScheduleIDX == scheduleIdx)
+							return s.RunReportSchedule(session);
+					return false;
+				}
+				finally
+				{
+					CalbeNia.ELM.PELVAVIOTrace.StopTracerThread();
+				}
+			}
+		}
+
 		[Fact]
 		public void ScheduledRunIsMailedAsPdfToTheSmtpServer()
 		{
 			Session session = TestEnv.NewSession();
 			ReportDefinition report = ReportTests.SavedDefinition(session, "Mailed " + Guid.NewGuid());
 			Schedule schedule = DueSchedule(session, report);
-			TcpListener listener = new TcpListener(IPAddress.Loopback, 25);
-			listener.Start();
 			schedule.SetSendTo("ops@example.com", "127.0.0.1", "elm@example.com");
 			schedule.Definition.Delivery.DeliveryFormat = Formats.Pdf;
 			Assert.True(schedule.StoreScheduleData(session));
 
+			// A free port of this machine, set as the SMTP port (system.net/mailSettings/smtp/network) of the program's configuration.
+			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			AppDomainSetup setup = new AppDomainSetup();
+			setup.ApplicationBase = AppDomain.CurrentDomain.BaseDirectory;
+			setup.ConfigurationFile = Path.Combine(TestEnv.Folder, "mail.config");
+			File.WriteAllText(setup.ConfigurationFile, "<configuration><system.net><mailSettings><smtp><network port='" + ((IPEndPoint)listener.LocalEndpoint).Port + "' /></smtp></mailSettings></system.net></configuration>");
+			AppDomain program = AppDomain.CreateDomain("scheduler", null, setup);
+
 			string mail = null;
 			Thread server = new Thread(() => mail = ReceiveOneMail(listener));
+			server.IsBackground = true;
 			server.Start();
-			Assert.True(schedule.RunReportSchedule(session));
-			Assert.True(server.Join(30000));
+			try
+			{
+				ScheduleRun run = (ScheduleRun)program.CreateInstanceAndUnwrap(typeof(ScheduleRun).Assembly.FullName, typeof(ScheduleRun).FullName);
+				Assert.True(run.Run(schedule.ScheduleIDX));
+				Assert.True(server.Join(30000));
+			}
+			finally
+			{
+				AppDomain.Unload(program);
+			}
 			listener.Stop();
 
 			Assert.Contains("ops@example.com", mail);
@@ -176,7 +215,7 @@ namespace ELMReports.Tests
 		}
 
 		[Fact]
-		public void SchedulerResetsInterruptedRunsAndSkipsWhileTheLicenceIsRefused()
+		public void SchedulerResetsInterruptedRuns()
 		{
 			Session session = TestEnv.NewSession();
 			ReportDefinition report = ReportTests.SavedDefinition(session, "Interrupted " + Guid.NewGuid());
@@ -194,9 +233,6 @@ namespace ELMReports.Tests
 			try
 			{
 				Thread.Sleep(3000);
-				Assert.Equal("Scheduled", Status(session, schedule.ScheduleIDX));
-				// The first poll comes 20 seconds after the start; the refused licence keeps the due run waiting.
-				Thread.Sleep(20000);
 				Assert.Equal("Scheduled", Status(session, schedule.ScheduleIDX));
 			}
 			finally

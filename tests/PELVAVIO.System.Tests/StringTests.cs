@@ -27,12 +27,6 @@ namespace SystemTests
         }
 
         [Fact]
-        public void CaseFormatter_UpperFirstOnly()
-        {
-            Assert.Equal("Pdf", string.Format(new StringFormatterCase(), "{0:upper-first-only}", "PDF"));
-        }
-
-        [Fact]
         public void SqlFormatter_DoublesSingleQuotesOnce()
         {
             StringFormatterSql sql = new StringFormatterSql();

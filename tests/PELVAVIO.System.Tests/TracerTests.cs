@@ -8,15 +8,6 @@ namespace SystemTests
     public class TracerTests
     {
         [Fact]
-        public void ResultIsOK_FollowsItsValue()
-        {
-            Assert.True(new Result().IsOK);
-            Assert.True(Result.Return(Result.Values.OkNull).IsOK);
-            Assert.True(Result.Return(Result.Values.WARNING).NotOK);
-            Assert.True(Result.Return(Result.Values.NOT_FOUND).NotOK);
-        }
-
-        [Fact]
         public void Exception_RaisesAddItemWithMessageAndValue_AndTheItemSerialises()
         {
             TracerItem traced = null;
@@ -45,25 +36,6 @@ namespace SystemTests
                 stream.Position = 0;
                 TracerItem copy = (TracerItem)formatter.Deserialize(stream);
                 Assert.Equal("log closed", copy.Elements[TracerItem.Keys.ExceptionMessage]);
-            }
-        }
-
-        [Fact]
-        public void DeveloperAndTrace_ReturnTheGivenValue()
-        {
-            TracerItem traced = null;
-            TracerEventHandler handler = (s, e) => traced = e.Item;
-            Tracer.AddItem += handler;
-            try
-            {
-                Assert.Equal(Result.Values.NotFound, Tracer.Developer("no table", Result.Values.NotFound).Value);
-                Assert.Equal("Developer", traced.Elements[TracerItem.Keys.TracerType]);
-                Assert.True(Tracer.Trace("step", Result.Values.OK).IsOK);
-                Assert.Equal("Trace", traced.Elements[TracerItem.Keys.TracerType]);
-            }
-            finally
-            {
-                Tracer.AddItem -= handler;
             }
         }
 

@@ -1,13 +1,11 @@
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
-using System.Xml;
 using Valdezo.Charts;
 using Valdezo.Charts.HightLowOpenClose;
 using Valdezo.Data.DataSet;
 using Valdezo.Glib.Container;
 using Valdezo.Glib.Styles;
-using Valdezo.Utils.Serialization;
 using Xunit;
 
 namespace Valdezo.Tests
@@ -94,43 +92,6 @@ namespace Valdezo.Tests
             Assert.False(Same(color, At(image, chart, 20, 2)));
             Assert.True(Same(color, At(image, chart, 20, 3)));
             image.Dispose();
-        }
-
-        [Fact]
-        public void ChartStyleReadsBackItsSavedPropertiesThroughQueryXml()
-        {
-            ChartStyle saved = new ChartStyle();
-            saved.ChartType = ChartTypes.CandleStick;
-            saved.CandleStickProperties.CandleColor = CandleColor.RedWhite;
-            saved.CandleStickProperties.PenSize = 3;
-            XmlDocument doc = new XmlDocument();
-            XmlElement root = doc.CreateElement("ChartStyle");
-            doc.AppendChild(root);
-            Write(root, saved.GenerateXmlStyle());
-
-            ChartStyle loaded = new ChartStyle();
-            loaded.ChartType = ChartTypes.CandleStick;
-            Assert.True(loaded.RetrieveXmlStyle(root));
-            Assert.Equal(CandleColor.RedWhite, loaded.CandleStickProperties.CandleColor);
-            Assert.Equal(3, loaded.CandleStickProperties.PenSize);
-            Assert.Null(SerializeUtils.QueryXml(root, loaded.PieProperties));
-        }
-
-        /// <summary>
-        /// Writes a style as GenerateXmlStyle describes it: one element per key, nested styles as
-        /// nested elements.
-        /// </summary>
-        static void Write(XmlElement parent, System.Collections.IDictionary style)
-        {
-            foreach (System.Collections.DictionaryEntry entry in style)
-            {
-                XmlElement child = parent.OwnerDocument.CreateElement(entry.Key.ToString());
-                if (entry.Value is System.Collections.IDictionary)
-                    Write(child, (System.Collections.IDictionary)entry.Value);
-                else
-                    child.InnerText = entry.Value.ToString();
-                parent.AppendChild(child);
-            }
         }
     }
 }

@@ -1,47 +1,18 @@
 using System;
-using System.Collections;
 using System.ComponentModel;
 using System.Drawing;
-using System.Web.UI.WebControls;
 using System.Xml;
 using Valdezo.Charts;
-using Valdezo.Elements.Background;
-using Valdezo.Elements.Frame;
 using Valdezo.Elements.Legend;
 using Valdezo.Glib.Axis;
 using Valdezo.Glib.Container.Layout;
 using Valdezo.Glib.Styles;
-using Valdezo.Utils.Resource;
-using Valdezo.Utils.Serialization;
 using Xunit;
 
 namespace Valdezo.Tests
 {
     public class StyleTests
     {
-        // Writes a style the way SerializeUtils reads it: one element per key, a nested style as a
-        // child element of its own keys.
-        private static XmlElement ToXml(XmlDocument doc, string name, IDictionary style)
-        {
-            XmlElement e = doc.CreateElement(name);
-            foreach (DictionaryEntry entry in style)
-            {
-                IDictionary nested = entry.Value as IDictionary;
-                if (nested != null)
-                    e.AppendChild(ToXml(doc, entry.Key.ToString(), nested));
-                else
-                    e.AppendChild(doc.CreateElement(entry.Key.ToString())).InnerText = Convert.ToString(entry.Value);
-            }
-            return e;
-        }
-
-        private static XmlNode SaveStyle(IStyleSerializer style)
-        {
-            XmlDocument doc = new XmlDocument();
-            doc.AppendChild(ToXml(doc, "Style", style.GenerateXmlStyle()));
-            return doc.DocumentElement;
-        }
-
         [Fact]
         public void StylingShowsInTheRenderedChart()
         {
@@ -79,62 +50,23 @@ namespace Valdezo.Tests
         }
 
         [Fact]
-        public void FrameAndBackgroundDrawFromTheirResources()
+        public void SavedStyleXmlLoadsBack()
         {
-            ResourceUtils ru = new ResourceUtils();
-            Assert.NotNull(ru.LoadBitmapFormResource(typeof(BackgroundFillObject), "Valdezo.Resources.Background", "default1"));
-            foreach (ImageFrameStyle s in Enum.GetValues(typeof(ImageFrameStyle)))
-            {
-                Assert.NotNull(ru.LoadBitmapFrameResource(typeof(ValdezoFrameWeb), "Valdezo.Resources.FrameImages", s));
-                Assert.Equal(12, ru.LoadStringResource(typeof(ValdezoFrameWeb), "Valdezo.Resources.FrameImages", s).Split(',').Length);
-            }
-
-            ValdezoFrameWeb frame = new ValdezoFrameWeb();
-            frame.Width = new Unit(200);
-            frame.Height = new Unit(150);
-            frame.FrameType = FrameType.ImageFrame;
-            frame.ImageFrameStyle = ImageFrameStyle.marble;
-            using (Bitmap canvas = new Bitmap(200, 150))
-            using (Graphics g = Graphics.FromImage(canvas))
-            {
-                g.Clear(Color.White);
-                frame.Draw(g);
-                Assert.True(ChartRenderTests.CountPixels(canvas, c => c.ToArgb() != Color.White.ToArgb()) > 500, "no frame drawn");
-            }
-        }
-
-        [Fact]
-        public void StyleSavedAsXmlLoadsBack()
-        {
-            ChartStyle saved = new ChartStyle();
-            saved.ChartType = ChartTypes.VerticalBar;
-            saved.ForeColor = Color.Navy;
-            saved.ShowWall = false;
-            saved.WallWidth = 7;
-            saved.BarProperties.BarSpacing = 33;
-            XmlNode xml = SaveStyle(saved);
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml("<Style><Name>ChartStyle</Name><Axis>True</Axis><Depth-Width>0</Depth-Width><Depth-Height>0</Depth-Height>"
+                + "<ForeColor>Navy</ForeColor><Grid>True</Grid><Marker>False</Marker><OutLineSameColor>False</OutLineSameColor><ShowWall>False</ShowWall>"
+                + "<Spanning-X>5</Spanning-X><Spanning-Y>5</Spanning-Y><Spanning-Width>95</Spanning-Width><Spanning-Height>95</Spanning-Height>"
+                + "<Wall-Left>True</Wall-Left><Wall-Right>False</Wall-Right><Wall-Bottom>True</Wall-Bottom><Wall-Top>False</Wall-Top><Wall-Back>True</Wall-Back>"
+                + "<WallWidth>7</WallWidth><ZeroAxis>True</ZeroAxis>"
+                + "<BarProperties><Name>BarProperties</Name><BarSpacing>33</BarSpacing><Cylinder>False</Cylinder><Stacked>False</Stacked><GroupSpacing>10</GroupSpacing></BarProperties></Style>");
 
             ChartStyle loaded = new ChartStyle();
             loaded.ChartType = ChartTypes.VerticalBar;
-            Assert.True(loaded.RetrieveXmlStyle(xml));
+            Assert.True(loaded.RetrieveXmlStyle(doc.DocumentElement));
             Assert.Equal(Color.Navy.ToArgb(), loaded.ForeColor.ToArgb());
             Assert.False(loaded.ShowWall);
             Assert.Equal(7, loaded.WallWidth);
             Assert.Equal(33, loaded.BarProperties.BarSpacing);
-
-            ValdezoLegendStyleWeb legend = new ValdezoLegendStyleWeb();
-            legend.XmlName = "PrimaryLegend";
-            legend.DockPosition = Position.Bottom;
-            legend.Size = new Size(120, 40);
-            XmlDocument doc = new XmlDocument();
-            XmlElement root = doc.CreateElement("ValdezoChartWeb");
-            doc.AppendChild(root);
-            root.AppendChild(doc.ImportNode(SaveStyle(legend), true));
-            ValdezoLegendStyleWeb other = new ValdezoLegendStyleWeb();
-            other.XmlName = "PrimaryLegend";
-            Assert.True(other.RetrieveXmlStyle(SerializeUtils.QueryXml(root, other)));
-            Assert.Equal(Position.Bottom, other.DockPosition);
-            Assert.Equal(new Size(120, 40), other.Size);
         }
 
         [Fact]

@@ -163,7 +163,17 @@ namespace ELM.Common.Utils
                 }
                 else
                 {
-                    StringReader sr = new StringReader(LoadResourceString(sUrl));
+                    Type type = typeof(MSXML2.XMLHTTP);
+                    MSXML2.IXMLHTTPRequest xmlHTTP = (MSXML2.IXMLHTTPRequest)Activator.CreateInstance(type);
+                    try
+                    {
+                        xmlHTTP.open("GET", sUrl, false, "", "");
+                        xmlHTTP.send("");
+                    }
+                    catch (Exception)
+                    {
+                    }
+                    StringReader sr = new StringReader(xmlHTTP.responseText);
                     System.Xml.XmlReader xmlRdr = System.Xml.XmlReader.Create(sr);
                     xslt.Load(xmlRdr, settings, null);
                 }
@@ -177,17 +187,18 @@ namespace ELM.Common.Utils
 
         public static string LoadResourceString(string sUrl)
         {
-            // res://tntlen.dll/<path> names a file shipped beside the part, under the application directory
-            string sPath = sUrl.Substring(sUrl.IndexOf('/', "res://".Length) + 1);
+            Type type = typeof(MSXML2.XMLHTTP);
+            MSXML2.IXMLHTTPRequest xmlHTTP = (MSXML2.IXMLHTTPRequest)Activator.CreateInstance(type);
             try
             {
-                return File.ReadAllText(AppSettings.GetApplicationDirectory() + sPath);
+                xmlHTTP.open("GET", sUrl, false, "", "");
+                xmlHTTP.send("");
             }
             catch (Exception)
             {
             }
 
-            return string.Empty;
+            return xmlHTTP.responseText;
         }
 
         public static string Transform(object xmlObject, object xsltObject)

@@ -42,14 +42,61 @@ namespace ELM.Reports.CustomReports
 
         #region Properties
 
-        public Guid Id { get; set; } = Guid.NewGuid();
-        public string Name { get; set; } = string.Empty;
-        public string Description { get; set; } = string.Empty;
-        public string Sql { get; set; } = string.Empty;
-        public string Html { get; set; } = string.Empty;
-        public ReportSectionStyle Style { get; set; } = ReportSectionStyle.RowGrid;
-        public bool BreakOnColumn { get; set; } = false;
-        public Glossary Glossary { get; set; } = new Glossary();
+        private Guid m_guidId = Guid.NewGuid();
+        public Guid Id
+        {
+            get { return m_guidId; }
+            set { m_guidId = value; }
+        }
+
+        private string m_sName = string.Empty;
+        public string Name
+        {
+            get { return m_sName; }
+            set { m_sName = value; }
+        }
+
+        private string m_sDescription = string.Empty;
+        public string Description
+        {
+            get { return m_sDescription; }
+            set { m_sDescription = value; }
+        }
+
+        private string m_sSql = string.Empty;
+        public string Sql
+        {
+            get { return m_sSql; }
+            set { m_sSql = value; }
+        }
+
+        private string m_sHtml = string.Empty;
+        public string Html
+        {
+            get { return m_sHtml; }
+            set { m_sHtml = value; }
+        }
+
+        private ReportSectionStyle m_eStyle = ReportSectionStyle.RowGrid;
+        public ReportSectionStyle Style
+        {
+            get { return m_eStyle; }
+            set { m_eStyle = value; }
+        }
+
+        private bool m_bBreakOnColumn = false;
+        public bool BreakOnColumn
+        {
+            get { return m_bBreakOnColumn; }
+            set { m_bBreakOnColumn = value; }
+        }
+
+        private Glossary m_pGlossary = new Glossary();
+        public Glossary Glossary
+        {
+            get { return m_pGlossary; }
+            set { m_pGlossary = value; }
+        }
 
         private PELVAVIOChart m_pChart;
         /// <summary>
@@ -258,7 +305,9 @@ namespace ELM.Reports.CustomReports
                 dtResults.TableName = Name;
                 KeepRows(dtResults);
 
-                if (dtResults.Rows.Count == 0 || dtResults.Columns.Contains("Message"))
+                // The query's own no-data answer: one row of Error (and Status while in failover).
+                if (dtResults.Rows.Count == 0 || (dtResults.Rows.Count == 1 && dtResults.Columns.Contains("Error")
+                    && dtResults.Columns.Count == (dtResults.Columns.Contains("Status") ? 2 : 1)))
                 {
                     sHtml = HtmlObject.GetMessageTableHtml("No data to report");
                 }

@@ -739,7 +739,6 @@ namespace ELM.AdvisorClient
             this.cboServers.Location = new System.Drawing.Point(176, 4);
             this.cboServers.Name = "cboServers";
             this.cboServers.Size = new System.Drawing.Size(121, 21);
-            this.cboServers.Sorted = true;
             this.cboServers.TabIndex = 2;
             this.cboServers.SelectedIndexChanged += new System.EventHandler(this.cboServers_SelectedIndexChanged);
             // 
@@ -1859,7 +1858,7 @@ namespace ELM.AdvisorClient
 			}
 			m_notificationDataSet.DesktopNotifications.AddDesktopNotificationsRow(notificationRow);
 			m_notificationDataSet.DesktopNotifications.AcceptChanges();
-			m_nUnreadCount++;
+			m_nUnreadCount = GetUnreadCount();
 			UpdateIcon();
 		}
 
@@ -2775,7 +2774,7 @@ namespace ELM.AdvisorClient
 			{
 				m_notificationDataSet.DesktopNotifications.Rows.Remove(m_dataViewNotifications[i].Row);
 			}
-			m_nUnreadCount = 0;
+			m_nUnreadCount = GetUnreadCount();
 			UpdateIcon();
 		}
 

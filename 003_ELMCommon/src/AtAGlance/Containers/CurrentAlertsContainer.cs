@@ -737,7 +737,7 @@ namespace ELM.Common.AtAGlance.Containers
 
         if (bRetval)
         {
-          sWhereClause = string.Format("PELVAVIOStatus=1 \u001APELVAVIOType='{0}' \n AND PELVAVIOComputer='{1}' \nAND PELVAVIOEventId={2} \u001A"
+          sWhereClause = string.Format("PELVAVIOStatus=1 \u001ATNTType='{0}' \n AND PELVAVIOComputer='{1}' \nAND PELVAVIOEventId={2} \u001A"
                                          , EscapeSqlValue(oType)
                                          , EscapeSqlValue(oComputer)
                                          , oEventID.ToString());

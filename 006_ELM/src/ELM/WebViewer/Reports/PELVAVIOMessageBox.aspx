@@ -1,2 +1,2 @@
-<%@ Page language="c#" EnableViewState="false" Inherits="ELM.WebViewer.Reports.PELVAVIOMessageBox" %>
+<%@ Page language="c#" Inherits="ELM.WebViewer.Reports.PELVAVIOMessageBox" %>
 <body id="body" runat="server"></body>

@@ -1,2 +1,2 @@
-<%@ Page language="c#" EnableViewState="false" AutoEventWireup="false" Inherits="ELM.WebViewer.Reports.ReportHistory" %>
+<%@ Page language="c#" AutoEventWireup="false" Inherits="ELM.WebViewer.Reports.ReportHistory" %>
 <body id="body" runat="server"></body>

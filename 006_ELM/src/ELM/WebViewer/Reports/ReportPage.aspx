@@ -1,1 +1,1 @@
-<%@ Page language="c#" EnableViewState="false" AutoEventWireup="false" Inherits="ELM.WebViewer.Reports.ReportPage" %>
+<%@ Page language="c#" AutoEventWireup="false" Inherits="ELM.WebViewer.Reports.ReportPage" %>

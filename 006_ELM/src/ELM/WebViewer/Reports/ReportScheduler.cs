@@ -414,12 +414,6 @@ namespace ELM.WebViewer.Reports
               sjd.FrequencyDate = sjd.FrequencyDate.AddYears(1);
               break;
 
-            case enumFreqType.Hourly:
-              sjd.FrequencyTime = sjd.FrequencyTime.AddHours(1);
-              if (sjd.FrequencyTime.Hour == 0)
-                sjd.FrequencyDate = sjd.FrequencyDate.AddDays(1);
-              break;
-
             default:
               throw new InvalidOperationException(LocalizedString.FormatMessage("IDS_ERROR_INVALID_FREQUENCY", sjd.Frequency));
           }
@@ -467,11 +461,6 @@ namespace ELM.WebViewer.Reports
 
             case enumFreqType.Annually:
               sjd.FrequencyDate = DateTime.Today.AddYears(1);
-              break;
-
-            case enumFreqType.Hourly:
-              sjd.FrequencyDate = DateTime.Now.AddHours(1);
-              sjd.FrequencyTime = DateTime.Now.AddHours(1);
               break;
 
             default:

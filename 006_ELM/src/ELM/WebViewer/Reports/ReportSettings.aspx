@@ -1,2 +1,2 @@
-<%@ Page language="c#" EnableViewState="false" AutoEventWireup="false" Inherits="ELM.WebViewer.Reports.ReportSettings" %>
+<%@ Page language="c#" AutoEventWireup="false" Inherits="ELM.WebViewer.Reports.ReportSettings" %>
 <body id="body" runat="server"></body>

@@ -1,2 +1,2 @@
-<%@ Page language="c#" EnableViewState="false" AutoEventWireup="false" Inherits="ELM.WebViewer.Reports._default" %>
+<%@ Page language="c#" AutoEventWireup="false" Inherits="ELM.WebViewer.Reports._default" %>
 <body id="body" runat="server"></body>

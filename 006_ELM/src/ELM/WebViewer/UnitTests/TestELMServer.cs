@@ -93,8 +93,8 @@ namespace ELM.WebViewer.UnitTests
             string rdoProgID = AppSettings.Value["ELMProductCode"];
 
             // Create an ITNTSession object and manage the connection to the ELM server
-            Type t = typeof(ELMServer.StandInSession);
-            ITNTSession rdoSession = (ITNTSession)Activator.CreateInstance(t, "");
+            Type t = typeof(TNTCMNLib.SessionConnect);
+            ITNTSession rdoSession = (ITNTSession)((TNTCMNLib.ITNTSessionConnect)Activator.CreateInstance(t)).get_Session("");
             rdoSession.connect("");
 
             rdoSession.Disconnect();
