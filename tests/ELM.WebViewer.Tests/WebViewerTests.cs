@@ -59,11 +59,12 @@ namespace ELM.WebViewer.Tests
 			using (SqliteConnection c = new SqliteConnection("Data Source=" + Path.Combine(m_host.Root, "elm.db")))
 			{
 				c.Open();
-				foreach (string computer in new string[] { "WEBTEST01", "OTHER02" })
-					using (SqliteCommand cmd = new SqliteCommand("INSERT INTO PELVAVIOEvents (PELVAVIOType, PELVAVIOTimeGenerated, PELVAVIOComputer, PELVAVIOLog, PELVAVIOSource, PELVAVIOEventId, PELVAVIOMessage) VALUES ('E', @t, @c, 'System', 'Disk', 7, 'A bad block')", c))
+				foreach (string[] computerMessage in new string[][] { new string[] { "WEBTEST01", "A bad block" }, new string[] { "OTHER02", "A bad block" }, new string[] { "WEBTEST03", "A bad sector" } })
+					using (SqliteCommand cmd = new SqliteCommand("INSERT INTO PELVAVIOEvents (PELVAVIOType, PELVAVIOTimeGenerated, PELVAVIOComputer, PELVAVIOLog, PELVAVIOSource, PELVAVIOEventId, PELVAVIOMessage) VALUES ('E', @t, @c, 'System', 'Disk', 7, @m)", c))
 					{
 						cmd.Parameters.AddWithValue("@t", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
-						cmd.Parameters.AddWithValue("@c", computer);
+						cmd.Parameters.AddWithValue("@c", computerMessage[0]);
+						cmd.Parameters.AddWithValue("@m", computerMessage[1]);
 						cmd.ExecuteNonQuery();
 					}
 			}
@@ -71,6 +72,11 @@ namespace ELM.WebViewer.Tests
 			Assert.Contains("<DIV ID='ResultsPane'>", results);
 			Assert.Contains("WEBTEST01", results);
 			Assert.DoesNotContain("OTHER02", results);
+
+			// The page decodes the query string before the server splits it: a Boolean & stays in the searched value.
+			results = Fetch("default.aspx?TypeE=1&Computer=WEB*&Message=bad%26block&MaxEvents=100&xml=&NOSORT=1&MenuAction=5320");
+			Assert.Contains("WEBTEST01", results);
+			Assert.DoesNotContain("WEBTEST03", results);
 		}
 
 		[Fact]
@@ -79,6 +85,9 @@ namespace ELM.WebViewer.Tests
 			string page = Fetch("Summary.aspx");
 			foreach (string container in new string[] { "CurrentOutagesContainer", "AgentStatusContainer", "DatabaseStatusContainer", "ELMStatusContainer" })
 				Assert.Contains("<DIV ID='" + container + "'>", page);
+			// The status panels are formatted by 003's ELMMMC.xslt: the database's row counts and the server's open alerts.
+			Assert.Contains("<td>PELVAVIOEvents</td>", page);
+			Assert.Contains("<td>openAlerts</td>", page);
 		}
 
 		[Fact]
