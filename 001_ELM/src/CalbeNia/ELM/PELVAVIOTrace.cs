@@ -48,7 +48,8 @@ namespace CalbeNia.ELM
                     // Trace Start
                     case 0:
                         {
-                            if(null != s_pelvavioTrace)
+                            PELVAVIOTrace pelvavioTraceLock = s_pelvavioTrace;
+                            if(null != pelvavioTraceLock)
                             {
                                 if(m_ahandles[0] == hTracerEnableEvt)
                                 {
@@ -73,7 +74,7 @@ namespace CalbeNia.ELM
                                 // Trace Stop
                                 else
                                 {
-                                    lock(s_pelvavioTrace)
+                                    lock(pelvavioTraceLock)
                                     {
                                         if(s_itntTracer2 != null)
                                         {
@@ -111,8 +112,12 @@ namespace CalbeNia.ELM
                         break;          
                 }
             }
+
+            hTracerEnableEvt.Close();
+            hTracerDisableEvt.Close();
         }
 
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
         protected static void StartTracerThread()
         {
             if(null == s_pelvavioTrace)
@@ -127,11 +132,17 @@ namespace CalbeNia.ELM
             }
         }
 
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
         public static void StopTracerThread()
         {
             if(null != s_manualResetEventStop)
             {
                 s_manualResetEventStop.Set();
+            }
+
+            if(null != s_thread)
+            {
+                s_thread.Join();
             }
 
             if(null != s_pelvavioTrace)
@@ -316,9 +327,15 @@ namespace CalbeNia.ELM
                 StartTracerThread();
             }
 
+            pelvavioTraceLock = s_pelvavioTrace;
+            if(pelvavioTraceLock == null)
+            {
+                return false;
+            }
+
             try
             {
-                lock(pelvavioTraceLock = s_pelvavioTrace)
+                lock(pelvavioTraceLock)
                 {
                     if(s_itntTracer2 == null)
                     {
@@ -329,7 +346,7 @@ namespace CalbeNia.ELM
                     {
                         TimeSpan timeSpanEpoch = DateTime.Now - s_dateTimeStart - s_timeSpanUtcOffset;
 
-                        double dTimeElapsed = (double)timeSpanEpoch.TotalSeconds + ((double)timeSpanEpoch.Milliseconds/1000);
+                        double dTimeElapsed = (double)timeSpanEpoch.TotalSeconds;
 
                         s_itntTracer2.Trace
                         (
