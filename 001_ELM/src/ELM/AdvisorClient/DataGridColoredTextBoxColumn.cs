@@ -41,9 +41,11 @@ namespace ELM.AdvisorClient
 			bool alignToRight)
 		{
 			bool callDefaultImplementation = true;
+			Brush coloredBrush = null;
 			try
 			{
-				foreBrush = new SolidBrush(m_getColorForRow(row));
+				coloredBrush = new SolidBrush(m_getColorForRow(row));
+				foreBrush = coloredBrush;
 
 				// Only an exact DataView qualifies; a type derived from it takes the default path.
 				if (source.List.GetType() == typeof(System.Data.DataView))
@@ -58,13 +60,15 @@ namespace ELM.AdvisorClient
 					{
 						fontStyle = FontStyle.Regular;
 					}
-					System.Drawing.Font font = new Font(this.DataGridTableStyle.DataGrid.Font,fontStyle);
-					g.FillRectangle(backBrush, bounds);
-					// The text area shrinks by one pixel at top and bottom, so a 20-pixel-high
-					// cell draws its text in 18.
-					bounds.Inflate(0, -1);
-					g.DrawString(data[this.MappingName].ToString(), font, foreBrush,
-						bounds);
+					using (System.Drawing.Font font = new Font(this.DataGridTableStyle.DataGrid.Font,fontStyle))
+					{
+						g.FillRectangle(backBrush, bounds);
+						// The text area shrinks by one pixel at top and bottom, so a 20-pixel-high
+						// cell draws its text in 18.
+						bounds.Inflate(0, -1);
+						g.DrawString(data[this.MappingName].ToString(), font, foreBrush,
+							bounds);
+					}
 					callDefaultImplementation = false;
 				}
 				else
@@ -83,6 +87,10 @@ namespace ELM.AdvisorClient
 				if (callDefaultImplementation)
 				{
 				    base.Paint(g,bounds, source, row,backBrush, foreBrush, alignToRight );
+				}
+				if (coloredBrush != null)
+				{
+					coloredBrush.Dispose();
 				}
 			}
 		}
