@@ -74,19 +74,27 @@ namespace ELM.AdvisorClient
 
 		static private void ServiceQueuedResponsesThreadMethod()
 		{
-			Response response = null;
-			DesktopNotification desktopNotification = null;
-			lock(s_hashTableResponses)
+			while(true)
 			{
-				foreach(Response key in s_hashTableResponses.Keys)
+				Response response = null;
+				DesktopNotification desktopNotification = null;
+				lock(s_hashTableResponses)
 				{
-					response = key;
-					break;
+					foreach(Response key in s_hashTableResponses.Keys)
+					{
+						response = key;
+						break;
+					}
+					if(response == null)
+					{
+						s_threadDelayedResponse = null;
+						return;
+					}
+					desktopNotification = (DesktopNotification)s_hashTableResponses[response];				
+					s_hashTableResponses.Remove(response);
 				}
-				desktopNotification = (DesktopNotification)s_hashTableResponses[response];				
-				s_hashTableResponses.Remove(response);
+				response.DoResponse(desktopNotification);
 			}
-			response.DoResponse(desktopNotification);
 		}
 
 		/// <summary>
