@@ -97,8 +97,13 @@ namespace ELM.AdvisorClient.Win32Support
         [DllImport("User32.dll") ]
         public extern static int GetCursorPos(ref Point point);
 
-        [DllImport("User32.dll") ]
-        public extern static int GetWindowRect(IntPtr hWnd, ref ManagedRect rect);
+        [DllImport("User32.dll", EntryPoint = "GetWindowRect") ]
+        private extern static int GetWindowRectNative(IntPtr hWnd, [In, Out] ManagedRect rect);
+
+        public static int GetWindowRect(IntPtr hWnd, ref ManagedRect rect)
+        {
+            return GetWindowRectNative(hWnd, rect);
+        }
 
         [DllImport("User32.dll") ]
         public extern static IntPtr GetParent(IntPtr hWnd);
