@@ -85,7 +85,7 @@ namespace ELM.AdvisorClient
                     {
                         // This branch is for Ctrl or Shift on a row already in a multi-row
                         // selection. When neither this case nor the Shift case below applies, the
-                        // final else appends the clicked row.
+                        // final branches remove the clicked row if it is listed, or else append it.
                         if (IsSelected(infoHit.Row) && m_arrayListSelectedIndicies.Count > 1)
                         {
                             for (int pos = 0; pos < m_arrayListSelectedIndicies.Count; pos++)
@@ -126,8 +126,8 @@ namespace ELM.AdvisorClient
                         else if (((Control.ModifierKeys & Keys.Shift) != 0) && m_arrayListSelectedIndicies.Count > 0)
                         {
                             // Shift-click on an unselected row keeps the anchor, then adds every
-                            // row from the anchor to the clicked row inclusive. Example: anchor 4
-                            // and a click on row 2 gives {4,2,3,4}.
+                            // other row from the anchor to the clicked row inclusive. Example:
+                            // anchor 4 and a click on row 2 gives {4,2,3}.
                             int nStartIndex = (int)m_arrayListSelectedIndicies[0];
 
                             // Clearing the list and re-adding the anchor first keeps it at
@@ -137,16 +137,18 @@ namespace ELM.AdvisorClient
 
                             if (infoHit.Row > nStartIndex)
                             {
-                                for (int pos = nStartIndex; pos <= infoHit.Row; pos++)
+                                for (int pos = nStartIndex + 1; pos <= infoHit.Row; pos++)
                                     m_arrayListSelectedIndicies.Add(pos);
                             }
                             else
                             {
-                                for (int pos = infoHit.Row; pos <= nStartIndex; pos++)
+                                for (int pos = infoHit.Row; pos < nStartIndex; pos++)
                                     m_arrayListSelectedIndicies.Add(pos);
                             }
 
                         }
+                        else if (m_arrayListSelectedIndicies.Contains(infoHit.Row))
+                            m_arrayListSelectedIndicies.Remove(infoHit.Row);
                         else
                             m_arrayListSelectedIndicies.Add(infoHit.Row);
 
@@ -409,7 +411,10 @@ namespace ELM.AdvisorClient
         {
             // ItemAdded and ItemDeleted shift the stored indices around e.NewIndex. Reset only
             // re-applies the list, which drops indices past the new Count. All other change types
-            // are ignored.
+            // are ignored, as are changes raised by a view other than the active one.
+            if (sender != m_dataView)
+                return;
+
             switch (e.ListChangedType)
             {
                 case System.ComponentModel.ListChangedType.ItemAdded:
