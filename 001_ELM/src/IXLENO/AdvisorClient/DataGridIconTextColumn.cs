@@ -53,7 +53,8 @@ namespace ELM.AdvisorClient
             // painting of this cell stops at that point.
             try
             {
-                Image image = m_icons.Images[m_getIconIndex(rowNum)];
+                using (Image image = m_icons.Images[m_getIconIndex(rowNum)])
+                {
                 // The strip keeps the cell's full height but only the image's width. Example: a
                 // 16-pixel-wide image in a 100-pixel cell leaves 84 pixels for the text.
                 Rectangle rcIcon = new Rectangle(bounds.X, bounds.Y, image.Size.Width, bounds.Height);
@@ -68,6 +69,7 @@ namespace ELM.AdvisorClient
                 // The text area starts where the strip ends and is narrowed by the same width.
                 bounds.X += rcIcon.Width;
                 bounds.Width -= rcIcon.Width;
+                }
 
                 // Paint the text to the right of the icon.
                 base.Paint(g, bounds, source, rowNum, backBrush, foreBrush, alignToRight);
