@@ -86,7 +86,7 @@ namespace ELM.AdvisorClient
             waveOutSetVolume(0, m_nVolume);
 
             // The flag value is passed unchanged, with hmod set to 0.
-            PlaySound(m_sFileName, 0, 0x20011);   // This plays the file asynchronously without stopping a sound already playing.
+            PlaySound(m_sFileName, 0, 0x20010);   // This plays the file to the end (on the queued-response thread) without stopping a sound already playing.
 
             // Writes the saved level back as soon as PlaySound returns.
             waveOutSetVolume(0, nCurrentVolume);
