@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Threading;
 
@@ -112,8 +113,12 @@ namespace CalbeNia.ELM
 						}
 				}
 			}
+
+			enableTraceEvent.Close();
+			disableTraceEvent.Close();
 		}
 
+		[MethodImpl(MethodImplOptions.Synchronized)]
 		protected static void StartTracerThread()
 		{
 			// The first to create the the PELVAVIOTrace object will start the monitor thread
@@ -146,6 +151,11 @@ namespace CalbeNia.ELM
 			if (s_manualResetEventStop != null)
 			{
 				s_manualResetEventStop.Set();
+			}
+
+			if (s_thread != null)
+			{
+				s_thread.Join();
 			}
 
 			if (s_pelvavioTrace != null)
@@ -344,7 +354,12 @@ namespace CalbeNia.ELM
 			try
 			{
 				// Lock this object before checking the status
-				Monitor.Enter(lockPELVAVIOTrace = PELVAVIOTrace.s_pelvavioTrace, ref bLockTaken);
+				lockPELVAVIOTrace = PELVAVIOTrace.s_pelvavioTrace;
+				if (lockPELVAVIOTrace == null)
+				{
+					return false;
+				}
+				Monitor.Enter(lockPELVAVIOTrace, ref bLockTaken);
 
 
 				// Check existence of the itnt tracer, if not exist then return false
@@ -357,7 +372,7 @@ namespace CalbeNia.ELM
 				try
 				{
 					TimeSpan timespan = DateTime.Now - s_dateTimeStart - s_timeSpanUtcOffset;
-					double dTime = (double)timespan.TotalSeconds + (double)timespan.Milliseconds / 1000.0;
+					double dTime = (double)timespan.TotalSeconds;
 
 					object[] args = 
 				  {
