@@ -87,6 +87,7 @@ namespace ELM.AdvisorLibrary
 			// The AppID key's default value names the executable that hosts the server.
 			RegistryKey lmGuidKey = Registry.ClassesRoot.OpenSubKey( @"AppID\{5E4D78CF-A140-435b-9CB7-A483A7C9FF92}" ,true);
 			lmGuidKey.SetValue("","ELM.Advisor.exe");
+			lmGuidKey.Close();
 			lmGuid.Close();
 
 
@@ -95,6 +96,7 @@ namespace ELM.AdvisorLibrary
 			lmGuid =Microsoft.Win32.Registry.ClassesRoot.CreateSubKey(@"AppID\ELM.Advisor.Exe");
 			lmGuidKey = Registry.ClassesRoot.OpenSubKey( @"AppID\ELM.Advisor.exe" ,true);
 			lmGuidKey.SetValue("AppID","{5E4D78CF-A140-435b-9CB7-A483A7C9FF92}");
+			lmGuidKey.Close();
 			lmGuid.Close();
 
 
@@ -122,11 +124,12 @@ namespace ELM.AdvisorLibrary
 				//dcom
 				RegistryKey rootKey = Registry.ClassesRoot.CreateSubKey( "TypeLib",RegistryKeyPermissionCheck.ReadWriteSubTree );
 				// Each delete is guarded because DeleteSubKeyTree throws on a missing key.
-				if ( rootKey.OpenSubKey( Globals.LibGuid ) != null )
+				if ( SubKeyExists( rootKey, Globals.LibGuid ) )
 					rootKey.DeleteSubKeyTree( Globals.LibGuid );
+				rootKey.Close();
 
 
-				if ( Registry.ClassesRoot.OpenSubKey( @"ELM.AdvisorLibrary.BrowseActiveDirectoryUsersDlg", false) != null)
+				if ( SubKeyExists( Registry.ClassesRoot, @"ELM.AdvisorLibrary.BrowseActiveDirectoryUsersDlg" ) )
 					Registry.ClassesRoot.DeleteSubKeyTree(@"ELM.AdvisorLibrary.BrowseActiveDirectoryUsersDlg");
 
 
@@ -134,15 +137,17 @@ namespace ELM.AdvisorLibrary
 				//remove dcom application entries
 				RegistryKey guidKey = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey( "AppID",RegistryKeyPermissionCheck.ReadWriteSubTree );
 
-				if ( guidKey.OpenSubKey("{5E4D78CF-A140-435b-9CB7-A483A7C9FF92}") != null)
+				if ( SubKeyExists( guidKey, "{5E4D78CF-A140-435b-9CB7-A483A7C9FF92}" ) )
 					guidKey.DeleteSubKeyTree( "{5E4D78CF-A140-435b-9CB7-A483A7C9FF92}" );
 
-				if ( guidKey.OpenSubKey("ELM.Advisor.Exe") != null)
+				if ( SubKeyExists( guidKey, "ELM.Advisor.Exe" ) )
 					guidKey.DeleteSubKeyTree( "ELM.Advisor.Exe" );
+				guidKey.Close();
 
 				RegistryKey clsidKey = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey( "CLSID",RegistryKeyPermissionCheck.ReadWriteSubTree );
-				if ( clsidKey.OpenSubKey( "{3D738E15-C4DA-37D5-8DD4-A6B27C360552}" ) != null)
+				if ( SubKeyExists( clsidKey, "{3D738E15-C4DA-37D5-8DD4-A6B27C360552}" ) )
 					clsidKey.DeleteSubKeyTree( "{3D738E15-C4DA-37D5-8DD4-A6B27C360552}" );
+				clsidKey.Close();
 			} 
 			catch(Exception exc) 
 			{
@@ -150,6 +155,14 @@ namespace ELM.AdvisorLibrary
 				{
 					trace_final.TraceException(exc);
 				}
+			}
+		}
+
+		private static bool SubKeyExists( RegistryKey parent, string name )
+		{
+			using ( RegistryKey key = parent.OpenSubKey( name ) )
+			{
+				return key != null;
 			}
 		}
 	}
