@@ -187,9 +187,9 @@ namespace ELM.AdvisorLibrary
 				}
 				
 				// Create a Searcher object based on the Directory Entry
-				DirectorySearcher objADSearch = new DirectorySearcher (objADEntry, "(&(objectCategory=person)(objectClass=user))");
-
-				SearchResultCollection colSearchResults = objADSearch.FindAll ();
+				using (objADEntry)
+				using (DirectorySearcher objADSearch = new DirectorySearcher (objADEntry, "(&(objectCategory=person)(objectClass=user))"))
+				using (SearchResultCollection colSearchResults = objADSearch.FindAll ())
 
 				foreach (SearchResult objSearchResult in colSearchResults)
 				{
