@@ -76,7 +76,7 @@ namespace ELM.Common.AtAGlance.AgentConfiguration
                         AgentListItem.SubItems.Add((string)(oAgent.get_Properties(PELVAVIOPropertyIdEnum.PELVAVIOProperty_AGENT_PLATFORM)));
                         // Checked when the definition holds an agent element with this name; no
                         // handler is attached yet, so this does not touch the XML.
-                        AgentListItem.Checked = !(m_xmlReportDefinition.SelectSingleNode(String.Format("//agent[@name='{0}']", AgentListItem.Text)) == null);
+                        AgentListItem.Checked = !(m_xmlReportDefinition.SelectSingleNode(String.Format("//agent[@name=\"{0}\"]", AgentListItem.Text)) == null);
                     }
                 }
             }
@@ -205,7 +205,7 @@ namespace ELM.Common.AtAGlance.AgentConfiguration
         {
             if (e.Item.Checked)
             {
-                XmlNode nodeCategories = m_xmlReportDefinition.SelectSingleNode(String.Format("//agent[@name='{0}']", e.Item.Text));
+                XmlNode nodeCategories = m_xmlReportDefinition.SelectSingleNode(String.Format("//agent[@name=\"{0}\"]", e.Item.Text));
                 if (nodeCategories == null)
                 {
                     nodeCategories = m_xmlReportDefinition.CreateElement("agent");
@@ -223,7 +223,7 @@ namespace ELM.Common.AtAGlance.AgentConfiguration
             }
             else
             {
-                XmlNode nodeCategory = m_xmlReportDefinition.SelectSingleNode(String.Format("//agent[@name='{0}']", e.Item.Text));
+                XmlNode nodeCategory = m_xmlReportDefinition.SelectSingleNode(String.Format("//agent[@name=\"{0}\"]", e.Item.Text));
                 if (nodeCategory != null)
                     nodeCategory.ParentNode.RemoveChild(nodeCategory);
                 foreach (ListViewItem oListViewItem in AgentsListView.Items)
@@ -253,7 +253,7 @@ namespace ELM.Common.AtAGlance.AgentConfiguration
                     nodeCategory.Attributes.SetNamedItem(valueCategory);
                     ((XmlNode)m_xmlReportDefinition.SelectSingleNode("/*")).AppendChild(nodeCategory);
                 }
-                XmlNode nodeColumn = nodeCategory.SelectSingleNode(String.Format("{0}[@name='{1}']", e.Item.Tag, e.Item.Text));
+                XmlNode nodeColumn = nodeCategory.SelectSingleNode(String.Format("{0}[@name=\"{1}\"]", e.Item.Tag, e.Item.Text));
                 if (nodeColumn == null)
                 {
                     nodeColumn = m_xmlReportDefinition.CreateElement((String)e.Item.Tag);
