@@ -551,10 +551,10 @@ namespace ELM.Common.AtAGlance.AgentConfiguration
             {
                 foreach (TNTAELib.ITNTAgent4 agent in (TNTCMNLib.ITNTItemCollection)this.Session.ITNTSession.AgentCollection)
                 {
-                    if ((agent.Class != TNTAELib.PELVAVIOClassEnum.TNTCLASS_MONITOR_AGENT) &&
-                        (agent.Class == TNTAELib.PELVAVIOClassEnum.TNTCLASS_ACTIVITY_AGENT) &&
-                        (agent.Class == TNTAELib.PELVAVIOClassEnum.TNTCLASS_DATAVIEW_AGENT) &&
-                        (agent.Class == TNTAELib.PELVAVIOClassEnum.TNTCLASS_AVAILABILITY_AGENT) &&
+                    if ((agent.Class == TNTAELib.PELVAVIOClassEnum.TNTCLASS_MONITOR_AGENT) ||
+                        (agent.Class == TNTAELib.PELVAVIOClassEnum.TNTCLASS_ACTIVITY_AGENT) ||
+                        (agent.Class == TNTAELib.PELVAVIOClassEnum.TNTCLASS_DATAVIEW_AGENT) ||
+                        (agent.Class == TNTAELib.PELVAVIOClassEnum.TNTCLASS_AVAILABILITY_AGENT) ||
                         ((string)agent.get_ConfigurationReportData("ReportData", null) == string.Empty)) 
                     {
                         continue;
@@ -572,10 +572,10 @@ namespace ELM.Common.AtAGlance.AgentConfiguration
                 // add new agents to menu
                 foreach (TNTAELib.ITNTAgent4 agent in agents)
                 {
-                    if ((agent.Class != TNTAELib.PELVAVIOClassEnum.TNTCLASS_MONITOR_AGENT) &&
-                        (agent.Class == TNTAELib.PELVAVIOClassEnum.TNTCLASS_ACTIVITY_AGENT) &&
-                        (agent.Class == TNTAELib.PELVAVIOClassEnum.TNTCLASS_DATAVIEW_AGENT) &&
-                        (agent.Class == TNTAELib.PELVAVIOClassEnum.TNTCLASS_AVAILABILITY_AGENT) &&
+                    if ((agent.Class == TNTAELib.PELVAVIOClassEnum.TNTCLASS_MONITOR_AGENT) ||
+                        (agent.Class == TNTAELib.PELVAVIOClassEnum.TNTCLASS_ACTIVITY_AGENT) ||
+                        (agent.Class == TNTAELib.PELVAVIOClassEnum.TNTCLASS_DATAVIEW_AGENT) ||
+                        (agent.Class == TNTAELib.PELVAVIOClassEnum.TNTCLASS_AVAILABILITY_AGENT) ||
                         ((string)agent.get_ConfigurationReportData("ReportData", null) == string.Empty))
                     {
                         continue;
