@@ -251,6 +251,15 @@ namespace ELM.Common.AtAGlance
             // Add made.
             containers.Clear();
 
+            // Non-blank titles are stored on the header so DocumentCompleted carries them into the
+            // rebuilt header.
+            if (m_pageHeader == null && (sLeftTitle + sRightTitle).Trim().Length > 0)
+                m_pageHeader = new ELM.Common.HTML.PageHeader(Session, Browser);
+            if (sLeftTitle != null && sLeftTitle.Trim().Length > 0)
+                m_pageHeader.LeftTitle = sLeftTitle;
+            if (sRightTitle != null && sRightTitle.Trim().Length > 0)
+                m_pageHeader.RightTitle = sRightTitle;
+
             // WebBrowser.Navigate returns before the page loads, so the containers below are
             // created against a document that is still loading. The header is added later, in
             // DocumentCompleted.
