@@ -429,8 +429,13 @@ namespace ELM.Common.AtAGlance.Containers
                     Database.CacheManager.Add(chart.GetHashCode().ToString("x"), System.Drawing.Imaging.ImageFormat.Png, Database.CacheManager.DefaultCacheLife, image);
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                using (PELVAVIOTrace trace = new PELVAVIOTrace("ELM.Common.AgentDashboardContainer", "SaveChartImageToFile"))
+                {
+                    trace.TraceException(ex);
+                }
+                return false;
             }
             return true;
         }
