@@ -279,7 +279,7 @@ namespace ELM.Common.AtAGlance.Containers
         if (DataViewSource != null && DataViewSource.Count > 0)
         {
           DataView oView = new DataView();
-          oView = DataViewSource;
+          oView = new DataView(DataViewSource.Table, DataViewSource.RowFilter, DataViewSource.Sort, DataViewSource.RowStateFilter);
 		  // if we are showing all, then the where clause will only bring back
 		  // those records where open and we can get the count - otherwise,
 		  // our query was a specific set to either open or closed only and the 
@@ -684,9 +684,16 @@ namespace ELM.Common.AtAGlance.Containers
 
           Refresh();
         }
-        catch
+        catch (Exception ex)
         {
           bRetval = false;
+
+          using (PELVAVIOTrace oTrace = new PELVAVIOTrace(GetType(), "CloseAlerts"))
+          {
+            oTrace.TraceException(ex);
+          }
+
+          MessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
         #endregion
        return bRetval;
@@ -733,14 +740,21 @@ namespace ELM.Common.AtAGlance.Containers
           bRetval = GetColumnValueFromSpecificRow(m_pIHTMLTableRowSelected.rowIndex - 1, "EventId", ref oEventID);
         }
 
+        object oSource = string.Empty;
+        if (bRetval)
+        {
+          bRetval = GetColumnValueFromSpecificRow(m_pIHTMLTableRowSelected.rowIndex - 1, "Source", ref oSource);
+        }
+
         string sWhereClause = string.Empty;
 
         if (bRetval)
         {
-          sWhereClause = string.Format("PELVAVIOStatus=1 \u001ATNTType='{0}' \n AND PELVAVIOComputer='{1}' \nAND PELVAVIOEventId={2} \u001A"
+          sWhereClause = string.Format("PELVAVIOStatus=1 \u001ATNTType='{0}' \n AND PELVAVIOComputer='{1}' \nAND PELVAVIOEventId={2} \nAND PELVAVIOSource='{3}' \u001A"
                                          , EscapeSqlValue(oType)
                                          , EscapeSqlValue(oComputer)
-                                         , oEventID.ToString());
+                                         , oEventID.ToString()
+                                         , EscapeSqlValue(oSource));
         }
 
         if (bRetval)
