@@ -283,6 +283,7 @@ namespace ELM.Common.AtAGlance.Containers
 	                    WHERE _ti.PELVAVIOComputerIdx IN 
                             (select _tc.tntcomputeridx from tntcomputers _tc where _tc.PELVAVIOComputer = '{0}')
 	                    AND PELVAVIOProductName+' '+PELVAVIOProductVersion = '{1}'
+	                    AND _ti.PELVAVIOInventoryIdx = PELVAVIOOutage.PELVAVIOInventoryIdx
                     )
                 AND PELVAVIOStartTime = '{2}'", EscapeSql(sServer), EscapeSql(sOutageObject), EscapeSql(sStartedAt));
 
@@ -397,8 +398,9 @@ namespace ELM.Common.AtAGlance.Containers
 	                    WHERE _ti.PELVAVIOComputerIdx IN 
                             (select _tc.tntcomputeridx from tntcomputers _tc where _tc.PELVAVIOComputer = '{2}')
 	                    AND PELVAVIOProductName+' '+PELVAVIOProductVersion = '{3}'
+	                    AND _ti.PELVAVIOInventoryIdx = PELVAVIOOutage.PELVAVIOInventoryIdx
                     )
-                    AND PELVAVIOStartTime = '{4}'", dtStopTime, nDuration, EscapeSql(sServer), EscapeSql(sOutageObject), EscapeSql(sStartedAt));
+                    AND PELVAVIOStartTime = '{4}'", dtStopTime.ToString("yyyy-MM-dd'T'HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture), nDuration, EscapeSql(sServer), EscapeSql(sOutageObject), EscapeSql(sStartedAt));
 
             DialogResult dr = MessageBox.Show(@"Are you sure you wish to close this outage? This cannot be undone!", @"Confirm Close Outage", MessageBoxButtons.YesNo, MessageBoxIcon.Hand);
             if (dr == DialogResult.Yes)
