@@ -54,7 +54,7 @@ namespace ELM.Common.AtAGlance
             this.Controls.Add(this.Browser);
             this.Name = "ServerAtAGlance";
             this.Size = new System.Drawing.Size(248, 228);
-            this.Browser.ResumeLayout(false);
+            this.BrowserMenu.ResumeLayout(false);
             this.ResumeLayout(false);
 
         }
