@@ -96,15 +96,17 @@ namespace ELM.Common.AtAGlance
 
 				this.Add(m_pViewerDisplay);
 			}
-			catch
+			catch (Exception ex)
 			{
 				// On any failure while building the container, the context menus are detached from
 				// both the browser and this control.
+				System.Diagnostics.Trace.WriteLine(ex.ToString());
 				Browser.ContextMenuStrip = null;
 				this.ContextMenuStrip = null;
+				return;
 			}
 
-			// This step runs even when the try block failed, and it reads m_pITNTAgent directly.
+			// This step runs only when the try block succeeded, and it reads m_pITNTAgent directly.
 			ToolsMenu ToolsMenu = new ToolsMenu(m_pITNTAgent.ItemName);
 			ToolsMenu.AddMenuItems(toolsToolStripMenuItem);
 		}
