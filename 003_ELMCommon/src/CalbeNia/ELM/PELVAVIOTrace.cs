@@ -103,8 +103,12 @@ namespace CalbeNia.ELM
 				}
 
 			}
+
+			eventWaitProperties.Close();
+			eventWaitTraceStart.Close();
 		}
 
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 		protected static void StartTracerThread()
 		{			
 			if (s_pelvavioTrace == null )
@@ -121,11 +125,17 @@ namespace CalbeNia.ELM
 			}
 		}
 
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 		public static void StopTracerThread()
 		{			
 			if (s_manualResetEventStop != null)
 			{
 				s_manualResetEventStop.Set();
+
+				if (s_thread != null)
+				{
+					s_thread.Join();
+				}
 			}
 			
 			if (s_pelvavioTrace != null)
@@ -299,12 +309,19 @@ namespace CalbeNia.ELM
 
 		public bool Trace(string sMessage, EvnoVia.TRACE_TYPE traceType)
 		{
-			if (s_pelvavioTrace == null)
+			PELVAVIOTrace pelvavioTrace = s_pelvavioTrace;
+			if (pelvavioTrace == null)
 			{
 				StartTracerThread();
+				pelvavioTrace = s_pelvavioTrace;
 			}
 
-			lock (s_pelvavioTrace)
+			if (pelvavioTrace == null)
+			{
+				return false;
+			}
+
+			lock (pelvavioTrace)
 			{
 				if (s_itntTracer2 == null)
 				{
@@ -317,7 +334,7 @@ namespace CalbeNia.ELM
 				{
 					// Get current time
 					TimeSpan timeSpanDiff = DateTime.Now - s_dateTimeStart - s_timeSpanUtcOffset;
-					double dTime = timeSpanDiff.TotalSeconds + (timeSpanDiff.Milliseconds / 1000.0);
+					double dTime = timeSpanDiff.TotalSeconds;
 
 					object[] casttnTrace = { 
                                 1,
