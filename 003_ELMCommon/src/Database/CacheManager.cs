@@ -229,9 +229,10 @@ namespace ELM.Common.Database
 			{
 				if (s_CacheManagerThread != null)
 					return;
+				s_manualResetEventStopThread.Reset();
+				s_CacheManagerThread = new Thread(new ThreadStart(CacheManagerThread));
+				s_CacheManagerThread.Start();
 			}
-			s_CacheManagerThread = new Thread(new ThreadStart(CacheManagerThread));
-			s_CacheManagerThread.Start();
 		}
 		public static void Stop()
 		{
@@ -366,7 +367,7 @@ namespace ELM.Common.Database
 
 			public virtual void Save()
 			{
-				lock(m_FileInfo.FullName)
+				lock(string.Intern(m_FileInfo.FullName))
 				{
 					if (!CanSave)
 						return;
@@ -400,7 +401,7 @@ namespace ELM.Common.Database
 				if (!m_FileInfo.Exists) 
 					return;
 
-				lock(m_FileInfo.FullName)
+				lock(string.Intern(m_FileInfo.FullName))
 				{
 					FileStream fs = new FileStream(m_FileInfo.FullName,FileMode.Open,FileAccess.Read,FileShare.ReadWrite);
 					try
@@ -447,7 +448,7 @@ namespace ELM.Common.Database
 
 			public override void Save()
 			{
-				lock(m_FileInfo.FullName)
+				lock(string.Intern(m_FileInfo.FullName))
 				{
 					if (!CanSave)
 						return;
@@ -462,7 +463,7 @@ namespace ELM.Common.Database
 			{
 				if (!m_FileInfo.Exists)
 					return;
-				lock(m_FileInfo.FullName)
+				lock(string.Intern(m_FileInfo.FullName))
 				{
 					Image img = Image.FromFile(m_FileInfo.FullName);
 					m_Data = img;
