@@ -167,10 +167,9 @@ namespace ELM.Common.Database.PELVAVIOTables
                     CONST_STRING_COLUMN_NAME_ALIAS_TIMEGENERATED, ref oPELVAVIOTimeGenerated);
                 if (oPELVAVIOTimeGenerated != null)
                 {
-                    // The value is turned into text and parsed back with Convert.ToDateTime under
-                    // the current culture. A DateTime whose time is 12:30:45.678 comes back as
-                    // 12:30:45, because the default text form drops fractions of a second.
-                    this.PELVAVIOTimeGenerated = Convert.ToDateTime(oPELVAVIOTimeGenerated.ToString());
+                    // A DateTime value is taken as it is, keeping fractions of a second. Only a
+                    // text value is parsed by Convert.ToDateTime under the current culture.
+                    this.PELVAVIOTimeGenerated = Convert.ToDateTime(oPELVAVIOTimeGenerated);
                 }
 
                 // PELVAVIOTimeReceived
@@ -179,7 +178,7 @@ namespace ELM.Common.Database.PELVAVIOTables
                     CONST_STRING_COLUMN_NAME_ALIAS_TIMERECIEVED, ref oPELVAVIOTimeReceived);
                 if (oPELVAVIOTimeReceived != null)
                 {
-                    this.PELVAVIOTimeReceived = Convert.ToDateTime(oPELVAVIOTimeReceived.ToString());
+                    this.PELVAVIOTimeReceived = Convert.ToDateTime(oPELVAVIOTimeReceived);
                 }
 
                 // PELVAVIOComputer
@@ -306,18 +305,23 @@ namespace ELM.Common.Database.PELVAVIOTables
                 {
                     case ('E'):
                         iPELVAVIOType = 1;
+                        bConverted = true;
                         break;
                     case ('W'):
                         iPELVAVIOType = 2;
+                        bConverted = true;
                         break;
                     case ('I'):
                         iPELVAVIOType = 4;
+                        bConverted = true;
                         break;
                     case ('S'):
                         iPELVAVIOType = 8;
+                        bConverted = true;
                         break;
                     case ('F'):
                         iPELVAVIOType = 16;
+                        bConverted = true;
                         break;
                     // G and H are recognised but assign nothing, so they act like unmatched
                     // letters.
