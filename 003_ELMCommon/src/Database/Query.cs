@@ -37,7 +37,7 @@ namespace ELM.Common.Database
             // if control key is down then assume it's an admin who wants fresh data
             if (Control.ModifierKeys != Keys.None && this.SQL != null)
             {
-                CacheManager.Delete(Session.GetCacheItemName(SQL));
+                CacheManager.Delete(Session.GetCacheItemName(this.SQL));
             }
         }
 
