@@ -29,6 +29,7 @@ namespace ELM.Common.Database
                     {
                         hTrace.DebugTrace(string.Format("XML: {0}", sXml));
                         hTrace.TraceException(xe);
+                        dataSetXml = null;
                     }
                 }
                 return dataSetXml;
