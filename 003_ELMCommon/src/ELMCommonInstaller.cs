@@ -70,14 +70,24 @@ namespace ELM.Common
 			   // Unregister ELM.Common.DLL before uninstall
 			   regAssembly.UnregisterAssembly(System.Reflection.Assembly.GetExecutingAssembly());
 
-               Microsoft.Win32.Registry.ClassesRoot.DeleteSubKeyTree(@"CLSID\{9DB77FA4-2464-4984-9945-465BBFB1C430}");	
-               Microsoft.Win32.Registry.ClassesRoot.DeleteSubKeyTree(@"CLSID\{4273D00B-9371-49B9-8EB7-70862A15D6A1}");	
-               Microsoft.Win32.Registry.ClassesRoot.DeleteSubKeyTree(@"CLSID\{648381DB-3E87-435A-A7DF-67B13501BEAC}");	
-               Microsoft.Win32.Registry.ClassesRoot.DeleteSubKeyTree(@"CLSID\{7E4D0E51-F322-4123-9AB0-247107CC1679}");	
-               Microsoft.Win32.Registry.ClassesRoot.DeleteSubKeyTree(@"CLSID\{840DD79C-2636-4485-8F3F-EC971B9A45F3}");	
-               Microsoft.Win32.Registry.ClassesRoot.DeleteSubKeyTree(@"CLSID\{AB037FC1-D627-4450-8EAA-DB9594A483BD}");	
+               DeleteClassKey(@"CLSID\{9DB77FA4-2464-4984-9945-465BBFB1C430}");	
+               DeleteClassKey(@"CLSID\{4273D00B-9371-49B9-8EB7-70862A15D6A1}");	
+               DeleteClassKey(@"CLSID\{648381DB-3E87-435A-A7DF-67B13501BEAC}");	
+               DeleteClassKey(@"CLSID\{7E4D0E51-F322-4123-9AB0-247107CC1679}");	
+               DeleteClassKey(@"CLSID\{840DD79C-2636-4485-8F3F-EC971B9A45F3}");	
+               DeleteClassKey(@"CLSID\{AB037FC1-D627-4450-8EAA-DB9594A483BD}");	
          }
          catch {}
+      }
+
+      private static void DeleteClassKey(string name)
+      {
+         using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(name))
+         {
+            if (key == null)
+               return;
+         }
+         Microsoft.Win32.Registry.ClassesRoot.DeleteSubKeyTree(name);
       }
 	}
 }
