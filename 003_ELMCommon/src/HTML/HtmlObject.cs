@@ -434,6 +434,8 @@ namespace ELM.Common.HTML
             {
                 WebBrowser.DocumentCompleted -= new WebBrowserDocumentCompletedEventHandler(DocumentCompleted);
             }
+            if (ContextMenuStrip != null && ContextMenuStrip.Container == null)
+                ContextMenuStrip.Dispose();
         }
         #endregion Constructors and Destructors
 
@@ -749,11 +751,11 @@ namespace ELM.Common.HTML
                 throw new Exception("No <head> defined");
             DispHTMLHeadElement head = (DispHTMLHeadElement)htmlElementCollection.item(null, 0);
             htmlElementCollection = doc.getElementsByTagName("script");
-            foreach (DispHTMLLinkElement link in htmlElementCollection)
+            foreach (DispHTMLScriptElement link in htmlElementCollection)
             {
-                if (link.href != null)
+                if (link.src != null)
                 {
-                    if (link.href.ToLower() == url.ToLower() || link.id == ("S" + url.GetHashCode().ToString("x")))
+                    if (link.src.ToLower() == url.ToLower() || link.id == ("S" + url.GetHashCode().ToString("x")))
                         return;
                 }
             }
@@ -919,7 +921,7 @@ namespace ELM.Common.HTML
                 string file = string.Empty;
                 if (sTypeValue.ToLower() == "audit success" || sTypeValue.ToLower() == "audit failure")
                 {
-                    file = "I_eventauditsuccess_ne.ico";
+                    file = sTypeValue.ToLower() == "audit failure" ? "I_eventauditfailure_ne.ico" : "I_eventauditsuccess_ne.ico";
                 }
                 else
                 {
