@@ -22,6 +22,7 @@ namespace ELM.Common.HTML
         protected string m_psTitle = string.Empty;
         private bool m_pbShowPELVAVIOTypeImages = true;
         protected bool m_bTitleRowNeedsToBeSet = false;
+        private int m_iHeaderCellCount = 0;
 
         #region Properties
         public bool ShowPELVAVIOTypeImages
@@ -57,6 +58,7 @@ namespace ELM.Common.HTML
 
             if (e.Item.ItemType == ListItemType.Header && (m_bTitleRowNeedsToBeSet && m_psTitle != string.Empty && m_psTitle.Length > 0)) 
             {
+                 m_iHeaderCellCount = e.Item.Cells.Count;
                  CreateDataGridTitleRow();
             }
         }
@@ -114,7 +116,7 @@ namespace ELM.Common.HTML
                 rowTitle.TableSection = TableRowSection.TableHeader;
 
                 TableCell cellTitle = new TableCell();
-                cellTitle.Attributes.Add("colspan", this.Columns.Count.ToString());
+                cellTitle.Attributes.Add("colspan", Math.Max(this.Columns.Count, m_iHeaderCellCount).ToString());
                 cellTitle.Text = m_psTitle;
 
                 rowTitle.Cells.Add(cellTitle);
