@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Data;
+using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Xml;
@@ -154,9 +155,9 @@ namespace ELM.Common.HTML
 					m_DataGridList.Clear();
 
 				//Process each row
-				foreach (DataRow drDataRow in this.DataViewSource.Table.Rows)
+				foreach (DataRowView drvDataRow in this.DataViewSource)
 				{
-					bResult = CreateNewSummaryGrid(drDataRow);
+					bResult = CreateNewSummaryGrid(drvDataRow.Row);
 					if (bResult == false)	break;
 				}
 			}
@@ -263,11 +264,11 @@ namespace ELM.Common.HTML
 					//datatable gets generated.  We drop down and start the process again checking for 
 					//more changes in our table.  This process repeats until we have created a 
 					//grid for each row.
-					int iRowCount = DataViewSource.Table.Rows.Count;
+					int iRowCount = DataViewSource.Count;
 					for(int i=0; i < iRowCount; i++)
 					{						
 						//Get our breaking road and value first row
-						DataRow drDataRow  = DataViewSource.Table.Rows[i];
+						DataRow drDataRow  = DataViewSource[i].Row;
 						String sBreakingColumName	= drDataRow[m_psBreakOnColumnName].ToString();
 
 						//Declare our next rows variables.
@@ -304,7 +305,7 @@ namespace ELM.Common.HTML
 						//Process our next row unless we are in the last row.
 						if(IsLastRow == false)
 						{
-							DataRow objNextRow				= DataViewSource.Table.Rows[i+1];
+							DataRow objNextRow				= DataViewSource[i+1].Row;
 							sNextRowsBreakingColumnName		= objNextRow[m_psBreakOnColumnName].ToString();
 						}
 
@@ -315,7 +316,8 @@ namespace ELM.Common.HTML
 						if(sBreakingColumName.ToLower().Trim() != sNextRowsBreakingColumnName.ToLower().Trim()
 							|| IsLastRow)
 						{
-							String sGridCaption = String.Format("<b>{0}</b>: {1}", m_psBreakOnColumnName, sBreakingColumName);
+							m_objContainer.Controls.Add(new LiteralControl("<tr><td>"));
+							String sGridCaption = String.Format("<b>{0}</b>: {1}", m_psBreakOnColumnName, HttpUtility.HtmlEncode(sBreakingColumName));
 							PELVAVIODataGrid objDataGrid = new PELVAVIODataGrid(sGridCaption);
 							objDataGrid.AlternatingItemStyle.CssClass = "alternaterow";
 							objTmpTable.AcceptChanges();
@@ -373,6 +375,7 @@ namespace ELM.Common.HTML
 			XmlNode xnObjXmlNode, bool IsPrintView)
 		{
 			objTable.CaseSensitive = false;
+			objDataGrid.ID = sID;
 
 			//Create a local instance
 			objDataGrid.ItemStyle.MergeWith(s_objGridItemStyle);
