@@ -43,7 +43,7 @@ namespace ELM.Common.HTML
                 "</p> \n" +
                 "<!--- END Page Footer --->";
 
-            return string.Format(strFooter,"images/");
+            return string.Format(strFooter,sImageFilePath);
         }
 		public override void Render()
 		{
