@@ -301,6 +301,7 @@ namespace ELM.Common.HTML
                 if (!Session.Connected)
                 {
                     // not connected
+                    m_bRendering = false;
                     return;
                 }
                 if (m_queryIndicator != null)
@@ -452,8 +453,13 @@ namespace ELM.Common.HTML
                         {
                             Dictionary<string, XmlNode> dicGroupsByColumn = new Dictionary<string, XmlNode>();
                             XmlNodeList pChildNodeList = m_xmlDataDocument.ChildNodes[0].SelectNodes("*");
+                            List<XmlNode> pChildNodes = new List<XmlNode>();
+                            foreach (XmlNode pNode in pChildNodeList)
+                            {
+                                pChildNodes.Add(pNode);
+                            }
 
-                            foreach (XmlNode pChildNode in pChildNodeList)
+                            foreach (XmlNode pChildNode in pChildNodes)
                             {
                                 if (pChildNode.Name != "TNTGROUP")
                                 {
@@ -579,11 +585,6 @@ namespace ELM.Common.HTML
         public bool GetSection(HtmlElement heElement, TableSectionType eSection, ref HtmlElement heSection)
         {
             if (heElement == null)
-            {
-                return false;
-            }
-
-            if (heSection == null)
             {
                 return false;
             }
@@ -839,7 +840,6 @@ namespace ELM.Common.HTML
             m_FilterFor.ComboBox.AutoCompleteMode = AutoCompleteMode.Suggest;
             m_FilterFor.ComboBox.AutoCompleteSource = AutoCompleteSource.ListItems;
             m_FilterFor.ComboBox.FlatStyle = FlatStyle.Standard;
-            m_FilterFor.KeyPress += new KeyPressEventHandler(RowsetTable_OnMenuFilterFor);
             ToolStripLabel filterLabel = new ToolStripLabel(m_FilterFor.Name);
 
             menuFilter.DropDownItems.Add(filterLabel);
@@ -1169,7 +1169,7 @@ namespace ELM.Common.HTML
 
                 pHTMLDoc.parentWindow.execScript(
                     string.Format("clearFilters('{0}')",
-                        value
+                        pTableCell.uniqueID
                     ),
                     "javascript");
             }
@@ -1238,7 +1238,7 @@ namespace ELM.Common.HTML
                     return 0;
                 }
 
-                return m_xmlDataDocument.SelectNodes("/*/TNTROW").Count;
+                return m_xmlDataDocument.SelectNodes("/*/TNTROW | /*/TNTGROUP/TNTROW").Count;
             }
         }
 
