@@ -34,7 +34,7 @@ namespace ELM.Common.MHTML
 				return;
 			}
 
-      System.Text.ASCIIEncoding encoding = new System.Text.ASCIIEncoding();
+      System.Text.UTF8Encoding encoding = new System.Text.UTF8Encoding();
       HtmlElementCollection headers = WebBrowser.Document.GetElementsByTagName("html");
       if (headers.Count > 0)
       {
