@@ -128,10 +128,11 @@ namespace ELM.Common.Utils
 					lock(typeof(AppSettings))
 					{
 						s_xmlLastWriteTime = File.GetLastWriteTime(AppSettingsFilePath);
-						s_xmlDocument = new XmlDocument();
-						s_xmlDocument.XmlResolver = null;
-						s_xmlDocument.PreserveWhitespace = true;
-						s_xmlDocument.Load(AppSettingsFilePath);
+						XmlDocument xmlNewDocument = new XmlDocument();
+						xmlNewDocument.XmlResolver = null;
+						xmlNewDocument.PreserveWhitespace = true;
+						xmlNewDocument.Load(AppSettingsFilePath);
+						s_xmlDocument = xmlNewDocument;
 
 						//Invalidate our object to insure that it re-gets parsed.
 						s_objAppSettings	= null;
@@ -162,18 +163,19 @@ namespace ELM.Common.Utils
 						// Best to set the timestamp first. 
 						// Just in case something actually modifies the configuration.
 						s_xmlLastWriteTime = File.GetLastWriteTime(AppSettingsFilePath);
-						s_objAppSettings	= new NameValueCollection();
+						NameValueCollection objNewAppSettings	= new NameValueCollection();
 						foreach (XmlNode _xAdd in XmlDoc.SelectNodes("//add"))
 						{
 							// Create the AppSettings object.
-							s_objAppSettings[_xAdd.Attributes["key"].Value] = _xAdd.Attributes["value"].Value;	
+							objNewAppSettings[_xAdd.Attributes["key"].Value] = _xAdd.Attributes["value"].Value;	
 						}//--End foreach--
 						
 						//Make sure we have a default value
-						if(s_objAppSettings[CACHE_DIRECTORY_PHYSICAL_PATH] == null)
+						if(objNewAppSettings[CACHE_DIRECTORY_PHYSICAL_PATH] == null)
 						{
-							s_objAppSettings[CACHE_DIRECTORY_PHYSICAL_PATH] = @"Reports\Data\Temp";
+							objNewAppSettings[CACHE_DIRECTORY_PHYSICAL_PATH] = @"Reports\Data\Temp";
 						}//--End if--
+						s_objAppSettings	= objNewAppSettings;
 					}
 				}
 
@@ -451,18 +453,19 @@ namespace ELM.Common.Utils
 				if ( sName.Trim() == String.Empty) 
 					throw new PELVAVIOBaseException("In order to retrieve a value from the AppSettings.xml file you cannot use an empty name.");
 
-				if(Value[sName] == null 
-					|| Value[sName] == String.Empty)
+				String sValue = Value[sName];
+				if(sValue == null 
+					|| sValue == String.Empty)
 				{
-					Value[sName] = sDefaultValue;
+					sValue = sDefaultValue;
 				}//--End if--
 
-				if(Value[sName] == null || Value[sName] == String.Empty )
+				if(sValue == null || sValue == String.Empty )
 				{
 					throw new PELVAVIOBaseException(String.Format("The value for {0} in appsettings.xml did not return anything.", sName));
 				}//--End if--
 				
-				String sValReturn =  Value[sName].Trim();
+				String sValReturn =  sValue.Trim();
 				return sValReturn;
 				
 			}//--End try--
@@ -501,7 +504,7 @@ namespace ELM.Common.Utils
 				if (sName.Trim() == String.Empty) 
 					throw new PELVAVIOBaseException("In order to retrieve a value from the AppSettings.xml file you cannot use an empty name.");
 
-				String sCurEnumValue = GetStringNodeValue(sName, eDefaultValue.ToString());
+				String sCurEnumValue = GetStringNodeValue(sName, eDefaultValue == null ? null : eDefaultValue.ToString());
 				return Enum.Parse(tEnumType, sCurEnumValue);
 				
 			}
