@@ -39,9 +39,9 @@ namespace ELM.Common.Utils
             {
                 string exceptionFile;
 
-                exceptionFile = AppSettings.Value["PELVAVIOException.ExceptionFile"].Trim();
-                // A blank file setting falls back to the application directory's path string as
-                // the target.
+                exceptionFile = (AppSettings.Value["PELVAVIOException.ExceptionFile"] ?? string.Empty).Trim();
+                // A blank or missing file setting falls back to a log file in the application
+                // directory as the target.
                 if (exceptionFile.Trim() == string.Empty)
                 {
                     DirectoryInfo myDir = new DirectoryInfo(AppSettings.GetApplicationDirectory());
@@ -50,7 +50,7 @@ namespace ELM.Common.Utils
                         throw new PELVAVIOBaseException("While attempting to write out an exception, no directory was found to write to.");
                     }
 
-                    exceptionFile = myDir.ToString();
+                    exceptionFile = Path.Combine(myDir.ToString(), "PELVAVIOException.xml");
                 }
 
                 // Append mode creates the file if needed and adds each document after earlier
