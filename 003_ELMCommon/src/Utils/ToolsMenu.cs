@@ -161,6 +161,7 @@ namespace ELM.Common.Utils
                 // substituted with meaningful env variables, for us to resolve here.
                 proc.StartInfo.Arguments = Environment.ExpandEnvironmentVariables(proc.StartInfo.Arguments);
                 proc.Start();
+                proc.Dispose();
             }
             catch (Exception ex)
             {
