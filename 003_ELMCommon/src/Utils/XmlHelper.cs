@@ -33,7 +33,7 @@ namespace ELM.Common.Utils
         // Avoid crashing if we don't know what kind of object it is.
         public static object FromXml(string sXml, System.Type type)
         {
-            if (sXml == string.Empty) return null;
+            if (sXml.Trim() == string.Empty) return null;
             if (sXml.Trim()[0] != '<') return null;
 
             object obj = null;
@@ -106,7 +106,7 @@ namespace ELM.Common.Utils
         {
             try
             {
-                return Convert.ToInt32(node.Attributes[name].Value);
+                return Convert.ToInt64(node.Attributes[name].Value);
             }
             catch
             {
@@ -172,6 +172,7 @@ namespace ELM.Common.Utils
                     }
                     catch (Exception)
                     {
+                        throw;
                     }
                     StringReader sr = new StringReader(xmlHTTP.responseText);
                     System.Xml.XmlReader xmlRdr = System.Xml.XmlReader.Create(sr);
@@ -196,6 +197,7 @@ namespace ELM.Common.Utils
             }
             catch (Exception)
             {
+                throw;
             }
 
             return xmlHTTP.responseText;
@@ -291,7 +293,7 @@ namespace ELM.Common.Utils
                 }
                 else
                 {
-                    string sPath = string.Format("//{0}", sChildNodeName);
+                    string sPath = string.Format(".//{0}", sChildNodeName);
                     xnNode = xnParentNode.SelectSingleNode(sPath);
                     if (xnNode == null)
                     {
