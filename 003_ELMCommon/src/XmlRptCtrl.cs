@@ -211,8 +211,8 @@ namespace ELM.Common
 					sTitle = m_psTitle;
 				}
 				tr.InfoTrace(String.Format("{0} enter",sTitle));
-				m_bRendering = true;
 				if(!Session.Connected)return;
+				m_bRendering = true;
 				if (m_queryThread != null) 
 				{
 					m_queryThread.QueryCompleted-= new QueryCompleteEventHandler(queryThread_QueryCompleted);
@@ -413,7 +413,11 @@ namespace ELM.Common
 			set
 			{
 				if (value != m_sServer)
-				m_ITNTSession = null;
+				{
+					m_ITNTSession = null;
+					m_ITNTDatabase = null;
+					m_ITNTDatabaseSQLQuery = null;
+				}
 				m_sServer = value;
 			}
 		}
@@ -1179,7 +1183,7 @@ namespace ELM.Common.Database
                     }
                     if (sPerfResult != null)
                     {
-                        dbResult = (sPerfResult.Length == 0) ? 0.0 : double.Parse(sPerfResult);
+                        dbResult = (sPerfResult.Length == 0) ? 0.0 : double.Parse(sPerfResult, CultureInfo.InvariantCulture);
                     }
                     xnPerfMeasure = null;
                 }
@@ -1195,7 +1199,10 @@ namespace ELM.Common.Database
                 xmlPerfDocument = null;
                 dbResult = -1.0;
             }
-            xmlPerfDocument = null;
+            if (!bReturn)
+            {
+                xmlPerfDocument = null;
+            }
             return bReturn;
         }
         
