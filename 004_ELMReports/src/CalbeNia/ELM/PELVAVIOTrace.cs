@@ -19,6 +19,7 @@ namespace CalbeNia.ELM
         private static DateTime s_dateTimeStart;
         private static TimeSpan s_timeSpanUtcOffset;
         private static PELVAVIOTrace s_pelvavioTrace = null;
+        private static readonly object s_startLock = new object();
         private string m_sItemType;
         private string m_sItemName;
         private string m_sItemIndex;
@@ -31,6 +32,7 @@ namespace CalbeNia.ELM
 
             EventWaitHandle eventWaitHandleStop = new EventWaitHandle(false, EventResetMode.ManualReset, @"Global\PELVAVIOTracingDisabled");
 
+            PELVAVIOTrace pelvavioTraceOwner = s_pelvavioTrace;
             EventWaitHandle[] eventWaitHandleArray = { eventWaitHandleStart, s_manualResetEventStop };
             bool bWaiting = (eventWaitHandleStart != null && eventWaitHandleStop != null && s_manualResetEventStop != null);
 
@@ -76,9 +78,9 @@ namespace CalbeNia.ELM
 
                     case 1: // Kill request
                         bWaiting = false;
-                        if (s_pelvavioTrace != null)
+                        if (pelvavioTraceOwner != null)
                         {
-                            PELVAVIOTrace PELVAVIOTraceLock = s_pelvavioTrace;
+                            PELVAVIOTrace PELVAVIOTraceLock = pelvavioTraceOwner;
                             lock (PELVAVIOTraceLock)
                             {
                                 if (s_itntTracer2 != null)
@@ -91,10 +93,14 @@ namespace CalbeNia.ELM
                         break;
                 }
             }
+
+            eventWaitHandleStart.Close();
+            eventWaitHandleStop.Close();
         }
 
         protected static void StartTracerThread()
         {
+            lock (s_startLock)
             if (s_pelvavioTrace == null)
             {
                 s_dateTimeStart = new DateTime(1970, 1, 1);
@@ -111,6 +117,9 @@ namespace CalbeNia.ELM
         {
             if (s_manualResetEventStop != null)
                 s_manualResetEventStop.Set();
+
+            if (s_thread != null)
+                s_thread.Join();
 
             if (s_pelvavioTrace != null)
                 s_pelvavioTrace.Dispose();
@@ -257,6 +266,8 @@ namespace CalbeNia.ELM
                 StartTracerThread();
 
             PELVAVIOTrace PELVAVIOTraceLock = s_pelvavioTrace;
+            if (PELVAVIOTraceLock == null)
+                return false;
             lock (PELVAVIOTraceLock)
             {
                 if (s_itntTracer2 != null)
@@ -264,7 +275,7 @@ namespace CalbeNia.ELM
                     try
                     {
                         TimeSpan timeSpan = DateTime.Now - s_dateTimeStart - s_timeSpanUtcOffset;
-                        double secondsElapsed = (double)timeSpan.TotalSeconds + ((double)timeSpan.Milliseconds / (double)1000);
+                        double secondsElapsed = (double)timeSpan.TotalSeconds;
                         Object[] aobjArgds = { 1, System.Reflection.Assembly.GetExecutingAssembly().FullName, traceType, System.Diagnostics.Process.GetCurrentProcess().Id, System.Threading.Thread.CurrentThread.ManagedThreadId, 
                                                 secondsElapsed, m_sItemType, m_sItemName, String.Empty, m_sFunctionName, sMessage, null, System.Diagnostics.Process.GetCurrentProcess().ProcessName.ToUpper() + @".EXE" };
                         s_itntTracer2.Trace(aobjArgds);
