@@ -90,11 +90,14 @@ namespace ELM.Reports.CustomReports
                 CurrentReportSectionDialog = null;
                 CurrentScheduleDialog = null;
 
-                m_ContextMenu.Closed -= new ToolStripDropDownClosedEventHandler(m_ContextMenu_Closed);
-                m_ContextMenu.Opening -= new CancelEventHandler(ContextMenu_Opening);
-                m_ContextMenu.Closing -= new ToolStripDropDownClosingEventHandler(ContextMenu_Closing);
-                m_ContextMenu.ItemClicked -= new ToolStripItemClickedEventHandler(ContextMenu_ItemClicked);
-                m_EditMenuItem.DropDownItemClicked -= new ToolStripItemClickedEventHandler(ContextMenu_ItemClicked);
+                if (null != m_ContextMenu)
+                {
+                    m_ContextMenu.Closed -= new ToolStripDropDownClosedEventHandler(m_ContextMenu_Closed);
+                    m_ContextMenu.Opening -= new CancelEventHandler(ContextMenu_Opening);
+                    m_ContextMenu.Closing -= new ToolStripDropDownClosingEventHandler(ContextMenu_Closing);
+                    m_ContextMenu.ItemClicked -= new ToolStripItemClickedEventHandler(ContextMenu_ItemClicked);
+                    m_EditMenuItem.DropDownItemClicked -= new ToolStripItemClickedEventHandler(ContextMenu_ItemClicked);
+                }
                 this.Load -= new EventHandler(Report_Load);
             }
 
@@ -694,9 +697,16 @@ namespace ELM.Reports.CustomReports
                             rsCurrent.Properties.Add("SQL_AGENTCATEGORY", agentCategory);
                         }
                     }
-                    else if (this.Properties.ContainsKey("SQL_AGENTCATEGORY"))
+                    else
                     {
-                        this.Properties.Remove("SQL_AGENTCATEGORY");
+                        if (this.Properties.ContainsKey("SQL_AGENTCATEGORY"))
+                        {
+                            this.Properties.Remove("SQL_AGENTCATEGORY");
+                        }
+                        if (rsCurrent.Properties.ContainsKey("SQL_AGENTCATEGORY"))
+                        {
+                            rsCurrent.Properties.Remove("SQL_AGENTCATEGORY");
+                        }
                     }
 
                     if (false == string.IsNullOrEmpty(agentCategoryCollection))
@@ -1202,18 +1212,18 @@ namespace ELM.Reports.CustomReports
                 this.Name,
                 this.Id))
             {
-                if (false == LockReportForEditing(true))
-                {
-                    tt.WarningTrace("ShowReportSectionDialog - unable to lock report for editing");
-                    return false;
-                }
-
                 string sMsg;
                 if (rsReportSection.HasParseXmlError)
                 {
                     sMsg = @"Cannot show properties dialog, this report section has some xml parsing error(s).";
                     tt.WarningTrace(sMsg);
                     MessageBox.Show(sMsg);
+                    return false;
+                }
+
+                if (false == LockReportForEditing(true))
+                {
+                    tt.WarningTrace("ShowReportSectionDialog - unable to lock report for editing");
                     return false;
                 }
 
@@ -1316,6 +1326,11 @@ namespace ELM.Reports.CustomReports
                             reportDetails.Orientation = 0; // portrait
 
                             callerResult = _WriteReport(reportDetails);
+                            if (callerResult.NotOK)
+                            {
+                                bSuccess = false;
+                                MessageBox.Show("Unable to save the report.");
+                            }
                         }
                     }
                 }
