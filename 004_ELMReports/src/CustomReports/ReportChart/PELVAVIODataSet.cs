@@ -443,6 +443,11 @@ namespace ELM.Reports.CustomReports.ReportChart
                 return false;
 
             m_pDataSetStatus = PELVAVIODataSetStatus.Processing;
+            if (m_pQuery != null)
+            {
+                m_pQuery.QueryCompleted -= new ELM.Common.Database.QueryCompleteEventHandler(this.Fill_Complete);
+                m_pQuery.Dispose();
+            }
             m_pQuery = new ELM.Common.Database.Query(Session,SQLQuery);
             m_pQuery.QueryCompleted += new ELM.Common.Database.QueryCompleteEventHandler(this.Fill_Complete);
             m_pQuery.Start();
@@ -462,6 +467,7 @@ namespace ELM.Reports.CustomReports.ReportChart
                 try
                 {
                     m_pdsOrginalDataSet = e.dataSetResults;
+                    m_pColumnAsSeriesDataSet = null;
 
                     if (blnSuccessFlag == true && OriginalDataSet.Tables.Count > 0)
                     {
@@ -550,7 +556,7 @@ namespace ELM.Reports.CustomReports.ReportChart
             foreach (DataRow drRow in dsOriginal.Tables[0].Rows)
             {
                 string strPivotColumnValue = drRow[sPivotColumnName].ToString();
-                if (!dtConvert.Columns.Contains(strPivotColumnValue))
+                if (strPivotColumnValue != "" && !dtConvert.Columns.Contains(strPivotColumnValue))
                 {
                     System.Type typeCurrentColumnType = drRow[sValueColumnName].GetType(); 
                     if(typeCurrentColumnType.FullName  != "System.DBNull")
@@ -562,7 +568,7 @@ namespace ELM.Reports.CustomReports.ReportChart
             {
                 foreach (DataRow drRow in dsOriginal.Tables[0].Rows)
                 {
-                    if (!drRow[sValueColumnName].ToString().Equals(""))
+                    if (!drRow[sValueColumnName].ToString().Equals("") && !drRow[sPivotColumnName].ToString().Equals(""))
                     {
                         bool blnAddRow = false;
                         //try and get row from new table
@@ -608,7 +614,7 @@ namespace ELM.Reports.CustomReports.ReportChart
         private bool CreateColumnasSeriesDataSet()
         {
             DataSet dsOriginal = this.m_pdsOrginalDataSet;
-            if (dsOriginal == null || dsOriginal.Tables.Count == 0 || dsOriginal.Tables[0].Columns.Count < 1)
+            if (dsOriginal == null || dsOriginal.Tables.Count == 0 || dsOriginal.Tables[0].Columns.Count < 3)
 			{
 				throw (new ELM.Reports.TNTREException("There was an error while trying to convert the dataset to a series dataset. " +
 					"The dataset contains no data. The dataset must contain data in order for the table to be displayed."));
