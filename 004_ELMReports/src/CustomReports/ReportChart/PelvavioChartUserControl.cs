@@ -51,6 +51,7 @@ namespace ELM.Reports.CustomReports.ReportChart
             }
             set
             {
+                PELVAVIOChart pOldChart = m_pChart;
                 m_pChart = new PELVAVIOChart();
                 m_pChart.ChartType = value.ChartType;
                 m_pChart.LegendPosition = value.LegendPosition;
@@ -63,6 +64,15 @@ namespace ELM.Reports.CustomReports.ReportChart
                 m_pChart.OnBeginChartDataBind += Chart_OnBeginChartDataBind;
                 m_pChart.OnFinishChartDataBind += Chart_OnFinishChartDataBind;
                 m_pChart.OnDataBindByWorkerError += Chart_OnDataBindByWorkerError;
+
+                if (pOldChart != null)
+                {
+                    pOldChart.OnBeginChartDataBind -= Chart_OnBeginChartDataBind;
+                    pOldChart.OnFinishChartDataBind -= Chart_OnFinishChartDataBind;
+                    pOldChart.OnDataBindByWorkerError -= Chart_OnDataBindByWorkerError;
+                    pOldChart.CleanUpThreads();
+                    pOldChart.Dispose();
+                }
             }
         }
 
@@ -147,9 +157,15 @@ namespace ELM.Reports.CustomReports.ReportChart
             Chart.Width = Width;
             Chart.Height = Height;
             m_thGetImageThread = new System.Threading.Thread(RefreshChartImageByThread);
+            lock (m_lstImageThreads)
+            {
+                m_lstImageThreads.RemoveAll(t => !t.IsAlive);
+                m_lstImageThreads.Add(m_thGetImageThread);
+            }
             m_thGetImageThread.Start();
         }
         System.Threading.Thread m_thGetImageThread;
+        private readonly System.Collections.Generic.List<System.Threading.Thread> m_lstImageThreads = new System.Collections.Generic.List<System.Threading.Thread>();
         private void RefreshChartImageByThread()
         {
             Image imgChart;
@@ -213,6 +229,17 @@ namespace ELM.Reports.CustomReports.ReportChart
                     this.m_thGetImageThread.Abort();
                 }
             }
+            lock (m_lstImageThreads)
+            {
+                foreach (System.Threading.Thread thImage in m_lstImageThreads)
+                {
+                    if (thImage.IsAlive)
+                    {
+                        thImage.Abort();
+                    }
+                }
+                m_lstImageThreads.Clear();
+            }
             if (this.Chart != null)
             {
                 this.Chart.CleanUpThreads();
@@ -221,12 +248,6 @@ namespace ELM.Reports.CustomReports.ReportChart
         
         public void SetlblProgressToError(string sText)
         {
-            if (m_bRefreshOnExcetpion)
-            {
-                m_bRefreshOnExcetpion = false;
-                this.RefreshChartImage();
-                return;
-            }
             if(this.lblProgress.InvokeRequired || this.prgProgress.InvokeRequired)
             {
                 try
@@ -241,6 +262,12 @@ namespace ELM.Reports.CustomReports.ReportChart
             }
             else
             {
+                if (m_bRefreshOnExcetpion)
+                {
+                    m_bRefreshOnExcetpion = false;
+                    this.RefreshChartImage();
+                    return;
+                }
                 this.ShowProgressBarTab();
                 this.lblProgress.Text = "Error: " + sText;
                 this.lblProgress.ForeColor = Color.Crimson;
@@ -283,7 +310,7 @@ namespace ELM.Reports.CustomReports.ReportChart
                     this.prgProgress.MarqueeAnimationSpeed = 300;
                     this.prgProgress.Value = 1;
                 }
-                
+                bSuccess = true;
             }
             catch
             {
@@ -300,18 +327,20 @@ namespace ELM.Reports.CustomReports.ReportChart
 
         private void ShowChartTabAfterWorkerCompletes(Image imgChart)
         {
-            if (!m_bErrorOccurred)
+            if (this.pelvavioTabControl1.InvokeRequired || this.prgProgress.InvokeRequired)
             {
-                if (this.pelvavioTabControl1.InvokeRequired || this.prgProgress.InvokeRequired)
-                {
-                    OnSingleImageCallBack ShowCallBack = new OnSingleImageCallBack(ShowChartTabAfterWorkerCompletes);
-                    this.Invoke(ShowCallBack, new object[] { imgChart });
-                    return;
-                }
+                OnSingleImageCallBack ShowCallBack = new OnSingleImageCallBack(ShowChartTabAfterWorkerCompletes);
+                this.Invoke(ShowCallBack, new object[] { imgChart });
+                return;
             }
             
 
+            Image imgOldChart = this.picChart.Image;
             this.picChart.Image = imgChart;
+            if (imgOldChart != null && imgOldChart != imgChart)
+            {
+                imgOldChart.Dispose();
+            }
             this.pelvavioTabControl1.SelectedTab = this.tabChart;
             this.prgProgress.MarqueeAnimationSpeed = 0;
             this.prgProgress.Value = 0;
