@@ -109,6 +109,7 @@ namespace ELM.Reports.CustomReports
 		internal ReportFolderEntry Add(Report rpt)
 		{
 			ReportFolderEntry entry = CreateNew(FolderEntryType.Report);
+			Remove(entry);
 			entry.ReportField = rpt;
 			entry.ReportName = DeduplicateName(entry);
 			entry._ContainerType = this._ContainerType;
@@ -235,8 +236,10 @@ namespace ELM.Reports.CustomReports
 				session.ITNTDatabaseSQLQueryField.Execute();
 				Init(session.ITNTDatabaseSQLQueryField.XML);
 			}
-			catch
+			catch (Exception ex)
 			{
+				using (PELVAVIOTrace t = new PELVAVIOTrace(GetType(), "RootFolder"))
+					t.TraceException(ex);
 			}
 			finally
 			{
