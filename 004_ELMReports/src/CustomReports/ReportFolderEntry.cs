@@ -378,14 +378,16 @@ namespace ELM.Reports.CustomReports
 			}
 			if (sd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
 			{
-				StreamWriter sw = new StreamWriter(sd.FileName);
-				// Encode to UTF-8 not UTF-16
-				string s = this.Xml;
-				s = s.Replace("utf-16", "utf-8");
-				sw.Write(s);
+				using (StreamWriter sw = new StreamWriter(sd.FileName))
+				{
+					// Encode to UTF-8 not UTF-16
+					string s = this.Xml;
+					s = s.Replace("utf-16", "utf-8");
+					sw.Write(s);
 
-				sw.Flush();
-				sw.Close();
+					sw.Flush();
+					sw.Close();
+				}
 				int i = sd.FileName.LastIndexOf("\\");
 				if (i > 0)
 					PersonalSettings.Item("ExportFileDirectory").Value = sd.FileName.Substring(0, i);
@@ -413,13 +415,19 @@ namespace ELM.Reports.CustomReports
 			{
 				if (System.Windows.Forms.MessageBox.Show(string.Format("Are you sure you want to delete '{0}'?\nThis cannot be undone.", ReportName), "Verify Delete", System.Windows.Forms.MessageBoxButtons.YesNo,
 					System.Windows.Forms.MessageBoxIcon.Question) != System.Windows.Forms.DialogResult.Yes)
+				{
+					report.Edit_Cancel(null, null);
 					return false;
+				}
 			}
 			else if (0 != nPrompt)
 			{
 				if (System.Windows.Forms.MessageBox.Show(string.Format("Are you sure you want to delete {0} reports/report folders?\nThis cannot be undone.", nPrompt.ToString()), "Verify Delete", System.Windows.Forms.MessageBoxButtons.YesNo,
 					System.Windows.Forms.MessageBoxIcon.Question) != System.Windows.Forms.DialogResult.Yes)
+				{
+					report.Edit_Cancel(null, null);
 					return false;
+				}
 			}
 			
 			try
@@ -476,7 +484,7 @@ namespace ELM.Reports.CustomReports
 				if (ReportDefinition.LoadDefinition(Session, Id, out rptDefClone))
 				{
 					writer.WriteStartElement("ReportDefinition");
-					rptDefClone.Folder = ParentFolder.Id;
+					rptDefClone.Folder = ParentFolder == null ? Guid.Empty : ParentFolder.Id;
 					rptDefClone.WriteXml(writer);
 					writer.WriteEndElement();
 				}
