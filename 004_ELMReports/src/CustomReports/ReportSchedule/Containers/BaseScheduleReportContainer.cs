@@ -286,7 +286,7 @@ namespace ELM.Reports.CustomReports.ReportSchedule.Containers
                 bRes = GetSelectedReportIDX(out gSelectedIDX);
                 if (bRes)
                 {
-                    report.LoadDefinition(gSelectedIDX);
+                    bRes = report.LoadDefinition(gSelectedIDX);
                 }
 
                 Guid gSelectedScheduleIDX = Guid.Empty;
