@@ -689,13 +689,15 @@ namespace ELM.Reports.CustomReports.ReportSchedule.Containers
                         {
                             try
                             {
-                                Process process = new Process();
-                                process.StartInfo.UseShellExecute = true;
-                                process.StartInfo.FileName = result.Content as string;
-                                process.StartInfo.ErrorDialog = true;
-                                if (!process.Start())
+                                using (Process process = new Process())
                                 {
-                                    result = Tracer.Developer("Local [ Process ] FailedToStart", Result.Values.Failure);
+                                    process.StartInfo.UseShellExecute = true;
+                                    process.StartInfo.FileName = result.Content as string;
+                                    process.StartInfo.ErrorDialog = true;
+                                    if (!process.Start())
+                                    {
+                                        result = Tracer.Developer("Local [ Process ] FailedToStart", Result.Values.Failure);
+                                    }
                                 }
                             }
                             catch (Exception ex)
