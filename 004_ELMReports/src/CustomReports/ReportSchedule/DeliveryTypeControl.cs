@@ -91,9 +91,10 @@ namespace ELM.Reports.CustomReports.ReportSchedule
             string minor = version.Minor.ToString();
 
             RegistryKey regKey = null;
+            RegistryKey pelvavioKey = null;
             try
             {
-                RegistryKey pelvavioKey = Registry.CurrentUser.OpenSubKey(@"Software\PELVAVIO Software", false);
+                pelvavioKey = Registry.CurrentUser.OpenSubKey(@"Software\PELVAVIO Software", false);
                 if (pelvavioKey != null)
                 {
                     string ELMVer = "ELM Enterprise Manager";
@@ -110,6 +111,17 @@ namespace ELM.Reports.CustomReports.ReportSchedule
             catch
             {
             }
+            finally
+            {
+                if (regKey != null)
+                {
+                    regKey.Close();
+                }
+                if (pelvavioKey != null)
+                {
+                    pelvavioKey.Close();
+                }
+            }
         }
 		/// <summary>
 		/// Reports only the first missing field per call, because the checks are chained with
@@ -119,6 +131,7 @@ namespace ELM.Reports.CustomReports.ReportSchedule
 		public override bool IsValid()
         {
             bool bValid = true;
+            m_errorProvider.Clear();
 
             switch(m_Type.SelectedIndex)
             {
@@ -362,6 +375,7 @@ namespace ELM.Reports.CustomReports.ReportSchedule
 				{
 					components.Dispose();
 				}
+				m_errorProvider.Dispose();
 			}
 			base.Dispose( disposing );
 		}
