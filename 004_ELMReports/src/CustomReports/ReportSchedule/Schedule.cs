@@ -621,6 +621,7 @@ namespace ELM.Reports.CustomReports.ReportSchedule
 			bool bSuccess = true;
 			using(PELVAVIOTrace trace = new PELVAVIOTrace(this.GetType(), "InternalGetReportContents" ))
 			{
+				Report rReport = null;
 				try
 				{
 					string sError					= string.Empty;
@@ -630,7 +631,7 @@ namespace ELM.Reports.CustomReports.ReportSchedule
 					//-------------------------------------------------
 					// Create the Report to clean the filter strings
 					// and then proceeds for all other options.
-					Report rReport = new Report();
+					rReport = new Report();
 					rReport.Session = session;
 						rReport.LoadDefinition(this.ReportIDX);
 					ReportDefinition rdef = rReport.ReportDefinition;
@@ -761,7 +762,6 @@ namespace ELM.Reports.CustomReports.ReportSchedule
 						dc.Content				= ref00;
 
 						srResult.Container		= dc;
-						rReport.Dispose();
 					}
 					srResult.ReportResult	= sError;
 					srResult.Finished		= DateTime.Now;
@@ -772,6 +772,11 @@ namespace ELM.Reports.CustomReports.ReportSchedule
 					bSuccess = false;
 					trace.TraceException( ex );
 					srResult.SetErrorMessage( @"An error occurred while attempting to get the contents of the report.");
+				}
+				finally
+				{
+					if(rReport != null)
+						rReport.Dispose();
 				}
 			}
 			return bSuccess;
@@ -805,16 +810,16 @@ namespace ELM.Reports.CustomReports.ReportSchedule
 
 				// Set the current Schedule to in the RunningNow State.
 				this.InternalSetStatusToRunning();
-				bSuccess |= Schedule.InteralUpdateScheduleStatusInDataBase(session, this);
+				bSuccess &= Schedule.InteralUpdateScheduleStatusInDataBase(session, this);
 
 				// if we are able to get the contents of the report continue.
 				if(!srResult.ErrorOccurred)
-					bSuccess |= InternalGetReportContents(session, ref srResult);
+					bSuccess &= InternalGetReportContents(session, ref srResult);
 
 				// Deliver the report to the location given in the Schedule instance.
-				bSuccess |= InternalDeliverReport(ref srResult);
+				bSuccess &= InternalDeliverReport(ref srResult);
 
-				if(srResult.ErrorOccurred)
+				if(srResult.ErrorOccurred && srResult.Container != null)
 				{
 					IRef ref01				= (srResult.Container.Content as IRef).Nodes.FindByKey(@"ScheduleResult");
 					if ( ref01 != null )
@@ -833,23 +838,23 @@ namespace ELM.Reports.CustomReports.ReportSchedule
 				{
 					// Set the current schedule to Comeplete status if the report only runs onece.
 					InernalSetStatusToCompleted();
-					bSuccess |= InteralUpdateScheduleStatusInDataBase(session, this);
+					bSuccess &= InteralUpdateScheduleStatusInDataBase(session, this);
 				}
 				else
 				{
 					// Update to return to a schedule status for the next time the report needs to be run.
 					DateTime dt = DateTime.MaxValue;
-					bSuccess	|= this.GetNextScheduleDateTime(out dt);
+					bSuccess	&= this.GetNextScheduleDateTime(out dt);
 					
 					if(dt == DateTime.MaxValue)
 					{
 						srResult.SetErrorMessage("There was an error with the schedule definition xml.");
 					}
 					InternalSetStatusToScheduled(dt);
-					bSuccess	|= InteralUpdateScheduleStatusInDataBase(session, this);
+					bSuccess	&= InteralUpdateScheduleStatusInDataBase(session, this);
 				}
 
-				bSuccess |= InternalStoreResultsInDatabase(session, srResult);
+				bSuccess &= InternalStoreResultsInDatabase(session, srResult);
 			}
 			catch(Exception ex)
 			{
@@ -858,7 +863,7 @@ namespace ELM.Reports.CustomReports.ReportSchedule
 					trace.TraceException( ex );
 
 				srResult.SetErrorMessage( @"An error occurred while attempting to run the report.");
-				bSuccess |= InternalStoreResultsInDatabase(session, srResult);
+				bSuccess &= InternalStoreResultsInDatabase(session, srResult);
 			}
 
 			return bSuccess;
@@ -1207,6 +1212,7 @@ namespace ELM.Reports.CustomReports.ReportSchedule
                     {
 				        sBody += string.Format( strTD, "Report Creation");
 				        sBody += string.Format( strTD2, "Failed");
+				        myMail.Body = sBody;
                     }
 
 					SmtpClient myEmail = new SmtpClient(this.Definition.Delivery.EmailServer);
@@ -1226,6 +1232,7 @@ namespace ELM.Reports.CustomReports.ReportSchedule
 			}
 			catch(InvalidOperationException ioe)
 			{
+				bSuccess = false;
 				srResult.SetErrorMessage("There was an error when attempting to deliver the report through email.");
 						
 				using(PELVAVIOTrace ttLog = new PELVAVIOTrace(GetType(), "DeliverReportWithEmail"))
@@ -1233,6 +1240,7 @@ namespace ELM.Reports.CustomReports.ReportSchedule
 			}
 			catch(SmtpFailedRecipientsException ex)
 			{	//Fails when recipients are unknown.
+				bSuccess = false;
 				srResult.SetErrorMessage("There was an error when attempting to deliver the report through email.");
 
 				using(PELVAVIOTrace ttLog = new PELVAVIOTrace(GetType(), "DeliverReportWithEmail"))
@@ -1240,6 +1248,7 @@ namespace ELM.Reports.CustomReports.ReportSchedule
 			}
 			catch(SmtpException ex)
 			{	//Other Email Sending Errors
+				bSuccess = false;
 				srResult.SetErrorMessage("There was an error when attempting to deliver the report through email.");
 
 				using(PELVAVIOTrace ttLog = new PELVAVIOTrace(GetType(), "DeliverReportWithEmail"))
@@ -1247,6 +1256,7 @@ namespace ELM.Reports.CustomReports.ReportSchedule
 			}
 			catch(Exception ex)
 			{
+				bSuccess = false;
 				srResult.SetErrorMessage("There was an error when attempting to deliver the report through email.");
 						
 				using(PELVAVIOTrace ttLog = new PELVAVIOTrace(GetType(), "DeliverReportWithEmail"))
@@ -1518,7 +1528,7 @@ namespace ELM.Reports.CustomReports.ReportSchedule
 			{
 				foreach(Guid guid in lScheduledIDs)
 				{
-					bSuccess |= DeleteResult(session, guid);
+					bSuccess &= DeleteResult(session, guid);
 				}
 			}
 			catch(Exception ex)
@@ -1684,7 +1694,10 @@ namespace ELM.Reports.CustomReports.ReportSchedule
 					DateTime dt = DateTime.Now;
 					if(dt.Day == dtTemp.Day && dt.Month == dtTemp.Month)
 					{
-						if(dt.TimeOfDay < dtTemp.TimeOfDay)
+						if(dt.TimeOfDay < dtTemp.TimeOfDay &&
+						   (Definition.Frequency == ScheduleTypeEnum.Daily ||
+						    (Definition.Frequency == ScheduleTypeEnum.Weekly && Definition.IsReportScheduledToRunOnWeekDay(dtTemp, s_ciCulture)) ||
+						    (Definition.Frequency == ScheduleTypeEnum.Monthly && dtTemp.Day == Convert.ToInt32(Definition.RunOnDay))))
 						{
 							bCanAddDay = true;
 						}
