@@ -340,7 +340,7 @@ namespace ELM.Reports.CustomReports.ReportSchedule
 			{
 				string sRunOnDay = PersonalSettings.Item("ScheduleRunOn").Value;
 				
-				if (sRunOnDay.Length > 0)
+				if (sRunOnDay != null && sRunOnDay.Length > 0)
 					this.RunOnDay = sRunOnDay;
 			}
 		}
