@@ -251,7 +251,9 @@ namespace ELM.Reports.CustomReports.ReportSchedule
                     //==========================================
                     monthlyDay = Convert.ToInt32(this.Schedule.Definition.RunOnDay);
                     day = monthlyDay.ToString();
-                    scheduleDateTime = DateTime.Parse(DateTime.Now.Month.ToString() + "/" + day + "/" + DateTime.Now.Year.ToString() + " " + this.Schedule.Definition.RunAtTime);
+                    DateTime now = DateTime.Now;
+                    DateTime runAtTime = DateTime.Parse(this.Schedule.Definition.RunAtTime);
+                    scheduleDateTime = new DateTime(now.Year, now.Month, Math.Min(monthlyDay, DateTime.DaysInMonth(now.Year, now.Month))).Add(runAtTime.TimeOfDay);
                 }
                 catch
                 {
