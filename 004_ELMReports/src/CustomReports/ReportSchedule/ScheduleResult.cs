@@ -345,8 +345,8 @@ namespace ELM.Reports.CustomReports.ReportSchedule
         {
             writer.WriteAttributeString(ScheduleResult.CONST_ATTR_REPORTNAME, ReportName);
             writer.WriteAttributeString(ScheduleResult.CONST_ATTR_ERROROCCURRED, ErrorOccurred.ToString());
-            writer.WriteAttributeString(ScheduleResult.CONST_ATTR_STARTED, Started.ToString("g"));
-            writer.WriteAttributeString(ScheduleResult.CONST_ATTR_FINISHED, Finished.ToString("g"));
+            writer.WriteAttributeString(ScheduleResult.CONST_ATTR_STARTED, Started.ToString("G"));
+            writer.WriteAttributeString(ScheduleResult.CONST_ATTR_FINISHED, Finished.ToString("G"));
             writer.WriteAttributeString(ScheduleResult.CONST_ATTR_FILENAME, FileName);
 
             writer.WriteStartElement(ScheduleResult.CONST_ELEMENT_RESULT);
