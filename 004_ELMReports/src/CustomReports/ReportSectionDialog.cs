@@ -89,10 +89,14 @@ namespace ELM.Reports.CustomReports
 			get { return (ReportSection) m_BindingSource.Current; }
 			set
 			{
+				ReportSection previous = this.m_BindingSource.Current as ReportSection;
+				if ( previous != null )
+					previous.OnRenderCompleted -= new ReportSection.RenderCompletedEvent( ReportSection_OnRenderCompleted );
 				this.m_BindingSource.Clear();
 				this.m_BindingSource.MoveFirst();
 				this.m_BindingSource.Add( value );
 				this.m_qbPELVAVIOQueryBuilder.SQLQuery = value.Sql;
+				value.OnRenderCompleted -= new ReportSection.RenderCompletedEvent( ReportSection_OnRenderCompleted );
 				value.OnRenderCompleted += new ReportSection.RenderCompletedEvent( ReportSection_OnRenderCompleted );
 			}
 		}
@@ -205,7 +209,8 @@ namespace ELM.Reports.CustomReports
 
 		private void ReportSectionDialog_OnPreviewTabSelected(object sender, TabControlEventArgs e)
 		{
-			this.ReportSection.Chart = this.m_pelvavioChartSettings.Chart;
+			if ( m_bChartTypeLegendDataTabViewed )
+				this.ReportSection.Chart = this.m_pelvavioChartSettings.Chart;
 		}
 
 		private bool ReportSectionDialog_OnFinish(object sender, EventArgs e)
@@ -230,7 +235,11 @@ namespace ELM.Reports.CustomReports
 					m_pelvavioChartSettings.CleanUpThreads();
 				}
 			}
-			catch { return false; }
+			catch ( Exception ex )
+			{
+				MessageBox.Show( this, ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error );
+				return false;
+			}
 			return true;
 		}
 
@@ -407,6 +416,9 @@ namespace ELM.Reports.CustomReports
 		{
 			if ( disposing && ( components != null ) )
 			{
+				ReportSection section = this.m_BindingSource.Current as ReportSection;
+				if ( section != null )
+					section.OnRenderCompleted -= new ReportSection.RenderCompletedEvent( ReportSection_OnRenderCompleted );
 				components.Dispose();
 				this.m_pelvavioChartSettings.Dispose();
 				this.m_pelvavioChartSize.Dispose();
