@@ -63,6 +63,7 @@ namespace ELM.Reports.CustomReports.ReportChart
 		public System.ComponentModel.BackgroundWorker bgDataBind;
 		private ValdezoChartWeb m_pValdezoChart;
 		private int m_piHeightPercentage = 40;
+		private readonly object m_pDataBindLock = new object();
 		/// <summary>
 		/// User Defined Single Valdezo Chart for single query.
 		/// </summary>
@@ -294,7 +295,7 @@ namespace ELM.Reports.CustomReports.ReportChart
 			{
 				PELVAVIOChart pPELVAVIOChart = new PELVAVIOChart();
 
-				pPELVAVIOChart.ValdezoChart = this.ValdezoChart;
+				pPELVAVIOChart.ValdezoChart = this.ReturnValdezoChartWebUserControlSettings();
 				pPELVAVIOChart.ChartType = this.ChartType;
 				pPELVAVIOChart.XAxisLabel = this.XAxisLabel;
 				pPELVAVIOChart.YAxisLabel = this.YAxisLabel;
@@ -394,6 +395,7 @@ namespace ELM.Reports.CustomReports.ReportChart
 				ValdezoChart = new ValdezoChartWeb();
 			}
 			CustomizeChartAppearance();
+			ValdezoChart.OnChartWebRenderError -=new ValdezoChartRenderErrorEventHandler(ValdezoChart_OnChartWebRenderError);
 			ValdezoChart.OnChartWebRenderError +=new ValdezoChartRenderErrorEventHandler(ValdezoChart_OnChartWebRenderError);
 		}
 		public void CustomizeChartAppearance()
@@ -530,7 +532,10 @@ namespace ELM.Reports.CustomReports.ReportChart
 			try
 			{
 				System.ComponentModel.BackgroundWorker worker = (System.ComponentModel.BackgroundWorker)sender;
-				BindData();
+				lock (m_pDataBindLock)
+				{
+					BindData();
+				}
 			}
 			catch(Exception ex)
 			{
@@ -795,6 +800,8 @@ namespace ELM.Reports.CustomReports.ReportChart
 			pValdezoChartWeb.Chart = this.ChartType;
 			pValdezoChartWeb.PrimaryLegend.DockPosition = this.LegendPosition;
 			pValdezoChartWeb.PrimaryLegend.Visible = this.LegendVisible;
+			pValdezoChartWeb.Width = this.ValdezoChart.Width;
+			pValdezoChartWeb.Height = this.ValdezoChart.Height;
 			return pValdezoChartWeb;
 		}
 		#endregion
@@ -824,6 +831,7 @@ namespace ELM.Reports.CustomReports.ReportChart
             }
             catch
             {
+                return false;
             }
 
 			return true;
@@ -879,6 +887,9 @@ namespace ELM.Reports.CustomReports.ReportChart
                 this.GroupByColumnName = Convert.ToString(reader.GetAttribute("GroupByColumnName"));
 				this.ValueColumnName = Convert.ToString(reader.GetAttribute("ValueColumnName"));
 				this.PivotOnColumnName = Convert.ToString(reader.GetAttribute("PivotOnColumnName"));
+				reader.Skip();
+				reader.MoveToContent();
+				reader.ReadEndElement();
 
 			}
 			catch (Exception error)
