@@ -31,7 +31,7 @@ namespace CalbeNia.ELM
 						{
 							try
 							{
-								lock (s_pelvavioTrace)
+								lock (s_syncRoot)
 								{
 									if (s_itntTracer2 == null)
 									{
@@ -48,7 +48,7 @@ namespace CalbeNia.ELM
 						}
 						else
 						{
-							lock (s_pelvavioTrace)
+							lock (s_syncRoot)
 							{
 								if (s_itntTracer2 != null)
 								{
@@ -62,9 +62,9 @@ namespace CalbeNia.ELM
 					break;
 				case 1:
 					bWaiting = false;
-					if (s_pelvavioTrace != null)
+					if (s_itntTracer2 != null)
 					{
-						lock (s_pelvavioTrace)
+						lock (s_syncRoot)
 						{
 							if (s_itntTracer2 != null)
 							{
@@ -76,10 +76,13 @@ namespace CalbeNia.ELM
 					break;
 				}
 			}
+			objEventWaitHandleStart.Close();
+			objEventWaitHandleStop.Close();
 		}
 
 		protected static void StartTracerThread()
 		{
+			lock (s_syncRoot)
 			if(s_pelvavioTrace == null)
 			{
 				s_dateTimeStart         = new DateTime(1970, 1, 1);
@@ -96,6 +99,10 @@ namespace CalbeNia.ELM
 			if(s_manualResetEventStop != null)
 			{
 				s_manualResetEventStop.Set();
+			}
+			if(s_thread != null)
+			{
+				s_thread.Join();
 			}
 			if(s_pelvavioTrace != null)
 			{
@@ -305,7 +312,7 @@ namespace CalbeNia.ELM
 			{
 				StartTracerThread();
 			}
-			lock (s_pelvavioTrace)
+			lock (s_syncRoot)
 			{
 				if (s_itntTracer2 != null)
 				{
@@ -348,6 +355,7 @@ namespace CalbeNia.ELM
         private static ManualResetEvent               s_manualResetEventStop      = null;
         private static Thread                         s_thread                    = null;
         private static PELVAVIOTrace	                    s_pelvavioTrace                  = null;
+        private static readonly object                 s_syncRoot                  = new object();
 
 		private string								m_sItemType                 = String.Empty;
 		private string								m_sItemName	                = String.Empty;
