@@ -168,7 +168,8 @@ namespace ELM.Resources
 		#region Support Basic Equality, Comparison and Hashing, so LocalizedString will operate well as a dictionary key, 
 		public override int GetHashCode()
 		{
-			return GetString( ENGLISH_CULTURE_STRING ).GetHashCode();
+			string defaultString = GetString( ENGLISH_CULTURE_STRING );
+			return defaultString == null ? 0 : defaultString.GetHashCode();
 		}
 
 		public override bool Equals( Object obj )
@@ -184,7 +185,7 @@ namespace ELM.Resources
 		public static bool operator ==( LocalizedString ls1, LocalizedString ls2 )
 		{
 			if ( (Object) ls1 == null )
-				return false;
+				return (Object) ls2 == null;
 
 			return ls1.Equals( ls2 );
 		}
@@ -192,7 +193,7 @@ namespace ELM.Resources
 		public static bool operator !=( LocalizedString ls1, LocalizedString ls2 )
 		{
 			if ( (Object) ls1 == null )
-				return false;
+				return (Object) ls2 != null;
 
 			return !ls1.Equals( ls2 );
 		}
@@ -204,7 +205,7 @@ namespace ELM.Resources
 				return -1;
 			}
 			LocalizedString ls = ( LocalizedString ) obj;
-			return ( DefaultLocalizedString.CompareTo(ls.DefaultLocalizedString) );
+			return ( string.Compare( DefaultLocalizedString, ls.DefaultLocalizedString ) );
 		}
 		#endregion
   }
