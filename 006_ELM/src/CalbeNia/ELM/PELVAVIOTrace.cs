@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Threading;
 
@@ -33,7 +34,7 @@ namespace CalbeNia.ELM
 
 			while (bRunning)
 			{
-				switch (WaitHandle.WaitAny (waitHandles))
+				switch (waitHandles[1].WaitOne (0) ? 1 : WaitHandle.WaitAny (waitHandles))
 				{
 					case 0:
 						if (s_pelvavioTrace == null)
@@ -90,8 +91,12 @@ namespace CalbeNia.ELM
 						break;
 				}
 			}
+
+			eventTracingEnabled.Close ();
+			eventTracingDisabled.Close ();
 		}
 
+		[MethodImpl (MethodImplOptions.Synchronized)]
 		protected static void StartTracerThread ()
 		{
 			if (s_pelvavioTrace != null)
@@ -105,10 +110,14 @@ namespace CalbeNia.ELM
 			s_thread.Start ();
 		}
 
+		[MethodImpl (MethodImplOptions.Synchronized)]
 		public static void StopTracerThread ()
 		{
 			if (s_manualResetEventStop != null)
 				s_manualResetEventStop.Set ();
+
+			if (s_thread != null)
+				s_thread.Join ();
 
 			if (s_pelvavioTrace != null)
 				s_pelvavioTrace.Dispose ();
@@ -231,10 +240,16 @@ namespace CalbeNia.ELM
 		{
 			bool bSuccess = true;
 
-			if (s_pelvavioTrace == null)
+			PELVAVIOTrace pelvavioTrace = s_pelvavioTrace;
+			if (pelvavioTrace == null)
+			{
 				StartTracerThread ();
+				pelvavioTrace = s_pelvavioTrace;
+				if (pelvavioTrace == null)
+					return false;
+			}
 
-			lock (s_pelvavioTrace)
+			lock (pelvavioTrace)
 			{
 				if (s_itntTracer2 == null)
 					return false;
@@ -242,7 +257,7 @@ namespace CalbeNia.ELM
 				try
 				{
 					TimeSpan timeSpan = DateTime.Now - s_dateTimeStart - s_timeSpanUtcOffset;
-					double dSeconds = timeSpan.TotalSeconds + timeSpan.Milliseconds / 1000d;
+					double dSeconds = timeSpan.TotalSeconds;
 
 					object[] traceData = new object[13];
 					traceData[0] = 1;
