@@ -770,11 +770,11 @@ namespace ELM.Containers
                     string sHide = string.Format(@"<IMG src='{0}'>", "images/collapse.gif");
                     string sShow = string.Format(@"<IMG src='{0}'>", "images/expand.gif");
 
-                    sCustomMenuHtml += string.Format("</td><td id='{0}' align='right' noWrap='true' style='display:none;cursor:pointer;' >{1}",
-                        sHideID, sShow);
+                    sCustomMenuHtml += string.Format("</td><td id='{0}' align='right' noWrap='true' style='display:{2};cursor:pointer;' >{1}",
+                        sHideID, sShow, LoadAsCollapsed ? "inline" : "none");
 
-                    sCustomMenuHtml += string.Format("</td><td id='{0}' align='right' style='cursor:pointer;'>{1}",
-                        sShowID, sHide);
+                    sCustomMenuHtml += string.Format("</td><td id='{0}' align='right' style='{2}cursor:pointer;'>{1}",
+                        sShowID, sHide, LoadAsCollapsed ? "display:none;" : string.Empty);
                 }
 
                 sCustomMenuHtml += "</td></tr></table>\n";
