@@ -56,7 +56,7 @@ namespace ELM
 				string sNewPath = myApplicationDir.Parent.FullName; 
 				if (sPath.ToUpper().IndexOf(sNewPath.ToUpper()) <0)
 				{
-					sPath.TrimEnd(new char[] {';'});
+					sPath = sPath.TrimEnd(new char[] {';'});
 					sPath = sPath+";"+sNewPath;
 
 					SetEnvironmentVariable("PATH",sPath);
@@ -163,7 +163,7 @@ namespace ELM
 		//	'4/12/2003'
 		public static  string FormattedDateTimeforDatabase( DateTime time)
 		{
-			return( System.String.Format( @"'{0}'",time.ToString("M/d/yyyy")));
+			return( System.String.Format( @"'{0}'",time.ToString("M/d/yyyy", System.Globalization.CultureInfo.InvariantCulture)));
 		}
 
 		/// <summary> 
@@ -226,9 +226,11 @@ namespace ELM
 						System.Diagnostics.EventLog.CreateEventSource(eventSourceName,eventLogName);
 					}
 
-					System.Diagnostics.EventLog myEventLog = new System.Diagnostics.EventLog();
-					myEventLog.Source = eventSourceName;
-					myEventLog.WriteEntry(msg,EventLogEntryType.Error, 100);
+					using (System.Diagnostics.EventLog myEventLog = new System.Diagnostics.EventLog())
+					{
+						myEventLog.Source = eventSourceName;
+						myEventLog.WriteEntry(msg,EventLogEntryType.Error, 100);
+					}
 				}
 				
 			}
