@@ -15,6 +15,8 @@ namespace ELM.WebViewer.Data
 	/// </summary>
 	public class CacheManager
 	{
+		private static readonly object s_FileLock = new object();
+
 		private class CacheItem
 		{
 			public FileInfo m_FileInfo;
@@ -149,7 +151,7 @@ namespace ELM.WebViewer.Data
 			
 			public void Save()
 			{
-				lock ( this )
+				lock ( s_FileLock )
 				{
 					if ( m_CacheLife == TimeSpan.MinValue )
 					{
@@ -159,18 +161,24 @@ namespace ELM.WebViewer.Data
 				
 					//Open a file stream and bin formatter for writing data
 					FileStream fs = new FileStream( m_FileInfo.FullName, FileMode.Create, FileAccess.Write, FileShare.None );
+					try
+					{
 					BinaryFormatter bf = new BinaryFormatter();
 			
 					//Must add the m_Data object when using BinaryFormatter       
 					bf.Serialize(fs, m_Data);
-					fs.Close();
+					}
+					finally
+					{
+						fs.Close();
+					}
 					m_FileInfo.CreationTime = DateTime.Now + m_CacheLife;
 				}
 			}
 
 			public void Load()
 			{
-				lock ( this )
+				lock ( s_FileLock )
 				{
 					if (!m_FileInfo.Exists)
 						return;
@@ -195,7 +203,7 @@ namespace ELM.WebViewer.Data
 
 			public void Delete()
 			{
-				lock ( this )
+				lock ( s_FileLock )
 				{
 					//If the file does exist we can remove it from the cache temp directory
 					if (m_FileInfo.Exists)
@@ -328,7 +336,7 @@ namespace ELM.WebViewer.Data
 
 						try
 						{
-							Monitor.Enter(finfo.FullName, ref lockWasTaken);
+							Monitor.Enter(s_FileLock, ref lockWasTaken);
 							try
 							{
 								finfo.Delete();
@@ -337,7 +345,7 @@ namespace ELM.WebViewer.Data
 						}
 						finally
 						{
-						  if (lockWasTaken) {Monitor.Exit(finfo.FullName);}
+						  if (lockWasTaken) {Monitor.Exit(s_FileLock);}
 						}
 					}
 				}
