@@ -221,7 +221,7 @@ namespace ELM.WebViewer.Data
 						objTmpDt.AcceptChanges();
 
 						// Title row
-						m_objContainer.Controls.Add(new LiteralControl(string.Format("\r\n<tr style='color:white;' bgcolor='{0}'><td><b>{1}</b>: {2}</td></tr>\n", AppSettings.ProductBackgroundColor, m_sGroupByColumn, sKeyValue)));
+						m_objContainer.Controls.Add(new LiteralControl(string.Format("\r\n<tr style='color:white;' bgcolor='{0}'><td><b>{1}</b>: {2}</td></tr>\n", AppSettings.ProductBackgroundColor, m_sGroupByColumn, HttpUtility.HtmlEncode(sKeyValue))));
 
 						m_objContainer.Controls.Add(new LiteralControl("<tr><td>"));
 						m_objContainer.Controls.Add(dg);
@@ -381,7 +381,7 @@ namespace ELM.WebViewer.Data
                         string colName = column.ColumnName.ToString();
 
                         // Only add the columns which we are not parsing
-                        if ( parsedFieldsList.IndexOf(colName) == -1 &&
+                        if ( (";" + parsedFieldsList).IndexOf(";" + colName + ";") == -1 &&
                              parsedDataTable.Columns.Contains(colName) == false)
                         {
                             parsedDataTable.Columns.Add(colName,column.DataType);
@@ -409,7 +409,7 @@ namespace ELM.WebViewer.Data
                         // Add existing data for those fields which we are not parsing
                         foreach ( DataColumn existingColumn in parsedDataTable.Columns )
                         {
-                            if ( targetFieldList.IndexOf(existingColumn.ColumnName.ToString()) == -1 )
+                            if ( (";" + targetFieldList).IndexOf(";" + existingColumn.ColumnName.ToString() + ";") == -1 )
                             {
                                 parsedDataRow[existingColumn.ColumnName] = sourceDataRow[existingColumn.ColumnName];
                             }
@@ -457,15 +457,20 @@ namespace ELM.WebViewer.Data
                 {
                     // Form a sub-string from the Key Position to the end of the string
                     // and then search for the value delimiter
-                    int nValueEndPos = sData.IndexOf(parseItem.m_sDelimiter, nKeyPos);
+                    int nValueStartPos = nKeyPos + parseItem.m_sKey.Length;
+                    int nValueEndPos = sData.IndexOf(parseItem.m_sDelimiter, nValueStartPos);
                     string sTKeyValue = "";
 
                     if ( nValueEndPos != -1 )
                     {
-                        sTKeyValue = sData.Substring(nKeyPos, nValueEndPos - nKeyPos);
+                        sTKeyValue = sData.Substring(nValueStartPos, nValueEndPos - nValueStartPos);
+                    }
+                    else
+                    {
+                        sTKeyValue = sData.Substring(nValueStartPos);
                     }
 
-                    sRetVal = sTKeyValue.Replace(parseItem.m_sKey, "");
+                    sRetVal = sTKeyValue;
                     sRetVal = sRetVal.Trim();
                 }
             }
