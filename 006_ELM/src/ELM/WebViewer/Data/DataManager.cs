@@ -217,8 +217,11 @@ namespace ELM.WebViewer.Data
 					if (bFailover)
 					{
 						string resource = ELM.Resources.LocalizedString.GetLocalizedStringByID("IDS_DATABASE_UNAVAILABLE");
-						Context.Response.StatusCode = 500;
-						Context.Response.StatusDescription = resource;
+						if (Context != null)
+						{
+							Context.Response.StatusCode = 500;
+							Context.Response.StatusDescription = resource;
+						}
 						throw new System.Exception(resource);
 					}
 				}
@@ -242,7 +245,7 @@ namespace ELM.WebViewer.Data
 					} catch {
 						m_DBConnection = null;
 					}
-					if (m_DBConnection == null)
+					if (m_DBConnection == null || m_sConnectionString == null || m_sConnectionString.Length < 1)
 					{
 						if (m_sConnectionString == null || m_sConnectionString.Length < 1)
 						{
@@ -262,7 +265,10 @@ namespace ELM.WebViewer.Data
 					
 					selectCmd.CommandTimeout = defaultTimeout;
 					myAdapter.Fill(dsReturn);
-					if (dsReturn.Tables.Count == 0)
+					if (Context == null)
+					{
+					}
+					else if (dsReturn.Tables.Count == 0)
 					{
 						Context.Trace.Warn("DataManager",sQuery); 
 					}
