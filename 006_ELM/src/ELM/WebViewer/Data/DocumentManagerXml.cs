@@ -40,6 +40,7 @@ namespace ELM.WebViewer.Data
 			public void Reload()
 			{
 				string sXML = string.Empty;
+				m_FileInfo.Refresh();
 				using (System.IO.StreamReader sr = System.IO.File.OpenText(this.FileInfo.FullName)) {
 					sXML = sr.ReadToEnd();
 					if( !String.IsNullOrEmpty(sXML) ) {
@@ -134,21 +135,28 @@ namespace ELM.WebViewer.Data
 
 		public static CacheEntry GetItem(int Index)
 		{
-			return (CacheEntry)CacheEntries.GetByIndex(Index);
+			lock (CacheEntries) {
+				return (CacheEntry)CacheEntries.GetByIndex(Index);
+			}
 		}
 
 		public static void Add(CacheEntry item)
 		{
-			CacheEntries.Add(item.Name, item);
+			lock (CacheEntries) {
+				CacheEntries.Add(item.Name, item);
+			}
 		}
 
 		public static void ReleaseCacheEntry(string sName)
 		{
-			CacheEntries.Remove(sName.ToLower());
+			lock (CacheEntries) {
+				CacheEntries.Remove(sName.ToLower());
+			}
 		}
 
 		public static FileCacheEntry GetItem(FileInfo FileInfo)
 		{
+			lock (CacheEntries) {
 			FileCacheEntry cacheEntry = null;
 			object o = CacheEntries[FileInfo.FullName.ToLower()];
 			if( o != null && o.GetType() == typeof(FileCacheEntry) ) {
@@ -163,6 +171,7 @@ namespace ELM.WebViewer.Data
 			cacheEntry = new FileCacheEntry(FileInfo);
 			CacheEntries.Add(cacheEntry.Name, cacheEntry);
 			return cacheEntry;
+			}
 		}
 
 		public static XmlDocument Load(string sFilename)
@@ -177,6 +186,7 @@ namespace ELM.WebViewer.Data
 
 		public static ITNTItemCacheEntry GetItem(TNTWZLib.ITNTItem pITNTItem, int nFlags)
 		{
+			lock (CacheEntries) {
 			ITNTItemCacheEntry cacheEntry = null;
 			object o = CacheEntries[pITNTItem.ItemIndex.ToLower()];
 			if( o != null && o.GetType() == typeof(ITNTItemCacheEntry) ) {
@@ -193,6 +203,7 @@ namespace ELM.WebViewer.Data
 			cacheEntry = new ITNTItemCacheEntry(pITNTItem, nFlags);
 			CacheEntries.Add(cacheEntry.Name, cacheEntry);
 			return cacheEntry;
+			}
 		}
 
 		public static XmlDocument LoadXml(TNTWZLib.ITNTItem pITNTItem)
