@@ -245,7 +245,7 @@ namespace ELM.WebViewer.Data
 						case "Japan":
 							return string.Format("CONVERT(VARCHAR,{0},111)", sColumn);
 						default:
-							return string.Format("Format({0},'mm/dd/yy')", sColumn);
+							return string.Format("Format({0},'MM/dd/yy')", sColumn);
 					}
 				case DateFormatType.LongDate:	//long date
 					return string.Format("CONVERT(VARCHAR,{0},107)", sColumn);
@@ -297,7 +297,7 @@ namespace ELM.WebViewer.Data
 				case PELVAVIODateRange.Last6Months:
 				case PELVAVIODateRange.LastSSDYear:
 				case PELVAVIODateRange.LastYear:		//mmm
-					return string.Format("substring(convert(varchar,PELVAVIOPerfDateTime,5),4,5)", sColumn);
+					return string.Format("substring(convert(varchar,{0},5),4,5)", sColumn);
 				default:		//mm/dd
 					return string.Format("substring(convert(varchar,{0},10),1,5)", sColumn);
 			}
