@@ -16,6 +16,7 @@ namespace ELM.WebViewer.Data
         public const string TNTGLOSSARYENTRY = "GlossaryEntry";
         public const string MONITORITEM = "MonitorItem";
         private XmlDocument m_objXMLReportDefinition;
+        private int m_nLockCount;
         private FileInfo	m_FileInfo;
         private Mutex		m_mutex;
         private bool		m_bReadOnly;
@@ -147,9 +148,15 @@ namespace ELM.WebViewer.Data
                 }
 
                 m_mutex.WaitOne();
+                m_nLockCount++;
+            }
+            catch (AbandonedMutexException)
+            {
+                m_nLockCount++;
             }
             catch (System.Exception)
             {
+                throw;
             }
         }
         protected void ReleaseWriteLock()
@@ -158,6 +165,7 @@ namespace ELM.WebViewer.Data
             {
                 try
                 {
+                    m_nLockCount--;
                     m_mutex.ReleaseMutex();
                 }
                 catch { }
@@ -377,7 +385,7 @@ namespace ELM.WebViewer.Data
 
         public void Save(string path)
         {
-            if (m_mutex == null)
+            if (m_mutex == null || m_nLockCount <= 0)
             {
                 throw new InvalidOperationException(ELM.Resources.LocalizedString.GetLocalizedStringByID("IDS_ERROR_LOCK_REPORT_BEFORE_SAVING"));
             }
@@ -423,7 +431,7 @@ namespace ELM.WebViewer.Data
         public void RemoveScheduleJob(ScheduleJobDescriptionXml item)
         {
             // find the schedule job by its id
-            XmlNode NodeDescription = ScheduleJobs.SelectSingleNode("//*[@id='" + item.ID + "']");
+            XmlNode NodeDescription = ScheduleJobs.SelectSingleNode("*[@id='" + item.ID + "']");
             if (NodeDescription != null)
             {
                 ScheduleJobs.RemoveChild(NodeDescription);
@@ -483,6 +491,8 @@ namespace ELM.WebViewer.Data
         {
             get
             {
+                lock (m_objXMLReportDefinition)
+                {
                 //find the SCHEDULEJOBDESCRIPTIONS node in report definition
                 XmlNode JobNode = m_objXMLReportDefinition.SelectSingleNode("//SCHEDULEJOBDESCRIPTIONS");
 
@@ -496,6 +506,7 @@ namespace ELM.WebViewer.Data
                     ReportNode.AppendChild(JobNode);
                 }
                 return JobNode;
+                }
             }
         }
 
@@ -805,7 +816,7 @@ namespace ELM.WebViewer.Data
 
             if (sCacheReport == null)
             {
-                report = GetReport(info.FullName, httpContext) as ELM.WebViewer.Data.ReportDefinitionXml;
+                report = new ReportDefinitionXml(GetReport(info.FullName, httpContext) as ELM.WebViewer.Data.ReportDefinitionXml);
                 report.EditStartTime = DateTime.Now.ToLongTimeString();
                 report.ReadOnly = false;
                 report.EditUserName = userName;
