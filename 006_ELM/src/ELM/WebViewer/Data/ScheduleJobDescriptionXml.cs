@@ -244,14 +244,14 @@ namespace ELM.WebViewer.Data
 				DateTime today = DateTime.Now;
 
 				string output = Global.ApplicationPath + "\\" + DeliveryDirectory + "\\";
-				if ( DeliveryDirectory[0] == '\\' || DeliveryDirectory.Contains(":") )
+				if ( DeliveryDirectory.StartsWith("\\") || DeliveryDirectory.Contains(":") )
 					output = DeliveryDirectory;
 
 				if ( DeliveryFilename.Contains(":") )
 					output = DeliveryFilename;
 				else
 				{
-					if ( DeliveryFilename[0] == '\\' )
+					if ( DeliveryFilename.StartsWith("\\") )
 						output = output.TrimEnd('\\');
 					else if ( !output.EndsWith("\\") )
 						output = output + "\\";
@@ -288,7 +288,7 @@ namespace ELM.WebViewer.Data
 
 			// Delete any entries that have the same file
 			XmlNodeList matches = results.SelectNodes( 
-				string.Format("{0}[@file='{1}']", ScheduleJobResultXml.NODENAME, item.File) );
+				string.Format("{0}[@file={1}]", ScheduleJobResultXml.NODENAME, XPathLiteral(item.File)) );
 			foreach( System.Xml.XmlNode dupNode in matches )
 			{
 				results.RemoveChild(dupNode);
@@ -302,6 +302,16 @@ namespace ELM.WebViewer.Data
 			results.PrependChild(newResult);
 
 			XmlHelper.FormatXml(results);
+		}
+
+		private static string XPathLiteral(string value)
+		{
+			string s = value ?? "";
+			if (s.IndexOf('\'') < 0)
+				return "'" + s + "'";
+			if (s.IndexOf('"') < 0)
+				return "\"" + s + "\"";
+			return "concat('" + s.Replace("'", "',\"'\",'") + "')";
 		}
 
 		public void RemoveScheduleJobResult( string sID )
