@@ -83,10 +83,13 @@ namespace ELM.WebViewer.Reports
 lock(typeof(ErrorDetails))
 {
 			arrExceptions = Deserialize(sFileName);
-			if (arrExceptions == null) arrExceptions = new ArrayList();
+			if (arrExceptions == null && !File.Exists(sFileName)) arrExceptions = new ArrayList();
 			
-			arrExceptions.Add(new PELVAVIOError(e, ErrorDetails.GetReportTitle(Context)));
-			Serialize(sFileName, arrExceptions);
+			if (arrExceptions != null)
+			{
+				arrExceptions.Add(new PELVAVIOError(e, ErrorDetails.GetReportTitle(Context)));
+				Serialize(sFileName, arrExceptions);
+			}
 } // lock
 
 			// for unit testing purpose only
@@ -123,8 +126,10 @@ lock(typeof(ErrorDetails))
 			try
 			{
 				IFormatter formatter = new BinaryFormatter();
+				MemoryStream buffer = new MemoryStream();
+				formatter.Serialize(buffer, arrExceptions);
 				stream = new FileStream(sFileName, FileMode.Create, FileAccess.Write, FileShare.None);
-				formatter.Serialize(stream, arrExceptions);
+				buffer.WriteTo(stream);
 			}
 			catch {}
 			finally
@@ -311,7 +316,7 @@ lock(typeof(ErrorDetails))
 						row.Cells.Add(cell);
 
 						string sSource = string.Format("{0}<br>{1}<br>{2}&nbsp;{3}",
-							error.Exception.Source, error.ReportTitle,
+							HttpUtility.HtmlEncode(error.Exception.Source), HttpUtility.HtmlEncode(error.ReportTitle),
 							error.Timestamp.ToShortDateString(), error.Timestamp.ToLongTimeString());
 						cell = new TableCell();
 						cell.VerticalAlign = VerticalAlign.Top;
@@ -324,7 +329,7 @@ lock(typeof(ErrorDetails))
 						cell.Text = "<p>" + ExceptionMessage(error.Exception) + "</p>";
 						if (error.Exception.StackTrace != null)
 							cell.Text += string.Format("<code>{0}: <br/>{1}</code>", LocalizedString.GetLocalizedStringByID("CallStack"),
-								error.Exception.StackTrace.Replace("\n", "<br>"));
+								HttpUtility.HtmlEncode(error.Exception.StackTrace).Replace("\n", "<br>"));
 						row.Cells.Add(cell);
 
 						table.Rows.Add(row);
@@ -341,7 +346,7 @@ lock(typeof(ErrorDetails))
 		private string ExceptionMessage(Exception ex)
 		{
 			// Display the Exceptions as a treelist
-			string sMessage = ex.Message;
+			string sMessage = HttpUtility.HtmlEncode(ex.Message);
 			if( ex.InnerException != null){
 				sMessage = sMessage + "<br>";
 				sMessage = sMessage + ExceptionMessage(ex.InnerException) ;		
