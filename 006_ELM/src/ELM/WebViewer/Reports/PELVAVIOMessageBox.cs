@@ -59,6 +59,9 @@ namespace ELM.WebViewer.Reports
 		{
 			ReportDefinitionXml reportDefinitionXml = GetEditableReportDefinitionFromQueryString ();
 
+			if (reportDefinitionXml == null)
+				return;
+
 			Controls.Add (m_htmlGenericControlMessage);
 
 			Controls.Add (new LiteralControl (string.Format ("<p>{0}: <input type=text size=40 name=newname value='{1}'></p>", LocalizedString.GetLocalizedStringByID ("IDS_NEWNAME"), HttpUtility.HtmlAttributeEncode (reportDefinitionXml.Title))));
