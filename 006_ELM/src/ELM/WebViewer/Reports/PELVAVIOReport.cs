@@ -480,8 +480,14 @@ public class PELVAVIOReport : WebControl, INamingContainer
 			{
 				PELVAVIOItemWriteLock objPELVAVIOItemWriteLock = new PELVAVIOItemWriteLock();
 				pITNTItem.WriteLock(objPELVAVIOItemWriteLock);
-				pITNTItem.set_Properties(REPORT_REFERENCES_PROPERTY,sReportReferenceNew);
-				pITNTItem.ReleaseWriteLock(objPELVAVIOItemWriteLock);
+				try
+				{
+					pITNTItem.set_Properties(REPORT_REFERENCES_PROPERTY,sReportReferenceNew);
+				}
+				finally
+				{
+					pITNTItem.ReleaseWriteLock(objPELVAVIOItemWriteLock);
+				}
 			}
 			catch (System.Runtime.InteropServices.COMException e)
 			{
@@ -539,11 +545,17 @@ public class PELVAVIOReport : WebControl, INamingContainer
 			{
 				PELVAVIOItemWriteLock objPELVAVIOItemWriteLock = new PELVAVIOItemWriteLock();
 				pITNTItem.WriteLock(objPELVAVIOItemWriteLock);
-				if (sReportReferenceNew != String.Empty)
-					pITNTItem.set_Properties(REPORT_REFERENCES_PROPERTY,sReportReferenceNew);
-				else
-					pITNTItem.set_Properties(REPORT_REFERENCES_PROPERTY,null);
-				pITNTItem.ReleaseWriteLock(objPELVAVIOItemWriteLock);
+				try
+				{
+					if (sReportReferenceNew != String.Empty)
+						pITNTItem.set_Properties(REPORT_REFERENCES_PROPERTY,sReportReferenceNew);
+					else
+						pITNTItem.set_Properties(REPORT_REFERENCES_PROPERTY,null);
+				}
+				finally
+				{
+					pITNTItem.ReleaseWriteLock(objPELVAVIOItemWriteLock);
+				}
 			}
 			catch (System.Runtime.InteropServices.COMException e)
 			{
@@ -630,6 +642,11 @@ public class PELVAVIOReport : WebControl, INamingContainer
                             if (sGuidFile == null || sGuidFile.Length == 0)
                                 sGuidFile = sGuid;
                             this.Context.Trace.Write(String.Format("looking for item w/parsed index = {0}", sGuidFile));
+                            if (pITNTItem != null)
+                            {
+                                if (Marshal.IsComObject(pITNTItem)) Marshal.ReleaseComObject(pITNTItem);
+                                pITNTItem = null;
+                            }
                             pITNTItem = (TNTWZLib.ITNTItem)pITNTItemCollectionMonitors.get_Find("XmlParsed.Index=" + sGuidFile);
                         }
                         catch (SystemException e)
