@@ -60,9 +60,16 @@ namespace ELM.WebViewer.Reports
 			base.OnInit (e);
 
 			CultureInfo ci;
-			if(Request != null && Request.UserLanguages != null)
+			if(Request != null && Request.UserLanguages != null && Request.UserLanguages.Length > 0)
 			{
-				ci = new CultureInfo(Request.UserLanguages[0]);
+				try
+				{
+					ci = new CultureInfo(Request.UserLanguages[0].Split(';')[0].Trim());
+				}
+				catch(ArgumentException)
+				{
+					ci = new CultureInfo("en-US");
+				}
 			}
 			else
 				ci = new CultureInfo("en-US");  // set a default
@@ -385,6 +392,7 @@ namespace ELM.WebViewer.Reports
 				Page.Response.StatusCode = Convert.ToInt32( HttpStatusCode.Unauthorized );
 				Page.Response.StatusDescription = HttpStatusCode.Unauthorized.ToString();
 				HttpContext.Current.ApplicationInstance.CompleteRequest();
+				Page.Response.End();
 			}
 		}
 
