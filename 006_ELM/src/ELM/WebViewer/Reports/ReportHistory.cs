@@ -39,7 +39,7 @@ namespace ELM.WebViewer.Reports
 					StreamReader sr = new StreamReader(jobResult.FullPath);
 					Response.Output.Write(sr.ReadToEnd());
 					sr.Close();
-					System.Web.HttpContext.Current.ApplicationInstance.CompleteRequest();
+					Response.End();
 				}
 			}
 			base.OnLoad (e);
@@ -217,7 +217,7 @@ namespace ELM.WebViewer.Reports
 			m_strReportSectionID = strReportSectionID;
 			m_objCreationTime = objCreationTime;
 
-			m_iInternalIndex = ++m_iStaticIndexCounter;
+			m_iInternalIndex = System.Threading.Interlocked.Increment(ref m_iStaticIndexCounter);
 
 		}
 
