@@ -43,7 +43,8 @@ namespace ELM.WebViewer.Reports
       // Allow for problems with app.setting and catch settings it if it exists
       try
       {
-        m_bCatchupFlg = bool.Parse(AppSettings.Value["ReportCatchupFlag"]);
+        if (!bool.TryParse(AppSettings.Value["ReportCatchupFlag"], out m_bCatchupFlg))
+          m_bCatchupFlg = true;
         m_sTraceFileName = AppSettings.Value["ReportSchedulerTraceFile"];
         if (m_sTraceFileName != null && m_sTraceFileName.Length > 0)
         {
@@ -124,7 +125,12 @@ namespace ELM.WebViewer.Reports
     public void RecordException(ScheduleJobDescriptionXml sjd, string sLocation, Exception ex)
     {
       if (sjd == null)
+      {
+        RecordLog("Exception at: {0}<br>{1}", sLocation, ex);
+        if (m_sbTestOutput != null)
+          m_sbTestOutput.AppendFormat("Exception at: {0}<br>{1}<br>", sLocation, ex);
         return;
+      }
 
       string sFileName;
       sFileName = string.Format("{0}_Errors.htm", sjd.OutputFile);
@@ -280,6 +286,7 @@ namespace ELM.WebViewer.Reports
       {
         sTitle = "Report being edited by {0} - report not run ";
         RecordLog(sTitle, rd.EditUserName);
+        rd.Dispose();
         return;
       }
 
@@ -294,7 +301,7 @@ namespace ELM.WebViewer.Reports
         // Create the full path name for for HttpRequest
         string sURL = AppSettings.Value["ApplicationPath"];
         sURL += AppSettings.Value["ReportASPPage"];
-        sURL += string.Format("?{0}={1}", PELVAVIOReport.IDS_REPORTFILE, sjd.Report);
+        sURL += string.Format("?{0}={1}", PELVAVIOReport.IDS_REPORTFILE, HttpUtility.UrlEncode(sjd.Report));
         sURL += string.Format("&{0}={1}", PELVAVIOReport.IDS_SCHEDULEID, sjd.ID);
         sURL += string.Format("&{0}=true", PELVAVIOReport.IDS_PRINTABLE);
         sURL += string.Format("&{0}=true", PELVAVIOReport.IDS_SCHEDULEDJOB);
