@@ -149,7 +149,8 @@ namespace ELM.WebViewer.Reports
 
 		protected override void OnOk()
 		{
-            if(null != Request.QueryString["deleteschedule"])
+            if(null != Request.QueryString["deleteschedule"] ||
+                null != Request.QueryString["deleteschedulejobresults"])
 			{
                 m_ReportScheduleControl.OnOk();
 				base.OnOk();
