@@ -116,10 +116,8 @@ namespace ELM.WebViewer.Reports
 
                 if (regEx.IsMatch(this.txtNumRecordsToQuery.Text))
                 {
-                    MessageBox.Show(
-                        "Non-digit characters are not allowed. Please try again.",
-                        "Invalid Characters specified", MessageBoxButtons.OK,
-                        MessageBoxIcon.Error, MessageBoxDefaultButton.Button1, MessageBoxOptions.ServiceNotification, false);
+                    Page.ClientScript.RegisterStartupScript(GetType(), "InvalidCharacters",
+                        "alert('Non-digit characters are not allowed. Please try again.');", true);
 
                     int defaultCount = 1000;
                     this.txtNumRecordsToQuery.Text = defaultCount.ToString();
