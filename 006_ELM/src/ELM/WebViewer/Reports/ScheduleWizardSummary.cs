@@ -44,7 +44,7 @@ namespace ELM.WebViewer.Reports
 		}
 
 		private void CustomizePage() {
-			string sBuilder = "{0}\n\nFrequency:\n  {1}\n  Start {2} {3}\n\nDirectory:\n{4}\n\nFile:\n{5}\n\n";
+			string sBuilder = "{0}\n\nFrequency:\n  {1}\n  Start {2} {3}\n\nDirectory:\n{4}\n\nFile:\n{5}\n\nEmail:\n{6}\n\n";
 			m_SumTextBox.Text = String.Format(sBuilder, 
 				jobDescription.Name, 
 				jobDescription.Frequency.ToString(),
