@@ -120,7 +120,7 @@ namespace ELM.WebViewer.Reports
                 {
                     sHTMFirst = @"<tr> 
     <td valign=top> 
-        <a href='?Category={0}&Image={1}&ConnectionString={2}&DateLastWritten={3}'> 
+        <a href='?Category={0}&Image={1}&{2}={3}'> 
             <img border=0 src='../{1}' width='20' height='20'> 
         </a> 
     </td> 
@@ -294,12 +294,12 @@ namespace ELM.WebViewer.Reports
                         if (sjdx != null)
                         {
                             sLast = string.Format("{0} created {1}", sjdx.Name, sjrx.Completed.ToString());
-                        }
 
                         string sLink4 = "</p><p style='margin-left:10;'><img src='../Images/OnlineReport.gif' border=0 width=8 height=8><a {0}>{1}</a>";
                         AddLiteral(sLink4, "href='SchedulerPage.aspx?" + PELVAVIOReport.IDS_REPORTFILE + "=" +
                             sjdx.Report + "&" + PELVAVIOReport.IDS_SCHEDULEDJOB + "=" + sjrx.ID + 
                             "&viewschedulejobresults=.mht' target=_blank", sLast);
+                        }
                     }
                 }
                 AddLiteral("</p></td></tr>");
@@ -313,8 +313,8 @@ namespace ELM.WebViewer.Reports
                 AddLiteral("       <th colspan=2 align=right> \n");
                 AddLiteral("           Report Count: <B>{0}</B> \n", alist.Count);
                 AddLiteral("       </th> \n");
-                AddLiteral("   <tr> \n");
-                AddLiteral("<tfoot> \n");
+                AddLiteral("   </tr> \n");
+                AddLiteral("</tfoot> \n");
             }
 
             AddLiteral("</table>");
@@ -434,7 +434,7 @@ namespace ELM.WebViewer.Reports
             string sServerAndDatabaseQueryString = " ";
             if (sServerAndDatabase != null && sServerAndDatabase.Length > 0)
             {
-                sServerAndDatabaseQueryString = string.Format("?{0}={1}", "ServerAndDatabase", UrlParameter(sServerAndDatabase));
+                sServerAndDatabaseQueryString = string.Format("&{0}={1}", "ServerAndDatabase", UrlParameter(sServerAndDatabase));
             }
 
 
@@ -457,7 +457,7 @@ namespace ELM.WebViewer.Reports
                 sHTMFirst4 = @"<tr>
 <td nowrap style='font-size:8pt;'>
 	       <span class='arrow'>4</span> 
-       <a href='Reports/SchedulerPage.aspx{0}'>{1}</a>&nbsp;<br>";
+       <a href='Reports/SchedulerPage.aspx?{0}'>{1}</a>&nbsp;<br>";
                 sHTMFirst4 = string.Format(sHTMFirst4, sServerAndDatabaseQueryString, LocalizedString.GetLocalizedStringByID("IDS_SCHEDULER"));
                 page.AddLiteral(sHTMFirst4);
                 sHTMFirst5 = @"
@@ -483,7 +483,7 @@ namespace ELM.WebViewer.Reports
                 sHTMFirst4 = @"<tr>
 <td nowrap style='font-size:8pt;'>
 	<span class='arrow'>4</span> 
-   <a href='SchedulerPage.aspx{0}'>{1}</a>&nbsp;<br/> 
+   <a href='SchedulerPage.aspx?{0}'>{1}</a>&nbsp;<br/> 
 ";
                 sHTMFirst4 = string.Format(sHTMFirst4, sServerAndDatabaseQueryString, LocalizedString.GetLocalizedStringByID("IDS_SCHEDULER"));
                 page.AddLiteral(sHTMFirst4);
