@@ -64,7 +64,7 @@ namespace ELM.WebViewer
 			{
 				string sHelpFile = HelpPageScript;
 				if(sHelpFile != string.Empty)
-					Controls.Add(new System.Web.UI.LiteralControl(sHelpFile));
+					writer.WriteLine(sHelpFile);
 				writer.WriteLine(HTMLHeadingScriptBlock, ELMSession.PELVAVIOSession.ItemName);
 				// Show the default header information for summary screen.
 				TNTCMNLib.ITNTConfiguration pConfig = (TNTCMNLib.ITNTConfiguration)ELMSession.PELVAVIOSession.Configuration;
@@ -102,6 +102,7 @@ namespace ELM.WebViewer
 				{
 					tnttrace.TraceException(err);
 				}
+				writer.WriteLine(HtmlObject.GetDivErrorMessageHtmlString("There was an error while attempting to render this page."));
 			}
 		}
 		#endregion // internal overrides
