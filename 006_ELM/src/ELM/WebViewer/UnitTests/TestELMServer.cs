@@ -60,6 +60,8 @@ namespace ELM.WebViewer.UnitTests
     private void Page_Load(object sender, System.EventArgs e)
     {
       Session Session = new Session();
+      try
+      {
       if (Context.Request.QueryString["EndSession"] == "true")
       { // end Session
         Context.Session.Abandon();
@@ -211,7 +213,11 @@ namespace ELM.WebViewer.UnitTests
       {
         base.CreateChildControls();
       }
-      Session.Dispose();
+      }
+      finally
+      {
+        Session.Dispose();
+      }
     }
 
 
