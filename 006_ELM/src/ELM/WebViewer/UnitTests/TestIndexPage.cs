@@ -105,6 +105,7 @@ namespace ELM.WebViewer.UnitTests
 				Response.Write( string.Format("<tr><td>proc.PeakVirtualMemorySize:</td><td>{0}&nbsp;</td></tr>", CurProcess.PeakVirtualMemorySize) );
 				Response.Write( string.Format("<tr><td>proc.PeakPagedMemorySize:</td><td>{0}&nbsp;</td></tr>", CurProcess.PeakPagedMemorySize) );
 				Response.Write( string.Format("<tr><td>proc.PagedSystemMemorySize:</td><td>{0}&nbsp;</td></tr>", CurProcess.PagedSystemMemorySize) );
+				CurProcess.Dispose();
 
 				Response.Write( string.Format("<tr><th colspan=2>Current Thread</th></tr>") );
 				Response.Write( string.Format("<tr><td>System.Threading.Thread.CurrentThread.Name:</td><td>{0}&nbsp;</td></tr>", 
