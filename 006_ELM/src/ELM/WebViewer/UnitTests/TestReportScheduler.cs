@@ -56,8 +56,8 @@ namespace ELM.WebViewer.UnitTests
 
 					sb.AppendFormat("<tr><td>\n");
 					
-					sb.AppendFormat(" [<a href='../reports/reportsettings.aspx?{0}={1}&PELVAVIODialog=1' target=_blank>Settings</a>]\n", ELM.WebViewer.Reports.PELVAVIOReport.IDS_REPORTFILE, HttpUtility.HtmlAttributeEncode(sched.Report));
-					sb.AppendFormat(" [<a href='../reports/ReportHistory.aspx?{0}={1}' target=_blank>History</a>] \n", ELM.WebViewer.Reports.PELVAVIOReport.IDS_REPORTFILE, HttpUtility.HtmlAttributeEncode(sched.Report) );
+					sb.AppendFormat(" [<a href='../reports/reportsettings.aspx?{0}={1}&PELVAVIODialog=1' target=_blank>Settings</a>]\n", ELM.WebViewer.Reports.PELVAVIOReport.IDS_REPORTFILE, HttpUtility.HtmlAttributeEncode(HttpUtility.UrlEncode(sched.Report)));
+					sb.AppendFormat(" [<a href='../reports/ReportHistory.aspx?{0}={1}' target=_blank>History</a>] \n", ELM.WebViewer.Reports.PELVAVIOReport.IDS_REPORTFILE, HttpUtility.HtmlAttributeEncode(HttpUtility.UrlEncode(sched.Report)) );
 					if( (sched.Frequency != ELM.WebViewer.Data.enumFreqType.Once && sched.FrequencyDate > DateTime.Now) || sched.FrequencyCompleted) {
 						sb.AppendFormat("[<a href='?Reset={0}'>Reset Schedule</a>]", HttpUtility.HtmlAttributeEncode(sched.ID));
 					} else if( sched.Frequency == ELM.WebViewer.Data.enumFreqType.Once ) {
