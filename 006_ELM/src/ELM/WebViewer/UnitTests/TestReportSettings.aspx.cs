@@ -32,9 +32,9 @@ namespace ELM.WebViewer.UnitTests {
 			
 			foreach( ReportDefinitionXml def in reportDefs ) {
 				this.Controls.Add( new LiteralControl(String.Format("<tr bgcolor=#663366><td colspan=3>&nbsp;</td></tr>", def.Title)) );
-				this.Controls.Add( new LiteralControl(String.Format("<tr><td nowrap colspan=3><b>{0}</b></td></tr>", def.Title)) );
+				this.Controls.Add( new LiteralControl(String.Format("<tr><td nowrap colspan=3><b>{0}</b></td></tr>", HttpUtility.HtmlEncode(def.Title))) );
 				this.Controls.Add( new LiteralControl(String.Format("<tr><td nowrap colspan=3><a href='file://{0}'>{0}</a></td></tr>", def.FileInfo.FullName)) );
-				this.Controls.Add( new LiteralControl(String.Format("<tr><td nowrap>Description</td><td colspan=2>{0}</td></tr>", def.Description)) );
+				this.Controls.Add( new LiteralControl(String.Format("<tr><td nowrap>Description</td><td colspan=2>{0}</td></tr>", HttpUtility.HtmlEncode(def.Description))) );
 				this.Controls.Add( new LiteralControl(String.Format("<tr><td nowrap>Modified</td><td colspan=2>{0}</td></tr>", def.FileInfo.LastWriteTime.Date)) );
 				
 				//sqldebug
@@ -49,7 +49,7 @@ namespace ELM.WebViewer.UnitTests {
 				XmlNodeList chapters = def.Chapters;
 				foreach( XmlNode chapter in chapters ) {
 					if( XmlHelper.AttributeValue(chapter, "enabled", "true").ToLower() != "true" ) {
-						this.Controls.Add( new LiteralControl(String.Format("<tr><td nowrap>Chapter</td><td colspan=2><b><font color=#ff0033>Chapter ({0}) is Disabled!</font></b></td></tr>\n", XmlHelper.AttributeValue(chapter, "title", "(empty)"))) );
+						this.Controls.Add( new LiteralControl(String.Format("<tr><td nowrap>Chapter</td><td colspan=2><b><font color=#ff0033>Chapter ({0}) is Disabled!</font></b></td></tr>\n", HttpUtility.HtmlEncode(XmlHelper.AttributeValue(chapter, "title", "(empty)")))) );
 					}
 				}
 				
@@ -62,7 +62,7 @@ namespace ELM.WebViewer.UnitTests {
 						
 						string agents = string.Empty;
 						foreach( XmlNode agentCategory in agentCategories )
-							agents = agents + XmlHelper.AttributeValue(agentCategory, "name", "(error)") + " ";
+							agents = agents + HttpUtility.HtmlEncode(XmlHelper.AttributeValue(agentCategory, "name", "(error)")) + " ";
 						
 						this.Controls.Add( new LiteralControl(agents) );
 						this.Controls.Add( new LiteralControl("&nbsp;</td></tr>\n") );
@@ -76,16 +76,16 @@ namespace ELM.WebViewer.UnitTests {
 				foreach( XmlNode node in nodes ) {
 					ScheduleJobDescriptionXml scheduleJobDescription = new ScheduleJobDescriptionXml(node);
 					if( !scheduleJobDescription.FrequencyCompleted ) {
-						this.Controls.Add( new LiteralControl(String.Format(tableRowFormat, title, "Name", scheduleJobDescription.Name)) );
-						this.Controls.Add( new LiteralControl(String.Format(tableRowFormat, "&nbsp;", "Description", scheduleJobDescription.Description)) );
+						this.Controls.Add( new LiteralControl(String.Format(tableRowFormat, title, "Name", HttpUtility.HtmlEncode(Convert.ToString(scheduleJobDescription.Name)))) );
+						this.Controls.Add( new LiteralControl(String.Format(tableRowFormat, "&nbsp;", "Description", HttpUtility.HtmlEncode(Convert.ToString(scheduleJobDescription.Description)))) );
 						this.Controls.Add( new LiteralControl(String.Format(tableRowFormat, "&nbsp;", "Frequency", scheduleJobDescription.Frequency)) );
 						this.Controls.Add( new LiteralControl(String.Format(tableRowFormat, "&nbsp;", "FrequencyDate", scheduleJobDescription.FrequencyDate)) );
 						this.Controls.Add( new LiteralControl(String.Format(tableRowFormat, "&nbsp;", "FrequencyTime", scheduleJobDescription.FrequencyTime)) );
 						this.Controls.Add( new LiteralControl(String.Format(tableRowFormat, "&nbsp;", "DeliveryType", scheduleJobDescription.DeliveryType)) );
-						this.Controls.Add( new LiteralControl(String.Format(tableRowFormat, "&nbsp;", "DeliveryDirectory", scheduleJobDescription.DeliveryDirectory)) );
-						this.Controls.Add( new LiteralControl(String.Format(tableRowFormat, "&nbsp;", "DeliveryFilename", scheduleJobDescription.DeliveryFilename)) );
-						this.Controls.Add( new LiteralControl(String.Format(tableRowFormat, "&nbsp;", "OutputFile", scheduleJobDescription.OutputFile)) );
-						this.Controls.Add( new LiteralControl(String.Format(tableRowFormat, "&nbsp;", "ReportFilter.Category", scheduleJobDescription.ReportFilterXml.Agent)) );
+						this.Controls.Add( new LiteralControl(String.Format(tableRowFormat, "&nbsp;", "DeliveryDirectory", HttpUtility.HtmlEncode(Convert.ToString(scheduleJobDescription.DeliveryDirectory)))) );
+						this.Controls.Add( new LiteralControl(String.Format(tableRowFormat, "&nbsp;", "DeliveryFilename", HttpUtility.HtmlEncode(Convert.ToString(scheduleJobDescription.DeliveryFilename)))) );
+						this.Controls.Add( new LiteralControl(String.Format(tableRowFormat, "&nbsp;", "OutputFile", HttpUtility.HtmlEncode(Convert.ToString(scheduleJobDescription.OutputFile)))) );
+						this.Controls.Add( new LiteralControl(String.Format(tableRowFormat, "&nbsp;", "ReportFilter.Category", HttpUtility.HtmlEncode(Convert.ToString(scheduleJobDescription.ReportFilterXml.Agent)))) );
 						this.Controls.Add( new LiteralControl(String.Format(tableRowFormat, "&nbsp;", "ReportFilter.DateRangeType", scheduleJobDescription.ReportFilterXml.DateRangeType)) );
 					}
 				}
