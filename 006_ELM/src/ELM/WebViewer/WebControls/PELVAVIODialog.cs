@@ -39,6 +39,7 @@ namespace ELM.WebViewer.WebControls
 				Response.Write("</body>\n");
 				Response.Write("</HTML>");
 				this.Context.ApplicationInstance.CompleteRequest();
+				return;
 			}
 
 			if(Request.QueryString["PELVAVIODialog"] == null)					// if we are not in a window, create one
@@ -56,7 +57,7 @@ namespace ELM.WebViewer.WebControls
 					strQuery	+= "&PELVAVIODialog=1";
 
 				Response.Write("<FRAMESET border=no frameSpacing=0 frameBorder=0 COLS='100%,*'>");
-				Response.Write(string.Format("<FRAME SRC='{0}?{1}'>", Request.Path, strQuery));
+				Response.Write(string.Format("<FRAME SRC='{0}?{1}'>", HttpUtility.HtmlEncode(Request.Path).Replace("'", "&#39;"), HttpUtility.HtmlEncode(strQuery).Replace("'", "&#39;")));
 				Response.Write("</FRAMESET>");
 				Response.Write("</HTML>");
 				this.Context.ApplicationInstance.CompleteRequest();
