@@ -137,7 +137,7 @@ namespace ELM.WebViewer.WebControls
 		/// </summary>
 		protected override void OnBack()
 		{
-			ActivePage = ActivePage - 1;
+			ActivePage = Math.Max(ActivePage - 1, 0);
 			ShowPage(ActivePage);
 		}
 
