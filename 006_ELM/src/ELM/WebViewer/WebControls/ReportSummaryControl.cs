@@ -193,7 +193,7 @@ namespace ELM.WebViewer.WebControls {
                   // with the given Type attribute is used instead.
                   if ( frequencyText == null || frequencyText.Length < 1 )
                   {
-                     XmlNode pointCategoryNode = monitorItemXmlNode.SelectSingleNode( "//Item[@Type='17825800']" );
+                     XmlNode pointCategoryNode = monitorItemXmlNode.SelectSingleNode( ".//Item[@Type='17825800']" );
                      frequencyText = XmlHelper.AttributeValue( pointCategoryNode, "Description" );
                   }
 
