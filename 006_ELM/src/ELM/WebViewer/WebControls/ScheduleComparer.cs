@@ -51,7 +51,7 @@ namespace ELM.WebViewer.WebControls
 					}
 				}
 
-				xSortMemberValue	= xScheduleJobDescription.FrequencyDate.ToShortDateString();
+				xSortMemberValue	= xScheduleJobDescription.FrequencyDate.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture);
 			}
 
 			string ySortMemberValue;
@@ -97,7 +97,7 @@ namespace ELM.WebViewer.WebControls
 					}
 				}
 
-				ySortMemberValue	= yScheduleJobDescription.FrequencyDate.ToShortDateString();
+				ySortMemberValue	= yScheduleJobDescription.FrequencyDate.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture);
 
 				if(xSortMemberValue == ySortMemberValue)
 				{
