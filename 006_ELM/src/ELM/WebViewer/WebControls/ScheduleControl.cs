@@ -107,13 +107,13 @@ namespace ELM.WebViewer.WebControls {
                         if (Request.QueryString[PELVAVIOReport.IDS_SCHEDULEID] == null || Request.FilePath.IndexOf(@"ReportSettings.aspx") != -1) {
                             link = String.Format(@"<a onclick=""javascript:fnShow('{2}','{0}');"" oncontextmenu=""javascript:fnShow('{2}','{0}');"" href='javascript:void(0)'><img height=8 width=8 src='../images/ReportArchive.gif' border=0>{1}</a>",
                          PELVAVIOReport.IDS_REPORTFILE + "=" + descr.Report + "&" + PELVAVIOReport.IDS_SCHEDULEID + "=" + descr.ID,
-                         descr.Name,
+                         HttpUtility.HtmlEncode(descr.Name),
                          names
                                  );
                             AddLiteral("<tr><td>{0}</td>", link);
                         }
                         else {
-                            link = string.Format(@"<img height=8 width=8 src='../images/ReportArchive.gif' border=0>{0}", descr.Name);
+                            link = string.Format(@"<img height=8 width=8 src='../images/ReportArchive.gif' border=0>{0}", HttpUtility.HtmlEncode(descr.Name));
                             AddLiteral("<tr><td>{0}</td>", link);
                         }
 
@@ -266,7 +266,7 @@ window.document.location.replace(window.document.location.href); }}
 </script>
 <p onclick=""fnTest()"">{0}</p>",
                     DateTime.Now.ToLongTimeString())));
-                DeleteDialogContents.Controls.Add(new LiteralControl(String.Format("<p><small><b><em>{0}</em> {1}</b></small></p>", descr.Name, LocalizedString.GetLocalizedStringByID("IDS_VERIFYDELETE"))));
+                DeleteDialogContents.Controls.Add(new LiteralControl(String.Format("<p><small><b><em>{0}</em> {1}</b></small></p>", HttpUtility.HtmlEncode(descr.Name), LocalizedString.GetLocalizedStringByID("IDS_VERIFYDELETE"))));
                 DeleteDialogContents.Controls.Add(new LiteralControl("<p><small>Do you want to delete all scheduled<br>output files also?:"));
                 DeleteFileCheckBox.ID = "DeleteFileCheckBox";
                 if (Session["DeleteFile"] != null && Session["DeleteFile"].ToString().ToLower() == "yes") {
@@ -284,7 +284,7 @@ window.document.location.replace(window.document.location.href); }}
             ScheduleJobResultXml results = m_PELVAVIOReport.ReportDefinitionXml.GetScheduleJobResult(Request.QueryString[PELVAVIOReport.IDS_SCHEDULEDJOB]);
             if (results != null) {
                 DeleteDialogContents.Controls.Add(new LiteralControl(String.Format("<p><small><b><em>{0} {1} </em> {2}</b></small></p>",
-                    descr.Name,
+                    HttpUtility.HtmlEncode(descr.Name),
                     results.Started.ToShortDateString(),
                     LocalizedString.GetLocalizedStringByID("IDS_VERIFYDELETE"))));
                 DeleteDialogContents.Controls.Add(new LiteralControl("<p><small>Do you want to delete the<br>output file also?:"));
