@@ -164,7 +164,8 @@ namespace ELM.WebViewer.WebControls
 			m_CheckBoxList.BackColor=Color.Transparent;
 			m_CheckBoxList.Items.Clear();
 			// This ensures that the width for the CheckBoxList is set, even if the containing table resets it...
-			m_CheckBoxList.Width=System.Web.UI.WebControls.Unit.Pixel(400);
+			if(m_CheckBoxList.Width.IsEmpty)
+				m_CheckBoxList.Width=System.Web.UI.WebControls.Unit.Pixel(400);
 			m_CheckBoxList.AutoPostBack=false;
 			m_CheckBoxList.SelectedIndexChanged+=new EventHandler(CheckBoxList_SelectedIndexChanged);
 
