@@ -376,7 +376,7 @@ void ShowResultsPane()
 		}
 		else
 		{
-			if((string)this.Session["AgentGuid"]==Request.QueryString["xml"].ToString() && Request.QueryString["SortColumn"]!=null)
+			if(Request.QueryString["xml"] != null && (string)this.Session["AgentGuid"]==Request.QueryString["xml"] && Request.QueryString["SortColumn"]!=null)
 			{
 				string strXMLDetails = (string)this.Session["Events"];
 				xmlDoc=new XmlDocument();
@@ -617,7 +617,7 @@ Current Folder - <B> {1}</B>
 ");
 			sb.AppendFormat(@"       <td align='center'>{0}</td> 
 ", 
-				subdir.LastWriteTime.ToLongTimeString());
+				subdir.LastWriteTime.ToShortDateString() + " " + subdir.LastWriteTime.ToLongTimeString());
 			sb.AppendFormat(@"   </tr>
 ");
 		}
@@ -644,14 +644,14 @@ Current Folder - <B> {1}</B>
 							long l = rfile.Length;
 							sLength = l.ToString("D") + "B";
 						}
-						else  if(rfile.Length > 1024)
+						else  if(rfile.Length < 1024 * 1024)
 						{
 							long l = (rfile.Length/1024); 
 							sLength = l.ToString("D") + "KB";
 						}
 						else
 						{
-							long l = (rfile.Length/1024/1204);
+							long l = (rfile.Length/1024/1024);
 							sLength = l.ToString("D") + "MB";
 
 						}
@@ -677,7 +677,7 @@ Current Folder - <B> {1}</B>
 							sLength );
 						sb.AppendFormat(@"   <td align='center'>{0}</td> 
 ",
-							rfile.LastWriteTime.ToLongTimeString());
+							rfile.LastWriteTime.ToShortDateString() + " " + rfile.LastWriteTime.ToLongTimeString());
 						sb.AppendFormat(@"</tr> 
 ");
 						iFileCount++; //only count the files we display
