@@ -166,7 +166,7 @@ namespace ELM.WebViewer.Data
 				m_objChart.ChartStyle.LineProperties.LineSeriesType = this.LineStyle;
 				m_objChart.ChartStyle.LineProperties.DashStyle = this.DashStyle;
 				m_objChart.ChartStyle.LineProperties.Thickness =  this.LineThickness;
-				m_objChart.ChartStyle.Marker = true;
+				m_objChart.ChartStyle.Marker = this.ShowMarker;
 				m_objChart.ChartStyle.LineProperties.Stacked = this.Stacked;
 			}
 			catch(System.SystemException objException)
