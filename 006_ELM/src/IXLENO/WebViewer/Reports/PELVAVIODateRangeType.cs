@@ -29,11 +29,11 @@ namespace ELM.WebViewer.Reports
 		}
 
 		/// <summary>
-		/// Passes DateTime.Now with its time of day, not just the date, into both calculations.
+		/// Passes the current date, at midnight, into both calculations.
 		/// </summary>
 		public static void GetDateRange(PELVAVIODateRange range, out DateTime startdate, out DateTime enddate)
 		{
-			GetDateRange(range,DateTime.Now,out startdate,out enddate);
+			GetDateRange(range,DateTime.Now.Date,out startdate,out enddate);
 		}
 
 		public static void GetDateRange(PELVAVIODateRange range, DateTime selectedDate, out DateTime startdate, out DateTime enddate)
