@@ -84,6 +84,7 @@ namespace ELM.WebViewer.Reports
 			}
 			catch (SystemException)
 			{
+				throw;
 			}
 		}
 
