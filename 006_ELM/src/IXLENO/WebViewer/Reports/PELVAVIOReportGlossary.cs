@@ -135,8 +135,9 @@ namespace ELM.WebViewer.Reports
 				    this.Controls.Add(oOuterTable);
 			    }
             }
-            catch (System.SystemException)
+            catch (System.SystemException ex)
             {
+                ErrorDetails.AppendException(ex, Context);
             }
 		}
 	}
