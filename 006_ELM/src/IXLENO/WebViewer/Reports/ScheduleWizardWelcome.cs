@@ -55,7 +55,7 @@ namespace ELM.WebViewer.Reports
 			{
 				// Passing false leaves the current response running instead of ending it at once.
 				// Each selection gets a new GUID as its schedule ID.
-				Response.Redirect("ScheduleWizard.aspx?" + PELVAVIOReport.IDS_REPORTFILE +"="+sReportFile+"&"+PELVAVIOReport.IDS_SCHEDULEID+"="+ Guid.NewGuid().ToString() + "&CommitChanges=1",false);
+				Response.Redirect("ScheduleWizard.aspx?" + PELVAVIOReport.IDS_REPORTFILE +"="+HttpUtility.UrlEncode(sReportFile)+"&"+PELVAVIOReport.IDS_SCHEDULEID+"="+ Guid.NewGuid().ToString() + "&CommitChanges=1",false);
 			}
 			
 		}
