@@ -228,6 +228,10 @@ namespace ELM.Wizards
                     digitPos = 0;
                     DelimitNumber = 0;
                     txtTextBox.Text = null;
+                    if (e.KeyChar == (char)ConsoleKey.Backspace)
+                    {
+                        return;
+                    }
                 }
                 else if (ReplaceSelectionOrInsert(e, nLength) == true)
                 {
@@ -257,8 +261,8 @@ namespace ELM.Wizards
                         {
                             //Get the current digits after the delimiter
                             String currDigits = txtTextBox.Text.Substring(nDelimiter + 1) + e.KeyChar;
-                            int iCurrValue = int.Parse(currDigits);
-                            if (iCurrValue <= 255)
+                            int iCurrValue;
+                            if (int.TryParse(currDigits, out iCurrValue) && iCurrValue <= 255)
                             {
                                 if (DelimitNumber < 3)
                                 {
@@ -380,6 +384,10 @@ namespace ELM.Wizards
                     digitPos = 0;
                     DelimitNumber = 0;
                     txtTextBox.Text = null;
+                    if (e.KeyChar == (char)ConsoleKey.Backspace)
+                    {
+                        return;
+                    }
                 }
                 else if (ReplaceSelectionOrInsert(e, nLength) == true)
                 {
@@ -455,6 +463,11 @@ namespace ELM.Wizards
                     }
                 }
             }
+            else
+            {
+                // Letters, spaces and other symbols are refused.
+                e.Handled = true;
+            }
 
         }
 
@@ -474,13 +487,22 @@ namespace ELM.Wizards
 
             if (nLength > 0)
             {
-                //Some text was selected so delete it then add the new character.
+                //Some text was selected so delete it then add the new character, unless the key is a backspace.
                 String trimmedText = txtTextBox.Text.Remove(nPos, nLength);
                 // For example, "192.168" with "168" selected (start 4, length 3) and '1' typed
                 // becomes "192.1" with the caret at 5.
-                txtTextBox.Text = trimmedText.Insert(nPos, e.KeyChar.ToString());
-                e.Handled = true;
-                txtTextBox.SelectionStart = nPos + 1;
+                if (e.KeyChar == (char)ConsoleKey.Backspace)
+                {
+                    txtTextBox.Text = trimmedText;
+                    e.Handled = true;
+                    txtTextBox.SelectionStart = nPos;
+                }
+                else
+                {
+                    txtTextBox.Text = trimmedText.Insert(nPos, e.KeyChar.ToString());
+                    e.Handled = true;
+                    txtTextBox.SelectionStart = nPos + 1;
+                }
                 return true;
             }
             else if (nLength == 0 && (txtTextBox.SelectionStart > 0 && txtTextBox.SelectionStart < len))
