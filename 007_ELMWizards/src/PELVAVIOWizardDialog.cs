@@ -172,7 +172,10 @@ namespace ELM.Wizards
             }
             finally
             {
-                m_bHandlingEndDialogButtonPress = false;
+                if (!this.Modal || this.DialogResult == System.Windows.Forms.DialogResult.None)
+                {
+                    m_bHandlingEndDialogButtonPress = false;
+                }
             }
         }
         #endregion
@@ -202,7 +205,10 @@ namespace ELM.Wizards
             }
             finally
             {
-                m_bHandlingEndDialogButtonPress = false;
+                if (!this.Modal || this.DialogResult == System.Windows.Forms.DialogResult.None)
+                {
+                    m_bHandlingEndDialogButtonPress = false;
+                }
             }
         }
 
@@ -212,12 +218,10 @@ namespace ELM.Wizards
             {
                 if (this.OnCancel != null)
                 {
-                    if (!this.OnCancel(this, e))
-                    {
-                        return;
-                    }
+                    this.OnCancel(this, e);
                 }
             }
+            m_bHandlingEndDialogButtonPress = false;
             base.OnClosed(e);
         }
         #endregion
@@ -481,7 +485,7 @@ namespace ELM.Wizards
                 {
                     if (control is PELVAVIOBaseUserControl)
                     {
-                        bIsValid = ((PELVAVIOBaseUserControl)control).IsValid();
+                        bIsValid = ((PELVAVIOBaseUserControl)control).IsValid() && bIsValid;
                     }
                 }
             }
@@ -609,7 +613,7 @@ namespace ELM.Wizards
             bool bRet = false;
             if ((message.Msg == 0x100) && ((int)message.WParam == 9))
             {
-                bRet = this.ProcessTabKey(true);
+                bRet = this.ProcessTabKey((Control.ModifierKeys & Keys.Shift) != Keys.Shift);
             }
             if (!bRet)
             {
