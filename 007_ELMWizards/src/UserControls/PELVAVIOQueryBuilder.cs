@@ -39,12 +39,19 @@ namespace ELM.Wizards.UserControls
         /// </summary>
         private Session m_pSession;
 
+        /// <summary>
+        /// Font last assigned to the error text box by this control.
+        /// </summary>
+        private Font m_pErrorFont;
+
         protected override void Dispose( bool disposing )
         {
             if( disposing )
             {
                 if(components != null)
                     components.Dispose();
+                if (m_pErrorFont != null)
+                    m_pErrorFont.Dispose();
             }
             base.Dispose(disposing);
         }
@@ -462,6 +469,10 @@ namespace ELM.Wizards.UserControls
                 // same tab font.
                 Font fontBold = new Font(m_tabErrorMessage.Font, FontStyle.Bold);
                 m_txtSqlErrorMessage.Font = fontBold;
+                // A font equal to the current one leaves the text box on the current one.
+                if (m_pErrorFont != null && m_pErrorFont != m_txtSqlErrorMessage.Font)
+                    m_pErrorFont.Dispose();
+                m_pErrorFont = m_txtSqlErrorMessage.Font;
 
                 if( bShowToolTip )
                     PELVAVIOTooltip.Show(sSQLErrorMessage, m_tabErrorMessage, PELVAVIOTooltip.ToolTipPosition.TopRight);
@@ -494,6 +505,10 @@ namespace ELM.Wizards.UserControls
 
                 Font fontRegular = new Font(m_tabErrorMessage.Font, FontStyle.Regular);
                 m_txtSqlErrorMessage.Font = fontRegular;
+                // A font equal to the current one leaves the text box on the current one.
+                if (m_pErrorFont != null && m_pErrorFont != m_txtSqlErrorMessage.Font)
+                    m_pErrorFont.Dispose();
+                m_pErrorFont = m_txtSqlErrorMessage.Font;
             }
             catch (Exception ex)
             {
