@@ -611,6 +611,7 @@ namespace Valdezo{
             titleWidth += tickMarkWidth;
             if (this.TitleStyle.Visible)
             {
+                hasTitle = true;
                 titleWidth += g.MeasureString(this.TitleStyle.Text, this.TitleStyle.Font).Height + 4;
             }
 
@@ -711,6 +712,7 @@ namespace Valdezo{
 			float gsetp = (float)MinorGrid.StepScale;
 			float pos = 0;
 			if(gscaleType == GridScaleType.Percent && gsetp >= 100){
+				p.Dispose();
 				return;
 			}
 			PointF p1 = Point.Empty;
@@ -724,6 +726,10 @@ namespace Valdezo{
 				{
 					Point c0 = plot.World2Screen(gsetp , 0);
 					gsetp = c0.X - plot.World2Screen(0 , 0).X;
+				}
+				if(gsetp <= 0){
+					p.Dispose();
+					return;
 				}
 
 				p1.Y = plot.ViewportBound.Top;
@@ -760,6 +766,10 @@ namespace Valdezo{
 				{
 					Point c0 = plot.World2Screen(0 , gsetp);
 					gsetp = Math.Abs(c0.Y - plot.World2Screen(0 , 0).Y);
+				}
+				if(gsetp <= 0){
+					p.Dispose();
+					return;
 				}
 				p1.X = (float)plot.ViewportBound.Left;
 				p2.X = (float)plot.ViewportBound.Right;
@@ -1588,7 +1598,7 @@ namespace Valdezo{
 							if(wall.Bottom)
 							{
 								alterBrush.Color = Valdezo.Elements.Background.Wall.GetSideColor( alterColor, 
-									Valdezo.Elements.Background.WallSide.Right);
+									Valdezo.Elements.Background.WallSide.Bottom);
 
 								g.FillPolygon(alterBrush , new PointF[]{
 									new PointF(bound.Left , bound.Bottom),
@@ -1631,7 +1641,7 @@ namespace Valdezo{
 							if(wall.Bottom)
 							{
 								alterBrush.Color = Valdezo.Elements.Background.Wall.GetSideColor(alterColor, 
-									Valdezo.Elements.Background.WallSide.Right);
+									Valdezo.Elements.Background.WallSide.Bottom);
 
 								g.FillPolygon(alterBrush , new PointF[]{
 									new PointF(bound.Left , bound.Bottom),
