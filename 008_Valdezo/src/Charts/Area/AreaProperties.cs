@@ -485,6 +485,9 @@ namespace Valdezo.Charts.Area
 			dropLineColor		= Color.Black;
 			outline				= true;
 			stacked				= true;
+			dropLine			= false;
+			curve				= false;
+			dashStyle			= DashStyle.Solid;
 			Series				= false;
 		}
 
