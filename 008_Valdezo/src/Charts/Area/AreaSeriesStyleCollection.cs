@@ -1,7 +1,7 @@
 /*
  * A list of area-series styles that stores nothing itself: every member reads and writes the
  * owner's seriesArrayList, so the owner and this list always hold the same items. Mutating members
- * raise Changed after the list is updated. Add and AddRange also hook each style's ValueChanged to
+ * raise Changed after the list is updated. Add, AddRange and Insert also hook each style's ValueChanged to
  * the current Changed handlers and copy the owner's WebMode onto it. The handlers are captured
  * when the hook is made, so a subscriber must attach to Changed before items are added to hear
  * their edits.
@@ -41,7 +41,7 @@ namespace Valdezo.Charts.Area
 			get{
 				if (index < 0 || index >= this.InnerArray.Count )
 					throw new ArgumentOutOfRangeException
-						("Invalid Argumnet {0}: {1}", "index", index.ToString());
+						("index", index, String.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()));
 
 				return (BackgroundSeriesStyle) this.InnerArray[index];
 			}
@@ -52,7 +52,7 @@ namespace Valdezo.Charts.Area
 
 				if (index < 0 || index >= this.InnerArray.Count )
 					throw new ArgumentOutOfRangeException
-						("Invalid Argumnet {0}: {1}", "index", index.ToString());
+						("index", index, String.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()));
 				
 				this.InnerArray[index] = value;
 				this.OnChanged();
@@ -93,14 +93,16 @@ namespace Valdezo.Charts.Area
 	    }
 		public void AddRange(BackgroundSeriesStyle[] items)
 		{ 
+			int start = this.Count;
 			this.InnerArray.AddRange(items); 
-			this.OnAddRange();
+			this.OnAddRange(start);
 			this.OnChanged();
 		}
 		public void AddRange(object[] items)
 		{ 
+			int start = this.Count;
 			this.InnerArray.AddRange(items);
-			this.OnAddRange();
+			this.OnAddRange(start);
 			this.OnChanged();
 		}
 
@@ -111,7 +113,7 @@ namespace Valdezo.Charts.Area
 		{ 
 			if (index < 0 || index >= this.InnerArray.Count )
 				throw new ArgumentOutOfRangeException
-					("Invalid Argumnet {0}: {1}", "index", index.ToString());
+					("index", index, String.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()));
 
 			this.InnerArray.RemoveAt(index); 
 			this.OnChanged();
@@ -127,8 +129,7 @@ namespace Valdezo.Charts.Area
 				this.RemoveAt(index);
 		}
 		/// <summary>
-		/// Unlike ArrayList.Insert, an index equal to Count is rejected, so Insert cannot append;
-		/// Add covers that case.
+		/// As with ArrayList.Insert, an index equal to Count appends.
 		/// </summary>
 		public void Insert(int index, object item) 
 		{ 
@@ -136,11 +137,13 @@ namespace Valdezo.Charts.Area
 				throw new ArgumentNullException
 					(String.Format("Invalid Argument {0}: {1}", "value","null"));
 			
-			if (index < 0 || index >= this.InnerArray.Count )
+			if (index < 0 || index > this.InnerArray.Count )
 				throw new ArgumentOutOfRangeException
-					("Invalid Argumnet {0}: {1}", "index", index.ToString());
+					("index", index, String.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()));
 
 			this.InnerArray.Insert(index, item); 
+			this[index].ValueChanged += Changed;
+			((ISupportWebMode)this[index]).WebMode = this.owner.WebMode;
 			this.OnChanged();
 		}
 		/// <summary>
@@ -157,6 +160,7 @@ namespace Valdezo.Charts.Area
 		public void Clear()
 		{
 			this.InnerArray.Clear();
+			this.OnChanged();
 		}
 		public bool Contains(object item)
 		{
@@ -188,12 +192,11 @@ namespace Valdezo.Charts.Area
 		}
 
 		/// <summary>
-		/// Walks every item, not only the new ones, so items added earlier receive another
-		/// subscription to the current Changed handlers.
+		/// Walks the items from start on, the ones just added.
 		/// </summary>
-		private void OnAddRange() 
+		private void OnAddRange(int start) 
 		{
-			for(int i = 0; i < Count; i++)
+			for(int i = start; i < Count; i++)
 			{	
 				this[i].ValueChanged += Changed;
 				((ISupportWebMode)this[i]).WebMode = this.owner.WebMode;			
