@@ -99,7 +99,7 @@ namespace Valdezo.Charts.Area
 						{
 							dataValue += datapoint[n, j];
 						}
-						if(i == rows - 1)
+						if(i == rows - 1 && total[j] != 0)
 							dataValue = max;
 						
 						worldpt = new PointF(j + offset, (float)DetectYLog(dataValue));
@@ -152,7 +152,7 @@ namespace Valdezo.Charts.Area
 							dataValue += datapoint[n, j];
 						}
 						
-						if(i == rows - 1)
+						if(i == rows - 1 && total[j] != 0)
 							dataValue = max;
 						
 						worldpt = new PointF(j + offset, (float)DetectYLog(dataValue));
@@ -200,7 +200,7 @@ namespace Valdezo.Charts.Area
 						{
 							dataValue += datapoint[n, j];
 						}
-						if(i == rows - 1)
+						if(i == rows - 1 && total[j] != 0)
 							dataValue = max;
 						worldpt = new Point3DF( j + offset, 0, (float)DetectZLog(dataValue));
 	                    grid[i][j] = worldpt;
@@ -376,7 +376,7 @@ namespace Valdezo.Charts.Area
 								dataValue += datapoint[n, j];
 						}
      
-						if(i == rows - 1)
+						if(i == rows - 1 && total[j] != 0)
 							dataValue = max-datapoint[rows-1, j] / 2;
 						DataPointLabel.Add(new DataPoint(new PointF(j+offset, (float)dataValue), new PointF(j+offset, (float)dataValue), datapoint[i,j].ToString("F2")+" %", seriesLabel[i], i, categories[j], j, datapoint[i,j], datapoint[i,j])); 
 
