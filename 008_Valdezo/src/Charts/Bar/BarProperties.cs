@@ -99,7 +99,8 @@ namespace Valdezo.Charts.Bar
 				this.GroupSpacing = barProperties.GroupSpacing;
 				this.Stacked = barProperties.Stacked;
 				this.Series = barProperties.Series;
-				this.SeriesStyle.AddRange((BackgroundSeriesStyle[])barProperties.SeriesStyle.InnerArray.ToArray());
+				this.SeriesStyle.Clear();
+				this.SeriesStyle.AddRange((BackgroundSeriesStyle[])barProperties.SeriesStyle.InnerArray.ToArray(typeof(BackgroundSeriesStyle)));
 				return true;
 			}
 			catch
@@ -418,6 +419,8 @@ namespace Valdezo.Charts.Bar
 			unitBar = false;
 			barspacing = 0;
 			series = false;
+			Stacked = false;
+			RoundCorner = 10;
 		}
 
 		#endregion
