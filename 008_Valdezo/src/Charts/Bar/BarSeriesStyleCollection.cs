@@ -64,7 +64,7 @@ namespace Valdezo.Charts.Bar
 			get 
 			{ 
 				if (!(index >=0 && index < InnerArray.Count ))
-					throw new ArgumentOutOfRangeException("Invalid Argumnet {0}: {1}","index",index.ToString() ); 
+					throw new ArgumentOutOfRangeException("index", index, string.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()) ); 
 				return (BackgroundSeriesStyle)InnerArray[index]; 
 			}
 			set 
@@ -72,7 +72,7 @@ namespace Valdezo.Charts.Bar
 				if( value == null )
 					throw new ArgumentNullException("value");
 				if (!(index >=0 && index < InnerArray.Count ))
-					throw new ArgumentOutOfRangeException("Invalid Argumnet {0}: {1}","index",index.ToString() ); 
+					throw new ArgumentOutOfRangeException("index", index, string.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()) ); 
 				InnerArray[ index ] = value;
 				OnChanged();
 			}
@@ -116,14 +116,16 @@ namespace Valdezo.Charts.Bar
 		}
 		public void AddRange(BackgroundSeriesStyle[] items) 
 		{
+			int start = InnerArray.Count;
 			InnerArray.AddRange(items);
-			OnAddRange();
+			OnAddRange(start);
 			OnChanged();
 		}
 		public void AddRange(object[] items) 
 		{
+			int start = InnerArray.Count;
 			InnerArray.AddRange(items);
-			OnAddRange();
+			OnAddRange(start);
 			OnChanged();
 		}
 		public System.Collections.IEnumerator GetEnumerator()
@@ -134,7 +136,7 @@ namespace Valdezo.Charts.Bar
 		public void RemoveAt(int index)
 		{
 			if (!(index >=0 && index < InnerArray.Count ))
-				throw new ArgumentOutOfRangeException("Invalid Argumnet {0}: {1}","index",index.ToString() ); 
+				throw new ArgumentOutOfRangeException("index", index, string.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()) ); 
 			InnerArray.RemoveAt(index);
 			OnChanged();
 		}
@@ -150,10 +152,12 @@ namespace Valdezo.Charts.Bar
 		{
 			if(item == null)
 				throw new ArgumentNullException( string.Format("Invalid Argument {0}: {1}","value" , "null" ));
-			if (!(index >=0 && index < InnerArray.Count ))
-				throw new ArgumentOutOfRangeException("Invalid Argumnet {0}: {1}","index",index.ToString() ); 
+			if (!(index >=0 && index <= InnerArray.Count ))
+				throw new ArgumentOutOfRangeException("index", index, string.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()) ); 
 							Valdezo.Utils.Debug.MDebug.Log(" Addd "); 
 			InnerArray.Insert(index,item);
+			this[index].ValueChanged += el;
+			((ISupportWebMode)this[index]).WebMode = owner.WebMode;
 			OnChanged();
 		}
 		public int IndexOf(object item)
@@ -165,6 +169,7 @@ namespace Valdezo.Charts.Bar
 		public void Clear()
 		{
 			InnerArray.Clear();
+			OnChanged();
 		}
 		public bool Contains(object item)
 		{
@@ -190,9 +195,9 @@ namespace Valdezo.Charts.Bar
 			this[Count-1].ValueChanged += el;
 			((ISupportWebMode)this[Count-1]).WebMode = owner.WebMode;
 		}
-		private void OnAddRange()
+		private void OnAddRange(int start)
 		{
-			for(int i = 0,j = Count ; i < j ; i ++)
+			for(int i = start,j = Count ; i < j ; i ++)
 			{
 				this[i].ValueChanged += el;
 				((ISupportWebMode)this[i]).WebMode = owner.WebMode;
