@@ -362,6 +362,10 @@ namespace Valdezo.Charts.Bar
 	                }
 	            }
 	        }
+	        if (pen != null)
+	        {
+	            pen.Dispose();
+	        }
 	    }
 
 	    protected override void Render3D(Graphics g, Valdezo.Glib.Drawing.Plot plot)
@@ -492,7 +496,7 @@ namespace Valdezo.Charts.Bar
 	        stackedMax = GetDataMaximum(data);
 	        if (max < 0d)
 	        {
-	            range = RectangleF.FromLTRB(0f, 0f, (float)min, data.GetRowCount() - 1f);
+	            range = RectangleF.FromLTRB((float)min, 0f, 0f, data.GetRowCount() - 1f);
 	        }
 	        else if (min < 0d)
 	        {
@@ -592,6 +596,10 @@ namespace Valdezo.Charts.Bar
 	            if (bars.Length > 1)
 	            {
 	                halfBar = (bars[1].X - bars[0].X) / 2f;
+	            }
+	            else if (bars.Length == 1)
+	            {
+	                halfBar = bars[0].Y / 2f;
 	            }
 	            if (properties.Stacked)
 	            {
