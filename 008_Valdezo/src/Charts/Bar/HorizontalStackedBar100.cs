@@ -83,7 +83,7 @@ namespace Valdezo.Charts.Bar
 						{
 							val += datapoint[k,j];
 						}
-						if( i == seriesCount - 1)
+						if( i == seriesCount - 1 && total[j] != 0 )
 							val = this.max;
 						
 						pointDraw[i,j] = plot.World2Screen((float)this.DetectXLog(val),(float)(j + startVal));
@@ -118,7 +118,7 @@ namespace Valdezo.Charts.Bar
 						{
 							val += datapoint[k,j];
 						}
-						if( i == seriesCount - 1)
+						if( i == seriesCount - 1 && total[j] != 0 )
 							val = this.max;
 						
 						pointDraw[i,j] = plot.World2Screen((float)this.DetectXLog(val),(float)(j + startVal));
@@ -152,7 +152,7 @@ namespace Valdezo.Charts.Bar
 						{
 							val += datapoint[k,j];
 						}
-						if( i == seriesCount - 1)
+						if( i == seriesCount - 1 && total[j] != 0 )
 							val = this.max;
 						
 						pointDraw[i,j] = new Point3DF((float)this.DetectXLog(val),0,j + startVal);
@@ -187,6 +187,8 @@ namespace Valdezo.Charts.Bar
 		}
 		private float Data2Percent(float input , float total)
 		{
+			if( total == 0 )
+				return 0;
 			return ( input / total ) * this.max;
 		}
 		#endregion
