@@ -372,6 +372,7 @@ namespace Valdezo.Charts.Bar {
                     }
                 }
             }
+            if (pen != null) pen.Dispose();
         }
 
         protected override void Render3D(Graphics g, Plot plot) {
@@ -495,7 +496,7 @@ namespace Valdezo.Charts.Bar {
             max = data.GetDataMax();
             stackedMax = GetDataMaximum(data);
             if (max < 0) position = RectangleF.FromLTRB(
-                    0, 0, data.GetRowCount() - 1, (float)min);
+                    0, (float)min, data.GetRowCount() - 1, 0);
             else if (min < 0) position = new RectangleF(0, (float)data.GetDataMin(),
                                                 data.GetRowCount() - 1,
                                                 (float)data.GetDataMax() - (float)data.GetDataMin());
@@ -582,6 +583,7 @@ namespace Valdezo.Charts.Bar {
                                        properties.Stacked, CalculateVGroupSpacing(properties.GroupSpacing, new PointF(j + data3dpos, 0), width));
 
                 if (spacing.Length > 1) space = (spacing[1].X - spacing[0].X) / 2.0f;
+                else if (spacing.Length == 1) space = spacing[0].Y / 2.0f;
 
                 if (properties.Stacked) {
                     space = width - (properties.GroupSpacing / 2f / 100f * width);
@@ -604,7 +606,7 @@ namespace Valdezo.Charts.Bar {
                     }
                     Point3DF point;
                     if (IsReal3D())
-                        point = new Point3DF(j + data3dpos, i + data3dpos2 + 0.5f, (float)DetectZLog(data[i, j]));
+                        point = new Point3DF(j + data3dpos, i + data3dpos2 + 0.5f, (float)DetectZLog(cumulative));
                     else
                         point = new Point3DF(spacing[i].X + space,
                                     (float)DetectYLog(cumulative), 0f);
