@@ -402,7 +402,7 @@ namespace Valdezo.Charts
 
 		public virtual ElementStyle Style					{ get { return elementStyle; } set { elementStyle = value; } }
 		
-		public ValdezoDataSet ChartData						{ get { return chartData; } set { if (chartDataLayout != null && !ReferenceEquals(chartData, value) && chartData != null) { chartData = value; BindData(); } } }
+		public ValdezoDataSet ChartData						{ get { return chartData; } set { if (!ReferenceEquals(chartData, value)) { chartData = value; BindData(); } } }
 		public ValdezoDataLayout ChartDataLayout			{ get { return chartDataLayout; }
 															   set { chartDataLayout = value; BindData(); } }
 
@@ -561,9 +561,9 @@ namespace Valdezo.Charts
 		#endregion
 
         #region Utility
-		public float HorizontalMin	{ get { return currentDataRange.Left;   } set { if (currentDataRange.Left != value)   currentDataRange.X = value; } }
+		public float HorizontalMin	{ get { return currentDataRange.Left;   } set { if (currentDataRange.Left != value)   { currentDataRange.Width = currentDataRange.Right - value; currentDataRange.X = value; } } }
 		public float HorizontalMax  { get { return currentDataRange.Right;  } set { if (currentDataRange.Right != value)  currentDataRange.Width = (value - currentDataRange.X); } }
-		public float VerticalMin	{ get { return currentDataRange.Y;		} set { if (currentDataRange.Y != value)	 currentDataRange.Y = value; } }
+		public float VerticalMin	{ get { return currentDataRange.Y;		} set { if (currentDataRange.Y != value)	 { currentDataRange.Height = currentDataRange.Bottom - value; currentDataRange.Y = value; } } }
 		public float VerticalMax	{ get { return currentDataRange.Bottom; } set { if (currentDataRange.Bottom != value) currentDataRange.Height = (value - currentDataRange.Y); } }
 		#endregion
 
@@ -1010,12 +1010,18 @@ namespace Valdezo.Charts
 		{
 			Stream stream;
 
-			stream = new System.IO.FileStream(filename, System.IO.FileMode.CreateNew);
+			stream = new System.IO.FileStream(filename, System.IO.FileMode.Create);
+			try
+			{
 
 			ExportImage(stream, format, background);
 			
 			stream.Flush();
+			}
+			finally
+			{
 			stream.Close();
+			}
 		}
 
 		#endregion
@@ -1060,7 +1066,7 @@ namespace Valdezo.Charts
 				rect
 					= ApproximateValue(new RectangleF( 
 					(float)data.GetDataMin(), (float)data.GetDataMin(), 
-					(data.GetColumnCount() - 1), (float)data.GetDataMax() - (float)ChartData.GetDataMin())
+					(data.GetColumnCount() - 1), (float)data.GetDataMax() - (float)data.GetDataMin())
 					);
 			}
 			else
@@ -1115,9 +1121,11 @@ namespace Valdezo.Charts
 			{
 				try
 				{
-					Graphics g = CreateGraphics();
-					g.Clear(Color.White);
-					DrawDataRange(g);
+					using (Graphics g = CreateGraphics())
+					{
+						g.Clear(Color.White);
+						DrawDataRange(g);
+					}
 				}
 				catch {}
 			}
@@ -1152,9 +1160,11 @@ namespace Valdezo.Charts
 				}
 				else
 				{
-					Graphics g = CreateGraphics();
-					g.Clear(Color.White);
-					DrawDataRange(g);
+					using (Graphics g = CreateGraphics())
+					{
+						g.Clear(Color.White);
+						DrawDataRange(g);
+					}
 					return false;
 				}
 			}
@@ -1198,10 +1208,10 @@ namespace Valdezo.Charts
 			{			
 				MapData(PreData(chartData, chartDataLayout));
 			}
-			catch
+			catch (System.Exception ex)
 			{
-				MDebug.Log("(BaseChartChart) Can't Map Data " );
-				ChartData = new AutoDataSet().GetValdezoDemoDataSet(DemoDataType.Normal);
+				MDebug.Log("(BaseChartChart) Can't Map Data " + ex.Message);
+				throw;
 			}
 		}
 
@@ -1322,7 +1332,8 @@ namespace Valdezo.Charts
 		/// </returns>
 		private RectangleF DoAxisLayout(RectangleF oldBound)
 		{
-			Graphics g = Graphics.FromImage(new Bitmap(100, 100));
+			Bitmap layoutBitmap = new Bitmap(100, 100);
+			Graphics g = Graphics.FromImage(layoutBitmap);
 			g.SmoothingMode = SmoothingMode;
 			g.TextRenderingHint = TextSmoothing;
 			RectangleF bound = new RectangleF(oldBound.Location, oldBound.Size);
@@ -1426,6 +1437,7 @@ namespace Valdezo.Charts
 			}
 
 			g.Dispose();
+			layoutBitmap.Dispose();
 			return bound;
 		}
 
@@ -3004,6 +3016,8 @@ namespace Valdezo.Charts
 			YAxisStyle.ScrollBar.Maximum = (int)Math.Ceiling(OriginalDataRange.Bottom);
 			YAxisStyle.ScrollBar.LargeChange = 3;
 			YAxisStyle.ScrollBar.Value = 0;
+
+			YAxis.SetAxisDataRange(OriginalDataRange.Top, OriginalDataRange.Bottom);
 		}
 
 		protected virtual void BaseChart_X_ScrollBarValueChanged(object sender, EventArgs e)
