@@ -231,6 +231,10 @@ namespace Valdezo.Charts.Bubble
 				this.MapData();
 			}
 			if(this.datapoint != null){
+				if(this.SeriesCount < 2){
+					this.DrawUserNotifyText(g,"This chart requires at least 2 series to define the datapoints.  Review the data and datalayout object to correct this issue.");
+					return;
+				}
 				int series = 0;
 				int alpha = 250;
 
@@ -276,12 +280,14 @@ namespace Valdezo.Charts.Bubble
 
 							g.DrawEllipse(pen, r);
 							gp.Dispose();
+							my3Dpath.Dispose();
 
 						}
 						else{
 							SolidBrush linbrush = new SolidBrush(this.Properties.ChartMonoColor);
 
 							g.FillEllipse(linbrush,r);
+							linbrush.Dispose();
 						}
 					}
 					else{
@@ -301,11 +307,14 @@ namespace Valdezo.Charts.Bubble
 
 							g.DrawEllipse(pen, r);
 							gp.Dispose();
+							my3Dpath.Dispose();
 						}
 						else{
 							g.FillEllipse(brush,r);
 						}
 					}
+					brush.Dispose();
+					pen.Dispose();
 					// The label anchors at the unprojected world point and carries the column 1
 					// value as text, with its percent share.
 					Point p1 = new Point(ser+offset,(int)datapoint[0,ser]);
@@ -363,12 +372,14 @@ namespace Valdezo.Charts.Bubble
 
 							g.DrawEllipse(pen, r);
 							gp.Dispose();
+							my3Dpath.Dispose();
 
 						}
 						else{
 							SolidBrush linbrush = new SolidBrush(this.Properties.ChartMonoColor);
 
 							g.FillEllipse(linbrush,r);
+							linbrush.Dispose();
 						}
 					}
 					else{
@@ -388,11 +399,14 @@ namespace Valdezo.Charts.Bubble
 
 							g.DrawEllipse(pen, r);
 							gp.Dispose();
+							my3Dpath.Dispose();
 						}
 						else{
 							g.FillEllipse(brush,r);
 						}
 					}
+					brush.Dispose();
+					pen.Dispose();
 					Point p1 = new Point(ser,(int)datapoint[0,ser]);
 					this.DataPointLabel.Add(new DataPoint(p1,p1,datapoint[1,ser].ToString(),
 						this.ColumnsLabel[1], 1,this.RowsLabel[ser],ser,datapoint[1,ser],this.CalBubbleSizePercent(datapoint,ser,1)));
