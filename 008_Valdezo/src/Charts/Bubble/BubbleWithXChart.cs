@@ -340,8 +340,8 @@ namespace Valdezo.Charts.Bubble {
 				rowCount=datapoint.GetLength(1);
 
 				for(int i=0;i<rowCount;i++) {
-					SolidBrush brush=new SolidBrush(Color.FromArgb(BUBBLEALPHA,Style.ColorPalette.Palettes[i]));
-					Pen pen=new Pen(Style.ColorPalette.Palettes[i]);
+					SolidBrush brush=new SolidBrush(Color.FromArgb(BUBBLEALPHA,Style.ColorPalette.Palettes[i %Style.ColorPalette.Palettes.Length]));
+					Pen pen=new Pen(Style.ColorPalette.Palettes[i %Style.ColorPalette.Palettes.Length]);
 
 					Point point=plot.World2Screen(new System.Drawing.Point(( int )datapoint[0,i],( int )datapoint[1,i]));
 					Rectangle rectangle=new Rectangle(point.X,point.Y,CalBubbleSize(datapoint,i,2).Width,CalBubbleSize(datapoint,i,2).Height);
@@ -365,11 +365,13 @@ namespace Valdezo.Charts.Bubble {
 							g.DrawEllipse(pen,rectangle);
 
 							path.Dispose();
+							path_grad_brush.Dispose();
 						}
 
 						else {
 							SolidBrush solidbrush=new SolidBrush(Properties.ChartMonoColor);
 							g.FillEllipse(solidbrush,rectangle);
+							solidbrush.Dispose();
 						}
 					}//if(Properties.MonoColor)
 					else {
@@ -381,13 +383,14 @@ namespace Valdezo.Charts.Bubble {
 
 							path_grad_brush.CenterPoint=new PointF((rectangle.Left+rectangle.Right)/2,(rectangle.Top+rectangle.Bottom)/2);
 							path_grad_brush.CenterColor=Color.White;
-							path_grad_brush.SurroundColors=new Color[] { Color.FromArgb(BUBBLEALPHA,Style.ColorPalette.Palettes[i]) };
+							path_grad_brush.SurroundColors=new Color[] { Color.FromArgb(BUBBLEALPHA,Style.ColorPalette.Palettes[i %Style.ColorPalette.Palettes.Length]) };
 							
 							g.FillEllipse(path_grad_brush,rectangle);
 							
 							g.DrawEllipse(pen,rectangle);
 							
 							path.Dispose();
+							path_grad_brush.Dispose();
 						}
 						else {
 							g.FillEllipse(brush,rectangle);
@@ -400,6 +403,8 @@ namespace Valdezo.Charts.Bubble {
 					GraphicsPath ep=new GraphicsPath();
 					ep.AddEllipse(rectangle);
 					UpdateToolTip(ep,2,i);
+					brush.Dispose();
+					pen.Dispose();
 				}//for(int i=0...)
 			}//if(datapoint!=null)
 		}//protected override void Render(System.Drawing.Graphics g,Valdezo.Glib.Drawing.Plot plot)
@@ -426,8 +431,8 @@ namespace Valdezo.Charts.Bubble {
 				rowCount=datapoint.GetLength(1);
 
 				for(int i=0;i<rowCount;i++) {
-					SolidBrush brush=new SolidBrush(Color.FromArgb(BUBBLEALPHA,Style.ColorPalette.Palettes[i]));
-					Pen pen=new Pen(Style.ColorPalette.Palettes[i]);
+					SolidBrush brush=new SolidBrush(Color.FromArgb(BUBBLEALPHA,Style.ColorPalette.Palettes[i %Style.ColorPalette.Palettes.Length]));
+					Pen pen=new Pen(Style.ColorPalette.Palettes[i %Style.ColorPalette.Palettes.Length]);
 
 					Point point=plot.World2Screen(new System.Drawing.Point(( int )datapoint[0,i],( int )datapoint[1,i]));
 					Rectangle rectangle=new Rectangle(point.X,point.Y,CalBubbleSize(datapoint,i,2).Width,CalBubbleSize(datapoint,i,2).Height);
@@ -451,11 +456,13 @@ namespace Valdezo.Charts.Bubble {
 							g.DrawEllipse(pen,rectangle);
 
 							path.Dispose();
+							path_grad_brush.Dispose();
 						}
 
 						else {
 							SolidBrush solidbrush=new SolidBrush(Properties.ChartMonoColor);
 							g.FillEllipse(solidbrush,rectangle);
+							solidbrush.Dispose();
 						}
 					}//if(Properties.MonoColor)
 					else {
@@ -467,13 +474,14 @@ namespace Valdezo.Charts.Bubble {
 
 							path_grad_brush.CenterPoint=new PointF((rectangle.Left+rectangle.Right)/2,(rectangle.Top+rectangle.Bottom)/2);
 							path_grad_brush.CenterColor=Color.White;
-							path_grad_brush.SurroundColors=new Color[] { Color.FromArgb(BUBBLEALPHA,Style.ColorPalette.Palettes[i]) };
+							path_grad_brush.SurroundColors=new Color[] { Color.FromArgb(BUBBLEALPHA,Style.ColorPalette.Palettes[i %Style.ColorPalette.Palettes.Length]) };
 							
 							g.FillEllipse(path_grad_brush,rectangle);
 							
 							g.DrawEllipse(pen,rectangle);
 							
 							path.Dispose();
+							path_grad_brush.Dispose();
 						}
 						else {
 							g.FillEllipse(brush,rectangle);
@@ -486,6 +494,8 @@ namespace Valdezo.Charts.Bubble {
 					GraphicsPath ep=new GraphicsPath();
 					ep.AddEllipse(rectangle);
 					UpdateToolTip(ep,2,i);
+					brush.Dispose();
+					pen.Dispose();
 				}//for(int i=0...)
 			}//if(datapoint!=null)
 		}//protected override void RenderView3D(System.Drawing.Graphics g,Valdezo.Glib.Drawing.Plot plot)
@@ -510,7 +520,7 @@ namespace Valdezo.Charts.Bubble {
 					sphere=new Glib.Drawing.Drawing3D.Sphere[columnCount];
 					for(int j=0;j<columnCount;j++) {
 						location=new Point3DF(datapoint[0,j],datapoint[1,j],datapoint[2,j]);
-						d=CalBubbleSizePercent(datapoint,j,3)*0.05f;
+						d=CalBubbleSizePercent(datapoint,j,2)*0.05f;
 						sphere[j]=new Sphere(location,d);
 					}//for(int j=0...)
 				}//if(sphere==null)
@@ -537,6 +547,7 @@ namespace Valdezo.Charts.Bubble {
 			int rows=data.GetRowCount();
 
 			datapoint=new float[column,rows];
+			sphere=null;
 			float[] rowTotal=new float[rows];
 			try {
 				for(int i=0;i<column;i++) {
