@@ -249,9 +249,11 @@ namespace Valdezo.Charts
 		public virtual bool UpdatePoint(int column,int row,Point3DF point)
 		{
 			DataPoint dp=Search(column,row);
-			if(dp.IsEmpty)
+			if(!dp.IsEmpty)
 			{
+				int index=datapointItems.LastIndexOf(dp);
 				dp.Point=point;
+				datapointItems[index]=dp;
 			}	
 			else
 			{
@@ -525,7 +527,10 @@ namespace Valdezo.Charts
 							{
 								beenChanged.Add(style.MappingRange[i]);
 							}
-							pt=ConvertPoint(dtp.Point.X,dtp.Point.Y,plot2D);							
+							if(dtp.Point.IsEmpty)
+								pt=ConvertPoint(dtp.RowNumber,dtp.Value,plot2D);
+							else
+								pt=ConvertPoint(dtp.Point.X,dtp.Point.Y,plot2D);
 
 							if(style.DirectLine)
 							{
@@ -584,7 +589,7 @@ namespace Valdezo.Charts
 
 							if(firstLabel||dtp.RowNumber!=0)
 							{
-								DrawDataPointWithBackgroud(g,plot3D,style,dtp.ToString(),point);
+								DrawDataPointWithBackgroud(g,plot3D,style,dtp.ToString(format),point);
 							}
 						}
 					}
@@ -624,7 +629,7 @@ namespace Valdezo.Charts
 
 			PointF pt = ConvertPoint(point.X,point.Y,point.Z,plot3D);
 
-			pt = DataPointAlignment(pt,pt,VerticalOffSet, HorizontalOffSet, style.Alignment, format, txt, style.Font, g);
+			PointF p = DataPointAlignment(pt,pt,VerticalOffSet, HorizontalOffSet, style.Alignment, format, txt, style.Font, g);
 
 			RectangleF rect = GetDataPointAlignmentBound(pt,size,VerticalOffSet, HorizontalOffSet, style.Alignment);
 
@@ -632,7 +637,11 @@ namespace Valdezo.Charts
 
 			style.BackgroundObject.BorderObject.ApplyBorder(g,style.BackgroundObject.Alpha,Rectangle.Round(rect));
 
-			plot3D.DrawString3D(g,point,txt,style.Font,style.ForeColor,format);
+			SolidBrush sbrush=new SolidBrush(style.ForeColor);
+
+			g.DrawString(txt,style.Font,sbrush,p,format);
+
+			sbrush.Dispose();
 		}
 
         #region Alignment
