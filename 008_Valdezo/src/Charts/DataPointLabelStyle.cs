@@ -98,7 +98,9 @@ namespace Valdezo.Charts
 			{
 				if (datapointStyle.DataPointStyles.InnerArray.Count > 0)
 				{
-					DataPointStyles.AddRange((DataPointStyle[])datapointStyle.DataPointStyles.InnerArray.ToArray());
+					DataPointStyle[] styles = (DataPointStyle[])datapointStyle.DataPointStyles.InnerArray.ToArray(typeof(DataPointStyle));
+					DataPointStyles.Clear();
+					DataPointStyles.AddRange(styles);
 				}
 				ForeColor = datapointStyle.ForeColor;
 				Font = datapointStyle.Font;
@@ -133,7 +135,11 @@ namespace Valdezo.Charts
 			}
 			set
 			{
+				if (datapointFormat != null)
+					datapointFormat.ValueChanged -= new System.EventHandler(DataPoint_FormatChanged);
 				datapointFormat = value;
+				if (datapointFormat != null)
+					datapointFormat.ValueChanged += new System.EventHandler(DataPoint_FormatChanged);
 			}
 		}
 
