@@ -37,7 +37,7 @@ namespace Valdezo.Charts
 			get
 			{
 				if(index<0 || index>= InnerArray.Count)
-					throw new ArgumentOutOfRangeException("Invalid Argumnet {0}: {1}","index",index.ToString());
+					throw new ArgumentOutOfRangeException("index",String.Format("Invalid Argumnet {0}: {1}","index",index.ToString()));
 
 				return (DataPointStyle)InnerArray[index]; 
 			}
@@ -47,9 +47,13 @@ namespace Valdezo.Charts
 					throw new ArgumentNullException("value");
 
 				if(index<0 || index>= InnerArray.Count)
-					throw new ArgumentOutOfRangeException("Invalid Argumnet {0}: {1}","index",index.ToString());
+					throw new ArgumentOutOfRangeException("index",String.Format("Invalid Argumnet {0}: {1}","index",index.ToString()));
 
+				DataPointStyle old = this.InnerArray[index] as DataPointStyle;
+				if(old!=null)
+					old.ValueChanged -= new EventHandler(owner.OnCollectionItemChanged);
 				this.InnerArray[index]=value;
+				value.ValueChanged += new EventHandler(owner.OnCollectionItemChanged);
 				this.OnChanged();
 			}
 		}
@@ -122,6 +126,7 @@ namespace Valdezo.Charts
 		public int Add(DataPointStyle item)
 		{
 			int indexOfItem = this.InnerArray.Add(item);
+			item.ValueChanged += new EventHandler(owner.OnCollectionItemChanged);
 			this.OnChanged();
 			return indexOfItem;
 		}
@@ -154,8 +159,11 @@ namespace Valdezo.Charts
 		public void RemoveAt(int index)
 		{
 			if(index<0 || index>= InnerArray.Count)
-				throw new ArgumentOutOfRangeException("Invalid Argumnet {0}: {1}","index",index.ToString());
+				throw new ArgumentOutOfRangeException("index",String.Format("Invalid Argumnet {0}: {1}","index",index.ToString()));
 			
+			DataPointStyle removed = InnerArray[index] as DataPointStyle;
+			if(removed!=null)
+				removed.ValueChanged -= new EventHandler(owner.OnCollectionItemChanged);
 			InnerArray.RemoveAt(index);
 			this.OnChanged();
 		}
@@ -174,10 +182,11 @@ namespace Valdezo.Charts
 			if(item==null)
 				throw new ArgumentNullException(String.Format("Invalid Argument {0}: {1}","value","null"));
 
-			if(index<0 || index>= InnerArray.Count)
-				throw new ArgumentOutOfRangeException("Invalid Argumnet {0}: {1}","index",index.ToString());
+			if(index<0 || index> InnerArray.Count)
+				throw new ArgumentOutOfRangeException("index",String.Format("Invalid Argumnet {0}: {1}","index",index.ToString()));
 			MDebug.Log(" Addd ");
 			this.InnerArray.Insert(index,item);
+			((DataPointStyle)item).ValueChanged += new EventHandler(owner.OnCollectionItemChanged);
 			this.OnChanged();
 		}
 
@@ -194,7 +203,14 @@ namespace Valdezo.Charts
 		/// </summary>
 		public void Clear()
 		{
+			foreach(object o in this.InnerArray)
+			{
+				DataPointStyle s = o as DataPointStyle;
+				if(s!=null)
+					s.ValueChanged -= new EventHandler(owner.OnCollectionItemChanged);
+			}
 			this.InnerArray.Clear();
+			this.OnChanged();
 		}
 
 
@@ -212,8 +228,11 @@ namespace Valdezo.Charts
 
 		void IList.Remove(object item)
 		{
+			if(InnerArray.IndexOf(item)==-1)
+				return;
 			InnerArray.Remove(item);
-			((DataPointStyle)item).ValueChanged -= new EventHandler(owner.OnCollectionItemChanged);
+			if(item!=null)
+				((DataPointStyle)item).ValueChanged -= new EventHandler(owner.OnCollectionItemChanged);
 			this.OnChanged();
 		}
 
