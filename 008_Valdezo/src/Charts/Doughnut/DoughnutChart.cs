@@ -112,7 +112,7 @@ namespace Valdezo.Charts.Doughnut
                 int n = datapoint.Length;
                 float[] datapt = new float[n];
                 for (int i = 0; i < n; i++)
-                    datapt[i] = datapoint[i] / maxData;
+                    datapt[i] = maxData == 0 ? 0 : datapoint[i] / maxData;
                 Draw2DDoughnut(g, Properties, datapt);
             }
         }
@@ -196,7 +196,7 @@ namespace Valdezo.Charts.Doughnut
                 int n = datapoint.Length;
                 float[] datapt = new float[n];
                 for (int i = 0; i < n; i++)
-                    datapt[i] = datapoint[i] / maxData;
+                    datapt[i] = maxData == 0 ? 0 : datapoint[i] / maxData;
                 DrawView3DDoughnut(g, Properties, datapt);
             }
         }
@@ -378,6 +378,8 @@ namespace Valdezo.Charts.Doughnut
             // geometrical data
             GraphicsPath path = new GraphicsPath();
             GraphicsPath path2 = new GraphicsPath();
+            try
+            {
             PointF p1, p2, p3, p4, p6, p5, p7, p8;
 
             // get top and bottom bounds
@@ -474,11 +476,15 @@ namespace Valdezo.Charts.Doughnut
             }
             
             
+            }
+            finally
+            {
             // dispose of GDI+ objects
             pen.Dispose();
             brush.Dispose();
             path.Dispose();
             path2.Dispose();
+            }
         }
 
         /// <summary>
@@ -526,7 +532,8 @@ namespace Valdezo.Charts.Doughnut
             // bottom
             if (bottom)
             {
-                backgroundObject.ApplyBackgroundStyle(g, path);
+                if (!wireframe)
+                    backgroundObject.ApplyBackgroundStyle(g, path);
                 backgroundObject.BorderObject.ApplyBorder(g, backgroundObject.Alpha, path);
             }
 
@@ -547,9 +554,9 @@ namespace Valdezo.Charts.Doughnut
             path.CloseFigure();
             if (outside)
             {
-                backgroundObject.ApplyBackgroundStyle(g, path);
                 if (!wireframe)
-                    backgroundObject.BorderObject.ApplyBorder(g, backgroundObject.Alpha, path);
+                    backgroundObject.ApplyBackgroundStyle(g, path);
+                backgroundObject.BorderObject.ApplyBorder(g, backgroundObject.Alpha, path);
             }
 
             // fill the inside wall
@@ -561,9 +568,9 @@ namespace Valdezo.Charts.Doughnut
             path.CloseFigure();
             if (inside)
             {
-                backgroundObject.ApplyBackgroundStyle(g, path);
                 if (!wireframe)
-                    backgroundObject.BorderObject.ApplyBorder(g, backgroundObject.Alpha, path);
+                    backgroundObject.ApplyBackgroundStyle(g, path);
+                backgroundObject.BorderObject.ApplyBorder(g, backgroundObject.Alpha, path);
             }
 
             // fill the start wall
@@ -573,9 +580,9 @@ namespace Valdezo.Charts.Doughnut
 
             if (pstart)
             {
-                backgroundObject.ApplyBackgroundStyle(g, path);
                 if (!wireframe)
-                    backgroundObject.BorderObject.ApplyBorder(g, backgroundObject.Alpha, path);
+                    backgroundObject.ApplyBackgroundStyle(g, path);
+                backgroundObject.BorderObject.ApplyBorder(g, backgroundObject.Alpha, path);
             }
 
             // fill the end wall
@@ -584,18 +591,18 @@ namespace Valdezo.Charts.Doughnut
 
             if (pstop)
             {
-                backgroundObject.ApplyBackgroundStyle(g, path);
                 if (!wireframe)
-                    backgroundObject.BorderObject.ApplyBorder(g, backgroundObject.Alpha, path);
+                    backgroundObject.ApplyBackgroundStyle(g, path);
+                backgroundObject.BorderObject.ApplyBorder(g, backgroundObject.Alpha, path);
             }
 
             // fill the top then, so it goes over any
             // bits of the walls that stick up above it
             if (top)
             {
-                backgroundObject.ApplyBackgroundStyle(g, path2);
                 if (!wireframe)
-                    backgroundObject.BorderObject.ApplyBorder(g, backgroundObject.Alpha, path2);
+                    backgroundObject.ApplyBackgroundStyle(g, path2);
+                backgroundObject.BorderObject.ApplyBorder(g, backgroundObject.Alpha, path2);
             }
 
 
@@ -731,6 +738,8 @@ namespace Valdezo.Charts.Doughnut
             finally
             {
                 plot3D.FixBound = true;
+                pen.Dispose();
+                strFormat.Dispose();
             }
 		}
 
@@ -819,8 +828,8 @@ namespace Valdezo.Charts.Doughnut
             float pctAngle;
             for (int i = 0; i < n; i++)
             {
-                angle = datapoint[i] / maxData * 360f; // percent -> angle
-                pctAngle = datapoint[i] / maxData * 100f;
+                angle = maxData == 0 ? 0 : datapoint[i] / maxData * 360f; // percent -> angle
+                pctAngle = maxData == 0 ? 0 : datapoint[i] / maxData * 100f;
                 DataPointLabel.Add(new DataPoint(
                         RadiusDataPointLabel.GetDataPointLocation(center, radius, radius * 2, startAngle, angle)
                         , RadiusDataPointLabel.GetDataPointLocation(center, radius, radius * 2, startAngle, angle)
