@@ -138,7 +138,7 @@ namespace Valdezo.Charts.Doughnut
 			get{ return explodeWidth;}
 			set
 			{
-				if (explodeWidth != value && explodeWidth >=0 ) 
+				if (explodeWidth != value && value >=0 ) 
 				{
 					explodeWidth = value;
 					OnPropertiesChanged(EventArgs.Empty);
