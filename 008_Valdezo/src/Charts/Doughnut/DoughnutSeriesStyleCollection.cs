@@ -22,7 +22,7 @@ namespace Valdezo.Charts.Doughnut
         public BackgroundSeriesStyle this[int index]{
 			get{
 				if(index < 0 || index >= this.InnerArray.Count){
-					throw new ArgumentOutOfRangeException( "Invalid Argumnet {0}: {1}", "index", index.ToString());
+					throw new ArgumentOutOfRangeException( "index", index, string.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()));
 				}
                 return (BackgroundSeriesStyle)(this.InnerArray[index]);
 			}	
@@ -31,7 +31,7 @@ namespace Valdezo.Charts.Doughnut
 					throw new ArgumentNullException("value");
 				}
 				if(index < 0 || index >= this.InnerArray.Count){
-					throw new ArgumentOutOfRangeException( "Invalid Argumnet {0}: {1}", "index", index.ToString());
+					throw new ArgumentOutOfRangeException( "index", index, string.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()));
 				}
 				this.InnerArray[index] = value;
 				OnChanged ();
@@ -115,7 +115,7 @@ namespace Valdezo.Charts.Doughnut
 		public void RemoveAt(int index)
 		{
 			if(index <0 || index >= this.InnerArray.Count){
-				throw new ArgumentOutOfRangeException( "Invalid Argumnet {0}: {1}", "index", index.ToString());
+				throw new ArgumentOutOfRangeException( "index", index, string.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()));
 			}
 			this.InnerArray.RemoveAt(index);
 			OnChanged();
@@ -135,8 +135,8 @@ namespace Valdezo.Charts.Doughnut
 			{
 				throw new ArgumentNullException(string.Format("Invalid Argument {0}: {1}", "value", "null"));
 			}
-			if(index <0 || index >= this.InnerArray.Count){
-				throw new ArgumentOutOfRangeException( "Invalid Argumnet {0}: {1}", "index", index.ToString());
+			if(index <0 || index > this.InnerArray.Count){
+				throw new ArgumentOutOfRangeException( "index", index, string.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()));
 			}
             
              Valdezo.Utils.Debug.MDebug.Log(" Addd ");
@@ -156,6 +156,7 @@ namespace Valdezo.Charts.Doughnut
 		public void Clear()
 		{
 			this.InnerArray.Clear();
+			OnChanged();
 		}
 
 		public bool Contains(object item)
