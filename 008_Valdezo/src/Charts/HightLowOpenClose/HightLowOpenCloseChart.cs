@@ -73,7 +73,7 @@ namespace Valdezo.Charts.HightLowOpenClose {
         private double GetDataMinNotZero(IValdezoData data) {
             double min = data.GetValue(0,0);
             double temp =0;
-            for (int i=1;i<data.GetColumnCount();i++) {
+            for (int i=0;i<data.GetColumnCount();i++) {
                 for (int j=0;j<data.GetRowCount();j++) {
                     temp = data.GetValue(i,j);
                     if (temp < min && temp!=0) {
@@ -132,6 +132,7 @@ namespace Valdezo.Charts.HightLowOpenClose {
                     g.DrawLine(pen,spoint,halfHighPoint);
                     g.DrawLine(pen,epoint,halfLowPoint);
                 }
+                pen.Dispose();
             }
         }
 
