@@ -95,10 +95,17 @@ namespace Valdezo.Charts.Line
                 this.Tension = lineProperties.Tension;
                 this.Thickness = lineProperties.Thickness;
                 this.Series = lineProperties.Series;
-                // Appends the source's style objects themselves after any existing styles, because
+                // Replaces any existing styles with the source's style objects themselves, because
                 // the array holds references; the two properties then share those objects. Any
                 // exception returns false, and the assignments made before it are kept.
-                this.SeriesStyle.AddRange((LineSeriesStyle[])(lineProperties.SeriesStyle.InnerArray.ToArray(typeof(LineSeriesStyle))));
+                LineSeriesStyle[] styles = (LineSeriesStyle[])(lineProperties.SeriesStyle.InnerArray.ToArray(typeof(LineSeriesStyle)));
+                foreach (LineSeriesStyle style in styles)
+                {
+                    style.ValueChanged -= new EventHandler(LineProperties_ItemChanged);
+                    style.ValueChanged += new EventHandler(LineProperties_ItemChanged);
+                }
+                this.SeriesStyle.Clear();
+                this.SeriesStyle.AddRange(styles);
                 return true;
             }
             catch
@@ -417,8 +424,7 @@ namespace Valdezo.Charts.Line
                     // Edits to a single style are forwarded as OnPropertiesChanged.
                     styles[ i ].ValueChanged += new EventHandler( LineProperties_ItemChanged );
                 }
-                // The existing styles are replaced. Clear raises no Changed event, while AddRange
-                // raises it once for the new set.
+                // The existing styles are replaced. Clear and AddRange each raise Changed.
                 this.SeriesStyle.Clear() ;
                 this.SeriesStyle.AddRange( styles ) ;
             }
