@@ -163,8 +163,12 @@ namespace CalbeNia.ELM
                         break;
                 }
             }
+
+            waitTracingEnabled.Close();
+            waitTracingDisabled.Close();
         }
 
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
         protected static void StartTracerThread()
         {
             if (null == s_pelvavioTrace)
@@ -178,9 +182,11 @@ namespace CalbeNia.ELM
             }
         }
 
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
         public static void StopTracerThread()
         {
             if (s_manualResetEventStop != null) s_manualResetEventStop.Set();
+            if (s_thread != null) s_thread.Join();
             if (s_pelvavioTrace != null) s_pelvavioTrace.Dispose();
             s_pelvavioTrace = null;
         }
@@ -265,10 +271,13 @@ namespace CalbeNia.ELM
 
             if (s_pelvavioTrace == null) StartTracerThread();
 
+            PELVAVIOTrace pelvavioTrace = s_pelvavioTrace;
+            if (pelvavioTrace == null) return false;
+
             bool bLock = false;
             try
             {
-                Monitor.Enter(s_pelvavioTrace, ref bLock);
+                Monitor.Enter(pelvavioTrace, ref bLock);
 
                 if (null == s_itntTracer2)
                 {
@@ -278,7 +287,7 @@ namespace CalbeNia.ELM
                 try
                 {
                     TimeSpan timeSpanCurrentTime = DateTime.Now - s_dateTimeStart - s_timeSpanUtcOffset;
-                    double dCurrentTime = timeSpanCurrentTime.TotalSeconds + (double)timeSpanCurrentTime.Milliseconds / 1000.0f;
+                    double dCurrentTime = timeSpanCurrentTime.TotalSeconds;
 
                     object[] oAr = new object[13];
                     oAr[(int)EvnoVia.TraceArray.TnTraceStructSize] = 1;
@@ -305,7 +314,7 @@ namespace CalbeNia.ELM
             finally
             {
                 if (bLock)
-                    Monitor.Exit(s_pelvavioTrace);
+                    Monitor.Exit(pelvavioTrace);
             }
 
             return bStatus;

@@ -97,8 +97,12 @@ namespace CalbeNia.ELM
                         break;
                 }
             }
+
+            ewh_PELVAVIOTracingEnabled.Close();
+            ewh_PELVAVIOTracingDisabled.Close();
         }
 
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
         protected static void StartTracerThread()
         {
             if (s_pelvavioTrace == null)
@@ -113,10 +117,14 @@ namespace CalbeNia.ELM
             }
         }
 
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
         public static void StopTracerThread()
         {
             if (s_manualResetEventStop != null)
                 s_manualResetEventStop.Set();
+
+            if (s_thread != null)
+                s_thread.Join();
 
             if (s_pelvavioTrace != null)
                 s_pelvavioTrace.Dispose();
@@ -258,10 +266,16 @@ namespace CalbeNia.ELM
         {
             bool bReturnValue = true;
 
-            if (s_pelvavioTrace == null)
+            PELVAVIOTrace pelvavioTrace = s_pelvavioTrace;
+            if (pelvavioTrace == null)
+            {
                 StartTracerThread();
+                pelvavioTrace = s_pelvavioTrace;
+                if (pelvavioTrace == null)
+                    return false;
+            }
 
-            lock (s_pelvavioTrace)
+            lock (pelvavioTrace)
             {
                 if (s_itntTracer2 != null)
                 {
@@ -269,7 +283,7 @@ namespace CalbeNia.ELM
                     {
                         TimeSpan timeSpan = DateTime.Now - s_dateTimeStart - s_timeSpanUtcOffset;
 
-                        double nTime = timeSpan.TotalSeconds + ((double)timeSpan.Milliseconds / 1000.0);
+                        double nTime = timeSpan.TotalSeconds;
                         System.Array aData;
 
                         aData = new object[13];
