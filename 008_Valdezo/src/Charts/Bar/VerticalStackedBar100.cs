@@ -81,7 +81,7 @@ namespace Valdezo.Charts.Bar
 					{
 						val += datapoint[k,j];
 					}
-					if( i == seriesCount - 1)
+					if( i == seriesCount - 1 && total[j] != 0 )
 						val = this.max;
 					
 					pointDraw[i,j] = plot.World2Screen((float)(j + startVal),(float)this.DetectYLog(val));
@@ -142,7 +142,7 @@ namespace Valdezo.Charts.Bar
 						{
 							val += datapoint[k,j];
 						}
-						if( i == seriesCount - 1)
+						if( i == seriesCount - 1 && total[j] != 0 )
 							val = this.max;
 						
 						pointDraw[i,j] = new Point3DF((float)XAxis.MapValue(j),0,(float)this.DetectZLog(val));
@@ -177,6 +177,8 @@ namespace Valdezo.Charts.Bar
 		}
 		private float Data2Percent(float input , float total)
 		{
+			if( total == 0 )
+				return 0;
 			return ( input / total ) * this.max;
 		}
 		#endregion

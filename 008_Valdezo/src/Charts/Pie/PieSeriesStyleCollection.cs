@@ -49,7 +49,7 @@ namespace Valdezo.Charts.Pie
 			get
 			{
 				if( index < 0 || index >= InnerArray.Count ) 
-					throw new ArgumentOutOfRangeException( "Invalid Argumnet {0}: {1}", "index", index.ToString() );
+					throw new ArgumentOutOfRangeException( "index", index, string.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()) );
 
 				return (BackgroundSeriesStyle)InnerArray[index];
 			}
@@ -59,7 +59,7 @@ namespace Valdezo.Charts.Pie
 				if( value == null ) throw new ArgumentNullException( "value" );
 
 				if( index < 0 || index >= InnerArray.Count ) 
-					throw new ArgumentOutOfRangeException( "Invalid Argumnet {0}: {1}", "index", index.ToString() );
+					throw new ArgumentOutOfRangeException( "index", index, string.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()) );
 		    
 				InnerArray[ index ] = value;
 				OnChanged();
@@ -171,7 +171,7 @@ namespace Valdezo.Charts.Pie
 		public void RemoveAt( int index )
 		{
 			if( index < 0 || index >= InnerArray.Count ) 
-				throw new ArgumentOutOfRangeException( "Invalid Argumnet {0}: {1}", "index", index.ToString() );
+				throw new ArgumentOutOfRangeException( "index", index, string.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()) );
 
 			InnerArray.RemoveAt( index );
 			OnChanged();
@@ -192,8 +192,8 @@ namespace Valdezo.Charts.Pie
 		}
 
 		/// <summary>
-		/// The index must be an existing position 0..Count-1, so inserting at Count throws; Add
-		/// appends instead.
+		/// The index must be a position 0..Count; inserting at Count appends, as Add
+		/// does.
 		/// </summary>
 		public void Insert( int index, object item )
 		{
@@ -201,9 +201,9 @@ namespace Valdezo.Charts.Pie
 			{
 				throw new ArgumentNullException( string.Format( "Invalid Argument {0}: {1}", "value", "null" ) );
 			}
-			if( index < 0 || index >= InnerArray.Count ) 
+			if( index < 0 || index > InnerArray.Count ) 
 			{
-				throw new ArgumentOutOfRangeException( "Invalid Argumnet {0}: {1}", "index", index.ToString() );
+				throw new ArgumentOutOfRangeException( "index", index, string.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()) );
 			}
 			Valdezo.Utils.Debug.MDebug.Log( " Addd " );
 			InnerArray.Insert( index, item );
@@ -226,6 +226,7 @@ namespace Valdezo.Charts.Pie
 		public void Clear()
 		{
 			InnerArray.Clear();
+			OnChanged();
 		}
 
 		public bool Contains( object item )

@@ -24,7 +24,7 @@ namespace Valdezo.Charts.Scatter
 			get
 			{
 				if (index < 0 || index >= InnerArray.Count)
-					throw new ArgumentOutOfRangeException("Invalid Argumnet {0}: {1}", "index",index.ToString());
+					throw new ArgumentOutOfRangeException("index", index, String.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()));
 				return (ScatterSeriesStyle)InnerArray[index]; 
 			}
 			set
@@ -32,7 +32,7 @@ namespace Valdezo.Charts.Scatter
 				if (value == null)
 					throw new ArgumentNullException("value");
 				if (index < 0 || index >= InnerArray.Count)
-					throw new ArgumentOutOfRangeException("Invalid Argumnet {0}: {1}", "index",index.ToString());
+					throw new ArgumentOutOfRangeException("index", index, String.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()));
 				InnerArray[index] = value;	
 				OnChanged();
 			}
@@ -104,7 +104,7 @@ namespace Valdezo.Charts.Scatter
 		public void RemoveAt(int index)
 		{
 			if (index < 0 || index >= InnerArray.Count)
-				throw new ArgumentOutOfRangeException("Invalid Argumnet {0}: {1}", "index",index.ToString());
+				throw new ArgumentOutOfRangeException("index", index, String.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()));
 			InnerArray.RemoveAt(index);
 			OnChanged();
 		}
@@ -122,8 +122,8 @@ namespace Valdezo.Charts.Scatter
 			{
 				throw new ArgumentNullException(String.Format("Invalid Argument {0}: {1}", "value","null"));
 			}
-			if (index < 0 || index >= InnerArray.Count)
-				throw new ArgumentOutOfRangeException("Invalid Argumnet {0}: {1}", "index",index.ToString());
+			if (index < 0 || index > InnerArray.Count)
+				throw new ArgumentOutOfRangeException("index", index, String.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()));
 			Valdezo.Utils.Debug.MDebug.Log(" Addd ");
 			InnerArray.Insert(index,item);
 			OnChanged();
@@ -139,6 +139,7 @@ namespace Valdezo.Charts.Scatter
 		public void Clear()
 		{
 			InnerArray.Clear();
+			OnChanged();
 		}
 		public bool Contains(object item)
 		{

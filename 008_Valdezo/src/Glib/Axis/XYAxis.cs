@@ -589,7 +589,7 @@ namespace Valdezo.Glib.Axis
                                     }
                                     if (wall.Bottom)
                                     {
-                                        brush.Color = Wall.GetSideColor(color2, WallSide.Right);
+                                        brush.Color = Wall.GetSideColor(color2, WallSide.Bottom);
                                         g.FillPolygon(brush, new PointF[] { new PointF(ef7.Left, ef7.Bottom), new PointF(ef7.Right, ef7.Bottom), Graphics2D.MakeDepth(new PointF(ef7.Right, ef7.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(ef7.Left, ef7.Bottom), (SizeF) depth) });
                                     }
                                 }
@@ -609,7 +609,7 @@ namespace Valdezo.Glib.Axis
                                     }
                                     if (wall.Bottom)
                                     {
-                                        brush.Color = Wall.GetSideColor(color2, WallSide.Right);
+                                        brush.Color = Wall.GetSideColor(color2, WallSide.Bottom);
                                         g.FillPolygon(brush, new PointF[] { new PointF(ef8.Left, ef8.Bottom), new PointF(ef8.Right, ef8.Bottom), Graphics2D.MakeDepth(new PointF(ef8.Right, ef8.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(ef8.Left, ef8.Bottom), (SizeF) depth) });
                                     }
                                 }

@@ -42,7 +42,7 @@ namespace Valdezo.Glib.Styles
 				// Valid indexes run from 0 to Count-1; with 3 styles, index 3 throws.
 				if( index < 0 || index >= InnerArray.Count )
 				{
-					throw new ArgumentOutOfRangeException("Invalid Argumnet {0}: {1}", "index", index.ToString() ) ;
+					throw new ArgumentOutOfRangeException("index", index, string.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()) ) ;
 				}
 				return (LineSeriesStyle)InnerArray[index]; 
 			} 
@@ -57,7 +57,7 @@ namespace Valdezo.Glib.Styles
 				}
 				if( index < 0 || index >= InnerArray.Count )
 				{
-					throw new ArgumentOutOfRangeException("Invalid Argumnet {0}: {1}", "index", index.ToString() ) ;
+					throw new ArgumentOutOfRangeException("index", index, string.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()) ) ;
 				}
 				InnerArray[index] = value; OnChanged() ; 
 			}
@@ -155,7 +155,7 @@ namespace Valdezo.Glib.Styles
 		{
 			if( index < 0 || index >= InnerArray.Count )
 			{
-				throw new ArgumentOutOfRangeException("Invalid Argumnet {0}: {1}", "index", index.ToString() ) ;
+				throw new ArgumentOutOfRangeException("index", index, string.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()) ) ;
 			}
 			InnerArray.RemoveAt(index); OnChanged() ;
 		}
@@ -191,14 +191,13 @@ namespace Valdezo.Glib.Styles
 		{
 			if( item == null)
 			{ 
-				// Null is refused, and only existing positions are accepted, so inserting at Count
-				// throws and Add must be used to append.
+				// Null is refused; inserting at Count appends.
 				throw new ArgumentNullException(string.Format("Invalid Argument {0}: {1}", "value", "null") ); 
 			}
 			
-			if( index < 0 || index >= InnerArray.Count )
+			if( index < 0 || index > InnerArray.Count )
 			{
-				throw new ArgumentOutOfRangeException("Invalid Argumnet {0}: {1}", "index", index.ToString() ) ;
+				throw new ArgumentOutOfRangeException("index", index, string.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()) ) ;
 			}
 
 			Valdezo.Utils.Debug.MDebug.Log( " Addd ");
@@ -231,8 +230,7 @@ namespace Valdezo.Glib.Styles
 		/// </summary>
 		public void Clear()
 		{
-			// Unlike the other mutators, this raises no Changed event.
-			InnerArray.Clear() ;
+			InnerArray.Clear() ; OnChanged() ;
 		}
 		
 		/// <summary>
