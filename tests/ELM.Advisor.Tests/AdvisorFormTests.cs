@@ -347,5 +347,68 @@ namespace ELM.Advisor.Tests
 				Assert.Same(IconFor(form, 0), TrayIcon(form));
 			}
 		}
+
+		/// <summary>A delayed response that records itself and can hold its worker until released.</summary>
+		private class HeldResponse : Response
+		{
+			public readonly ManualResetEvent Started = new ManualResetEvent(false);
+			public readonly ManualResetEvent Done = new ManualResetEvent(false);
+			public ManualResetEvent Release;
+
+			public HeldResponse(ResponseType responseType) : base(responseType, false) {}
+
+			public override void DoResponse(DesktopNotification desktopNotification)
+			{
+				Started.Set();
+				if (Release != null)
+					Release.WaitOne(5000);
+				Done.Set();
+			}
+
+			public override Response Copy() { return new HeldResponse(ResponseType); }
+
+			public override void Dump() {}
+		}
+
+		[Fact]
+		public void DelayedResponsesQueuedWhileOneRunsAreAllServed()
+		{
+			HeldResponse beep = new HeldResponse(ResponseType.Beep);
+			HeldResponse sound = new HeldResponse(ResponseType.SoundFile);
+			beep.Release = new ManualResetEvent(false);
+			beep.QueueResponse(null);
+			Assert.True(beep.Started.WaitOne(5000));
+			sound.QueueResponse(null);
+			beep.Release.Set();
+			Assert.True(beep.Done.WaitOne(5000));
+			Assert.True(sound.Done.WaitOne(5000));
+		}
+
+		[Fact]
+		public void RowsAddedToAnotherViewLeaveTheShownViewsSelection()
+		{
+			System.Data.DataTable notifications = new System.Data.DataTable();
+			notifications.Columns.Add("Message");
+			notifications.Rows.Add("b");
+			System.Data.DataView notificationsView = new System.Data.DataView(notifications, "", "Message", System.Data.DataViewRowState.CurrentRows);
+			System.Data.DataTable connectEvents = new System.Data.DataTable();
+			connectEvents.Columns.Add("ServerName");
+			connectEvents.Rows.Add("one");
+			connectEvents.Rows.Add("two");
+			System.Data.DataView connectEventsView = new System.Data.DataView(connectEvents);
+
+			using (Form form = new Form())
+			{
+				AdvisorDataGrid grid = new AdvisorDataGrid();
+				form.Controls.Add(grid);
+				form.Show();
+				grid.SetDataView("Notifications", notificationsView);
+				grid.SetDataView("ConnectEvents", connectEventsView);
+				grid.SelectItem(0);
+
+				notifications.Rows.Add("a");
+				Assert.Equal(new object[] { 0 }, grid.m_arrayListSelectedIndicies.ToArray());
+			}
+		}
 	}
 }

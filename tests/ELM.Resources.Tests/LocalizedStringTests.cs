@@ -79,5 +79,29 @@ namespace ELM.Resources.Tests
             Assert.True(a != b);
             Assert.True(a.CompareTo(b) < 0);
         }
+
+        [Fact]
+        public void NullsAreEqualAndAStringWithoutEnglishHashesAndCompares()
+        {
+            LocalizedString none = null;
+            Assert.True(none == null);
+            Assert.False(none != null);
+            Assert.True(none != new LocalizedString(Node("<N>Alpha</N>")));
+
+            CultureInfo saved = Thread.CurrentThread.CurrentUICulture;
+            try
+            {
+                Thread.CurrentThread.CurrentUICulture = new CultureInfo("de-DE");
+                LocalizedString de = new LocalizedString(Node("<NAME culture=\"de\">Ausfälle</NAME>"));
+                LocalizedString de2 = new LocalizedString(Node("<NAME culture=\"de\">Ausfälle</NAME>"));
+                Assert.True(de.IsValidLocalizedString);
+                Assert.Equal(de.GetHashCode(), de2.GetHashCode());
+                Assert.Equal(0, de.CompareTo(de2));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentUICulture = saved;
+            }
+        }
     }
 }

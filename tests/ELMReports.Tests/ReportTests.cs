@@ -186,6 +186,20 @@ namespace ELMReports.Tests
 		}
 
 		[Fact]
+		public void RefreshWithoutAnAgentCategoryDropsTheCategoryFilter()
+		{
+			Report report = new Report();
+			report.Session = TestEnv.NewSession();
+			ReportSection section = Section("Events", ReportSectionStyle.RowGrid, "SELECT * FROM PELVAVIOEvents WHERE PELVAVIO_EVENT_COMPUTER_WHERE_CLAUSE");
+			report.ReportDefinition.AddReportSection(section);
+
+			report.RefreshBy(null, "Servers", null);
+			Assert.NotEqual("SELECT * FROM PELVAVIOEvents WHERE ( 1 = 1 )", section.FormattedSql);
+			report.RefreshBy(null, null, null);
+			Assert.Equal("SELECT * FROM PELVAVIOEvents WHERE ( 1 = 1 )", section.FormattedSql);
+		}
+
+		[Fact]
 		public void GlossaryRowsAreCopiedAndPastedThroughTheClipboard()
 		{
 			GlossaryDataGridView source = new GlossaryDataGridView();

@@ -72,6 +72,62 @@ namespace ELMReports.Tests
 		}
 
 		[Fact]
+		public void RunThatCannotDeliverItsFileIsReportedAsFailed()
+		{
+			Session session = TestEnv.NewSession();
+			ReportDefinition report = ReportTests.SavedDefinition(session, "Undelivered " + Guid.NewGuid());
+			Schedule schedule = DueSchedule(session, report);
+			// The delivery folder is taken by a file, so the report cannot be written there.
+			Directory.CreateDirectory(TestEnv.Folder);
+			string blocked = Path.Combine(TestEnv.Folder, "blocked " + Guid.NewGuid());
+			File.WriteAllText(blocked, "");
+			schedule.SetFile(Path.Combine(blocked, "%ReportName%"));
+			schedule.Definition.Delivery.DeliveryFormat = Formats.Csv;
+			Assert.True(schedule.StoreScheduleData(session));
+
+			Assert.False(schedule.RunReportSchedule(session));
+			Assert.Equal("Completed", Status(session, schedule.ScheduleIDX));
+			Assert.True(Schedule.DeleteResult(session, schedule.ScheduleIDX));
+		}
+
+		[Fact]
+		public void WeeklyAndMonthlySchedulesRunNextOnTheirDayNotLaterToday()
+		{
+			Session session = TestEnv.NewSession();
+			DateTime tomorrow = DateTime.Today.AddDays(1);
+			Schedule schedule = Schedule.New(session, Guid.NewGuid());
+			// The run time is later today, but today is not a run day.
+			schedule.Definition.RunAtTime = DateTime.Today.AddHours(23).AddMinutes(59).ToString(System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortTimePattern);
+			schedule.Definition.Frequency = ScheduleTypeEnum.Weekly;
+			schedule.Definition.RunOnMonday = tomorrow.DayOfWeek == DayOfWeek.Monday;
+			schedule.Definition.RunOnTuesday = tomorrow.DayOfWeek == DayOfWeek.Tuesday;
+			schedule.Definition.RunOnWednesday = tomorrow.DayOfWeek == DayOfWeek.Wednesday;
+			schedule.Definition.RunOnThursday = tomorrow.DayOfWeek == DayOfWeek.Thursday;
+			schedule.Definition.RunOnFriday = tomorrow.DayOfWeek == DayOfWeek.Friday;
+			schedule.Definition.RunOnSaturday = tomorrow.DayOfWeek == DayOfWeek.Saturday;
+			schedule.Definition.RunOnSunday = tomorrow.DayOfWeek == DayOfWeek.Sunday;
+			DateTime next;
+			Assert.True(schedule.GetNextScheduleDateTime(out next));
+			Assert.Equal(tomorrow, next.Date);
+
+			schedule.Definition.Frequency = ScheduleTypeEnum.Monthly;
+			schedule.Definition.RunOnDay = tomorrow.Day.ToString();
+			Assert.True(schedule.GetNextScheduleDateTime(out next));
+			Assert.Equal(tomorrow, next.Date);
+		}
+
+		[Fact]
+		public void StoredResultKeepsTheSecondsOfItsTimes()
+		{
+			ScheduleResult result = new ScheduleResult();
+			result.Started = new DateTime(2026, 3, 4, 10, 15, 12);
+			result.Finished = new DateTime(2026, 3, 4, 10, 15, 47);
+			ScheduleResult read = ScheduleResult.FromXml(result.ToXml());
+			Assert.Equal(result.Started, read.Started);
+			Assert.Equal(TimeSpan.FromSeconds(35), read.TimeUsed);
+		}
+
+		[Fact]
 		public void ScheduleDialogStoresANewScheduleAndEditsIt()
 		{
 			Session session = TestEnv.NewSession();
@@ -95,6 +151,31 @@ namespace ELMReports.Tests
 			Assert.Equal(report.Id, edit.ReportIdx);
 			edit.btnFinish.PerformClick();
 			Assert.Single(TestEnv.Rows(session, byReport));
+		}
+
+		[Fact]
+		public void MonthlyScheduleOpensForEditingUnderADayFirstCulture()
+		{
+			Session session = TestEnv.NewSession();
+			ReportDefinition report = ReportTests.SavedDefinition(session, "Monthly " + Guid.NewGuid());
+			Schedule schedule = Schedule.New(session, report.Id);
+			schedule.Definition.Frequency = ScheduleTypeEnum.Monthly;
+			schedule.Definition.RunOnDay = "20";
+			schedule.Definition.RunAtTime = "10:00";
+			Assert.True(schedule.StoreScheduleData(session));
+
+			System.Globalization.CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+			Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-GB");
+			try
+			{
+				ScheduleDialog edit = new ScheduleDialog(session, true, false, PELVAVIODateRange.NoChange);
+				edit.Edit(session, schedule.ScheduleIDX);
+				Assert.Equal(report.Id, edit.ReportIdx);
+			}
+			finally
+			{
+				Thread.CurrentThread.CurrentCulture = culture;
+			}
 		}
 
 		[Fact]

@@ -143,6 +143,31 @@ namespace ELMWizards.Tests
 			Assert.Equal("10.1.2.255", inner.Text);
 		}
 
+		static string Typed(PELVAVIOBaseUserControl.PELVAVIOControlValidationType type, string sPasted, string sKeys)
+		{
+			PELVAVIOTextBox text = new PELVAVIOTextBox();
+			text.ControlType = type;
+			TextBox inner = (TextBox)text.Controls[0];
+			inner.Text = sPasted;
+			inner.SelectionStart = inner.Text.Length;
+			MethodInfo keyPress = typeof(PELVAVIOTextBox).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(object), typeof(KeyPressEventArgs) }, null);
+			foreach (char c in sKeys)
+			{
+				KeyPressEventArgs e = new KeyPressEventArgs(c);
+				keyPress.Invoke(text, new object[] { inner, e });
+				if (!e.Handled)
+					inner.AppendText(c.ToString());
+			}
+			return inner.Text;
+		}
+
+		[Fact]
+		public void MasksRefuseLettersAndSurvivePastedText()
+		{
+			Assert.Equal("555-12", Typed(PELVAVIOBaseUserControl.PELVAVIOControlValidationType.PhoneNumberOnly, "", "555a1x2"));
+			Assert.Equal("1.ab5", Typed(PELVAVIOBaseUserControl.PELVAVIOControlValidationType.IPAddressOnly, "1.ab", "5"));
+		}
+
 		[Fact]
 		public void QueryBuilderChecksTheSqlOnTheSession()
 		{
