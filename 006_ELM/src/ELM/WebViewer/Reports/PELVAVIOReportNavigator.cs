@@ -342,10 +342,8 @@ namespace ELM.WebViewer.Reports
 				System.Text.RegularExpressions.Regex digitCheck=new System.Text.RegularExpressions.Regex(@"\D");
 				if (digitCheck.IsMatch(sNumber))
 				{
-					System.Windows.Forms.MessageBox.Show("Non-digit characters are not allowed. Please try again.","",
-						System.Windows.Forms.MessageBoxButtons.OK,System.Windows.Forms.MessageBoxIcon.Error,
-						System.Windows.Forms.MessageBoxDefaultButton.Button1,
-						System.Windows.Forms.MessageBoxOptions.ServiceNotification,false);
+					Page.ClientScript.RegisterStartupScript(GetType(), "InvalidCharacters",
+						"alert('Non-digit characters are not allowed. Please try again.');", true);
 					txtQueryNumRecords.Text="1000";
 
 					return;
