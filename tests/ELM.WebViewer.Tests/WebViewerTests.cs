@@ -53,6 +53,24 @@ namespace ELM.WebViewer.Tests
 		}
 
 		[Fact]
+		public void ResultsWithoutAnXmlParameterAndAReportsFolderListingShowTheirData()
+		{
+			Assert.Contains("<DIV ID='ResultsPane'>", Fetch("default.aspx?TypeE=1&MaxEvents=100&NOSORT=1&MenuAction=5320"));
+
+			string folder = Path.Combine(m_host.AppFolder, "Reports", "Sizes");
+			DateTime written = new DateTime(2020, 1, 2, 3, 4, 5);
+			Directory.CreateDirectory(folder);
+			File.WriteAllBytes(Path.Combine(folder, "small.htm"), new byte[1024]);
+			File.WriteAllBytes(Path.Combine(folder, "large.htm"), new byte[3 * 1024 * 1024]);
+			File.SetLastWriteTime(Path.Combine(folder, "small.htm"), written);
+			string listing = Fetch("default.aspx?reportsfolder=Reports/Sizes");
+			Directory.Delete(folder, true);
+			Assert.Contains(">1KB<", listing);
+			Assert.Contains(">3MB<", listing);
+			Assert.Matches("<td align='center'>[^<]*2020[^<]*</td>", listing);
+		}
+
+		[Fact]
 		public void SearchingEventsShowsTheMatchingEventsThroughResultsXslt()
 		{
 			Fetch("default.aspx?scope");
@@ -179,6 +197,35 @@ namespace ELM.WebViewer.Tests
 			Assert.Contains("Event Summary", Fetch("UnitTests/TestReportSettings.aspx"));
 			Assert.Contains("Reports Database Query Test Page", Fetch("UnitTests/testdatabasequery.aspx"));
 			Assert.Contains("Unit Test Home", Fetch("UnitTests/TestELMServer.aspx?PELVAVIOMonitorItem=true"));
+		}
+
+		[Fact]
+		public void PagesTakeAWeightedLanguageCloseTheirFooterAndACloseRequestClosesTheWindow()
+		{
+			HttpWebRequest request = (HttpWebRequest)WebRequest.Create(string.Format("http://127.0.0.1:{0}/Reports/default.aspx?Category=Events&Image=Images/OnlineReport.gif", m_host.Port));
+			request.Headers["Accept-Language"] = "en-US;q=0.8, de-DE;q=0.5";
+			using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
+			using (StreamReader r = new StreamReader(response.GetResponseStream()))
+			{
+				string reports = r.ReadToEnd();
+				Assert.Contains("'EventSummary.xml'", reports);
+				Assert.Contains("</tfoot>", reports);
+			}
+			string closed = Fetch("Reports/FirstConfiguration.aspx?close");
+			Assert.Contains("window.close();", closed);
+			Assert.DoesNotContain("<FRAMESET", closed);
+		}
+
+		[Fact]
+		public void ScheduleWizardAnswersANonDigitRecordCountInThePage()
+		{
+			string path = "Reports/ScheduleWizard.aspx?ReportFile=EventSummary.xml&PELVAVIODialog=1&CommitChanges=1";
+			string page = Expect(HttpStatusCode.OK, path, m_host.Click(path, Fetch(path), "NEXT"));
+			Assert.Contains("Report Filter Settings", page);
+			string count = System.Text.RegularExpressions.Regex.Match(page, "<input type=\"text\"[^>]*name=\"([^\"]*)\"").Groups[1].Value;
+			page = Expect(HttpStatusCode.OK, path, m_host.Click(path, page, "NEXT", System.Web.HttpUtility.UrlEncode(count) + "=12a"));
+			Assert.Contains("Report Filter Settings", page);
+			Assert.Contains("Non-digit characters are not allowed", page);
 		}
 	}
 }
