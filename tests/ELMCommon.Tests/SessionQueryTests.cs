@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using ELM.Common;
 using ELM.Common.Database;
@@ -117,6 +118,24 @@ namespace ELMCommon.Tests
 			Assert.False(File.Exists(file));
 			Assert.Null(CacheManager.Get("cache-test"));
 			Assert.True(CacheManager.IsExpired("cache-test"));
+		}
+
+		[Fact]
+		public void CacheManagerCleanerRunsAgainAfterAStopAndStart()
+		{
+			FieldInfo thread = typeof(CacheManager).GetField("s_CacheManagerThread", BindingFlags.NonPublic | BindingFlags.Static);
+			CacheManager.Start();
+			CacheManager.Stop();
+			CacheManager.Start();
+			try
+			{
+				Thread.Sleep(500);
+				Assert.True(((Thread)thread.GetValue(null)).IsAlive);
+			}
+			finally
+			{
+				CacheManager.Stop();
+			}
 		}
 	}
 }

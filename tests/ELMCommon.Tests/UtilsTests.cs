@@ -77,6 +77,15 @@ namespace ELMCommon.Tests
 		}
 
 		[Fact]
+		public void AppSettingsDefaultIsThatOfEachCaller()
+		{
+			Assert.Equal("first", AppSettings.GetStringNodeValue("Test.MissingSetting", "first"));
+			Assert.Equal("second", AppSettings.GetStringNodeValue("Test.MissingSetting", "second"));
+			Assert.Equal(7, AppSettings.GetIntNodeValue("Test.MissingNumber", 7));
+			Assert.Equal(8, AppSettings.GetIntNodeValue("Test.MissingNumber", 8));
+		}
+
+		[Fact]
 		public void InstallerRegistersTheAssemblyForCom()
 		{
 			ELMCommonInstaller installer = new ELMCommonInstaller();
