@@ -30,6 +30,19 @@ namespace ELM.Common.Utils
             return sb.ToString();
         }
 
+        /// <summary>
+        /// Quotes a value for an XPath expression, so a name holding an apostrophe stays one literal.
+        /// </summary>
+        public static string XPathLiteral(string value)
+        {
+            string s = value ?? "";
+            if (s.IndexOf('\'') < 0)
+                return "'" + s + "'";
+            if (s.IndexOf('"') < 0)
+                return "\"" + s + "\"";
+            return "concat('" + s.Replace("'", "',\"'\",'") + "')";
+        }
+
         // Avoid crashing if we don't know what kind of object it is.
         public static object FromXml(string sXml, System.Type type)
         {

@@ -27,7 +27,7 @@ namespace ELM.Common.AtAGlance.AgentConfiguration
 			if (m_pITNTAgent == null)
 				return;
 
-			if (m_pxmlReportDefinition.SelectSingleNode(string.Format("//agent[@name={0}]", XPathLiteral(m_pITNTAgent.ItemName))) == null)
+			if (m_pxmlReportDefinition.SelectSingleNode(string.Format("//agent[@name={0}]", XmlHelper.XPathLiteral(m_pITNTAgent.ItemName))) == null)
 			{
 				System.Xml.XmlNode xmlAgentNode = m_pxmlReportDefinition.CreateElement("agent");
 				System.Xml.XmlNode xmlNameNode = m_pxmlReportDefinition.CreateAttribute("name");
@@ -87,15 +87,6 @@ namespace ELM.Common.AtAGlance.AgentConfiguration
 				m_pxmlReportDefinition.Save(DefinitionFileName);
 				m_ReportDisplay.Refresh();
 			}
-		}
-
-		private static string XPathLiteral(string value)
-		{
-			if (value.IndexOf('\'') < 0)
-				return "'" + value + "'";
-			if (value.IndexOf('"') < 0)
-				return "\"" + value + "\"";
-			return "concat('" + value.Replace("'", "',\"'\",'") + "')";
 		}
 
 		#endregion 

@@ -43,11 +43,11 @@ namespace ELM.Common.AtAGlance.Containers
 
             if (m_pITNTAgent != null)
             {
-                if (xmldoc.SelectSingleNode(string.Format(@"//unavailableAgents/*[@name={0}]", XPathLiteral(m_pITNTAgent.ItemName))) == null)
+                if (xmldoc.SelectSingleNode(string.Format(@"//unavailableAgents/*[@name={0}]", Utils.XmlHelper.XPathLiteral(m_pITNTAgent.ItemName))) == null)
                 {
                     return;
                 }
-                sData = "<unavailableAgents>" + xmldoc.SelectSingleNode(string.Format(@"//unavailableAgents/*[@name={0}]", XPathLiteral(m_pITNTAgent.ItemName))).OuterXml + "</unavailableAgents>";
+                sData = "<unavailableAgents>" + xmldoc.SelectSingleNode(string.Format(@"//unavailableAgents/*[@name={0}]", Utils.XmlHelper.XPathLiteral(m_pITNTAgent.ItemName))).OuterXml + "</unavailableAgents>";
             }
             else
             {
@@ -115,13 +115,6 @@ namespace ELM.Common.AtAGlance.Containers
             {
                 MessageBox.Show(string.Format("{0}\r\n{1}", ex.Message, ex.StackTrace), "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
-        }
-
-        private static string XPathLiteral(string s)
-        {
-            if (s.IndexOf('\'') < 0) return "'" + s + "'";
-            if (s.IndexOf('"') < 0) return "\"" + s + "\"";
-            return "concat('" + s.Replace("'", "',\"'\",'") + "')";
         }
 
         //

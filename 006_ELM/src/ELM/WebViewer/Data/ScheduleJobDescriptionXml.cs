@@ -288,7 +288,7 @@ namespace ELM.WebViewer.Data
 
 			// Delete any entries that have the same file
 			XmlNodeList matches = results.SelectNodes( 
-				string.Format("{0}[@file={1}]", ScheduleJobResultXml.NODENAME, XPathLiteral(item.File)) );
+				string.Format("{0}[@file={1}]", ScheduleJobResultXml.NODENAME, ELM.Common.Utils.XmlHelper.XPathLiteral(item.File)) );
 			foreach( System.Xml.XmlNode dupNode in matches )
 			{
 				results.RemoveChild(dupNode);
@@ -302,16 +302,6 @@ namespace ELM.WebViewer.Data
 			results.PrependChild(newResult);
 
 			XmlHelper.FormatXml(results);
-		}
-
-		private static string XPathLiteral(string value)
-		{
-			string s = value ?? "";
-			if (s.IndexOf('\'') < 0)
-				return "'" + s + "'";
-			if (s.IndexOf('"') < 0)
-				return "\"" + s + "\"";
-			return "concat('" + s.Replace("'", "',\"'\",'") + "')";
 		}
 
 		public void RemoveScheduleJobResult( string sID )
