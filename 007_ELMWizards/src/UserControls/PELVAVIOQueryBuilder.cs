@@ -469,10 +469,7 @@ namespace ELM.Wizards.UserControls
                 // same tab font.
                 Font fontBold = new Font(m_tabErrorMessage.Font, FontStyle.Bold);
                 m_txtSqlErrorMessage.Font = fontBold;
-                // A font equal to the current one leaves the text box on the current one.
-                if (m_pErrorFont != null && m_pErrorFont != m_txtSqlErrorMessage.Font)
-                    m_pErrorFont.Dispose();
-                m_pErrorFont = m_txtSqlErrorMessage.Font;
+                KeepErrorFont();
 
                 if( bShowToolTip )
                     PELVAVIOTooltip.Show(sSQLErrorMessage, m_tabErrorMessage, PELVAVIOTooltip.ToolTipPosition.TopRight);
@@ -487,6 +484,17 @@ namespace ELM.Wizards.UserControls
             }
 
             return bSuccess;
+        }
+
+        /// <summary>
+        /// Disposes the font this control last gave the error text box once the box holds another.
+        /// A font equal to the current one leaves the text box on the current one.
+        /// </summary>
+        private void KeepErrorFont()
+        {
+            if (m_pErrorFont != null && m_pErrorFont != m_txtSqlErrorMessage.Font)
+                m_pErrorFont.Dispose();
+            m_pErrorFont = m_txtSqlErrorMessage.Font;
         }
 
         /// <summary>
@@ -505,10 +513,7 @@ namespace ELM.Wizards.UserControls
 
                 Font fontRegular = new Font(m_tabErrorMessage.Font, FontStyle.Regular);
                 m_txtSqlErrorMessage.Font = fontRegular;
-                // A font equal to the current one leaves the text box on the current one.
-                if (m_pErrorFont != null && m_pErrorFont != m_txtSqlErrorMessage.Font)
-                    m_pErrorFont.Dispose();
-                m_pErrorFont = m_txtSqlErrorMessage.Font;
+                KeepErrorFont();
             }
             catch (Exception ex)
             {
