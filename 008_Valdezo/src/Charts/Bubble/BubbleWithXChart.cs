@@ -340,8 +340,9 @@ namespace Valdezo.Charts.Bubble {
 				rowCount=datapoint.GetLength(1);
 
 				for(int i=0;i<rowCount;i++) {
-					SolidBrush brush=new SolidBrush(Color.FromArgb(BUBBLEALPHA,Style.ColorPalette.Palettes[i %Style.ColorPalette.Palettes.Length]));
-					Pen pen=new Pen(Style.ColorPalette.Palettes[i %Style.ColorPalette.Palettes.Length]);
+					Color paletteColor=Style.ColorPalette.Palettes[i %Style.ColorPalette.Palettes.Length];
+					SolidBrush brush=new SolidBrush(Color.FromArgb(BUBBLEALPHA,paletteColor));
+					Pen pen=new Pen(paletteColor);
 
 					Point point=plot.World2Screen(new System.Drawing.Point(( int )datapoint[0,i],( int )datapoint[1,i]));
 					Rectangle rectangle=new Rectangle(point.X,point.Y,CalBubbleSize(datapoint,i,2).Width,CalBubbleSize(datapoint,i,2).Height);
@@ -383,7 +384,7 @@ namespace Valdezo.Charts.Bubble {
 
 							path_grad_brush.CenterPoint=new PointF((rectangle.Left+rectangle.Right)/2,(rectangle.Top+rectangle.Bottom)/2);
 							path_grad_brush.CenterColor=Color.White;
-							path_grad_brush.SurroundColors=new Color[] { Color.FromArgb(BUBBLEALPHA,Style.ColorPalette.Palettes[i %Style.ColorPalette.Palettes.Length]) };
+							path_grad_brush.SurroundColors=new Color[] { Color.FromArgb(BUBBLEALPHA,paletteColor) };
 							
 							g.FillEllipse(path_grad_brush,rectangle);
 							
@@ -431,8 +432,9 @@ namespace Valdezo.Charts.Bubble {
 				rowCount=datapoint.GetLength(1);
 
 				for(int i=0;i<rowCount;i++) {
-					SolidBrush brush=new SolidBrush(Color.FromArgb(BUBBLEALPHA,Style.ColorPalette.Palettes[i %Style.ColorPalette.Palettes.Length]));
-					Pen pen=new Pen(Style.ColorPalette.Palettes[i %Style.ColorPalette.Palettes.Length]);
+					Color paletteColor=Style.ColorPalette.Palettes[i %Style.ColorPalette.Palettes.Length];
+					SolidBrush brush=new SolidBrush(Color.FromArgb(BUBBLEALPHA,paletteColor));
+					Pen pen=new Pen(paletteColor);
 
 					Point point=plot.World2Screen(new System.Drawing.Point(( int )datapoint[0,i],( int )datapoint[1,i]));
 					Rectangle rectangle=new Rectangle(point.X,point.Y,CalBubbleSize(datapoint,i,2).Width,CalBubbleSize(datapoint,i,2).Height);
@@ -474,7 +476,7 @@ namespace Valdezo.Charts.Bubble {
 
 							path_grad_brush.CenterPoint=new PointF((rectangle.Left+rectangle.Right)/2,(rectangle.Top+rectangle.Bottom)/2);
 							path_grad_brush.CenterColor=Color.White;
-							path_grad_brush.SurroundColors=new Color[] { Color.FromArgb(BUBBLEALPHA,Style.ColorPalette.Palettes[i %Style.ColorPalette.Palettes.Length]) };
+							path_grad_brush.SurroundColors=new Color[] { Color.FromArgb(BUBBLEALPHA,paletteColor) };
 							
 							g.FillEllipse(path_grad_brush,rectangle);
 							
