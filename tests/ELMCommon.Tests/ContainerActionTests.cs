@@ -60,32 +60,6 @@ namespace ELMCommon.Tests
 			Assert.Equal("Cannot create html elements until the DocumentCompleted event is fired.", stop.InnerException.Message);
 		}
 
-		// Answers the modal boxes the code shows, one after another, with the given buttons; gives back their captions.
-		static System.Collections.Generic.List<string> AnswerMessageBoxes(params DialogResult[] answers)
-		{
-			System.Collections.Generic.List<Form> answered = new System.Collections.Generic.List<Form>();
-			System.Collections.Generic.List<string> captions = new System.Collections.Generic.List<string>();
-			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
-			timer.Interval = 200;
-			timer.Tick += delegate
-			{
-				foreach (Form form in Application.OpenForms)
-				{
-					if (form.Modal && !answered.Contains(form))
-					{
-						answered.Add(form);
-						captions.Add(form.Text);
-						form.DialogResult = answers[answered.Count - 1];
-						if (answered.Count == answers.Length)
-							timer.Stop();
-						return;
-					}
-				}
-			};
-			timer.Start();
-			return captions;
-		}
-
 		[Fact]
 		public void CloseAnAlertAndAllAlertsOnTheDatabase()
 		{
@@ -97,14 +71,14 @@ namespace ELMCommon.Tests
 			CurrentAlertsContainer alerts = new CurrentAlertsContainer(session, null);
 			SelectFirstRow(alerts);
 			// Closing refreshes the table, which throws here (see Choose): the user is told, not left guessing.
-			System.Collections.Generic.List<string> shown = AnswerMessageBoxes(DialogResult.OK);
+			System.Collections.Generic.List<string> shown = TestEnv.AnswerMessageBoxes(DialogResult.OK);
 			alerts.CloseCurrentlySelectedAlert();
 			Assert.Equal(new[] { "Error" }, shown);
 			Assert.Equal("1", Scalar(session, "SELECT PELVAVIOStatus FROM PELVAVIOAlerts WHERE PELVAVIOSource = 'Disk'"));
 			Assert.Equal("0", Scalar(session, "SELECT PELVAVIOStatus FROM PELVAVIOAlerts WHERE PELVAVIOComputer = 'OTHERHOST'"));
 			Assert.Equal("0", Scalar(session, "SELECT PELVAVIOStatus FROM PELVAVIOAlerts WHERE PELVAVIOSource = 'Memory'"));
 
-			AnswerMessageBoxes(DialogResult.Yes, DialogResult.OK);
+			TestEnv.AnswerMessageBoxes(DialogResult.Yes, DialogResult.OK);
 			alerts.CloseAllOpenAlerts();
 			Assert.Equal("0", Scalar(session, "SELECT count(*) FROM PELVAVIOAlerts WHERE PELVAVIOStatus = 0"));
 		}

@@ -51,21 +51,33 @@ namespace ELMCommon.Tests
 		// Answers the modal MessageBox that the code shows with the given button.
 		public static void AnswerNextMessageBox(DialogResult answer)
 		{
+			AnswerMessageBoxes(answer);
+		}
+
+		// Answers the modal boxes the code shows, one after another, with the given buttons; gives back their captions.
+		public static System.Collections.Generic.List<string> AnswerMessageBoxes(params DialogResult[] answers)
+		{
+			System.Collections.Generic.List<Form> answered = new System.Collections.Generic.List<Form>();
+			System.Collections.Generic.List<string> captions = new System.Collections.Generic.List<string>();
 			Timer timer = new Timer();
 			timer.Interval = 200;
 			timer.Tick += delegate
 			{
 				foreach (Form form in Application.OpenForms)
 				{
-					if (form.Modal)
+					if (form.Modal && !answered.Contains(form))
 					{
-						timer.Stop();
-						form.DialogResult = answer;
+						answered.Add(form);
+						captions.Add(form.Text);
+						form.DialogResult = answers[answered.Count - 1];
+						if (answered.Count == answers.Length)
+							timer.Stop();
 						return;
 					}
 				}
 			};
 			timer.Start();
+			return captions;
 		}
 	}
 }
