@@ -321,7 +321,7 @@ namespace Valdezo.Charts.Multiple
                     for (int k = 0; k < oldCount; k++)
                         tmpPoints[k] = oldData[k];
 
-                    tmpPoints[oldCount] = new PointF(data[oldCount - 1].X, oldData[oldCount].Y);
+                    tmpPoints[oldCount] = new PointF(data[Math.Max(oldCount - 1, 0)].X, oldData[oldCount].Y);
 
                     for (int k = oldCount + 1; k < tmpPoints.Length; k++)
                         tmpPoints[k] = oldData[k - 1];
@@ -435,9 +435,11 @@ namespace Valdezo.Charts.Multiple
                 tmpBrush.Color = GetStyleColor(i);
 
                 if (curved)
-                    g.FillPath(tmpBrush, graph2D.GetCurvedAreaSegment(data, basePoints, tension, i, true, isBaseCallBack));
+                    using (GraphicsPath segment = graph2D.GetCurvedAreaSegment(data, basePoints, tension, i, true, isBaseCallBack))
+                        g.FillPath(tmpBrush, segment);
                 else
-                    g.FillPath(tmpBrush, graph2D.GetAreaSegment(data, basePoints, i));
+                    using (GraphicsPath segment = graph2D.GetAreaSegment(data, basePoints, i))
+                        g.FillPath(tmpBrush, segment);
             }
 
             tmpBrush.Dispose();
@@ -446,6 +448,9 @@ namespace Valdezo.Charts.Multiple
         private void Draw2DLineSeries(System.Drawing.Graphics g, PointF[] data, int seriesNumber,
             Color seriesColor, MultipleProperties properties)
         {
+            if (data.Length < 2)
+                return;
+
             Pen tmpPen = null;
             Graphics2D graph2D = Plot as Graphics2D;
 
@@ -475,6 +480,9 @@ namespace Valdezo.Charts.Multiple
                 else
                     graph2D.DrawLines(g, tmpPen, data);
             }
+
+            if (XAxisStyle.Inverted)
+                Array.Reverse(data, 0, data.Length);
 
             for (int i = 0; i < data.Length; i++)
             {
@@ -544,8 +552,10 @@ namespace Valdezo.Charts.Multiple
                     graph2D.DrawLines(g, tmpPen, data);
 
                 g.EndContainer(graphContainer);
+                currentDraw.Dispose();
             }
 
+            tmpPen.Dispose();
         }
 
         private void Draw2DBarSeries(System.Drawing.Graphics g,
@@ -559,7 +569,7 @@ namespace Valdezo.Charts.Multiple
             bool stacked)
         {
             RectangleF tmpRect = Rectangle.Empty;
-            float barWidth = Math.Abs(data[1].X - data[0].X);
+            float barWidth = GetCategoryWidth(data);
 
             for (int i = 0; i < data.Length; i++)
             {
@@ -639,6 +649,15 @@ namespace Valdezo.Charts.Multiple
 
             g.FillRectangle(tmpBrush, bar);
             tmpBrush.Dispose();
+        }
+
+        private float GetCategoryWidth(PointF[] data)
+        {
+            if (data.Length > 1)
+                return Math.Abs(data[1].X - data[0].X);
+
+            return (float)Math.Abs(Plot.World2Screen((float)XAxis.MapValue(1), 0).X
+                - Plot.World2Screen((float)XAxis.MapValue(0), 0).X);
         }
 
         private RectangleF MakeBar(PointF barpoint, int spacing, float barWidth)
@@ -925,7 +944,7 @@ namespace Valdezo.Charts.Multiple
                     {
                         if (properties.FillStyle.IsDraw)
                             graph2D.FillPerspectiveCurves(g, data, properties.Tension / 100,
-                                BaseChartStyle.Depth, seriesfromZOrder, seriestoZOrder, properties.FillStyle);
+                                BaseChartStyle.Depth, seriesfromZOrder, seriestoZOrder - lineTick, properties.FillStyle);
                         else
                             graph2D.FillPerspectiveCurves(g, data, properties.Tension / 100,
                                 BaseChartStyle.Depth, seriesfromZOrder, seriestoZOrder - lineTick,
@@ -960,7 +979,7 @@ namespace Valdezo.Charts.Multiple
             RectangleF tmpRect = Rectangle.Empty;
             float seriesfromZOrder;
             float seriestoZOrder;
-            float barWidth = (float)Math.Abs(data[1].X - data[0].X);
+            float barWidth = GetCategoryWidth(data);
 
             if (seriesCount == 1 || !BaseChartStyle.Cluster)
             {
@@ -1237,7 +1256,7 @@ namespace Valdezo.Charts.Multiple
                 for (int k = 0; k < oldCount; k++)
                     tmpPoints[k] = oldData[k];
 
-                tmpPoints[oldCount] = new PointF(data[oldCount - 1].X, oldData[oldCount].Y);
+                tmpPoints[oldCount] = new PointF(data[Math.Max(oldCount - 1, 0)].X, oldData[oldCount].Y);
 
                 for (int k = oldCount + 1; k < tmpPoints.Length; k++)
                     tmpPoints[k] = oldData[k - 1];
