@@ -41,7 +41,7 @@ namespace Valdezo.Charts.Multiple
 			{
 				if (index < 0 || index >= InnerArray.Count)
 				{
-					throw new ArgumentOutOfRangeException("Invalid Argumnet {0}: {1}", "index", index.ToString());
+					throw new ArgumentOutOfRangeException("index", index, String.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()));
 				}
 				return (MultipleProperties) InnerArray[index];
 			}
@@ -53,12 +53,14 @@ namespace Valdezo.Charts.Multiple
 				}
 				if (index < 0 || index >= InnerArray.Count)
 				{
-					throw new ArgumentOutOfRangeException("Invalid Argumnet {0}: {1}", "index", index.ToString());
+					throw new ArgumentOutOfRangeException("index", index, String.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()));
 				}
+				UnhookItem(InnerArray[index]);
 				InnerArray[index] = value;
 
-				// OnAdd always acts on the item at Count-1, whatever index was set.
-				OnAdd();
+				HookAt(index);
+				OnChanged( );
+				OnSeriesChanged( EventArgs.Empty );
 			}
 		}
 
@@ -127,7 +129,7 @@ namespace Valdezo.Charts.Multiple
 		}
 
 		/// <summary>
-		/// OnAddRange subscribes every item in the list, including items that were already there.
+		/// OnAddRange makes sure every item in the list is subscribed exactly once.
 		/// Unlike Add, it sets no name or web mode and raises no SeriesChanged.
 		/// </summary>
 		public void AddRange(MultipleProperties[] items)
@@ -172,8 +174,9 @@ namespace Valdezo.Charts.Multiple
 		{
             if (index < 0 || index >= InnerArray.Count)
             {
-                throw new ArgumentOutOfRangeException("Invalid Argumnet {0}: {1}", "index", index.ToString());
+                throw new ArgumentOutOfRangeException("index", index, String.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()));
             }
+            UnhookItem(InnerArray[index]);
             InnerArray.RemoveAt(index);
             OnChanged( );
 		}
@@ -196,13 +199,13 @@ namespace Valdezo.Charts.Multiple
             {
                 throw new ArgumentNullException(string.Format("Invalid Argument {0}: {1}", "value", "null"));
             }
-            // The index must already exist, so appending at Count is rejected. Inserted items are
-            // not hooked or named.
-            if (index < 0 || index >= InnerArray.Count)
+            // Appending at Count is allowed. Inserted items are hooked and named like added ones.
+            if (index < 0 || index > InnerArray.Count)
             {
-                throw new ArgumentOutOfRangeException("Invalid Argumnet {0}: {1}", "index", index.ToString());
+                throw new ArgumentOutOfRangeException("index", index, String.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()));
             }
             InnerArray.Insert(index, item);
+            HookAt(index);
             OnChanged( );
 		}
 		
@@ -216,11 +219,14 @@ namespace Valdezo.Charts.Multiple
 		}
 
 		/// <summary>
-		/// No Changed event is raised here.
+		/// Unhooks every series, empties the list and raises Changed.
 		/// </summary>
 		public void Clear()
 		{			
+			foreach (object item in InnerArray)
+				UnhookItem(item);
 			InnerArray.Clear();
+			OnChanged( );
 		}
 
 		public bool Contains(object item) 
@@ -246,8 +252,9 @@ namespace Valdezo.Charts.Multiple
 		{
             if (index < 0 || index >= InnerArray.Count)
             {
-                throw new ArgumentOutOfRangeException("Invalid Argumnet {0}: {1}", "index", index.ToString());
+                throw new ArgumentOutOfRangeException("index", index, String.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()));
             }
+            UnhookItem(InnerArray[index]);
             InnerArray.RemoveAt(index);
             OnChanged( );
         }
@@ -294,8 +301,24 @@ namespace Valdezo.Charts.Multiple
 		{
 			for(int i=0;i<Count;i++)
 			{
+				this[i].PropertiesChanged -=new EventHandler(SeriesPropertiesChanged);
 				this[i].PropertiesChanged +=new EventHandler(SeriesPropertiesChanged);
 			}
+		}
+
+		private void HookAt(int i)
+		{
+			this[i].PropertiesChanged +=new EventHandler(SeriesPropertiesChanged);
+			((Valdezo.Glib.Design.ISupportWebMode)this[i].FillStyle).WebMode = webMode;
+			if(this[i].Name==null)
+				this[i].Name = "Series#"+ i.ToString();
+		}
+
+		private void UnhookItem(object item)
+		{
+			MultipleProperties series = item as MultipleProperties;
+			if (series != null)
+				series.PropertiesChanged -=new EventHandler(SeriesPropertiesChanged);
 		}
 
 		internal event EventHandler Changed;
