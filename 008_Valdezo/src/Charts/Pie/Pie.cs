@@ -210,7 +210,7 @@ namespace Valdezo.Charts.Pie
 		/// <param name="view3D">The flag determines 3d view.</param>
 		public void ManipulateData(string[] labels, double[] values, System.Drawing.Color[] colors, float startAngle, int maximumAngle, LightEffect effect, bool view3D)
 		{
-			if(labels.Length != values.Length)
+			if(labels != null && labels.Length != values.Length)
 			{
 				throw new ArgumentException("The labels and values much be same size");
 			}
@@ -273,7 +273,7 @@ namespace Valdezo.Charts.Pie
 		public void AlignCenter()
 		{
 			PointF center = new PointF((bound.Left+bound.Right)/2,(bound.Top+bound.Bottom)/2);
-			for(int i=0;i<this.pieces.Count;i++)
+			for(int i=0;i<this.Pieces.Count;i++)
 			{
 				pieces[i].Location = center;
 				pieces[i].Status = PiePieceStatus.Center;
@@ -296,11 +296,11 @@ namespace Valdezo.Charts.Pie
 		public void Explode(int index, float radius)
 		{
 			PointF center = new PointF((bound.Left+bound.Right)/2,(bound.Top+bound.Bottom)/2);
-			if(index < 0 || index >= pieces.Count)
+			if(index < 0 || index >= Pieces.Count)
 			{
-				throw new ArgumentOutOfRangeException("Invalid Argumnet {0}: {1}",
-					"index",
-					index.ToString());
+				throw new ArgumentOutOfRangeException("index",
+					index,
+					String.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()));
 			}
 			pieces[index].Location = center;
 			pieces[index].Location = pieces[index].GetPoint((int)radius);
@@ -314,7 +314,7 @@ namespace Valdezo.Charts.Pie
 		public void Explode(PiePiece piece, float radius)
 		{
 			PointF center = new PointF((bound.Left+bound.Right)/2,(bound.Top+bound.Bottom)/2);
-			if(!pieces.Contains(piece))
+			if(!Pieces.Contains(piece))
 			{
 				throw new ArgumentException("Cannot found piece in this pie","piece");
 			}
@@ -329,7 +329,7 @@ namespace Valdezo.Charts.Pie
 		public void ExplodeAllSlice(int radius)
 		{
 			PointF center = new PointF((bound.Left+bound.Right)/2,(bound.Top+bound.Bottom)/2);
-			for(int i=0;i<this.pieces.Count;i++)
+			for(int i=0;i<this.Pieces.Count;i++)
 			{
 				pieces[i].Location = center;
 				pieces[i].Location = pieces[i].GetPoint(radius);
@@ -512,7 +512,7 @@ namespace Valdezo.Charts.Pie
 		/// <param name="color">The Color.</param>
 		public void SetBorder(int width, Color color)
 		{
-			for(int i=0;i<this.pieces.Count;i++)
+			for(int i=0;i<this.Pieces.Count;i++)
 			{
 				pieces[i].BorderWidth = width;
 				pieces[i].BorderColor = color;
@@ -525,7 +525,7 @@ namespace Valdezo.Charts.Pie
 		/// <param name="effect">The LightEffect.</param>
 		public void SetLightEffect(LightEffect effect)
 		{
-			for(int i=0;i<this.pieces.Count;i++)
+			for(int i=0;i<this.Pieces.Count;i++)
 			{
 				pieces[i].LightEffect = effect;
 			}		
@@ -537,7 +537,7 @@ namespace Valdezo.Charts.Pie
 		/// <param name="colors">The colors array.</param>
 		public void SetColors(Color[] colors)
 		{
-			for(int i=0;i<this.pieces.Count;i++)
+			for(int i=0;i<this.Pieces.Count;i++)
 			{
 				pieces[i].FillColor = colors[i%colors.Length];
 			}
@@ -548,7 +548,7 @@ namespace Valdezo.Charts.Pie
 		/// </summary>
 		public void ResetHighLight()
 		{
-			for(int i=0;i<this.pieces.Count;i++)
+			for(int i=0;i<this.Pieces.Count;i++)
 			{
 				this.pieces[i].HighLightColor = Color.Transparent;
 			}
