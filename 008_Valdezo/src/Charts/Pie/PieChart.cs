@@ -415,6 +415,8 @@ namespace Valdezo.Charts.Pie
 			finally
 			{
 				plot3D.FixBound = true;
+				linePen.Dispose();
+				noWrapFormat.Dispose();
 			}
 		}
 
