@@ -370,6 +370,8 @@ namespace Valdezo.Charts.Pie
 			g.FillPie( brush, pieBound.X, pieBound.Y, pieBound.Width, pieBound.Height, start, sweepAngle );
 			path.Reset();
 			path.AddPie( pieBound.X, pieBound.Y, pieBound.Width, pieBound.Height, start,sweepAngle );
+			brush.Dispose();
+			brush = new PathGradientBrush( path );
 			// The third pass moves the gradient centre to the pie centre and uses the light
 			// effect's half-white to half-black colours with focus 0.9.
 			brush.CenterPoint = new PointF(this.location.X,this.location.Y);
