@@ -30,7 +30,7 @@ private ArrayList items;
 			{
 				if(index < 0 || index >= items.Count)
 				{
-					throw new System.ArgumentOutOfRangeException("Invalid Argumnet {0}: {1}","index",index.ToString());
+					throw new System.ArgumentOutOfRangeException("index", index, String.Format("Invalid Argumnet {0}: {1}","index",index.ToString()));
 				}
 				else
 				{
@@ -57,20 +57,45 @@ private ArrayList items;
 		public void AddRange(ICollection items)
 		{
 			this.items.AddRange (items);
+			foreach(object o in items)
+			{
+				PiePiece piece = o as PiePiece;
+				if(piece != null)
+				{
+					piece.StyleChanged += new EventHandler(this.OnItemChanged);
+				}
+			}
 		}
 
 		public virtual void Remove (PiePiece obj) 
 		{
 			items.Remove (obj);
+			if(obj != null)
+			{
+				obj.StyleChanged -= new EventHandler(this.OnItemChanged);
+			}
 		}
 		
 		public virtual void RemoveAt(int index) 
 		{
+			PiePiece piece = items[index] as PiePiece;
 			items.RemoveAt (index);
+			if(piece != null)
+			{
+				piece.StyleChanged -= new EventHandler(this.OnItemChanged);
+			}
 		}
 
 		public void Clear() 
 		{ 
+			foreach(object o in items)
+			{
+				PiePiece piece = o as PiePiece;
+				if(piece != null)
+				{
+					piece.StyleChanged -= new EventHandler(this.OnItemChanged);
+				}
+			}
 			items.Clear (); 
 		}
     
@@ -80,7 +105,20 @@ private ArrayList items;
     
 		public virtual void Insert(int index, object value) 
 		{ 
+			PiePiece piece = value as PiePiece;
+			if(value != null && piece == null)
+			{
+				throw new System.ArgumentException("value must be a PiePiece", "value");
+			}
+			if(piece != null && piece.Name == "PiePiece")
+			{
+				piece.Name = "PiePiece" + items.Count.ToString();
+			}
 			items.Insert (index, value); 
+			if(piece != null)
+			{
+				piece.StyleChanged += new EventHandler(this.OnItemChanged);
+			}
 		}
 
 		public virtual bool Contains (object item)
