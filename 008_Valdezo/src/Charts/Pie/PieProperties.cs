@@ -401,6 +401,9 @@ namespace Valdezo.Charts.Pie
 			explodeWidth = 25;
 			this.Series = false ;
 			labelStyle = PieLabelStyle.Inside ;
+			lightEffect = LightEffect.Light ;
+			maximumAngle = 360 ;
+			explodeAll = false ;
 			
 		}
 
