@@ -40,7 +40,7 @@ namespace Valdezo.Charts
 
 					if ( !item.StartDirecLinePoint.IsEmpty )
 					{
-						string txt = CustomFormat.ToString(item.ToString());
+						string txt = CustomFormat.ToString(item.ToString(styles.Format));
 						SizeF textSize = g.MeasureString(txt,styles.Font);
 						RectangleF rectTxt = base.GetDataPointAlignmentBound(
 							pt,
