@@ -57,6 +57,7 @@ namespace Valdezo.Charts
 						float w = szf.Width + 4;
 						float h = szf.Height + 4;  
 						RectangleF rect = new RectangleF(x,y,w,h);
+						format.Dispose();
 
 						//-- Draw Direct Line
 						DrawDirectLine(g,d.StartDirecLinePoint.ToPoint2D(),linePt,rect);	
