@@ -88,7 +88,7 @@ namespace Valdezo.Charts.Scatter
             }
             else
             {
-                ret = new RectangleF(0, 0, (float)this.GetDataMaxColumn(data,0), (float)this.GetDataMaxColumn(data,1));
+                ret = new RectangleF(0, 0, (float)this.GetDataMaxColumn(data, "X"), (float)this.GetDataMaxColumn(data, "Y"));
             }
 
            
@@ -621,7 +621,8 @@ namespace Valdezo.Charts.Scatter
                             labelRect.Height = s.Height;
                             labelRect.X = r.X + 10;
                             labelRect.Y = r.Y + j2 * s.Height;
-                            g.DrawString(_result[j2], this.BaseChartStyle.DataPointLabel.Font, new SolidBrush(((ChartStyle)this.Style).ForeColor), labelRect);
+                            brush.Color = ((ChartStyle)this.Style).ForeColor;
+                            g.DrawString(_result[j2], this.BaseChartStyle.DataPointLabel.Font, brush, labelRect);
                         }
                     }
                 }
@@ -698,6 +699,7 @@ namespace Valdezo.Charts.Scatter
                 System.Drawing.Pen p = new System.Drawing.Pen(Color.Black);
 
                 this.point = new System.Drawing.Point[ColumnCount / 2, RowCount];
+                bool[,] pointVisible = new bool[ColumnCount / 2, RowCount];
 
                 int j = 0;
                 for (int i = 0; i < ColumnCount / 2; i++)
@@ -707,8 +709,10 @@ namespace Valdezo.Charts.Scatter
                         Position.X = (float)DetectXLog(datapoint[j, u]);
                         Position.Y = (float)DetectYLog(datapoint[j + 1, u]);
 
+                        visible = true;
                         screen = ((Graphics2D)plot).World2Screen(Position, ref visible);
                         this.point[i, u] = screen;
+                        pointVisible[i, u] = visible;
                     }
 
                     j += 2;
@@ -766,7 +770,7 @@ namespace Valdezo.Charts.Scatter
                             size = ((ChartStyle)this.Style).MarkerProperties.MarkerSize;
                         }
 
-                        if (visible)
+                        if (pointVisible[a, b])
                         {
                             if (((ChartStyle)Style).ScatterProperties.Series)
                             {
