@@ -151,7 +151,7 @@ namespace Valdezo.Data.DataSet
 		{
 			get
 			{
-				if(LabelColumnNumber==0&&LabelRowNumber==0&&(selected_column_data != selected_row_data)&&DataSeriesInColumns && !DataSeriesInRows)
+				if(LabelColumnNumber==0&&LabelRowNumber==0&&!selected_column_data&&!selected_row_data&&DataSeriesInColumns && !DataSeriesInRows)
 				{
 					return true ;
 				}
@@ -232,7 +232,6 @@ namespace Valdezo.Data.DataSet
 			{
 					if(dataSelectedColumns!=value)
 					{
-						dataSelectedColumns = value ;
 						if(value==string.Empty)
 						{
 							selected_column_data = false ;
@@ -252,6 +251,7 @@ namespace Valdezo.Data.DataSet
                                     " CustomDataColumnsRange "+selectedIndex.Length+" But Real DataRange is "+realColumns)	;
 							}
 						}
+						dataSelectedColumns = value ;
 						ValdezoDataLayout_Changed(EventArgs.Empty) ;
 					}
 
@@ -272,7 +272,6 @@ namespace Valdezo.Data.DataSet
 			{
 				if(dataSelectedRows!=value)
 				{
-					dataSelectedRows = value ;
 					if(value==string.Empty)
 					{
 						selected_row_data = false ;
@@ -292,6 +291,7 @@ namespace Valdezo.Data.DataSet
                                 " CustomDataRowsRange "+selectedIndex.Length+" But Real DataRange is "+realRows)	;
 						}
 					}
+					dataSelectedRows = value ;
 					ValdezoDataLayout_Changed(EventArgs.Empty) ;
 				}
 			}
