@@ -29,7 +29,7 @@ namespace Valdezo.Data.DataSet
 				if ( arraydataSource.Rank == 1)
 				{
 					i_length =	arraydataSource.GetLength(0);
-					j_length = i_length;
+					j_length = 1;
 				}
 				else
 				{
@@ -45,7 +45,9 @@ namespace Valdezo.Data.DataSet
 				else
 				{
 					arraydata = new ValdezoMultiArray(j_length, i_length);
-					if(!CopyTwoDimensionalArray(ref builderObject, arraydata.ArrayBucket, (j_length * i_length)))
+					if (arraydataSource.Rank == 1)
+						arraydata.ArrayBucket = CopyOneDimensionalArray(ref arraydataSource, arraydata.ArrayBucket, i_length);
+					else if(!CopyTwoDimensionalArray(ref builderObject, arraydata.ArrayBucket, (j_length * i_length)))
 						Console.WriteLine("Can't Copy Array");
 				}	
 		}
