@@ -191,8 +191,9 @@ namespace Valdezo.Data.DataSet
 					}
 				}
 			}
-			catch
+			catch (Exception e)
 			{
+				MDebug.Log("Data Exception:" + e.StackTrace);
 			}
 		}
 
@@ -231,6 +232,9 @@ namespace Valdezo.Data.DataSet
 							break;
 						case "Single":
 							builder.BuildDemoDataSet("Single");
+							break;
+						case "DateTime":
+							builder.BuildDemoDataSet("DateTime");
 							break;
 						case "StackedBar":
 							builder.BuildDemoDataSet("StackedBar");
@@ -294,6 +298,21 @@ namespace Valdezo.Data.DataSet
 						case "StackedBar":
 							builder.BuildDemoDataSet("StackedBar");
 							break;
+						case "XY":
+							builder.BuildDemoDataSet("XY");
+							break;
+						case "Single":
+							builder.BuildDemoDataSet("Single");
+							break;
+						case "DateTime":
+							builder.BuildDemoDataSet("DateTime");
+							break;
+						case "Financial":
+							builder.BuildDemoDataSet("Financial");
+							break;
+						case "Scatter":
+							builder.BuildDemoDataSet("Scatter");
+							break;
 						default:
 							builder.BuildDemoDataSet("Normal");
 							break;
@@ -336,6 +355,9 @@ namespace Valdezo.Data.DataSet
 							builder = AbstractDataBuilder.GetInstance("Array");
 							builder.BuildValdezoDataSet(a);
 							dataset = builder.GetValdezoDataSet();
+							break;
+						default:
+							MDebug.Log("More than two dimensions are not supported");
 							break;
 					}
 					return dataset;
