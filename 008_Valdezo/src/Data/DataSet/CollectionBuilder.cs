@@ -13,8 +13,16 @@ namespace Valdezo.Data.DataSet
 			if(CheckType(builderObject)==1)
 			{
 				System.Array k = (System.Array)builderObject;
-				x= k.GetLength(1);
-				y= k.GetLength(0);	
+				if (k.Rank==1)
+				{
+					x= k.GetLength(0);
+					y=1;
+				}
+				else
+				{
+					x= k.GetLength(1);
+					y= k.GetLength(0);	
+				}
 						
 			}
 			else if(CheckType(builderObject)==2)
@@ -68,7 +76,7 @@ namespace Valdezo.Data.DataSet
 				if (k.Rank==1)
 				{
 					x= k.GetLength(0);
-					y=x;
+					y=1;
 				}
 				else
 				{
@@ -123,7 +131,17 @@ namespace Valdezo.Data.DataSet
 			{
 				try
 				{
-					Array.Copy((Array)sourceArray,ld,len);
+					Array src = (Array)sourceArray;
+					if (src.Rank == 1)
+					{
+						int cols = destinationArray.GetLength(1);
+						for (int i = 0; i < len; i++)
+							destinationArray[i / cols, i % cols] = Convert.ToDouble(src.GetValue(i));
+					}
+					else
+					{
+						Array.Copy(src,ld,len);
+					}
 
 					return true;
 				}
@@ -138,7 +156,10 @@ namespace Valdezo.Data.DataSet
 			{
 				try
 				{
-					ld = (Array)((ArrayList)sourceArray).ToArray();
+					ArrayList list = (ArrayList)sourceArray;
+					int cols = destinationArray.GetLength(1);
+					for (int i = 0; i < len; i++)
+						destinationArray[i / cols, i % cols] = Convert.ToDouble(list[i]);
 					return true;
 				}
 				catch
