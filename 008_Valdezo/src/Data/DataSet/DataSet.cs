@@ -89,7 +89,7 @@ namespace Valdezo.Data.DataSet
 
         public string GetColumnLabel(int cIndex)
         {
-            return ds.Tables[0].Rows[0][cIndex].ToString();
+            return ds.Tables[0].Columns[cIndex].ColumnName;
         }
 
         public string GetRowLabel(int rIndex)
@@ -106,7 +106,7 @@ namespace Valdezo.Data.DataSet
         {
             try
             {
-                double min = double.Parse(ds.Tables[0].Rows[0][0].ToString());
+                double min = double.Parse(ds.Tables[0].Rows[0][1].ToString());
 
                 double temp = 0;
 
@@ -141,7 +141,7 @@ namespace Valdezo.Data.DataSet
         {
             try
             {
-                double max = double.Parse(ds.Tables[0].Rows[0][0].ToString());
+                double max = double.Parse(ds.Tables[0].Rows[0][1].ToString());
 
                 double temp = 0;
 
@@ -173,7 +173,7 @@ namespace Valdezo.Data.DataSet
         public double GetValue(int cIndex, int rIndex)
         {
 
-            cIndex = 0;
+            cIndex = 1;
 
             try
             {
