@@ -226,7 +226,11 @@ namespace Valdezo.Data.DataSet {
                 }
             } else if (CheckType(source) == 2) {
                 try {
-                    dd = ((ArrayList)source).ToArray();
+                    ArrayList src = (ArrayList)source;
+                    int w = des.GetLength(1);
+                    for (int i = 0; i < len; i++) {
+                        des[i / w, i % w] = Convert.ToDouble(src[i]);
+                    }
                     return true;
                 } catch {
                     return false;
