@@ -402,7 +402,7 @@ namespace Valdezo.Data.DataSet
 			catch(Exception e)
 			{
 				string message = e.Message ;
-				return -1;
+				throw;
 			}
 		}
 
@@ -468,9 +468,10 @@ namespace Valdezo.Data.DataSet
             double currentValue = 0; 
 
             // The scan is seeded with the first cell, so the result is a real data value even when
-            // every value is positive. With no cells the loops do not run and this seed is
+            // every value is positive. With no cells the loops do not run and the initial 0 is
             // returned.
-            currentValue = GetValue(0, 0);
+            if (dataLayout.ColumnCount > 0 && dataLayout.RowCount > 0)
+                currentValue = GetValue(0, 0);
 
 			for(int j = 0 ; j < dataLayout.ColumnCount; j++)
 			{
@@ -496,7 +497,8 @@ namespace Valdezo.Data.DataSet
             double dataMax = 0;
             double currentValue = 0; 
 
-            currentValue = GetValue(0, 0);
+            if (dataLayout.ColumnCount > 0 && dataLayout.RowCount > 0)
+                currentValue = GetValue(0, 0);
 
 			for(int j = 0 ; j < dataLayout.ColumnCount; j++)
 			{
