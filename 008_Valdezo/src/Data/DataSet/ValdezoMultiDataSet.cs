@@ -136,10 +136,10 @@ namespace Valdezo.Data.DataSet
 		}
 		public double GetDataMinRow(int rIndex)
 		{
-			double globalmin=(double)double.Parse(ds.Tables[0].Rows[rIndex][0].ToString());
+			double globalmin=(double)double.Parse(ds.Tables[0].Rows[rIndex][userowlabel?1:0].ToString());
 
 			double localmin=0;
-			for(int column=1;column<this.GetColumnCount();column++)
+			for(int column=(userowlabel?1:0)+1;column<this.GetColumnCount();column++)
 			{
 				localmin=(double)double.Parse(ds.Tables[0].Rows[rIndex][column].ToString());
 				if(localmin<globalmin)
@@ -153,10 +153,10 @@ namespace Valdezo.Data.DataSet
 		}
 		public double GetDataMaxRow(int rIndex)
 		{
-			double globalmax=(double)double.Parse(ds.Tables[0].Rows[rIndex][0].ToString());
+			double globalmax=(double)double.Parse(ds.Tables[0].Rows[rIndex][userowlabel?1:0].ToString());
 
 			double localmax=0;
-			for(int column=1;column<this.GetColumnCount();column++)
+			for(int column=(userowlabel?1:0)+1;column<this.GetColumnCount();column++)
 			{
 				localmax=(double)double.Parse(ds.Tables[0].Rows[rIndex][column].ToString());
 				if(localmax>globalmax)
@@ -174,7 +174,7 @@ namespace Valdezo.Data.DataSet
 				double globalmin;
 				try
 				{
-					globalmin=(double)double.Parse(ds.Tables[0].Rows[0][0].ToString());
+					globalmin=(double)double.Parse(ds.Tables[0].Rows[0][userowlabel?1:0].ToString());
 				}
 				catch
 				{
@@ -183,7 +183,7 @@ namespace Valdezo.Data.DataSet
 				}
 
 				double localmin=0;
-				for(int column=1;column<this.GetColumnCount();column++)
+				for(int column=(userowlabel?1:0);column<this.GetColumnCount();column++)
 				{
 					for(int row=0;row<this.GetRowCount();row++)
 					{
@@ -222,7 +222,7 @@ namespace Valdezo.Data.DataSet
 				double globalmax;
 				try
 				{
-					globalmax=(double)double.Parse(ds.Tables[0].Rows[0][0].ToString());
+					globalmax=(double)double.Parse(ds.Tables[0].Rows[0][userowlabel?1:0].ToString());
 				}
 				catch
 				{
@@ -231,7 +231,7 @@ namespace Valdezo.Data.DataSet
 				}
 
 				double localmax=0;
-				for(int column=1;column<this.GetColumnCount();column++)
+				for(int column=(userowlabel?1:0);column<this.GetColumnCount();column++)
 				{
 					for(int row=0;row<this.GetRowCount();row++)
 					{
