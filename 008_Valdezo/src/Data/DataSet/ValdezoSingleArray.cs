@@ -32,7 +32,7 @@ namespace Valdezo.Data.DataSet
 		}
 
 
-		public int DataMax {get{return ar.GetUpperBound(0);}}
+		public int DataMax {get{return ar.GetLength(1);}}
 
 
 		//-- interface property member
