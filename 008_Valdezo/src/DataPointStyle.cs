@@ -148,9 +148,17 @@ namespace Valdezo
 			}
 			set
 			{
-				// Replacing the object raises no event, and the new object's changes are not
+				// Replacing the object raises ValueChanged, and only the new object's changes are
 				// forwarded.
-				backgroundObject = value;
+				if(!Object.ReferenceEquals(backgroundObject , value))
+				{
+					if(backgroundObject != null)
+						backgroundObject.ValueChanged -= new EventHandler ( Datapoint_BackgroundChanged );
+					backgroundObject = value;
+					if(backgroundObject != null)
+						backgroundObject.ValueChanged += new EventHandler ( Datapoint_BackgroundChanged );
+					OnValueChanged(this, EventArgs.Empty);
+				}
 			}
 		}
 		
@@ -177,13 +185,13 @@ namespace Valdezo
 			{
 				if(mappingSeries != value)
 				{
-					mappingSeries = value;
 					// A null or empty series clears the range; any other text is parsed at once
 					// and may throw.
 					if(string.IsNullOrEmpty(value))	
 						mappingRange =null;						
 					else	
 						mappingRange = CalculateRange(value);	
+					mappingSeries = value;
 					OnValueChanged(this, EventArgs.Empty);
 				}																	
 			}
@@ -262,7 +270,7 @@ namespace Valdezo
 		private bool ShouldSerializeFont()
 		{
 			Font f = new Font("Tahoma",8.0f);
-			bool equ = !font.Equals(f);
+			bool equ = font != null && !font.Equals(f);
 			f.Dispose();
 			return equ;
 		}
