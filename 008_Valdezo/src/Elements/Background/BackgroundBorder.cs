@@ -232,9 +232,8 @@ namespace Valdezo.Elements.Background
 			if(!visible)return;
 			try
 			{
-				Pen p = GetBorderPen(Color.FromArgb(alpha, color));
-				g.DrawRectangle(p,bound);
-				p.Dispose();
+				using (Pen p = GetBorderPen(Color.FromArgb(alpha, color)))
+					g.DrawRectangle(p,bound);
 			}
 			catch
 			{
@@ -247,9 +246,8 @@ namespace Valdezo.Elements.Background
 			if(!visible)return;
 			try
 			{
-				Pen p = GetBorderPen(Color.FromArgb(alpha, color));
-				g.DrawLines(p,pts);
-				p.Dispose();
+				using (Pen p = GetBorderPen(Color.FromArgb(alpha, color)))
+					g.DrawLines(p,pts);
 			}
 			catch
 			{
@@ -262,9 +260,8 @@ namespace Valdezo.Elements.Background
 			if(!visible)return;
 			try
 			{
-				Pen p = GetBorderPen(Color.FromArgb(alpha, color));
-				g.DrawPath(p,gp);
-				p.Dispose();
+				using (Pen p = GetBorderPen(Color.FromArgb(alpha, color)))
+					g.DrawPath(p,gp);
 			}
 			catch
 			{
