@@ -71,14 +71,14 @@ namespace Valdezo.Elements.Background
 		{
 			try
 			{
+				this.BackgroundImage		= fillObject.BackgroundImage;
+				this.DefaultImageName		= fillObject.DefaultImageName;
 				this.FillStyle				= fillObject.FillStyle;
  
 				this.BackColor				= fillObject.BackColor;
 				this.BackgroundImageStyle   = fillObject.BackgroundImageStyle;
 				this.ForeColor				= fillObject.ForeColor;
 				this.HatchStyle				= fillObject.HatchStyle;
-
-				this.DefaultImageName		= fillObject.DefaultImageName;
 
 				this.GradientStyle.Clone( fillObject.GradientStyle );
 				
@@ -126,6 +126,10 @@ namespace Valdezo.Elements.Background
 				if( !xmlDoc[ "BackColor" ].InnerXml.Equals( "Transparent" ) )
 				{
 					this.BackColor = System.Drawing.ColorTranslator.FromHtml( xmlDoc[ "BackColor" ].InnerXml );
+				}
+				else
+				{
+					this.BackColor = Color.Transparent;
 				}
 
 				this.ForeColor = System.Drawing.ColorTranslator.FromHtml( xmlDoc[ "ForeColor" ].InnerXml );
@@ -289,7 +293,9 @@ namespace Valdezo.Elements.Background
 			{
 				if( (object)gradient != (object)value )
 				{
+					this.gradient.ValueChanged -= new EventHandler( this.BackFill_Gradient_ValueChanged );
 					this.gradient = value;
+					this.gradient.ValueChanged += new EventHandler( this.BackFill_Gradient_ValueChanged );
 					this.gradient.webmode = webmode;
 					this.gradient.GradientType = gradientType;
 
@@ -389,7 +395,7 @@ namespace Valdezo.Elements.Background
 
 		private bool ShouldSerializeHatchStyle()
 		{
-			return fillStyle != FillStyle.Hatching && hatchStyleValue != HatchStyle.Horizontal;
+			return fillStyle == FillStyle.Hatching && hatchStyleValue != HatchStyle.Percent10;
 		}
 	 
 		private bool ShouldSerializeBackgroundImage()
@@ -671,7 +677,10 @@ namespace Valdezo.Elements.Background
 					{
 						try
 						{						
-							g.DrawImage(this.backgroundImage, Rectangle.Round(bound), 0, 0, backgroundImage.Width, backgroundImage.Height, GraphicsUnit.Pixel, this.GetImageAttributes(alpha));
+							using( System.Drawing.Imaging.ImageAttributes imageAtt = this.GetImageAttributes(alpha) )
+							{
+								g.DrawImage(this.backgroundImage, Rectangle.Round(bound), 0, 0, backgroundImage.Width, backgroundImage.Height, GraphicsUnit.Pixel, imageAtt);
+							}
 						}
 						catch( Exception ex )
 						{
@@ -685,12 +694,17 @@ namespace Valdezo.Elements.Background
 						g.FillRectangle( bsh, bound );
 						bsh.Dispose();
 											
-						g.DrawImage(this.backgroundImage, new Rectangle(((int)bound.Left +(int)(bound.Width/2 - this.backgroundImage.Width/2f)) ,(int)(bound.Top +bound.Height/2 - this.backgroundImage.Height/2f), (int)this.backgroundImage.Width, (int)this.backgroundImage.Height ) , 0, 0, backgroundImage.Width, backgroundImage.Height, GraphicsUnit.Pixel, this.GetImageAttributes(alpha));					
+						using( System.Drawing.Imaging.ImageAttributes imageAtt = this.GetImageAttributes(alpha) )
+						{
+							g.DrawImage(this.backgroundImage, new Rectangle(((int)bound.Left +(int)(bound.Width/2 - this.backgroundImage.Width/2f)) ,(int)(bound.Top +bound.Height/2 - this.backgroundImage.Height/2f), (int)this.backgroundImage.Width, (int)this.backgroundImage.Height ) , 0, 0, backgroundImage.Width, backgroundImage.Height, GraphicsUnit.Pixel, imageAtt);
+						}
 						return ;
 					}
 					else
 					{
-						tb = new TextureBrush( new Bitmap( this.backgroundImage ), WrapMode.Tile );				
+						Bitmap tileBitmap = new Bitmap( this.backgroundImage );
+						tb = new TextureBrush( tileBitmap, WrapMode.Tile );
+						tileBitmap.Dispose();
 					}				
 				
 					g.FillRectangle( tb, bound );
@@ -781,6 +795,7 @@ namespace Valdezo.Elements.Background
 
 							pgb.CenterColor = Color.FromArgb((int)alpha, this.ForeColor );
 							
+							p.Dispose();
 							g.FillRectangle( pgb, bound );
 							pgb.Dispose();
 							return ;
@@ -810,6 +825,7 @@ namespace Valdezo.Elements.Background
 							pgb1.CenterColor = Color.FromArgb((int)alpha, this.ForeColor);
 							pgb1.SurroundColors = new Color[]{ Color.FromArgb((int)alpha, this.backColor )};
 							pgb1.FocusScales = new PointF(this.gradient.Border*0.01f,this.gradient.Border*0.01f*(bound.Width/bound.Height));
+							gp1.Dispose();
 							g.FillRectangle( pgb1, bound );
 							pgb1.Dispose();
 							return ;
@@ -838,6 +854,7 @@ namespace Valdezo.Elements.Background
 							pgb2.SurroundColors = new Color[]{ Color.FromArgb((int)alpha, this.backColor )};
 							pgb2.FocusScales = new PointF(gradient.Border*0.01f,gradient.Border*0.01f);
 
+							gp2.Dispose();
 							g.FillRectangle( pgb2, bound );
 							pgb2.Dispose();			
 							return ;
@@ -881,6 +898,7 @@ namespace Valdezo.Elements.Background
 							}
 
 							pgb4.FocusScales = new PointF(gradient.Border*0.01f,gradient.Border*0.01f);
+							gp4.Dispose();
 							g.FillRectangle( pgb4, bound );
 							pgb4.Dispose();															
 							return ;
@@ -934,7 +952,9 @@ namespace Valdezo.Elements.Background
 					}	
 					if(this.backgroundImageStyle == BackgroundImageStyles.Stretch)
 					{						
-						tb = new TextureBrush( new Bitmap( this.backgroundImage, System.Drawing.Size.Ceiling( gp.GetBounds( new System.Drawing.Drawing2D.Matrix() ).Size ) ) );				
+						Bitmap stretchBitmap = new Bitmap( this.backgroundImage, System.Drawing.Size.Ceiling( gp.GetBounds( new System.Drawing.Drawing2D.Matrix() ).Size ) );
+						tb = new TextureBrush( stretchBitmap );
+						stretchBitmap.Dispose();
 						g.FillPath( tb, gp );
 						tb.Dispose();
 						return ;
@@ -945,12 +965,17 @@ namespace Valdezo.Elements.Background
 						g.FillPath( bsh, gp );
 						bsh.Dispose();
 											
-                        g.DrawImage(this.backgroundImage,System.Drawing.Size.Ceiling(gp.GetBounds(new System.Drawing.Drawing2D.Matrix()).Size).Width/2f - this.backgroundImage.Width/2f, System.Drawing.Size.Ceiling(gp.GetBounds(new System.Drawing.Drawing2D.Matrix()).Size).Height /2f - this.backgroundImage.Height/2f, (float)this.backgroundImage.Width , (float)this.backgroundImage.Height  );						
+						using( System.Drawing.Imaging.ImageAttributes imageAtt = this.GetImageAttributes(alpha) )
+						{
+							g.DrawImage(this.backgroundImage, new Rectangle((int)(bound.Left + bound.Width/2f - this.backgroundImage.Width/2f), (int)(bound.Top + bound.Height/2f - this.backgroundImage.Height/2f), this.backgroundImage.Width, this.backgroundImage.Height), 0, 0, backgroundImage.Width, backgroundImage.Height, GraphicsUnit.Pixel, imageAtt);
+						}
 						return ;
 					}
 					else
 					{
-						tb = new TextureBrush( new Bitmap( this.backgroundImage ), WrapMode.Tile );				
+						Bitmap tileBitmap = new Bitmap( this.backgroundImage );
+						tb = new TextureBrush( tileBitmap, WrapMode.Tile );
+						tileBitmap.Dispose();
 					}
 				
 					g.FillPath( tb, gp );
@@ -1045,6 +1070,7 @@ namespace Valdezo.Elements.Background
 
 							pgb.CenterColor = Color.FromArgb((int)alpha, this.ForeColor );
 							
+							p.Dispose();
 							g.FillPath( pgb, gp );
 							pgb.Dispose();
 							return ;
@@ -1074,6 +1100,7 @@ namespace Valdezo.Elements.Background
 							pgb1.CenterColor = Color.FromArgb((int)alpha, this.ForeColor);
 							pgb1.SurroundColors = new Color[]{ Color.FromArgb((int)alpha, this.backColor )};
 							pgb1.FocusScales = new PointF(this.gradient.Border*0.01f,this.gradient.Border*0.01f*(bound.Width/bound.Height));
+							gp1.Dispose();
 							g.FillPath( pgb1, gp );
 							pgb1.Dispose();
 							return ;
@@ -1102,6 +1129,7 @@ namespace Valdezo.Elements.Background
 							pgb2.SurroundColors = new Color[]{ Color.FromArgb((int)alpha, this.backColor )};
 							pgb2.FocusScales = new PointF(gradient.Border*0.01f,gradient.Border*0.01f);
 
+							gp2.Dispose();
 							g.FillPath( pgb2, gp );
 							pgb2.Dispose();			
 							return ;
@@ -1145,6 +1173,7 @@ namespace Valdezo.Elements.Background
 							}
 
 							pgb4.FocusScales = new PointF(gradient.Border*0.01f,gradient.Border*0.01f);
+							gp4.Dispose();
 							g.FillPath( pgb4, gp );
 							pgb4.Dispose();															
 							return ;
