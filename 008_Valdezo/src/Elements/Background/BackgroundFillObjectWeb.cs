@@ -85,11 +85,12 @@ namespace Valdezo.Elements.Background
                 {
 	                try
 	                {
-                        g.DrawImage(bitmap, Rectangle.Round(bound), 0, 0, bitmap.Width, bitmap.Height, GraphicsUnit.Pixel, this.GetImageAttributes(alpha));
+                        using (System.Drawing.Imaging.ImageAttributes imageAtt = this.GetImageAttributes(alpha))
+                            g.DrawImage(bitmap, Rectangle.Round(bound), 0, 0, bitmap.Width, bitmap.Height, GraphicsUnit.Pixel, imageAtt);
 	                }
 	                catch (Exception ex)
 	                {
-                        System.Windows.Forms.MessageBox.Show(ex.Message.ToString());
+                        System.Diagnostics.Trace.WriteLine(ex.Message.ToString());
 	                }
                 }
                 else if ((this.BackgroundImageStyle == BackgroundImageStyles.AutoCenter) &&
@@ -99,13 +100,16 @@ namespace Valdezo.Elements.Background
                     g.FillRectangle(sbrush, bound);
                     sbrush.Dispose();
 
-                    g.DrawImage(bitmap, new Rectangle((int)bound.Left + (int)((bound.Width / 2.0f) - (bitmap.Width / 2.0f)), (int)(bound.Top + (bound.Height / 2.0f) - (bitmap.Height / 2.0f)), bitmap.Width, bitmap.Height), 0, 0, bitmap.Width, bitmap.Height, GraphicsUnit.Pixel, GetImageAttributes(alpha));
+                    using (System.Drawing.Imaging.ImageAttributes imageAtt = GetImageAttributes(alpha))
+                        g.DrawImage(bitmap, new Rectangle((int)bound.Left + (int)((bound.Width / 2.0f) - (bitmap.Width / 2.0f)), (int)(bound.Top + (bound.Height / 2.0f) - (bitmap.Height / 2.0f)), bitmap.Width, bitmap.Height), 0, 0, bitmap.Width, bitmap.Height, GraphicsUnit.Pixel, imageAtt);
                 }
                 else
                 {
-                    tbrush = new TextureBrush( new Bitmap(bitmap), WrapMode.Tile);
+                    Bitmap tile = new Bitmap(bitmap);
+                    tbrush = new TextureBrush(tile, WrapMode.Tile);
                     g.FillRectangle(tbrush, bound);
                     tbrush.Dispose();
+                    tile.Dispose();
                 }
 
 			}
@@ -181,9 +185,11 @@ namespace Valdezo.Elements.Background
 
                 if (this.BackgroundImageStyle == BackgroundImageStyles.Stretch)
                 {
-	                tbrush = new TextureBrush(new Bitmap(bitmap, Size.Ceiling(gp.GetBounds(new Matrix()).Size)));
+	                Bitmap stretched = new Bitmap(bitmap, Size.Ceiling(gp.GetBounds(new Matrix()).Size));
+	                tbrush = new TextureBrush(stretched);
 	                g.FillPath(tbrush, gp);
 	                tbrush.Dispose();
+	                stretched.Dispose();
                 }
                 else if ((this.BackgroundImageStyle == BackgroundImageStyles.AutoCenter) && (Size.Ceiling(gp.GetBounds(new Matrix()).Size).Width >= bitmap.Width) && (Size.Ceiling(gp.GetBounds(new Matrix()).Size).Height >= bitmap.Height))
                 {
@@ -191,13 +197,17 @@ namespace Valdezo.Elements.Background
                     g.FillPath(sbrush, gp);
                     sbrush.Dispose();
 
-                    g.DrawImage(bitmap, ((Size.Ceiling(gp.GetBounds(new Matrix()).Size)).Width / 2.0F) - (bitmap.Width / 2.0F), ((Size.Ceiling(gp.GetBounds(new Matrix()).Size)).Height / 2.0F) - (bitmap.Height / 2.0F), bitmap.Width, bitmap.Height);
+                    RectangleF pathBounds = gp.GetBounds(new Matrix());
+                    using (System.Drawing.Imaging.ImageAttributes imageAtt = GetImageAttributes(alpha))
+                        g.DrawImage(bitmap, new Rectangle((int)(pathBounds.Left + (Size.Ceiling(pathBounds.Size).Width / 2.0F) - (bitmap.Width / 2.0F)), (int)(pathBounds.Top + (Size.Ceiling(pathBounds.Size).Height / 2.0F) - (bitmap.Height / 2.0F)), bitmap.Width, bitmap.Height), 0, 0, bitmap.Width, bitmap.Height, GraphicsUnit.Pixel, imageAtt);
                 }
                 else
                 {
-                    tbrush = new TextureBrush(new Bitmap(bitmap), WrapMode.Tile);
+                    Bitmap tile = new Bitmap(bitmap);
+                    tbrush = new TextureBrush(tile, WrapMode.Tile);
                     g.FillPath(tbrush, gp);
                     tbrush.Dispose();
+                    tile.Dispose();
                 }
 			}
 
@@ -215,8 +225,16 @@ namespace Valdezo.Elements.Background
                 imgUrl = Request.PhysicalApplicationPath + imageUrl;
 
 			System.IO.FileStream fileStream = new System.IO.FileStream(imgUrl, System.IO.FileMode.Open, System.IO.FileAccess.Read);
-			Image bitmap = new Bitmap(fileStream);
-			fileStream.Close();
+			Image bitmap;
+			try
+			{
+				using (Bitmap streamed = new Bitmap(fileStream))
+					bitmap = new Bitmap(streamed);
+			}
+			finally
+			{
+				fileStream.Close();
+			}
 
 			return bitmap;
 		}
