@@ -292,7 +292,15 @@ namespace Valdezo.Elements.Background
 			{
 				if( fillObj != value)
 				{
+					if(fillObj != null)
+					{
+						fillObj.ValueChanged -= new EventHandler(Fill_Value_Changed);
+					}
 					fillObj = value;
+					if(fillObj != null)
+					{
+						fillObj.ValueChanged += new EventHandler(Fill_Value_Changed);
+					}
 					Value_Changed(EventArgs.Empty);
 				}
 			}
@@ -320,9 +328,14 @@ namespace Valdezo.Elements.Background
 			{
 				if( fillObjectWeb != value)
 				{
+					if(fillObjectWeb != null)
+					{
+						fillObjectWeb.ValueChanged -= new EventHandler(Fill_Value_Changed);
+					}
 					fillObjectWeb = value;
 					// An assigned object has its FillStyle overwritten with this style's value.
 					fillObjectWeb.FillStyle = fillStyle;
+					fillObjectWeb.ValueChanged += new EventHandler(Fill_Value_Changed);
 					Value_Changed(EventArgs.Empty);
 				}
 			}
@@ -346,7 +359,15 @@ namespace Valdezo.Elements.Background
             {
                 if (borderObj != value)
                 {
+                    if (borderObj != null)
+                    {
+                        borderObj.ValueChanged -= new EventHandler(Border_Value_Changed);
+                    }
                     borderObj = value;
+                    if (borderObj != null)
+                    {
+                        borderObj.ValueChanged += new EventHandler(Border_Value_Changed);
+                    }
                     Value_Changed(EventArgs.Empty);
                 }
             }
@@ -466,9 +487,12 @@ namespace Valdezo.Elements.Background
 
         private void Fill_Value_Changed(object sender, EventArgs e)
         {
-            // The cast requires the sender to be a BackgroundFillObject, which then becomes
-            // fillObj before the change is re-raised.
-            this.fillObj = (BackgroundFillObject)sender;
+            // A sender other than the web fill object must be a BackgroundFillObject, which then
+            // becomes fillObj before the change is re-raised.
+            if (sender != fillObjectWeb)
+            {
+                this.fillObj = (BackgroundFillObject)sender;
+            }
             Value_Changed(EventArgs.Empty);
         }
 
