@@ -384,6 +384,9 @@ namespace Valdezo.Elements.Background
                 Start = int.Parse(xmlDoc["Start"].InnerXml);
                 Stop = int.Parse(xmlDoc["Stop"].InnerXml);
                 Angle = int.Parse(xmlDoc["Angle"].InnerXml);
+                // Center is stored as Point text, e.g. {X=50,Y=50}.
+                string[] center = xmlDoc["Center"].InnerXml.Split('=', ',', '}');
+                Center = new Point(int.Parse(center[1]), int.Parse(center[3]));
 
                 return true;
             }
