@@ -148,6 +148,7 @@ namespace Valdezo.Elements.Background
 					backObj.BorderObject.ApplyBorder(g, backObj.Alpha, GetSideRectangle(front, frontRect, WallSide.Top));
 				}
 			}
+			brush.Dispose();
 		}
 
 		internal static void FillWall(Graphics g, WallStyle wallStyle, BackgroundStyle backgroundObject,
