@@ -263,7 +263,7 @@ namespace Valdezo.Elements.Frame {
         [
         Description( "The angle of the Frame Shadow." ),
         Category( "Styles" ),
-        DefaultValue( 45 )
+        DefaultValue( 135 )
         ]
         public int ShadowAngle {
             get { return shadowAngle; }
@@ -346,7 +346,7 @@ namespace Valdezo.Elements.Frame {
         /// A  HatchStyle, object that represents the HatchStyle to use when drawing lines.
         /// </value>
         [
-        DefaultValue( HatchStyle.Horizontal ),
+        DefaultValue( HatchStyle.DiagonalBrick ),
         Category( "Styles" )
         ]
         public HatchStyle HatchStyle {
@@ -388,7 +388,7 @@ namespace Valdezo.Elements.Frame {
         [
         Category( "Styles" ),
         Description( "A Color structure that represents the background color for this Frame." ),
-        DefaultValue( typeof( Color ), "Yellow" )
+        DefaultValue( typeof( Color ), "Gainsboro" )
         ]
         public Color FrameBackColor {
             get { return frameBackColor; }
@@ -408,7 +408,7 @@ namespace Valdezo.Elements.Frame {
         [
         Description( "The width of the Frame Border." ),
         Category( "Styles" ),
-        DefaultValue( 0 )
+        DefaultValue( 10 )
         ]
         public int BorderWidth {
             get { return borderWidth; }
@@ -685,14 +685,16 @@ namespace Valdezo.Elements.Frame {
             webGraphics = Graphics.FromImage( bitmap );
             // Fill with background color
             solidBrush = new SolidBrush( BackColor );
-
+            try {
             webGraphics.FillRectangle( solidBrush, 0, 0, bitmap.Width, bitmap.Height );
             if (text != null && !text.Equals( string.Empty )) {
-                StringFormat stringAlign = new StringFormat();
+                using (StringFormat stringAlign = new StringFormat())
+                using (Font font = new Font( "Tahoma", 8 )) {
                 stringAlign.Alignment = StringAlignment.Center;
                 stringAlign.LineAlignment = StringAlignment.Center;
 
-                webGraphics.DrawString( text, new Font( "Tahoma", 8 ), Brushes.Black, new RectangleF( 0, 0, bitmap.Width, bitmap.Height ), stringAlign );
+                webGraphics.DrawString( text, font, Brushes.Black, new RectangleF( 0, 0, bitmap.Width, bitmap.Height ), stringAlign );
+                }
             }
 
             Draw( webGraphics );
@@ -705,10 +707,12 @@ namespace Valdezo.Elements.Frame {
 
             // render base
             base.Render( output );
+            } finally {
             // Dispose Object
             solidBrush.Dispose();
             bitmap.Dispose();
             webGraphics.Dispose();
+            }
         }
 
         /// <summary>
@@ -870,7 +874,7 @@ namespace Valdezo.Elements.Frame {
 
         private void OnFrameTypeChanged( EventArgs e ) {
             // Create Default Image
-            if (isImageFrame() && Image == null)
+            if (isImageFrame())
                 Image = LoadImageFrameResource();
             // Fire Event After Image Loading
             OnInternalPathChanged( EventArgs.Empty );
