@@ -116,6 +116,11 @@ namespace Valdezo.Elements.GuideLine
         private bool tempshowCompareLine;
 
         /// <summary>
+        /// Temp guideline type.
+        /// </summary>
+        private GuideLineType tempGuideLineType;
+
+        /// <summary>
         /// True if dragging.
         /// </summary>
         private bool dragging;
@@ -496,6 +501,7 @@ namespace Valdezo.Elements.GuideLine
                     if (HitTest(new PointF(e.X, e.Y)))
                     {
                         tempshowCompareLine = ShowCompareLine;
+                        tempGuideLineType = GuideLineType;
                         Dragging = true;
                         this.GuideLineState = GuideLineState.Click;
 
@@ -526,7 +532,7 @@ namespace Valdezo.Elements.GuideLine
                 if (ShowCompareLine)
                 {
                     compare = true;
-                    GuideLineState = GuideLineState.Click;
+                    GuideLineState = GuideLineState.Track;
 
                     backupMousePosition = currentMousePosition;
                     currentMousePosition.X = e.X;
@@ -554,6 +560,10 @@ namespace Valdezo.Elements.GuideLine
                     return false;
                 }
 
+                if (Dragging)
+                {
+                    GuideLineType = tempGuideLineType;
+                }
                 Dragging = false;
 
                 if (this.GuideLineState == GuideLineState.Track)
@@ -1027,6 +1037,7 @@ namespace Valdezo.Elements.GuideLine
             }
             back.Dispose();
             fore.Dispose();
+            sf.Dispose();
         }
 
         /// <summary>
@@ -1070,6 +1081,7 @@ namespace Valdezo.Elements.GuideLine
             }
             back.Dispose();
             fore.Dispose();
+            sf.Dispose();
         }
 
         #region Properties hiding
