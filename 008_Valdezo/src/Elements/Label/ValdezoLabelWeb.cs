@@ -85,6 +85,7 @@ namespace Valdezo.Elements.Label
             set
             {
                 this.labelStyle = value;
+                this.BindStyle();
             }
         }
 
@@ -300,8 +301,10 @@ namespace Valdezo.Elements.Label
             if( this.LabelStyle.Font != null)
                 g.DrawString(this.LabelStyle.Text, this.LabelStyle.Font, brush, bounds, format);
             else
-                g.DrawString(this.LabelStyle.Text, new Font("Tahoma", 8), brush, bounds, format);
+                using (Font defaultFont = new Font("Tahoma", 8))
+                    g.DrawString(this.LabelStyle.Text, defaultFont, brush, bounds, format);
             brush.Dispose();
+            format.Dispose();
         }
 
         protected override void Render(HtmlTextWriter output)
@@ -312,9 +315,11 @@ namespace Valdezo.Elements.Label
             if (this.oldImageFilename.Count > 10)
                 this.CleanUpImageTemp(ref oldImageFilename);
 
-            System.Drawing.Image img;
-            Graphics gf;
+            System.Drawing.Image img = null;
+            Graphics gf = null;
 
+            try
+            {
             img = new Bitmap((int)this.Width.Value, (int)this.Height.Value);
             gf = System.Drawing.Graphics.FromImage(img);
 			this.Draw (gf);
@@ -324,8 +329,12 @@ namespace Valdezo.Elements.Label
             this.ImageUrl = this.fullPath;
 
             base.Render(output);
-            img.Dispose();
-            gf.Dispose();
+            }
+            finally
+            {
+                if (img != null) img.Dispose();
+                if (gf != null) gf.Dispose();
+            }
         }
 	
         private void CleanUpImageTemp(ref ArrayList deleteObject)
