@@ -34,7 +34,7 @@ namespace Valdezo.Elements.Legend
             get
             {
                 if(index<0 || index>= InnerArray.Count)
-                    throw new ArgumentOutOfRangeException("Invalid Argumnet {0}: {1}","index",index.ToString());
+                    throw new ArgumentOutOfRangeException("index", index, String.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()));
 
                 return (LegendItem)InnerArray[index]; 
             }
@@ -44,9 +44,11 @@ namespace Valdezo.Elements.Legend
                     throw new ArgumentNullException("value");
 
                 if(index<0 || index>= InnerArray.Count)
-                    throw new ArgumentOutOfRangeException("Invalid Argumnet {0}: {1}","index",index.ToString());
+                    throw new ArgumentOutOfRangeException("index", index, String.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()));
 
+                Detach(this.InnerArray[index]);
                 this.InnerArray[index]=value;
+                Attach(value);
                 this.OnChanged();
             }
         }
@@ -128,6 +130,8 @@ namespace Valdezo.Elements.Legend
         public void AddRange(LegendItem[] items)
         {
             this.InnerArray.AddRange(items);
+            foreach(LegendItem item in items)
+                Attach(item);
             this.OnChanged();
         }
 
@@ -139,8 +143,9 @@ namespace Valdezo.Elements.Legend
         public void RemoveAt(int index)
         {
             if(index<0 || index>= InnerArray.Count)
-                throw new ArgumentOutOfRangeException("Invalid Argumnet {0}: {1}","index",index.ToString());
+                throw new ArgumentOutOfRangeException("index", index, String.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()));
 			
+            Detach(InnerArray[index]);
             InnerArray.RemoveAt(index);
             this.OnChanged();
         }
@@ -159,10 +164,11 @@ namespace Valdezo.Elements.Legend
             if(item==null)
                 throw new ArgumentNullException(String.Format("Invalid Argument {0}: {1}","value","null"));
 
-            if(index<0 || index>= InnerArray.Count)
-                throw new ArgumentOutOfRangeException("Invalid Argumnet {0}: {1}","index",index.ToString());
+            if(index<0 || index> InnerArray.Count)
+                throw new ArgumentOutOfRangeException("index", index, String.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()));
 			
             this.InnerArray.Insert(index,item);
+            Attach(item);
             this.OnChanged();
         }
 
@@ -179,7 +185,10 @@ namespace Valdezo.Elements.Legend
         /// </summary>
         public void Clear()
         {
+            foreach(object item in this.InnerArray)
+                Detach(item);
             this.InnerArray.Clear();
+            this.OnChanged();
         }
 
 
@@ -206,6 +215,20 @@ namespace Valdezo.Elements.Legend
         {
             ((LegendItem)arrayListOfItem[arrayListOfItem.Count - 1]).ValueChanged +=new EventHandler(Items_Changed);
 
+        }
+
+        private void Attach(object item)
+        {
+            LegendItem legendItem = item as LegendItem;
+            if(legendItem!=null)
+                legendItem.ValueChanged +=new EventHandler(Items_Changed);
+        }
+
+        private void Detach(object item)
+        {
+            LegendItem legendItem = item as LegendItem;
+            if(legendItem!=null)
+                legendItem.ValueChanged -=new EventHandler(Items_Changed);
         }
 
         private void Items_Changed(object sender,EventArgs e)
