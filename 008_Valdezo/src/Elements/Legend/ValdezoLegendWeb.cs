@@ -81,6 +81,7 @@ namespace Valdezo.Elements.Legend
             set
             {
                 legendStyle = value;
+                BindStyle();
             }
         }
               
@@ -486,6 +487,8 @@ namespace Valdezo.Elements.Legend
             //换出图像并释放资源
             System.Drawing.Image im = new Bitmap((int)Width.Value, (int)Height.Value);
             Graphics gs = Graphics.FromImage(im);
+            try
+            {
             Draw(gs);
 
             fullPath =
@@ -500,9 +503,12 @@ namespace Valdezo.Elements.Legend
 
             ImageUrl = fullPath;
             base.Render(output);
-
-            im.Dispose();
-            gs.Dispose();
+            }
+            finally
+            {
+                gs.Dispose();
+                im.Dispose();
+            }
         }
 
         /// <summary>
@@ -735,6 +741,7 @@ namespace Valdezo.Elements.Legend
                 (symbolBound.Top + symbolBound.Bottom) / 2),
                 sf);
             sb.Dispose();
+            sf.Dispose();
         }
 
         /// <summary>
@@ -1022,18 +1029,7 @@ namespace Valdezo.Elements.Legend
         {
             if (rows == 0) return 0;
             if (rows == 1) return itemcount;
-            if (rows % 2 == 0)
-            {
-                if (itemcount % 2 == 0)
-                    return itemcount / rows;
-                return (itemcount + 1) / rows;
-            }
-            else
-            {
-                if (itemcount % 2 == 0)
-                    return (itemcount + 1) / rows;
-                return itemcount / rows;
-            }
+            return (itemcount + rows - 1) / rows;
         }
 
         /// <summary>
@@ -1047,7 +1043,7 @@ namespace Valdezo.Elements.Legend
                 return itemSize;
             }
             if (itemSize.Width * column < width &&
-                (float)Math.Ceiling((double)(stopCount / column)) * itemSize.Height < height)
+                (float)Math.Ceiling((double)stopCount / column) * itemSize.Height < height)
             {
                 if (column == 1)
                     return itemSize;
@@ -1067,7 +1063,7 @@ namespace Valdezo.Elements.Legend
                 || row > 10 || itemSize.Height * row > height)
                 return itemSize;
             if (itemSize.Height * row < height &&
-                Math.Ceiling((double)(stopCount / row)) * itemSize.Width < width)
+                Math.Ceiling((double)stopCount / row) * itemSize.Width < width)
             {
                 if (row == 1)
                     return itemSize;
@@ -1088,7 +1084,7 @@ namespace Valdezo.Elements.Legend
                 return itemSize;
             }
             if (itemSize.Width * column < width && 
-                Math.Ceiling((double)(stopCount / column)) * itemSize.Height < height)
+                Math.Ceiling((double)stopCount / column) * itemSize.Height < height)
             {
                 if (column == 1)
                     return itemSize;
