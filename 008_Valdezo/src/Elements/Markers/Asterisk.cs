@@ -26,6 +26,7 @@ namespace Valdezo.Elements.Markers
 			g.DrawLine(p,Convert.ToInt32(rect.X-(rect.Width/2-rect.Width/Math.Sqrt(2.0))),Convert.ToInt32(rect.Bottom+(rect.Width/2-rect.Width/Math.Sqrt(2.0))),Convert.ToInt32(rect.Right+(rect.Width/2-rect.Width/Math.Sqrt(2.0))),Convert.ToInt32(rect.Top-(rect.Width/2-rect.Width/Math.Sqrt(2.0))));
 			g.DrawLine(p,new Point(rect.X+rect.Width/2,rect.Top),new Point(rect.X+rect.Width/2,rect.Bottom));
 			g.DrawLine(p,new Point(rect.Left,rect.Height/2+rect.Y),new Point(rect.Right,rect.Height/2+rect.Y));
+			p.Dispose();
 		}
 
 		/// <summary>
@@ -41,6 +42,7 @@ namespace Valdezo.Elements.Markers
 			g.DrawLine(p,Convert.ToInt32(rect.X-(rect.Width/2-rect.Width/Math.Sqrt(2.0))),Convert.ToInt32(rect.Bottom+(rect.Width/2-rect.Width/Math.Sqrt(2.0))),Convert.ToInt32(rect.Right+(rect.Width/2-rect.Width/Math.Sqrt(2.0))),Convert.ToInt32(rect.Top-(rect.Width/2-rect.Width/Math.Sqrt(2.0))));
 			g.DrawLine(p,new Point(rect.X+rect.Width/2,rect.Top),new Point(rect.X+rect.Width/2,rect.Bottom));
 			g.DrawLine(p,new Point(rect.Left,rect.Height/2+rect.Y),new Point(rect.Right,rect.Height/2+rect.Y));
+			p.Dispose();
 		}
 	}
 }
