@@ -14,13 +14,13 @@ namespace Valdezo.Elements.Markers
 
 		public override void DrawMarker(Graphics g, Rectangle rect)
 		{
-			SolidBrush blueBrush = new SolidBrush(Color.Blue);
+			using (SolidBrush blueBrush = new SolidBrush(Color.Blue))
 			g.FillEllipse(blueBrush, rect);		    
 		}
 
 		public override void DrawMarker(Graphics g, Rectangle rect, Color color)
 		{
-			SolidBrush blueBrush = new SolidBrush(color);
+			using (SolidBrush blueBrush = new SolidBrush(color))
 			g.FillEllipse(blueBrush, rect);	
 		}
 	}
