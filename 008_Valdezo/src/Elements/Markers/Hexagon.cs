@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Drawing.Drawing2D;
 
 using Valdezo.Utils.Debug;
 
@@ -31,9 +32,11 @@ namespace Valdezo.Elements.Markers
                 polygon_points[i] = new Point (System.Convert.ToInt32((rect.Width/2) * Math.Cos(i * myAngle)),
                     System.Convert.ToInt32((rect.Width/2) * Math.Sin(i * myAngle)));				
             }
+            GraphicsState state = g.Save();
             g.TranslateTransform (rect.X+ rect.Width/2,rect.Y+ rect.Height/2);
             g.FillPolygon (brush, polygon_points);
-            g.ResetTransform();
+            g.Restore(state);
+            brush.Dispose();
         }
 
         public override void DrawMarker(Graphics g, Rectangle rect, Color color)
@@ -52,9 +55,11 @@ namespace Valdezo.Elements.Markers
                 polygon_points[i] = new Point (System.Convert.ToInt32((rect.Width/2) * Math.Cos(i * myAngle)),
                     System.Convert.ToInt32((rect.Width/2) * Math.Sin(i * myAngle)));				
             }
+            GraphicsState state = g.Save();
             g.TranslateTransform (rect.X+ rect.Width/2,rect.Y+ rect.Height/2);
             g.FillPolygon (brush, polygon_points);
-            g.ResetTransform();
+            g.Restore(state);
+            brush.Dispose();
         }
         #endregion
     }
