@@ -36,6 +36,7 @@ namespace Valdezo.Elements.Markers
 			newRect.X = rect.X  ;
 			newRect.Y =  rect.Y +( rect.Height / 2 -newRect.Height /2 );
 			g.FillEllipse( brush , newRect ); 
+			brush.Dispose();
 		}
 
 
@@ -54,6 +55,7 @@ namespace Valdezo.Elements.Markers
 			newRect.X = rect.X  ;
 			newRect.Y =  rect.Y +( rect.Height / 2 -newRect.Height /2 );
 			g.FillEllipse( brush , newRect ); 
+			brush.Dispose();
 		}		
 		#endregion
 	}
