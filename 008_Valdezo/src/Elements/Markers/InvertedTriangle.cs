@@ -31,6 +31,7 @@ namespace Valdezo.Elements.Markers
 			p[1] = new Point(rect.Right, rect.Top);
 			p[2] = new Point(rect.X + rect.Width/2, rect.Bottom);
 			g.FillPolygon(b, p);
+			b.Dispose();
 		}
 		public override void DrawMarker(System.Drawing.Graphics g, Rectangle rect ,Color color)
 		{
@@ -43,6 +44,7 @@ namespace Valdezo.Elements.Markers
 			p[1] = new Point(rect.Right, rect.Top);
 			p[2] = new Point(rect.X + rect.Width/2, rect.Bottom);
 			g.FillPolygon(b, p);
+			b.Dispose();
 		}
 
 	}
