@@ -34,10 +34,12 @@ namespace Valdezo.Elements.Markers
 				f[i] = new Point(Convert.ToInt32(rect.Width/2* Math.Cos(i* factor)), Convert.ToInt32(rect.Width/2* Math.Sin(i*factor)));
 			}
 			// The vertices are built around (0,0) and moved to the rectangle's centre by this
-			// translation; ResetTransform then leaves the Graphics at the identity transform.
+			// translation; Restore then puts back the caller's transform.
+			System.Drawing.Drawing2D.GraphicsState state = g.Save();
 			g.TranslateTransform(rect.X + rect.Width/2 ,rect.Y +rect.Height/2);
 			g.FillPolygon(b, f);
-			g.ResetTransform();
+			b.Dispose();
+			g.Restore(state);
 		}
 		public override void DrawMarker(System.Drawing.Graphics g, Rectangle rect, Color color)
 		{
@@ -52,9 +54,11 @@ namespace Valdezo.Elements.Markers
 				f[i] = new Point(Convert.ToInt32(rect.Width/2* Math.Cos(i* factor)), Convert.ToInt32(rect.Width/2* Math.Sin(i*factor)));
 			}
 
+			System.Drawing.Drawing2D.GraphicsState state = g.Save();
 			g.TranslateTransform(rect.X + rect.Width/2 ,rect.Y +rect.Height/2);
 			g.FillPolygon(b, f);
-			g.ResetTransform();
+			b.Dispose();
+			g.Restore(state);
 		}
 	}
 }
