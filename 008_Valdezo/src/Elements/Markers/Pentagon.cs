@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Drawing.Drawing2D;
 using Valdezo.Elements;
 using Valdezo.Elements.Markers;
 namespace Valdezo.Elements.Markers
@@ -28,10 +29,12 @@ namespace Valdezo.Elements.Markers
 					Convert.ToInt32(rect.Width/2*Math.Cos(i*angle_map)) ,
 					Convert.ToInt32(rect.Width/2*Math.Sin(i*angle_map))) ;
 			}
+			GraphicsState state = g.Save() ;
 			g.TranslateTransform(rect.X+rect.Width/2 , rect.Y+rect.Height/2);
 			g.RotateTransform(54f) ;			
 			g.FillPolygon(b , points) ;
-			g.ResetTransform()  ;
+			g.Restore(state)  ;
+			b.Dispose()  ;
 		}
 		/// <summary>
 						/// 绘制Marker
@@ -49,10 +52,12 @@ namespace Valdezo.Elements.Markers
 					Convert.ToInt32(rect.Width/2*Math.Cos(i*angle_map)) ,
 					Convert.ToInt32(rect.Width/2*Math.Sin(i*angle_map))) ;
 			}
+			GraphicsState state = g.Save() ;
 			g.TranslateTransform(rect.X+rect.Width/2 , rect.Y+rect.Height/2);
 			g.RotateTransform(54f) ;			
 			g.FillPolygon(b , points) ;
-			g.ResetTransform()  ;
+			g.Restore(state)  ;
+			b.Dispose()  ;
 		}
 	}
 }
