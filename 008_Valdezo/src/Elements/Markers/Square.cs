@@ -34,6 +34,7 @@ namespace Valdezo.Elements.Markers
 			pts[2] = new Point(rect.Right, rect.Bottom);
 			pts[3] = new Point(rect.X, rect.Bottom);
 			g.FillPolygon(brush, pts);
+			brush.Dispose();
 		}
 		public override void DrawMarker(Graphics g, Rectangle rect, Color color)
 		{
@@ -44,6 +45,7 @@ namespace Valdezo.Elements.Markers
 			pts[2] = new Point(rect.Right, rect.Bottom);
 			pts[3] = new Point(rect.X, rect.Bottom);
 			g.FillPolygon(brush, pts);
+			brush.Dispose();
 		}
 		#endregion Rendering
 	}
