@@ -35,6 +35,7 @@ namespace Valdezo.Elements.Markers
 			brush.SurroundColors = new Color[] { Color.Black };
 
 			g.FillRectangle(brush, rect);
+			brush.Dispose();
 		}
 
 		/// <summary>
@@ -57,6 +58,7 @@ namespace Valdezo.Elements.Markers
 			brush.SurroundColors = new Color[] { color };
 
 			g.FillRectangle(brush, rect);
+			brush.Dispose();
 		}
 	}
 }
