@@ -42,6 +42,7 @@ namespace Valdezo.Elements.Markers
 			marker.Y = rect.Y;
 
 			g.FillEllipse( brush, marker );			
+			brush.Dispose();
 		}		
 
 		/// <summary>
@@ -68,6 +69,7 @@ namespace Valdezo.Elements.Markers
 			marker.Y = rect.Y;
 
 			g.FillEllipse( brush , marker );
+			brush.Dispose();
 		}
 	}
 }
