@@ -89,7 +89,7 @@ namespace Valdezo.Elements.Navigator
 			}
 		}
 
-		[DefaultValue(typeof(Color), "ScrollBar")]
+		[DefaultValue(typeof(Color), "WhiteSmoke")]
 		public Color BackColor 
 		{
 			get 
@@ -106,7 +106,7 @@ namespace Valdezo.Elements.Navigator
 			}
 		}
 
-		[DefaultValue(typeof(Color), "InactiveCaption")]
+		[DefaultValue(typeof(Color), "ActiveBorder")]
 		public Color ForeColor
 		{
 			get 
