@@ -42,7 +42,7 @@ namespace Valdezo.Elements.ToolTip
 		public LegendHitTestInfo this[int index] {
 			get { 
 				if (index < 0 || index >= toolTipItem.Count) {
-					throw new ArgumentOutOfRangeException (" Invalid Argumnet {0} : {1}", "index", index.ToString ());
+					throw new ArgumentOutOfRangeException ("index", index, " Invalid Argumnet index : " + index.ToString ());
 				}
 				return (LegendHitTestInfo) toolTipItem [index];
 			}
@@ -51,7 +51,7 @@ namespace Valdezo.Elements.ToolTip
 					throw new ArgumentNullException ("value");
 				}
 				if (index < 0 || index >= toolTipItem.Count) {
-					throw new ArgumentOutOfRangeException (" Invalid Argumnet {0} : {1}", "index", index.ToString ());
+					throw new ArgumentOutOfRangeException ("index", index, " Invalid Argumnet index : " + index.ToString ());
 				} 
 				toolTipItem [index] = value;
 				OnChanged ();
@@ -224,7 +224,7 @@ namespace Valdezo.Elements.ToolTip
 			PointF mousepoint = hitpoint;
 			
 			
-			SolidBrush shadowbrush = new SolidBrush (Color.Black);
+			SolidBrush shadowbrush = new SolidBrush (foreColor);
 			RectangleF tooltipLabel = new RectangleF (mousepoint, sz);
 			tooltipLabel.Inflate (offset, offset);
 			tooltipLabel.Offset (offset2, offset2);
@@ -232,7 +232,7 @@ namespace Valdezo.Elements.ToolTip
 			GraphicsPath path;
 			
 			/// There is enough space at the right side of contro to show the tooltip 
-			if (tooltipLabel.Right < control.Bounds.Right) {
+			if (tooltipLabel.Right < control.ClientRectangle.Right) {
 				path = DrawingUtils.GetBalloon (mousepoint, tooltipLabel, 10, 10, true);
 			}
 			else {
@@ -270,7 +270,7 @@ namespace Valdezo.Elements.ToolTip
 			GraphicsPath path;
 	
 			/// There is enough space at the right side of contro to show the tooltip 
-			if (tooltipLabel.Right < control.Bounds.Right) {
+			if (tooltipLabel.Right < control.ClientRectangle.Right) {
 				path = DrawingUtils.GetBalloon (location, tooltipLabel, 10, 10, true);
 			}
 			else {
@@ -325,6 +325,7 @@ namespace Valdezo.Elements.ToolTip
 
 						if (active) 
 							DrawToolTips (g, font, found, hitpoint);
+						g.Dispose ();
 					}
 
 					else {
