@@ -53,7 +53,7 @@ namespace Valdezo.Elements.ToolTip
 			get
 			{
 				if(index < 0 || index >= toolTipItem.Count )
-					throw new ArgumentOutOfRangeException(" Invalid Argumnet {0} : {1}","index",index.ToString());
+					throw new ArgumentOutOfRangeException("index",index," Invalid Argumnet index : "+index.ToString());
 				return (HitTestInfo)toolTipItem[index];
 			}
 			set
@@ -62,7 +62,7 @@ namespace Valdezo.Elements.ToolTip
 					throw new ArgumentNullException("value");
 
 				if(index < 0 || index >= toolTipItem.Count )
-					throw new ArgumentOutOfRangeException(" Invalid Argumnet {0} : {1}","index",index.ToString());
+					throw new ArgumentOutOfRangeException("index",index," Invalid Argumnet index : "+index.ToString());
 				toolTipItem[index] = value;
 				OnChanged();
 			}
@@ -303,11 +303,11 @@ namespace Valdezo.Elements.ToolTip
 			GraphicsPath path;
 			RectangleF rect = hitInfo.Path.GetBounds();
 			PointF point = hitpoint;
-			SolidBrush brush = new SolidBrush(Color.Black);
+			SolidBrush brush = new SolidBrush(foreColor);
 			RectangleF newRect = new RectangleF(point,size);
 			newRect.Inflate(inflateTextSize,inflateTextSize);
 			newRect.Offset(offsetPositionBalloonX,offsetPositionBalloonY);
-			if(newRect.Right < control.Bounds.Right || (graphicsBound != null  && newRect.Right < graphicsBound.GetBounds(g).Right))
+			if(newRect.Right < control.ClientRectangle.Right || (graphicsBound != null  && newRect.Right < graphicsBound.GetBounds(g).Right))
 				path = DrawingUtils.GetBalloon(point,newRect,10,10,true);
 			else
 			{
@@ -339,7 +339,7 @@ namespace Valdezo.Elements.ToolTip
 			drawRect.Inflate(inflateTextSize,inflateTextSize);
 			drawRect.Offset(offsetPositionBalloonX,offsetPositionBalloonY);
 			GraphicsPath path;
-			if(drawRect.Right < control.Bounds.Right)
+			if(drawRect.Right < control.ClientRectangle.Right)
 				path = DrawingUtils.GetBalloon(location,drawRect,10,10,true);
 			else
 			{
@@ -461,7 +461,7 @@ namespace Valdezo.Elements.ToolTip
 		private bool ShouldSerializeToolTipFont()
 		{
 			Font font1 = new Font("Tahoma",8.0f);
-			bool flag= (font1 != this.font);
+			bool flag= !font1.Equals(this.font);
 			font1.Dispose();
 			return flag;
 		}
