@@ -72,6 +72,10 @@ namespace Valdezo.Glib.Axis
 					style,
 					value))
 				{
+					if (style != null)
+					{
+						UnbindAxisStyle(style);
+					}
 					style = value;
 					BindAxisStyle();
 					OnStyleChanged(EventArgs.Empty);
@@ -1432,6 +1436,20 @@ namespace Valdezo.Glib.Axis
 			Style.AxisTypeChanged += new EventHandler(AxisStyleAxisTypeChanged);
 			Style.PositionChanged += new EventHandler(AxisPositionChanged);
 			Style.VisibleChanged += new EventHandler(AxisVisibleChanged);
+		}
+
+		/// <summary>
+		/// Detach the events attached by BindAxisStyle from an axis style instance.
+		/// </summary>
+		protected void UnbindAxisStyle(AxisStyle oldStyle)
+		{
+			oldStyle.StyleChanged -= new EventHandler(AxisStyleChanged);
+			oldStyle.ScaleChanged -= new EventHandler(AxisStyleScaleChanged);
+			oldStyle.FitBorderChanged -= new EventHandler(AxisStyleFitBorderChanged);
+			oldStyle.ScaleTypeChanged -= new AxisScaleEventHandler(AxisStyleScaleTypeChanged);
+			oldStyle.AxisTypeChanged -= new EventHandler(AxisStyleAxisTypeChanged);
+			oldStyle.PositionChanged -= new EventHandler(AxisPositionChanged);
+			oldStyle.VisibleChanged -= new EventHandler(AxisVisibleChanged);
 		}
 
 		private void AxisVisibleChanged(object sender, EventArgs e)
