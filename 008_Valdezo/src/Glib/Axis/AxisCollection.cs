@@ -3,8 +3,8 @@
  * through IList.Add or AddRange get their style, axis type and position events hooked by
  * BindAxisStyle. Each of those events becomes one internal InnerStyleChanged event with the
  * collection as sender. IList.Add also renames an axis still called "AxisStyle", hides its major
- * grid and sets the far position. The typed Add overloads, Insert and the removals only change the
- * list.
+ * grid and sets the far position. The typed Add overloads and Insert only change the list; the
+ * removals also unhook those events.
  */
 using Valdezo.Glib.Axis.Label;
 using System;
@@ -31,7 +31,7 @@ namespace Valdezo.Glib.Axis
 				// Valid indexes run from 0 to Count-1; any other index throws
 				// ArgumentOutOfRangeException.
 				if ((index < 0) || (index >= items.Count)) 
-					throw new ArgumentOutOfRangeException("Invalid Argumnet {0}: {1}", "index", index.ToString());
+					throw new ArgumentOutOfRangeException("index", index, String.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()));
 				
 				return (AdditionalAxis)items[index];
 			}
@@ -101,8 +101,9 @@ namespace Valdezo.Glib.Axis
 		public void RemoveAt(int index) 
 		{
 			if ((index < 0) || (index >= items.Count)) 
-				throw new ArgumentOutOfRangeException("Invalid Argumnet {0}: {1}", "index", index.ToString());
+				throw new ArgumentOutOfRangeException("index", index, String.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()));
 
+			UnbindAxisStyle(items[index]);
 			items.RemoveAt(index);
 		}
 
@@ -120,9 +121,9 @@ namespace Valdezo.Glib.Axis
 			if (item == null) 
 				throw new ArgumentNullException(string.Format("Invalid Argument {0}: {1}", "value", "null"));
 			
-			// The index must be below Count, so Insert cannot append; Add adds at the end.
-			if ((index < 0) || (index >= items.Count)) 
-				throw new ArgumentOutOfRangeException("Invalid Argumnet {0}: {1}", "index", index.ToString());
+			// The index may equal Count, which appends.
+			if ((index < 0) || (index > items.Count)) 
+				throw new ArgumentOutOfRangeException("index", index, String.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()));
 			
 			
 			items.Insert(index, item);
@@ -130,8 +131,8 @@ namespace Valdezo.Glib.Axis
 
 		public int IndexOf(object item) 
 		{
-			// Null throws here, so Contains(null) throws too; IList.Contains passes item as
-			// AdditionalAxis, so any non-axis object ends in this exception as well.
+			// Null throws here, so Contains(null) throws too; IList.Contains answers false for
+			// null and non-axis objects instead.
 			if (item == null) 
 				throw new ArgumentNullException(string.Format("Invalid Argument {0}: {1}", "value", "null"));
 			
@@ -140,6 +141,10 @@ namespace Valdezo.Glib.Axis
 
 		public void Clear() 
 		{
+			foreach (object item in items)
+			{
+				UnbindAxisStyle(item);
+			}
 			items.Clear();
 		}
 
@@ -238,7 +243,7 @@ namespace Valdezo.Glib.Axis
 
 		bool IList.Contains(object item) 
 		{
-			return Contains(item as AdditionalAxis);
+			return (item is AdditionalAxis) && Contains(item as AdditionalAxis);
 		}
 
 		int IList.IndexOf(object item) 
@@ -288,6 +293,16 @@ namespace Valdezo.Glib.Axis
 			this[index].StyleChanged+=new EventHandler(AxisStyleChanged);
 			this[index].AxisTypeChanged+=new EventHandler(AxisStyleAxisTypeChanged);
 			this[index].PositionChanged+=new EventHandler(AxisPositionChanged);
+		}
+
+		private void UnbindAxisStyle(object item)
+		{
+			AdditionalAxis axis = item as AdditionalAxis;
+			if (axis == null)
+				return;
+			axis.StyleChanged-=new EventHandler(AxisStyleChanged);
+			axis.AxisTypeChanged-=new EventHandler(AxisStyleAxisTypeChanged);
+			axis.PositionChanged-=new EventHandler(AxisPositionChanged);
 		}
 
 		private void AxisPositionChanged(object sender, EventArgs e)
