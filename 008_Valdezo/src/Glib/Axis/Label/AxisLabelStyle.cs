@@ -50,7 +50,15 @@ namespace Valdezo.Glib.Axis.Label
 			}
 			set
 			{
+				if (this.autoLabel != null)
+				{
+					this.autoLabel.ValueChanged -= new EventHandler(this.AxisLabelStyle_AutoLabelValueChanged);
+				}
 				this.autoLabel = value;
+				if (this.autoLabel != null)
+				{
+					this.autoLabel.ValueChanged += new EventHandler(this.AxisLabelStyle_AutoLabelValueChanged);
+				}
 				this.OnValueChanged();
 			}
 		}
