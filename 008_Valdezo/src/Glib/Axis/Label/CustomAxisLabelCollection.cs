@@ -1,7 +1,8 @@
 /*
  * Keeps CustomAxisLabelItem objects in an ArrayList and implements IList for designer and
- * serializer use. Add and AddRange subscribe to the items' ValueChanged events, and each item
- * change is relayed as InnerStyleChanged, which CustomAxisLabelStyle forwards as its own change.
+ * serializer use. Add, AddRange and Insert subscribe to the items' ValueChanged events, the
+ * removals unsubscribe, and each item change is relayed as InnerStyleChanged, which
+ * CustomAxisLabelStyle forwards as its own change.
  * The typed members serve code directly, while the explicit IList members check for null and type
  * before delegating.
  */
@@ -74,7 +75,7 @@ namespace Valdezo.Glib.Axis.Label
 				// Valid indexes run from 0 to Count-1; the typed indexer is read-only, so
 				// replacing an item goes only through the IList indexer.
 				if( index < 0 || index >= items.Count)
-					throw new ArgumentOutOfRangeException("Invalid Argumnet {0}: {1}","index", index.ToString() );
+					throw new ArgumentOutOfRangeException("index", index, String.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()));
 				return (CustomAxisLabelItem)items[index];
 			}
 		}
@@ -132,8 +133,9 @@ namespace Valdezo.Glib.Axis.Label
 		public void RemoveAt(int index)
 		{
 			if( index < 0 || index >= items.Count)
-				throw new ArgumentOutOfRangeException("Invalid Argumnet {0}: {1}","index", index.ToString() );
+				throw new ArgumentOutOfRangeException("index", index, String.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()));
 
+			this[index].ValueChanged -=new EventHandler(OnItemChanged);
 			items.RemoveAt(index);
 		}
 
@@ -151,11 +153,12 @@ namespace Valdezo.Glib.Axis.Label
 			if( item == null )
 				throw new ArgumentNullException( String.Format("Invalid Argument {0}: {1}","value","null"));
 
-			// Accepted positions are 0 to Count-1; for example, with 3 items, index 3 throws.
-			if( index < 0 || index >= items.Count)
-				throw new ArgumentOutOfRangeException("Invalid Argumnet {0}: {1}","index", index.ToString() );
+			// Accepted positions are 0 to Count; for example, with 3 items, index 3 appends.
+			if( index < 0 || index > items.Count)
+				throw new ArgumentOutOfRangeException("index", index, String.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()));
 
 			items.Insert( index, item );
+			this[index].ValueChanged +=new EventHandler(OnItemChanged);
 		}
 
 		public int IndexOf( object item )
@@ -167,6 +170,8 @@ namespace Valdezo.Glib.Axis.Label
 
 		public void Clear()
 		{
+			for( int i = 0; i < items.Count; i++ )
+				this[i].ValueChanged -=new EventHandler(OnItemChanged);
 			items.Clear();
 		}
 
@@ -241,7 +246,6 @@ namespace Valdezo.Glib.Axis.Label
 				throw new ArgumentException("item must be a Custom Axis Label");
 			
 			int index = Add( (CustomAxisLabelItem)item );
-			OnAdd();
 			OnStyleChanged( EventArgs.Empty );
 			return index;
 		}
@@ -253,9 +257,8 @@ namespace Valdezo.Glib.Axis.Label
 
 		bool IList.Contains( object item )
 		{
-			// A value that isn't a label item becomes null through the as cast, and IndexOf then
-			// rejects it with ArgumentNullException.
-			return Contains (item as CustomAxisLabelItem );
+			// A value that isn't a label item, including null, is not contained.
+			return (item is CustomAxisLabelItem) && Contains (item as CustomAxisLabelItem );
 		}
 
 		int IList.IndexOf( object item )
@@ -304,7 +307,10 @@ namespace Valdezo.Glib.Axis.Label
 		{
 			int Count = this.Count;
 			for(int i= 0 ;i < Count ;i ++ )
+			{
+				this[i].ValueChanged -=new EventHandler(OnItemChanged);
 				this[i].ValueChanged +=new EventHandler(OnItemChanged);
+			}
 		}
 
 		private void OnAdd()
