@@ -32,6 +32,7 @@ namespace Valdezo.Glib.Axis.Label
 			format = FormatType.General;
 			multiValue = new decimal(1);
 			dec = "0";	
+			subType = GetFormat();
 		}
 		#endregion
 		
@@ -100,6 +101,8 @@ namespace Valdezo.Glib.Axis.Label
 				catch
 				{
 					dec = string.Empty;
+					subType = GetFormat();
+					Value_Changed(EventArgs.Empty);
 				}
 			}
 		}
@@ -223,6 +226,8 @@ namespace Valdezo.Glib.Axis.Label
 			{
 				try
 				{
+					if(format == FormatType.Roundtrip)
+						return DoubleConvert(double.Parse(input.ToString()));
 					decimal value = decimal.Parse(input.ToString());
 					value*=(decimal)xUnitScale;
 					value*=multiValue; 
@@ -336,7 +341,7 @@ namespace Valdezo.Glib.Axis.Label
 					if(types!=null)
 					{
 						MainType = types[0]; 
-						retFormat = cformat.Remove(0,MainType.Length+1);
+						retFormat = cformat.Remove(0,Math.Min(cformat.Length, MainType.Length+1));
                         retFormat = retFormat.Trim();
                         MainType = MainType.Trim();
 						
