@@ -132,7 +132,7 @@ namespace Valdezo.Glib.Axis.Label
             min = (float)Math.Log(min, logbase);
             max = (float)Math.Log(max, logbase);
             max = (float)Math.Ceiling(max);
-            min = (int)min;
+            min = Math.Floor(min);
             return new PointF((float)min, (float)max);
         }
 
