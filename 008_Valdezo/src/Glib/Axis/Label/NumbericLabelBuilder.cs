@@ -154,7 +154,7 @@ namespace Valdezo.Glib.Axis.Label
 				startPoint = new PointF(dataBound.Left,-(float)scale);
 			}
 
-			for(index = -scale; index >= stopValue ; index -= scale)
+			for(index = -scale; index >= startValue ; index -= scale)
 			{
 				axisLabel.Add(new NumberItem(startPoint, index));
 				
