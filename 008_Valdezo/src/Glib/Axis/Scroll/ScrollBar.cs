@@ -743,7 +743,7 @@ namespace Valdezo.Glib.Axis.Scroll
         /// </summary>
         protected virtual void DecreaseLargeValue()
         {
-            if ((scrollvalue - largechangedValue * 2) > minimum)
+            if ((scrollvalue - largechangedValue) >= minimum)
             {
                 Value -= largechangedValue;
                 ScrollEventArgs e = new ScrollEventArgs(ScrollEventType.LargeDecrement, scrollvalue);
