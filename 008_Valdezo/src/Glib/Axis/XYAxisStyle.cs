@@ -66,6 +66,8 @@ namespace Valdezo.Glib.Axis
 				{
 					// A replacement is wired the same way as a lazily made one, and the axis
 					// reports a style change at once.
+					if (scrolling != null)
+						scrolling.StyleChanged-= new EventHandler(ScrollBarStyleChanged);
 					scrolling = value;
 					scrolling.StyleChanged+= new EventHandler(ScrollBarStyleChanged);
 					this.OnStyleChanged(EventArgs.Empty);
@@ -96,6 +98,11 @@ namespace Valdezo.Glib.Axis
 			{ 
 				if( majorGrid != value)
 				{
+					if (majorGrid != null)
+					{
+						majorGrid.StyleChanged-=new EventHandler(MajorGridStyleChanged);
+						majorGrid.VisibleChanged-=new EventHandler(MajorGridStyleChanged);
+					}
 					majorGrid = value;
 					majorGrid.StyleChanged+=new EventHandler(MajorGridStyleChanged);
 					majorGrid.VisibleChanged+=new EventHandler(MajorGridStyleChanged);
@@ -128,6 +135,12 @@ namespace Valdezo.Glib.Axis
 			{ 
 				if( minorGrid != value)
 				{
+					if (minorGrid != null)
+					{
+						minorGrid.GridScaleChanged-=new EventHandler(MinorGridScaleChanged);
+						minorGrid.StyleChanged-=new EventHandler(MinorGridStyleChanged);
+						minorGrid.VisibleChanged-=new EventHandler(MinorGridStyleChanged);
+					}
 					minorGrid = value;
 					minorGrid.GridScaleChanged+=new EventHandler(MinorGridScaleChanged);
 					minorGrid.StyleChanged+=new EventHandler(MinorGridStyleChanged);
