@@ -54,6 +54,8 @@ namespace Valdezo.Glib.Axis
 			{
 				if(style!=value)
 				{
+					if(style!=null)
+						UnbindAxisStyle(style);
 					style = value;
 					BindAxisStyle();
 					OnStyleChanged(EventArgs.Empty);
@@ -239,7 +241,7 @@ namespace Valdezo.Glib.Axis
 							float labelOffset = 0;
 							if(yLabel.Count > 1 && axisY.LabelType != AxisLabelTypes.ValueLabel)
 								labelOffset = (float)Math.Abs(yLabel[1].Location.Y - yLabel[0].Location.Y) / 2.2f;
-							for(int i = 0; i < yLabel.Count- 1;i++ )
+							for(int i = 0; i < yLabel.Count - (axisY.LabelType != AxisLabelTypes.ValueLabel ? 1 : 0);i++ )
 							{
 								y = yLabel[i].Location.Y;
 								pt1 = plot.World2Screen(drawBox.Right,y + labelOffset,(float)(drawBox.Front - tickness * 2.0f));
