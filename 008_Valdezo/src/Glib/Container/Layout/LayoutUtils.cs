@@ -122,7 +122,7 @@ namespace Valdezo.Glib.Container.Layout {
 
             } else if (spaceInfo.Side == AxisSide.Top) {
                 float top = bound.Y;
-                bound.Y += spaceInfo.Width;
+                bound.Y += spaceInfo.Width + spaceInfo.SrollBarWidth;
                 bound.Height -= spaceInfo.Width + spaceInfo.SrollBarWidth;
                 return new RectangleF(bound.X, top, bound.Width, spaceInfo.Width);
 
@@ -162,10 +162,10 @@ namespace Valdezo.Glib.Container.Layout {
                 return new RectangleF(bound.X, top, bound.Width, scrollBarWidth);
 
             } else if (axisSide == AxisSide.VerticalInside) {
-                return new RectangleF(bound.X - scrollBarWidth, bound.Y, bound.Width, scrollBarWidth);
+                return new RectangleF(bound.X, bound.Y - scrollBarWidth, bound.Width, scrollBarWidth);
 
             } else if (axisSide == AxisSide.HorizontalInside) {
-                return new RectangleF(bound.X, bound.Y - scrollBarWidth, scrollBarWidth, bound.Height);
+                return new RectangleF(bound.X - scrollBarWidth, bound.Y, scrollBarWidth, bound.Height);
 
             } else {
                 return (RectangleF)Rectangle.Empty;
