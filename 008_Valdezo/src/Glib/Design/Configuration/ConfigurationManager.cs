@@ -13,9 +13,9 @@ namespace Valdezo.Glib.Design.Configuration
 			
 		}
 
-		private static string winInstallDirectory = String.Empty;
-		private static string webInstallDirectory = String.Empty;
-		private static string webTempDirectory = String.Empty;
+		private static string winInstallDirectory = null;
+		private static string webInstallDirectory = null;
+		private static string webTempDirectory = null;
 
 		public static string WinInstallDirectory
 		{
@@ -33,6 +33,7 @@ namespace Valdezo.Glib.Design.Configuration
 					if (winInstallDirectory == null)
 					{
 						MDebug.Log("Registry Entry could not find/generate an Install Directory", MDebug.Level.Red);
+						winInstallDirectory = String.Empty;
 					}
 				}
 				return winInstallDirectory;
@@ -55,6 +56,7 @@ namespace Valdezo.Glib.Design.Configuration
 					if (webInstallDirectory == null)
 					{
 						MDebug.Log("Registry Entry could not find/generate an Install Directory", MDebug.Level.Red);
+						webInstallDirectory = String.Empty;
 					}
 				}
 				return webInstallDirectory;
@@ -77,6 +79,7 @@ namespace Valdezo.Glib.Design.Configuration
 					if (webTempDirectory == null)
 					{
 						MDebug.Log("Registry Entry could not find/generate a Web Temp Directory", MDebug.Level.Red);
+						webTempDirectory = String.Empty;
 					}
 				}
 				return webTempDirectory;
