@@ -120,8 +120,8 @@ namespace Valdezo.Glib.Design.TypeConverters {
                 if(addMultiSeriesView) {
                     //추가 되야하는 newProp 배열의 길이에서 추가되는 분량을 빼준다. 맨끝부터 추가하기 때문에.
                     int passPoint = 0; //추가 되었을 때 이런 방법으로 포인팅하기로 했다.
-                    if(chartProperty != null) {
-                        newProps[newLength - 1] = tobe[chartProperty];
+                    if(!chartProperty.Equals(String.Empty) && tobe.Find(chartProperty , true) != null) {
+                        newProps[newLength - 1] = tobe.Find(chartProperty , true);
                         passPoint = 1;
                     }
                     if(msvs != null && msvs.Length > 0) {
