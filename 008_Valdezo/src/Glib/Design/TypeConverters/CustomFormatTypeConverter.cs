@@ -23,10 +23,10 @@ namespace Valdezo.Glib.Design.TypeConverters
                 "Numeric|C5",
                 "Numeric|D2",
                 "Numeric|E5",
-                "DateTime|mm dd yyyy",
-                "DateTime|mm-dd-yyyy",
+                "DateTime|MM dd yyyy",
+                "DateTime|MM-dd-yyyy",
                 "DateTime|dddd - d - MMMM",
-                "DateTime|HH:MM:SS",
+                "DateTime|HH:mm:ss",
                 "DateTime|fffffff"
             };
 
