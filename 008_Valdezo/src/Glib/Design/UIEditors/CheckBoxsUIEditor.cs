@@ -47,10 +47,12 @@ namespace Valdezo.Glib.Design.UIEditors
 
 					//리턴 값을 저장 
 					checkboxs.Items =  editorControl.Items;					
+					editorControl.Dispose();
 					
 					// The old and new values are the same object because Items was replaced in
 					// place.
-					changeService.OnComponentChanged(context.Instance, null, checkboxs, checkboxs);
+					if (changeService != null)
+						changeService.OnComponentChanged(context.Instance, null, checkboxs, checkboxs);
 					return checkboxs;					
 				}
 			}
