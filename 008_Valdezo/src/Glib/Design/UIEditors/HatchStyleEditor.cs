@@ -18,7 +18,7 @@ namespace Valdezo.Glib.Design.UIEditors
 		{
 			if (e.Value is System.Drawing.Drawing2D.HatchStyle)
 			{
-				e.Graphics.FillRectangle(new SolidBrush(Color.Blue) , e.Bounds) ;
+				e.Graphics.FillRectangle(Brushes.Blue , e.Bounds) ;
 				HatchStyle hs  = (HatchStyle)e.Value  ;
 				Brush brush = new HatchBrush(hs , SystemColors.WindowText , SystemColors.Window)  ;
 				e.Graphics.FillRectangle(brush , e.Bounds) ;
