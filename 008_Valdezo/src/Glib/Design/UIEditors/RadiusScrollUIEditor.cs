@@ -36,7 +36,9 @@ namespace Valdezo.Glib.Design.UIEditors
 					// Display the editor.
 					service.DropDownControl(editorControl);
 
-					return editorControl.CurrentValue;
+					result = editorControl.CurrentValue;
+					editorControl.Dispose();
+					return result;
 				}
 			}
 			return result;
@@ -185,6 +187,7 @@ namespace Valdezo.Glib.Design.UIEditors
 			p.Dispose();
 			p1.Dispose();
 			sb.Dispose();
+			sf.Dispose();
 		}
 
 		private void DrawScroll(Graphics g, PointF center, float radius)
