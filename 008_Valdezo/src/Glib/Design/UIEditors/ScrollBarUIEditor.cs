@@ -37,7 +37,9 @@ namespace Valdezo.Glib.Design.UIEditors
 					editorControl.Zoom = real3D.Zoom  ;
 					editorControl.RealZoom = real3D.z  ;
 					edSvc.DropDownControl(editorControl)  ;
+					editorControl.Dispose()  ;
 					real3D.Dirty = !real3D.Dirty  ;
+					if (changeService != null)
 					changeService.OnComponentChanged(context.Instance  , 
 						null  , 
 						real3D  , 
@@ -418,6 +420,7 @@ namespace Valdezo.Glib.Design.UIEditors
 			set
 			{
 				zoom = value  ;
+				OnValueChanged()  ;
 			}
 		}
 		private void Init3D(Rectangle bound)
@@ -445,7 +448,7 @@ namespace Valdezo.Glib.Design.UIEditors
 			g.SmoothingMode = SmoothingMode.AntiAlias  ;
 			g3D.ComplexType = true  ;
 			g3D.MoveToCenter = true  ;
-			g3D.DrawObject3D(g  , previewBox , true , true)  ;
+			g3D.DrawObject3D(g  , previewBox , false , true)  ;
 		}
 		private void OnTracking()
 		{
