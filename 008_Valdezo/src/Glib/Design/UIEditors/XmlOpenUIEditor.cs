@@ -38,6 +38,7 @@ namespace Valdezo.Glib.Design.UIEditors
 					{
 						value = editorControl.FileName;
 					}
+					editorControl.Dispose();
 				} 
 			
 			} 
