@@ -128,6 +128,7 @@ namespace Valdezo.Glib.Drawing.Drawing2D
 			SolidBrush brush = new SolidBrush(backColor);
 			GraphicsPath path = DrawUtil.GetGraphicsPath(bound, buttonRoundCorner);
 			g.FillPath(brush, path);
+			brush.Dispose();
 			float border = 5;
 			// The focus scale shrinks the pure white centre by a 5-pixel border on each side
 			// relative to the width: width 50 gives 1 - 10/50 = 0.8, so the blend toward grey
@@ -154,9 +155,10 @@ namespace Valdezo.Glib.Drawing.Drawing2D
 		{
 			// Any exception while drawing is swallowed, so the method returns normally and
 			// whatever was drawn before the failure stays.
+			GraphicsState state = null;
 			try
 			{
-				GraphicsState state = g.Save();
+				state = g.Save();
 				g.TranslateTransform(location.X, location.Y);
 				Rectangle bound = new Rectangle(0, 0, width, height);
 				SolidBrush brush = new SolidBrush(backColor);
@@ -212,6 +214,8 @@ namespace Valdezo.Glib.Drawing.Drawing2D
 			}
 			catch
 			{
+				if(state != null)
+					g.Restore(state);
 
 			}
 		}
@@ -231,6 +235,7 @@ namespace Valdezo.Glib.Drawing.Drawing2D
 			GraphicsPath path = new GraphicsPath();
 			path.AddEllipse(bound);
 			g.FillPath(brush, path);
+			brush.Dispose();
 			PathGradientBrush shade = new PathGradientBrush(path);
 			shade.CenterColor = Color.FromArgb(128, Color.White);
 			shade.CenterPoint = new PointF(width / 2f, height / 2f);
