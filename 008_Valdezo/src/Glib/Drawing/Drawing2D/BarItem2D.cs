@@ -49,6 +49,9 @@ namespace Valdezo.Glib.Drawing.Drawing2D {
                         height -= valueBound.Top - tmpPos;
                         tmpPos = valueBound.Top;
                     }
+                    if (height <= 0) {
+                        break;
+                    }
                     p = new Point(valueBound.Left, tmpPos);
 
               
@@ -159,6 +162,7 @@ namespace Valdezo.Glib.Drawing.Drawing2D {
         }
 
         public static void DrawRoundButton(Graphics g, System.Drawing.Rectangle rect, int roundPercent, Color faceColor) {
+            GraphicsState gs = null;
             try {
                 if (roundPercent > 100) {
                     roundPercent = 100;
@@ -175,7 +179,7 @@ namespace Valdezo.Glib.Drawing.Drawing2D {
                 if (roundHeight < roundWidth) {
                     roundWidth = roundHeight;
                 }
-                GraphicsState gs = g.Save();
+                gs = g.Save();
 
                 g.TranslateTransform(rect.X,rect.Y);
 			
@@ -189,6 +193,7 @@ namespace Valdezo.Glib.Drawing.Drawing2D {
 
                 // 圆角矩形
                 if (roundWidth > 0) {
+                    path.Dispose();
                     path = DrawUtil.GetGraphicsPath(newRect, roundWidth);
                 } else // 矩形
                 {
@@ -215,6 +220,9 @@ namespace Valdezo.Glib.Drawing.Drawing2D {
                 path.Dispose();
                 g.Restore(gs);
             } catch {
+                if (gs != null) {
+                    g.Restore(gs);
+                }
             }
         }
 
@@ -234,8 +242,8 @@ namespace Valdezo.Glib.Drawing.Drawing2D {
             if(roundHeight<roundWidth) {
                 roundWidth = roundHeight;
             }
+            GraphicsState gs = g.Save();
             try {
-                GraphicsState gs = g.Save();
 
                 g.TranslateTransform(rect.X,rect.Y);
 			
@@ -249,6 +257,7 @@ namespace Valdezo.Glib.Drawing.Drawing2D {
 
                 // 圆角矩形
                 if(roundWidth>0) {
+                    path.Dispose();
                     path = DrawUtil.GetGraphicsPath(newRect, roundWidth);
                 }
                 else // 矩形
@@ -276,6 +285,7 @@ namespace Valdezo.Glib.Drawing.Drawing2D {
                 path.Dispose();
                 g.Restore(gs);
             }catch {
+                g.Restore(gs);
             }
         }
     }
