@@ -43,7 +43,7 @@ namespace Valdezo.Glib.Drawing.Drawing2D
             int previous = 0;
             int current = 0;
             int next = 1;
-            int afterNext = 2;
+            int afterNext = Math.Min(2, length - 1);
             for (int j = 0; j < (length - 1); j++)
             {
                 path.AddLines(this.GetCanonicalSegment(frontPoints[previous], frontPoints[current], frontPoints[next], frontPoints[afterNext], tension, resolution));
@@ -300,7 +300,7 @@ namespace Valdezo.Glib.Drawing.Drawing2D
                 for (int j = 0; j < (length - 1); j++)
                 {
                     color = System.Drawing.Color.FromArgb(alpha, fillColors[j % fillColors.Length]);
-                    this.DrawAreaSegment(g, color, borderColor, segmentDepth, outLine, new System.Drawing.PointF(startPoint.X, shiftedPoints[j + 1].Y), shiftedPoints[j], shiftedPoints[j + 1], new System.Drawing.PointF(startPoint.X, shiftedPoints[j].Y));
+                    this.DrawAreaSegment(g, color, borderColor, segmentDepth, outLine, new System.Drawing.PointF(startPoint.X, shiftedPoints[j].Y), shiftedPoints[j], shiftedPoints[j + 1], new System.Drawing.PointF(startPoint.X, shiftedPoints[j + 1].Y));
                 }
             }
         }
@@ -355,7 +355,7 @@ namespace Valdezo.Glib.Drawing.Drawing2D
             path.AddLine(path.GetLastPoint(), this.DetectDepth(startPoint, segmentDepth));
             path.CloseFigure();
             fillStyle.ApplyBackgroundStyle(g, path);
-            g.FillPolygon(brush, bottomSide);
+            g.FillPath(brush, path);
             fillStyle.BorderObject.ApplyBorder(g, fillStyle.Alpha, path);
             brush.Color = Wall.GetSideColor(fillColor, WallSide.Left);
             System.Drawing.PointF[] leftSide = new System.Drawing.PointF[] { startPoint, frontPoints[0], this.DetectDepth(frontPoints[0], segmentDepth), this.DetectDepth(startPoint, segmentDepth) };
