@@ -317,7 +317,7 @@ namespace Valdezo.Glib.Drawing.Drawing2D
             int prePreIndex = 0;
             int preIndex = 0;
             int centerIndex = 1;
-            int postIndex = 2;
+            int postIndex = Math.Min( 2, pointsCount - 1 );
 
             gp.Reset();
             for( int i = 0; i < pointsCount - 1; i++ )
@@ -416,7 +416,7 @@ namespace Valdezo.Glib.Drawing.Drawing2D
             int preIndex = 0;
             int curIndex = 0;
             int postIndex = 1;
-            int post2Index = 2;
+            int post2Index = Math.Min( 2, pointsCount - 1 );
 
             for( int i = 0; i < pointsCount - 1; i++ )
             {
@@ -487,7 +487,7 @@ namespace Valdezo.Glib.Drawing.Drawing2D
             int preIndex = 0;
             int curIndex = 0;
             int postIndex = 1;
-            int post2Index = 2;
+            int post2Index = Math.Min( 2, pointsCount - 1 );
 
             for( int i = 0; i < pointsCount - 1; i++ )
             {
@@ -591,7 +591,7 @@ namespace Valdezo.Glib.Drawing.Drawing2D
             int prePreIndex = 0;
             int preIndex = 0;
             int centerIndex = 1;
-            int postIndex = 2;
+            int postIndex = Math.Min( 2, pointsCount - 1 );
             gp.Reset();
             for( int i = 0; i < pointsCount - 1; i++ )
             {
