@@ -43,6 +43,7 @@ namespace Valdezo.Glib.Drawing.Drawing2D {
             g.FillPath(brush, path);
             // back
             brush.Color = Wall.GetSideColor(fillColor, WallSide.Back);
+            path.Reset();
             path.AddLines(pfs);
             path.AddLine(DetectDepth(bottomRight, depth), DetectDepth(bottomLeft, depth));
             path.CloseFigure();
@@ -105,7 +106,7 @@ namespace Valdezo.Glib.Drawing.Drawing2D {
             PointF[] bottomInvertPoints = GenerateInvertedPoint(bottomPoints, depth, 0);
             // draw surface
             int resolution = 10;
-            int p1Index = 0, p2Index = 0, p3Index = 1, p4Index = 2;
+            int p1Index = 0, p2Index = 0, p3Index = 1, p4Index = Math.Min(2, num2 - 1);
             for (int i = 0; i < num2 - 1; i++) {
                 path.AddLines(GetCanonicalSegment(bottomPoints[p1Index], bottomPoints[p2Index], bottomPoints[p3Index], bottomPoints[p4Index], tension, resolution));
                 path.Reverse();
@@ -118,8 +119,8 @@ namespace Valdezo.Glib.Drawing.Drawing2D {
                 p1Index = p2Index;
                 p2Index = p3Index; p3Index = p4Index;
                 p4Index++;
-                if (p4Index >= num1)
-                    p4Index = num1 - 1;
+                if (p4Index >= num2)
+                    p4Index = num2 - 1;
             }
             // left
             path.Reset();
@@ -141,8 +142,9 @@ namespace Valdezo.Glib.Drawing.Drawing2D {
             p1Index = 0;
             p2Index = 0;
             p3Index = 1;
-            p4Index = 2;
+            p4Index = Math.Min(2, num1 - 1);
             path.Reset();
+            brush.Color = Wall.GetSideColor(fillColor, WallSide.Top);
             for (int i = 0; i < num1 - 1; i++) {
                 path.AddLines(GetCanonicalSegment(topPoints[p1Index], topPoints[p2Index], topPoints[p3Index], topPoints[p4Index], tension, resolution));
                 path.Reverse();
@@ -160,9 +162,9 @@ namespace Valdezo.Glib.Drawing.Drawing2D {
             }
             // front
             path.Reset();
-            path.AddCurve(topPoints, 0.5f);
+            path.AddCurve(topPoints, tension);
             Array.Reverse(bottomPoints);
-            path.AddCurve(bottomPoints, 0.5f);
+            path.AddCurve(bottomPoints, tension);
             brush.Color = Wall.GetSideColor(fillColor, WallSide.Front);
             g.FillPath(brush, path);
             if (outLine)
@@ -204,7 +206,7 @@ namespace Valdezo.Glib.Drawing.Drawing2D {
             } else {
                 Color fillColor = fillColors[0];
                 int resolution = 10;
-                int p1Index = 0, p2Index = 0, p3Index = 1, p4Index = 2;
+                int p1Index = 0, p2Index = 0, p3Index = 1, p4Index = Math.Min(2, num1 - 1);
                 for (int i = 0; i < num1 - 1; i++) {
                     fillColor = Color.FromArgb(alpha, fillColors[i % fillColors.Length]);
                     DrawCurvedAreaSegment(g, fillColor, borderColor, innerDepth, tension, resolution, outLine, bottomInvertPoints[i], invertPoints[i], invertPoints[i + 1], bottomInvertPoints[i + 1],
@@ -268,7 +270,7 @@ namespace Valdezo.Glib.Drawing.Drawing2D {
             p1Index = 0;
             p2Index = 0;
             p3Index = 1;
-            p4Index = 2;
+            p4Index = Math.Min(2, num1 - 1);
             path.Reset();
             for (int i = 0; i < num1 - 1; i++) {
                 path.AddLines(GetCanonicalSegment(invertPoints[p1Index], invertPoints[p2Index], invertPoints[p3Index], invertPoints[p4Index], tension, resolution));
@@ -438,7 +440,8 @@ namespace Valdezo.Glib.Drawing.Drawing2D {
             PointF[] pfs = new PointF[points.Count];
             points.CopyTo(pfs);
             if (encounteredVisiblePoints) {
-                g.DrawLines(pen, pfs);
+                if (pfs.Length > 1)
+                    g.DrawLines(pen, pfs);
             } else {
                 for (int i = 0; i < pfs.Length - 1; i++) {
                     if (connectedStyles[i] == InternalConnectedStyle.Default &&
@@ -592,6 +595,7 @@ namespace Valdezo.Glib.Drawing.Drawing2D {
         /// <param name="fromZOrder">Determining the position of the front side of rectangle in three dimension.</param>
         /// <param name="toZOrder">Determining the position of the far side of rectangle in three dimension.</param>
         public void DrawPerspectiveLines(Graphics g, Pen borderPen, PointF[] points, Size depth, float fromZOrder, float toZOrder) {
+            points = (PointF[])points.Clone();
             if (points.Length < 2)
                 throw new ArgumentException("The array of PointF much be grater than or equel two point.", "points");
             if (fromZOrder < 0f || fromZOrder > 100f)
@@ -625,6 +629,7 @@ namespace Valdezo.Glib.Drawing.Drawing2D {
         /// <param name="fromZOrder">Determining the position of the front side of rectangle in three dimension.</param>
         /// <param name="toZOrder">Determining the position of the far side of rectangle in three dimension.</param>
         public void DrawPerspectiveStepLines(Graphics g, Pen borderPen, PointF[] points, Size depth, float fromZOrder, float toZOrder) {
+            points = (PointF[])points.Clone();
             if (points.Length < 2)
                 throw new ArgumentException("The array of PointF much be grater than or equel two point.", "points");
             if (fromZOrder < 0f || fromZOrder > 100f)
