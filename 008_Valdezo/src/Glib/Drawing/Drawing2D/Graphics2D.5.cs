@@ -35,6 +35,7 @@ namespace Valdezo.Glib.Drawing.Drawing2D
 
 			int pointCount = points.Length;
 
+			points = (PointF[])points.Clone();
 			PointF[] backPoints = new PointF[pointCount];
 			Array.Copy(points, backPoints, pointCount);
 			Array.Reverse(backPoints);
@@ -50,7 +51,7 @@ namespace Valdezo.Glib.Drawing.Drawing2D
 
 			GraphicsPath path = new GraphicsPath();
 			const int TENSION_SEGMENT_LENGTH = 10;
-			int pi = 0, pj = 0, pk = 1, pl = 2;
+			int pi = 0, pj = 0, pk = 1, pl = Math.Min(2, pointCount - 1);
 			for (int i = 0; i < pointCount - 1; i++)
 			{
 				path.AddLines(GetCanonicalSegment(points[pi], points[pj], points[pk], points[pl], tension, TENSION_SEGMENT_LENGTH));
@@ -266,7 +267,7 @@ namespace Valdezo.Glib.Drawing.Drawing2D
 			path.Reset();
 
 			path.AddLine(startPoint, pointsFront[0]);
-			path.AddLines(points);
+			path.AddLines(pointsFront);
 			path.AddLine(path.GetLastPoint(), stopPoint);
 			path.CloseFigure();
 			g.DrawPath(borderPen, path);
@@ -360,7 +361,7 @@ namespace Valdezo.Glib.Drawing.Drawing2D
 
 			path.Reset();
 			const int TENSION_SEGMENT_LENGTH = 10;
-			int pi = 0, pj = 0, pk = 1, pl = 2;
+			int pi = 0, pj = 0, pk = 1, pl = Math.Min(2, pointCount - 1);
 			for (int i = 0; i < pointCount - 1; i++)
 			{
 				path.AddLines(GetCanonicalSegment(pointsFront[pi], pointsFront[pj], pointsFront[pk], pointsFront[pl], tension, TENSION_SEGMENT_LENGTH));
@@ -472,7 +473,7 @@ namespace Valdezo.Glib.Drawing.Drawing2D
 			Array.Reverse(pointsBack);
 
 			GraphicsPath path = new GraphicsPath();
-			int pi = 0, pj = 0, pk = 1, pl = 2;
+			int pi = 0, pj = 0, pk = 1, pl = Math.Min(2, pointCount - 1);
 			for (int i = 0; i < segmentNumber; i++)
 			{
 				pi = pj; pj = pk; pk = pl;
@@ -493,11 +494,11 @@ namespace Valdezo.Glib.Drawing.Drawing2D
 				else
 					ti = pl;
 
-				pointsFront[ti].X += (depth.Width) * (fromZOrder / 100);
-				pointsFront[ti].Y -= (depth.Height) * (fromZOrder / 100);
-
 				if (!(segmentNumber == 0 && i == 1) && !(segmentNumber == pointCount - 2 && i == 3))
 				{
+					pointsFront[ti].X += (depth.Width) * (fromZOrder / 100);
+					pointsFront[ti].Y -= (depth.Height) * (fromZOrder / 100);
+
 					pointsBack[pointCount - 1 - ti].X += (depth.Width) * (toZOrder / 100);
 					pointsBack[pointCount - 1 - ti].Y -= (depth.Height) * (toZOrder / 100);
 				}
