@@ -86,7 +86,7 @@ namespace Valdezo.Glib.Drawing.Drawing2D
 			int station1 = 0;
 			int station2 = 0;
 			int station3 = 1;
-			int station4 = 2;
+			int station4 = Math.Min(2 , points.Length - 1);
 			int pointsLength = points.Length;
 			// Each pass shifts the window right and clamps station4 at the last index. With 4
 			// points and k = 2 the passes give 0,1,2,3 and then 1,2,3,3, so the last point doubles
@@ -190,7 +190,7 @@ namespace Valdezo.Glib.Drawing.Drawing2D
 			int station1 = 0;
 			int station2 = 0;
 			int station3 = 1;
-			int station4 = 2;
+			int station4 = Math.Min(2 , topLength - 1);
 				
 			for(int i = 0 ; i < segmentNumber ; i++) {
 					
@@ -214,6 +214,12 @@ namespace Valdezo.Glib.Drawing.Drawing2D
 				else if(i == 2) currentStation = station3;
 				else currentStation = station4;
 
+				// At the first segment stations 1 and 2 are both index 0, and at the last segment
+				// stations 3 and 4 are both the last index. Skipping those passes keeps both
+				// copies from shifting that repeated point twice.
+				if(segmentNumber == 0 && i == 1) continue;
+				if(segmentNumber == topLength - 2 && i == 3) continue;
+
 				// The offset is the depth scaled by the Z order as a percentage, moving right in X
 				// and up in Y. With a depth of 20 by 10 and fromZOrder 50, a point moves +10 in X
 				// and -5 in Y.
@@ -221,12 +227,6 @@ namespace Valdezo.Glib.Drawing.Drawing2D
 				trTopPoints[currentStation].Y -= depth.Height * (fromZOrder / 100f);
 				trBottomPoints[currentStation].X += depth.Width * (fromZOrder / 100f);
 				trBottomPoints[currentStation].Y -= depth.Height * (fromZOrder / 100f);
-
-				// At the first segment stations 1 and 2 are both index 0, and at the last segment
-				// stations 3 and 4 are both the last index. Skipping those passes keeps the
-				// reversed copies from shifting that repeated point twice.
-				if(segmentNumber == 0 && i == 1) continue;
-				if(segmentNumber == topLength - 2 && i == 3) continue;
 
 				rTopPoints[topLength - 1 - currentStation].X += depth.Width * (toZOrder / 100f);
 				rTopPoints[topLength - 1 - currentStation].Y -= depth.Height * (toZOrder / 100f);
