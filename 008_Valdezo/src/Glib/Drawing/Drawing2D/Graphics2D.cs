@@ -233,7 +233,7 @@ namespace Valdezo.Glib.Drawing.Drawing2D
 			} 
 			catch 
 			{
-				x = (int)(pts[0].X-origin.X);
+				x = (int)(conv.Width * (pts[0].X-origin.X));
 			}
 
 			try 
@@ -242,7 +242,7 @@ namespace Valdezo.Glib.Drawing.Drawing2D
 			} 
 			catch 
 			{
-				y = (int)(pts[0].Y - origin.Y);
+				y = (int)(conv.Height * (pts[0].Y - origin.Y));
 			}
 
 			if(HorizontalInvert && VerticalInvert)
@@ -331,10 +331,12 @@ namespace Valdezo.Glib.Drawing.Drawing2D
 			PointF[] pts =  new PointF[1];
 			SizeF conv=new SizeF(0,0);
 			PointF origin;
+			RectangleF area;
 
 			if(!clipping) 
 			{
 				pts[0] = pt;
+				area = WorldBound;
 				origin=new PointF((float) viewportBound.Left,(float) viewportBound.Top);
 				conv = new SizeF(((float) WorldBound.Width) / ViewportBound.Width,((float) WorldBound.Height)/ ViewportBound.Height);
 			}
@@ -342,24 +344,25 @@ namespace Valdezo.Glib.Drawing.Drawing2D
 			{
 				pts[0] = pt;
 				// Clip2D our point to be inside the clip area if we need to
-				 Clip2D(clipBound, ref pts[0]);
+				 Clip2D(viewportBound, ref pts[0]);
+				area = clipBound;
 				origin = new PointF((float) viewportBound.Left,(float) viewportBound.Top);
 				conv =new SizeF(((float) clipBound.Width) / ViewportBound.Width,
 					((float) clipBound.Height) /ViewportBound.Height);
 			} 
 
 			if(HorizontalInvert && VerticalInvert)
-				return new PointF(WorldBound.Right - conv.Width * (pts[0].X-origin.X),
-					WorldBound.Top + conv.Height * (pts[0].Y-origin.Y));
+				return new PointF(area.Right - conv.Width * (pts[0].X-origin.X),
+					area.Top + conv.Height * (pts[0].Y-origin.Y));
 			else if(HorizontalInvert && !VerticalInvert)
-				return new PointF(WorldBound.Right - conv.Width * (pts[0].X - origin.X),
-					WorldBound.Bottom - conv.Height * (pts[0].Y-origin.Y));
+				return new PointF(area.Right - conv.Width * (pts[0].X - origin.X),
+					area.Bottom - conv.Height * (pts[0].Y-origin.Y));
 			else if(!HorizontalInvert && VerticalInvert)
-				return new PointF(WorldBound.Left + conv.Width * (pts[0].X-origin.X),
-					WorldBound.Top + conv.Height * (pts[0].Y-origin.Y));
+				return new PointF(area.Left + conv.Width * (pts[0].X-origin.X),
+					area.Top + conv.Height * (pts[0].Y-origin.Y));
 			else
-				return new PointF(WorldBound.Left + conv.Width * (pts[0].X-origin.X),
-					WorldBound.Bottom - conv.Height * (pts[0].Y-origin.Y));
+				return new PointF(area.Left + conv.Width * (pts[0].X-origin.X),
+					area.Bottom - conv.Height * (pts[0].Y-origin.Y));
 		 
 		}
 
@@ -384,6 +387,7 @@ namespace Valdezo.Glib.Drawing.Drawing2D
 			pt1=World2Screen(new PointF(0,this.WorldBound.Top));
 			pt2=World2Screen(new PointF(0,WorldBound.Bottom));
 			g.DrawLine(p,pt1,pt2);
+			p.Dispose();
 		}
 
 		public void FillPerspectiveBox(Graphics g,RectangleF front,SizeF depth,Color fillColor,Color borderColor,bool outLine)
