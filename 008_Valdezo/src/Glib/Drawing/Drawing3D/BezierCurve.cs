@@ -28,8 +28,8 @@ namespace Valdezo.Glib.Drawing.Drawing3D {
 				vertices[i] = new Vector3D(p1Pt[i]);
 				vertices[tmp -1 -i] = new Vector3D(p1Pt[i].X, p1Pt[i].Y +width,p1Pt[i].Z);				
 			}
-            faces = new Face[p1Pt.Length];
-			for(int i=0;i<p1Pt.Length;i++) {
+            faces = new Face[Math.Max(p1Pt.Length - 1, 0)];
+			for(int i=0;i<p1Pt.Length-1;i++) {
 				faces[i] = new Face(fillcolor,new int[] {i,i+1,tmp-2-i,tmp-1-i});
 			}
 			center = new Point3DF(0.0f,0.0f,0.0f);
@@ -38,6 +38,9 @@ namespace Valdezo.Glib.Drawing.Drawing3D {
 		private void MakeSegmentCurved(Point3DF[] pt3D, int freq, float width,
 			float tension, int segmentNumber) {
 			int p1 = 0; int p2 = 0;int p3 =1; int p4 = 2;
+			if(p4 >= pt3D.Length) {
+				p4 = pt3D.Length - 1;
+			}
 			for(int i=0; i<segmentNumber; i++) {
 				p1 = p2;
 				p2 = p3;
@@ -54,8 +57,8 @@ namespace Valdezo.Glib.Drawing.Drawing3D {
 				vertices[i] = new Vector3D(p1Pt[i]);
 				vertices[tmp -1 -i] = new Vector3D(p1Pt[i].X, p1Pt[i].Y +width, p1Pt[i].Z);
 			}
-			faces = new Face[p1Pt.Length];
-			for(int i=0;i<p1Pt.Length;i++) {
+			faces = new Face[Math.Max(p1Pt.Length - 1, 0)];
+			for(int i=0;i<p1Pt.Length-1;i++) {
 				faces[i] = new Face(fillcolor,new int[] {i,i+1,tmp-2-i,tmp-1-i});
 			}
 			center = new Point3DF(0.0f,0.0f,0.0f);
@@ -64,6 +67,9 @@ namespace Valdezo.Glib.Drawing.Drawing3D {
 		private void MakeCanoncal(Point3DF[] pt3D, int freq, float width, float tension) {
 			ArrayList list = new ArrayList();
 			int p1 = 0;int p2 = 0;int p3 =1;int p4 = 2;
+			if(p4 >= pt3D.Length) {
+				p4 = pt3D.Length - 1;
+			}
 			for(int i=0;i<pt3D.Length-1; i++) {
 				list.AddRange(CanonicalSegment(pt3D[p1],pt3D[p2], pt3D[p3],pt3D[p4],tension,freq));
 				p1 = p2;
@@ -83,8 +89,8 @@ namespace Valdezo.Glib.Drawing.Drawing3D {
 				vertices[i] = new Vector3D(p1Pt[i]);
 				vertices[tmp -1 -i] = new Vector3D(p1Pt[i].X, p1Pt[i].Y +width ,p1Pt[i].Z);
 			}
-			faces = new Face[p1Pt.Length];
-			for(int i=0;i<p1Pt.Length;i++) {			
+			faces = new Face[Math.Max(p1Pt.Length - 1, 0)];
+			for(int i=0;i<p1Pt.Length-1;i++) {			
 				faces[i] = new Face(fillcolor,new int[]{ i, i+1,tmp-2-i,tmp-1-i});
 			}
 			center = new Point3DF(0.0f,0.0f,0.0f);
@@ -93,13 +99,11 @@ namespace Valdezo.Glib.Drawing.Drawing3D {
 		private int[] ComputeCoefficients(int n) {
 			int[] reVal = new int[n+1];
 			for(int i=0;i<=n;i++) {
-				reVal[i] = 1;
-				for(int j=n;j>=i+1;j--) {
-					reVal[i] *= j;
+				long c = 1;
+				for(int j=1;j<=n-i;j++) {
+					c = c * (i+j) / j;
 				}
-				for(int j=n-i;j>=2;j--) {
-					reVal[i] /= j;
-				}
+				reVal[i] = (int)c;
 			}
 			return reVal;
 		}
