@@ -39,12 +39,12 @@ namespace Valdezo.Glib.Drawing.Drawing3D
 
 			for( int u=0; u<=360; u+=step)
 			{
-				vertices[nIndex++] = MakeUVCylinder(center,u,center.Z,radius,0);
+				vertices[nIndex++] = MakeUVCylinder(center,u,0,radius,0);
 			}
 
 			for( int u=0; u<=360; u+=step)
 			{
-				vertices[nIndex++] = MakeUVCylinder(center,u,center.Z+height,radius,0);
+				vertices[nIndex++] = MakeUVCylinder(center,u,height,radius,0);
 			}
 
 			int[] indices = new int[verticeGroup-1];
