@@ -169,17 +169,9 @@ namespace Valdezo.Glib.Drawing.Drawing3D{
 			{
 				case	Projection.Perspective:
 					{
-						if(GraphicsUtil.Defuzz(u.Z)==0)
-						{
-							v.X = projectCenter.X;
-							v.Y = projectCenter.Y;
-						}
-						else
-						{
-							z = 1 / (1 - FalseProjection(u.X, u.Y, 0.5f, 0.5f)/2);
-							v.X = projectCenter.X + u.X * z;
-							v.Y = projectCenter.Y + u.Y * z;
-						}
+						z = 1 / (1 - FalseProjection(u.X, u.Y, 0.5f, 0.5f)/2);
+						v.X = projectCenter.X + u.X * z;
+						v.Y = projectCenter.Y + u.Y * z;
 					}
 					break;
 			}
@@ -309,7 +301,7 @@ namespace Valdezo.Glib.Drawing.Drawing3D{
 		#region	Primitive Drawing
 		public void DrawObject3D(Graphics g, Object3D o3D, bool wireframe, bool samecolor)
 		{
-			this.DrawObject3D(g ,o3D, false, true, false);
+			this.DrawObject3D(g ,o3D, wireframe, samecolor, false);
 		}
 		public void DrawObject3D(Graphics g, Object3D o3D, bool wireframe)
 		{
@@ -408,6 +400,7 @@ namespace Valdezo.Glib.Drawing.Drawing3D{
 			Point p1 = new Point(0,0);
 			Point p2 = new Point(0,0);
 			Pen pen	 = new Pen(Color.Black, 1.0f);
+			Font font = new Font("Tahoma",8);
 			pen.StartCap = LineCap.Flat;
 			pen.EndCap	 = System.Drawing.Drawing2D.LineCap.ArrowAnchor;
 			g.SmoothingMode = SmoothingMode.AntiAlias;
@@ -415,17 +408,19 @@ namespace Valdezo.Glib.Drawing.Drawing3D{
 			p1		 = MoveTo(new Vector3D(0,0.0f,-1));
 			p2		 = MoveTo(new Vector3D(0,0.0f,1));
 			g.DrawLine(pen, p1, p2);
-			g.DrawString(" Z ", new Font("Tahoma",8), Brushes.Black, p2);
+			g.DrawString(" Z ", font, Brushes.Black, p2);
 			pen.Color = Color.Green;
 			p1			 = MoveTo(new Vector3D(-1,0,0));
 			p2			 = MoveTo(new Vector3D(1,0,0));
 			g.DrawLine(pen, p1, p2);
-			g.DrawString(" X ", new Font("Tahoma",8), Brushes.Black, p2);
+			g.DrawString(" X ", font, Brushes.Black, p2);
 			pen.Color = Color.Blue;
 			p1			 = MoveTo(new Vector3D(0,-1,0));
 			p2			 = MoveTo(new Vector3D(0,1,0));
 			g.DrawLine(pen, p1, p2);
-			g.DrawString(" Y ", new Font("Tahoma",8), Brushes.Black, p2);
+			g.DrawString(" Y ", font, Brushes.Black, p2);
+			font.Dispose();
+			pen.Dispose();
 		}
 		#endregion
 
