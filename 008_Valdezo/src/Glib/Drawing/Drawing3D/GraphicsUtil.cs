@@ -44,8 +44,8 @@ namespace Valdezo.Glib.Drawing.Drawing3D {
 				case Coordinate.Cartesian:
 					e = a*a + b*b;
 					f = Math.Sqrt(e);
-					g = - b/f;
-					h = a/f;
+					g = f == 0.0 ? -1.0 : - b/f;
+					h = f == 0.0 ? 0.0 : a/f;
 					mat2=new Matrix3D((float)g,0f,(float)h,0f, 0F, 1F, 0F, 0F, (float)-h,0F,(float)g,0F, 0F, 0F, 0F, 1F);
 					mat1.Multiply(mat2);
 					g = f;
@@ -91,26 +91,26 @@ namespace Valdezo.Glib.Drawing.Drawing3D {
 				e = Math.Sqrt(d + (double)u.Z*u.Z);
 			
 				if(Defuzz(u.X) == 0.0) {
-					f = Math.PI/4.0;
+					f = Math.Atan2(u.Y, 0.0);
 				}
 				else {
-					f = Math.Atan(u.Y/u.X);
+					f = Math.Atan2(u.Y, u.X);
 				}
 				if(Defuzz(u.Z) == 0.0) {
-					g = Math.PI/4.0;
+					g = Math.PI/2.0;
 				}
 				else {
-					g = Math.Atan(Math.Sqrt(d)/u.Z);
+					g = Math.Atan2(Math.Sqrt(d), u.Z);
 				}
 				return new Vector3D((float)e, (float)f, (float)g);
 			}
 			else {
 				e = Math.Sqrt((double)u.X*u.X + (double)u.Y*u.Y);
 				if(Defuzz(u.X) == 0.0) {
-					f = Math.PI/4f;
+					f = Math.Atan2(u.Y, 0.0);
 				}
 				else {
-					f = Math.Atan(u.Y/u.X);
+					f = Math.Atan2(u.Y, u.X);
 				}
 				return new Vector3D((float)e,(float)f, 0.0f);
 			}
