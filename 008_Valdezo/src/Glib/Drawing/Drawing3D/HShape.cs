@@ -52,6 +52,7 @@ namespace Valdezo.Glib.Drawing.Drawing3D
         private void MakeSegmentShape(Point3DF[] topPts, Point3DF[] bottomPts, float width, float tension, bool topCurve, bool bottomCurve, int segmentNumber)
         {
             int p0 = 0, p1 = 0, p2 = 1, p3 = 2, points = topPts.Length, curveFactor = 10;
+            if (p3 >= points) p3 = points - 1;
 
             for (int i = 0; i < segmentNumber; i++)
             {
@@ -191,6 +192,7 @@ namespace Valdezo.Glib.Drawing.Drawing3D
             ArrayList pointList = new ArrayList();
             int pt0, pt1, pt2, pt3;
             pt0 = 0; pt1 = 0; pt2 = 1; pt3 = 2;
+            if (pt3 >= pt3D.Length) pt3 = pt3D.Length - 1;
             for (int i = 0; i < pt3D.Length - 1; i++)
             {
                 pointList.AddRange(CanonicalSegment(pt3D[pt0], pt3D[pt1], pt3D[pt2], pt3D[pt3], tension, freq));
@@ -219,7 +221,7 @@ namespace Valdezo.Glib.Drawing.Drawing3D
                 vertices[totalLen - 1 - i] = new Vector3D(pts[i].X, pts[i].Y + width, 0);
             }
 
-            faces = new Face[halfLen + 5];
+            faces = new Face[halfLen + 4];
 
             //add the two flat faces ( x = 0 ) and (x = width)
             faces[0] = new Face(this.fillcolor,
@@ -242,13 +244,13 @@ namespace Valdezo.Glib.Drawing.Drawing3D
             faces[3] = new Face(this.fillcolor,
                 new int[] { halfLen, halfLen - 1, halfLen * 3 - 1, halfLen * 3 });
 
-            for (int i = 0; i < halfLen; i++)
+            for (int i = 0; i < halfLen - 1; i++)
             {
                 faces[i + 4] = new Face(this.fillcolor,
                     new int[] { i, i + 1, halfLen * 2 - 2 - i, halfLen * 2 - 1 - i });
             }
 
-            faces[halfLen + 4] = new Face(this.fillcolor, pos);
+            faces[halfLen + 3] = new Face(this.fillcolor, pos);
 
             center = new Point3DF(0, 0, 0);
             
@@ -262,8 +264,8 @@ namespace Valdezo.Glib.Drawing.Drawing3D
             {
                 vertices[i] = new Vector3D(topPts[i].X, topPts[i].Y + (1.0f - width) * 0.5f, topPts[i].Z);
                 vertices[len * 2 - i - 1] = new Vector3D(bottomPts[i].X, bottomPts[i].Y + (1.0f - width) * 0.5f, bottomPts[i].Z);
-                vertices[len * 2 + i] = new Vector3D(topPts[i].X, topPts[i].Y + width, topPts[i].Z);
-                vertices[len * 4 - i - 1] = new Vector3D(bottomPts[i].X, bottomPts[i].Y + width, bottomPts[i].Z);
+                vertices[len * 2 + i] = new Vector3D(topPts[i].X, topPts[i].Y + (1.0f + width) * 0.5f, topPts[i].Z);
+                vertices[len * 4 - i - 1] = new Vector3D(bottomPts[i].X, bottomPts[i].Y + (1.0f + width) * 0.5f, bottomPts[i].Z);
             }
             int faceLen = len * 2 + 3;
             faces = new Face[faceLen];
