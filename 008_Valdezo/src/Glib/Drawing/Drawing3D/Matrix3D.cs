@@ -45,11 +45,12 @@ namespace Valdezo.Glib.Drawing.Drawing3D{
 
 		public bool IsIdentity{
 			get{
-				return					
-					this.matrix[0]==1 &&
-					this.matrix[5]==1 &&
-					this.matrix[10]==1&&
-					this.matrix[15]==1;
+				for(int i=0;i<16;i++){
+					if(this.matrix[i]!=(i%5==0?1f:0f)){
+						return false;
+					}
+				}
+				return true;
 			}
 		}
 
@@ -242,7 +243,7 @@ namespace Valdezo.Glib.Drawing.Drawing3D{
 			SetMatrix(m,order);
 		}
 
-		public string ToString(){
+		public override string ToString(){
 			string str="[";
 			for(int i=0;i<matrix.Length;i++){
 				if(i%multiplier==0 && i!=0) {str+="]\n[";}
@@ -254,8 +255,8 @@ namespace Valdezo.Glib.Drawing.Drawing3D{
 		}
 
 		public override bool Equals(object obj){
-			Matrix3D m=(Matrix3D)obj;
-			if (obj==null){return false;}
+			Matrix3D m=obj as Matrix3D;
+			if (m==null){return false;}
 			for (int i=0;i<16;i++){
 				if (matrix[i]!=m.Elements[i]){
 					return false;
@@ -269,7 +270,11 @@ namespace Valdezo.Glib.Drawing.Drawing3D{
 		}
 
 		public override int GetHashCode() {
-			return base.GetHashCode();
+			int hash=17;
+			for (int i=0;i<16;i++){
+				hash=unchecked(hash*31+(matrix[i]==0f?0:matrix[i].GetHashCode()));
+			}
+			return hash;
 		}
 		#endregion
 	}
