@@ -46,12 +46,12 @@ namespace Valdezo.Glib.Drawing.Drawing3D
 			int secDie;
 			vertices = new Vector3D[2 * nSteps + 2];
 			for (float u = start; u <= start + sweep; u += deltaAngle)
-				vertices[index++] = MakeUVCylinder(center, u, center.Z, radius, 0);
+				vertices[index++] = MakeUVCylinder(center, u, 0, radius, 0);
 			
 			secDie = index;
 
 			for ( float u = start; u <= start + sweep; u+= deltaAngle)
-				vertices[index++] = MakeUVCylinder(center, u, center.Z + height, radius, 0);
+				vertices[index++] = MakeUVCylinder(center, u, height, radius, 0);
 
 			vertices[index++] = new Vector3D(center);
 			vertices[index] = new Vector3D(center.X, center.Y, center.Z + height);
@@ -79,12 +79,12 @@ namespace Valdezo.Glib.Drawing.Drawing3D
 			for(int i=0;i<steps;i++)
 			{
 				if(i== steps - 1)
-					faces[i+1] = new Face(this.fillcolor, new int[] {index - 7, index - 2, secDie -1, secDie - 6});
+					faces[i+1] = new Face(this.fillcolor, new int[] {secDie + Math.Max(secDie - 6, 0), index - 2, secDie -1, Math.Max(secDie - 6, 0)});
 				else
 					faces[i+1] = new Face(this.fillcolor, new int[] {secDie + i * 5, secDie + (i+1) * 5, (i+1) * 5, i * 5});
 			}
 			Vector3D v;
-			v = MakeUVCylinder(center, start + sweep /2, center.Z + height / 2, radius /2 , 0);
+			v = MakeUVCylinder(center, start + sweep /2, height / 2, radius /2 , 0);
 			this.center = new Point3DF(v.X, v.Y, v.Z);
 
 		}
