@@ -136,7 +136,7 @@ namespace Valdezo.Glib.Drawing.Drawing3D
 		{
 			if(obj == null)
 				return false;
-			Point3D point = (Point3D)obj;
+			Point3DF point = (Point3DF)obj;
 			return x == point.X && 
 				y == point.Y && 
 				z == point.Z;
