@@ -44,12 +44,12 @@ namespace Valdezo.Glib.Drawing.Drawing3D{
 				return Math.Sqrt(Math.Pow(x,2)+Math.Pow(y,2)+Math.Pow(z,2));
 			}
 		}
-		public string ToString(){
+		public override string ToString(){
 			return "{X="+x.ToString()+",Y="+y.ToString()+",Z="+z.ToString()+"}";
 		}
 
 		public bool Equals(object obj){
-			if (obj==null){return false;}
+			if (!(obj is Vector3D)){return false;}
 			Vector3D vect=(Vector3D)obj;
 			return ((this.x==vect.X)&&(this.y==vect.Y)&&(this.z==vect.Z));
 		}
@@ -132,9 +132,10 @@ namespace Valdezo.Glib.Drawing.Drawing3D{
 		//
 		/* Normalize this vector. */
 		public void Normalize(){
-			this.x/=(float)this.Length;
-			this.y/=(float)this.Length;
-			this.z/=(float)this.Length;
+			float len=(float)this.Length;
+			this.x/=len;
+			this.y/=len;
+			this.z/=len;
 		}
 
 		/* --------------------------[ magnitude() returns m (float) ]-- */
