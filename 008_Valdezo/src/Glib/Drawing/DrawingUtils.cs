@@ -155,12 +155,12 @@ namespace Valdezo.Glib.Drawing
             MDebug.Log(" (DrawingUtils) DefineInternalPath X : " + x + ", Y: " + y + "{" + width + ", " + height +
                        "}RoundRadius" + cornerRadius + " BorderWidth : " + borderWidth + " ShadowWidth: " + shadowWidth);
             var gp = new GraphicsPath();
+            if (cornerRadius > borderWidth*2) cornerRadius -= borderWidth*2;
         	float cornerRadiusTopLeft = cornerRadius;
         	float cornerRadiusTopRight = cornerRadius;
         	float cornerRadiusBottomLeft = cornerRadius;
         	float cornerRadiusBottomRight = cornerRadius;
 
-            if (cornerRadius > borderWidth*2) cornerRadius -= borderWidth*2;
             x += borderWidth;
             y += borderWidth;
             width -= borderWidth*2;
@@ -380,6 +380,7 @@ namespace Valdezo.Glib.Drawing
             g.DrawPath(pen, gp);
             gp.Dispose();
             pen.Dispose();
+            hb.Dispose();
         }
 
         public static void DrawLegendSymbol(Graphics g, RectangleF bound, LegendItem item)
@@ -451,6 +452,7 @@ namespace Valdezo.Glib.Drawing
                         g.FillEllipse(brush, bound);
                         Pen p = new Pen(item.SymbolColor);
                         g.DrawEllipse(p, bound);
+                        p.Dispose();
                         brush.Dispose();
                         gp.Dispose();
                         break;
@@ -459,6 +461,7 @@ namespace Valdezo.Glib.Drawing
                     {
                         SolidBrush brush = new SolidBrush(item.SymbolColor);
                         g.FillEllipse(brush, Rectangle.Round(bound));
+                        brush.Dispose();
                     }
                     break;
                 case LegendSymbol.Scatter:
@@ -570,6 +573,7 @@ namespace Valdezo.Glib.Drawing
             g.DrawString("Open", font, brush, pOpen1, format);
             format.LineAlignment = StringAlignment.Near;
             g.DrawString("Close", font, brush, pClose1, format);
+            format.Dispose();
 
             brush.Dispose();
             pen.Dispose();
@@ -625,6 +629,7 @@ namespace Valdezo.Glib.Drawing
             g.DrawString("Open", font, sbrush, pOpen, format);
             format.Alignment = StringAlignment.Near;
             g.DrawString("Close", font, sbrush, pClose, format);
+            format.Dispose();
 
             sbrush.Dispose();
             brush.Dispose();
@@ -741,6 +746,7 @@ namespace Valdezo.Glib.Drawing
 
                 Bitmap bmp = CreateColorPalette(new RectangleF(0, 0, bound.Width, palleteLength), colors);
                 g.DrawImage(bmp, Rectangle.Ceiling(bound), 0, 0, bound.Width, bound.Height, GraphicsUnit.Pixel);
+                bmp.Dispose();
                 itemLength = bound.Width/(num - 1);
                 float y = bound.Top + palleteLength;
                 float x = bound.Left;
@@ -800,6 +806,7 @@ namespace Valdezo.Glib.Drawing
                 }
                 Bitmap bmp = CreateVerticalColorPalette(new RectangleF(0, 0, palleteLength, bound.Height), colors);
                 g.DrawImage(bmp, Rectangle.Round(bound), 0, 0, bound.Width, bound.Height, GraphicsUnit.Pixel);
+                bmp.Dispose();
                 itemLength = bound.Height/(num - 1);
                 float y = bound.Bottom;
                 float x = bound.Left + palleteLength;
@@ -880,9 +887,10 @@ namespace Valdezo.Glib.Drawing
                 }
                 brush = new LinearGradientBrush(rect, colors[i], colors[i + 1], -90);
                 g.FillRectangle(brush, rect);
+                brush.Dispose();
                 y -= itemLength;
             }
-            brush.Dispose();
+            g.Dispose();
             return bmp;
         }
 
@@ -912,9 +920,10 @@ namespace Valdezo.Glib.Drawing
                 }
                 brush = new LinearGradientBrush(rect, colors[i], colors[i + 1], 0f);
                 g.FillRectangle(brush, rect);
+                brush.Dispose();
                 x += itemLength;
             }
-            brush.Dispose();
+            g.Dispose();
 
             return bmp;
         }
@@ -946,9 +955,10 @@ namespace Valdezo.Glib.Drawing
                 }
                 brush = new LinearGradientBrush(rect, colors[i], colors[i + 1], 0f);
                 g.FillRectangle(brush, rect);
+                brush.Dispose();
                 x += itemLength;
             }
-            brush.Dispose();
+            g.Dispose();
 
             return bmp;
         }
