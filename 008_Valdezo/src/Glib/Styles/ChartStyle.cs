@@ -88,15 +88,15 @@ namespace Valdezo.Glib.Styles
 				Focus.X  = chartStyle.Focus.X;
 				Focus.Y = chartStyle.Focus.Y;
 
-				areaChartProp.Clone(chartStyle.AreaProperties);
-				barChartProp.Clone(chartStyle.BarProperties);
-				bubbleChartProp.Clone(chartStyle.BubbleProperties);
-				candleChartProp.Clone(chartStyle.CandleStickProperties);
-				doughnutChartProp.Clone(chartStyle.DoughnutProperties);
-				hightLowOpenCloseChartProp.Clone(chartStyle.HightLowOpenCloseProperties);
-				lineChartProp.Clone(chartStyle.LineProperties);
-				pieChartProp.Clone(chartStyle.PieProperties);
-				scatterPlotChartProp.Clone(chartStyle.ScatterProperties);
+				AreaProperties.Clone(chartStyle.AreaProperties);
+				BarProperties.Clone(chartStyle.BarProperties);
+				BubbleProperties.Clone(chartStyle.BubbleProperties);
+				CandleStickProperties.Clone(chartStyle.CandleStickProperties);
+				DoughnutProperties.Clone(chartStyle.DoughnutProperties);
+				HightLowOpenCloseProperties.Clone(chartStyle.HightLowOpenCloseProperties);
+				LineProperties.Clone(chartStyle.LineProperties);
+				PieProperties.Clone(chartStyle.PieProperties);
+				ScatterProperties.Clone(chartStyle.ScatterProperties);
 				
 				return true;
 			}
@@ -478,7 +478,12 @@ namespace Valdezo.Glib.Styles
 				if (seriesCols == null) {
 					seriesCols = CreateItemsCollection();
 					seriesCols.Changed += new EventHandler(Series_StyleChanged);
-					seriesCols.SeriesChanged += this.SeriesChanged;
+					seriesCols.SeriesChanged += delegate(object s, EventArgs e) {
+						if(SeriesChanged != null)
+						{
+							SeriesChanged(s, e);
+						}
+					};
 
 				}
 				return seriesCols; 
@@ -988,8 +993,9 @@ namespace Valdezo.Glib.Styles
 				Wall.Back = bool.Parse(xmlDoc["Wall-Back"].InnerXml);
 
 
-				WallWidth = int.Parse(xmlDoc["WallWidth"].InnerXml);
+				WallWidth = float.Parse(xmlDoc["WallWidth"].InnerXml);
 				ZeroAxis = bool.Parse(xmlDoc["ZeroAxis"].InnerXml);
+				MarkerProperties.RetrieveXmlStyle(SerializeUtils.QueryXml(xmlDoc,MarkerProperties));
 
 				switch(chartType) {
 					case ChartTypes.Area:
