@@ -47,7 +47,7 @@ namespace Valdezo.Glib.Styles
 				// instead of reaching the list.
 				if(index<0 || index >= this.items.Count)
 				{
-					throw new ArgumentOutOfRangeException("Invalid Argumnet {0}: {1}","index",index.ToString());
+					throw new ArgumentOutOfRangeException("index", index, String.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()));
 				}
 			
 				// Every stored element must be a CustomPaletteItem; anything else added through
@@ -86,7 +86,12 @@ namespace Valdezo.Glib.Styles
 
 		public int Add(object item)
 		{
-			// Stores the object as given, with no null or type check.
+			// Wraps a Color in a CustomPaletteItem; anything else is stored as given, with no null
+			// or type check.
+			if (item is Color)
+			{
+				item = new CustomPaletteItem((Color)item);
+			}
 			return this.items.Add(item);
 		}
 
@@ -126,7 +131,7 @@ namespace Valdezo.Glib.Styles
 		{
 			if(index<0 || index >= this.items.Count)
 			{
-				throw new ArgumentOutOfRangeException("Invalid Argumnet {0}: {1}","index",index.ToString());
+				throw new ArgumentOutOfRangeException("index", index, String.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()));
 			}
 			this.items.RemoveAt(index);
 		}
@@ -155,7 +160,11 @@ namespace Valdezo.Glib.Styles
 			// index 3 puts the new item last.
 			if(index<0 || index > this.items.Count)
 			{
-				throw new ArgumentOutOfRangeException("Invalid Argumnet {0}: {1}","index",index.ToString());
+				throw new ArgumentOutOfRangeException("index", index, String.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()));
+			}
+			if (item is Color)
+			{
+				item = new CustomPaletteItem((Color)item);
 			}
 			this.items.Insert(index, item);
 		}
