@@ -45,6 +45,7 @@ namespace Valdezo.Glib.Styles
 		public ElementStyle()
 		{
 			this.colorPalette = new DefaultPalette();
+			this.colorPalette.ValueChanged += new EventHandler(Palette_Changed);
 			this.foreColor = Color.FromKnownColor(KnownColor.ControlText);
 			this.backColor = Color.Transparent;
 		}
@@ -200,8 +201,8 @@ namespace Valdezo.Glib.Styles
 		{
 			get 
 			{
-				// Only this lazily made instance is wired here to turn its ValueChanged into
-				// StyleChanged.
+				// The lazily made instance is wired here, and an assigned one in the setter, to turn
+				// its ValueChanged into StyleChanged.
 				if (backObj == null)
 				{
 					backObj = new Valdezo.Elements.Background.BackgroundStyle(false);
@@ -214,7 +215,11 @@ namespace Valdezo.Glib.Styles
 			{
 				if ( this.backObj != value)
 				{
+					if (backObj != null)
+						backObj.ValueChanged -= new EventHandler(ElementStyle_BackgroundValueChanged);
 					backObj = value;
+					if (backObj != null)
+						backObj.ValueChanged += new EventHandler(ElementStyle_BackgroundValueChanged);
 
 					if (StyleChanged != null)
 					{
