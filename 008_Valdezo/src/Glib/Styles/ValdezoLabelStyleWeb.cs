@@ -300,7 +300,7 @@ namespace Valdezo.Glib.Styles
 				// Minimum requirements for retrieving... 
 				DockPosition = (Position)Enum.Parse(typeof(Position),xmlDoc["DockPosition"].InnerXml);
 				ForeColor = ColorTranslator.FromHtml(xmlDoc["ForeColor"].InnerXml);
-				Text = xmlDoc["Text"].InnerXml;
+				Text = xmlDoc["Text"].InnerText;
 				TextAlignment = (StringAlignment)Enum.Parse(typeof(StringAlignment),xmlDoc["TextAlignment"].InnerXml);
 				Visible = Boolean.Parse( xmlDoc["Visible"].InnerXml );
 				// Modifing..
@@ -311,7 +311,7 @@ namespace Valdezo.Glib.Styles
 				Location = new Point(x,y);
 				Size = new Size(width,height);
 				// Conditions retrieving.
-				if (xmlDoc["Font-Name"].InnerXml.Length > 0 )
+				if (xmlDoc["Font-Name"] != null && xmlDoc["Font-Name"].InnerXml.Length > 0 )
 				{
 					string fName = xmlDoc["Font-Name"].InnerXml;
 					float fSize = Single.Parse(xmlDoc["Font-Size"].InnerXml);
