@@ -99,7 +99,7 @@ namespace Valdezo
             }
         }
         [Description("the width of this Serie.")]
-        [DefaultValue(1)]
+        [DefaultValue(2)]
         [Category("SereisStyle")]
         public int Thickness
         {
