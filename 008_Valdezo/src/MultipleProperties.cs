@@ -257,7 +257,11 @@ namespace Valdezo
 				// Compared by reference, so assigning the same instance again raises nothing.
 				if (this.fillObject != value)
 				{
+					if (this.fillObject != null)
+						this.fillObject.ValueChanged -= new EventHandler(FillStyle_ValueChanged);
 					this.fillObject = value;
+					if (this.fillObject != null)
+						this.fillObject.ValueChanged += new EventHandler(FillStyle_ValueChanged);
 					this.OnPropertiesChanged(EventArgs.Empty);
 				}
 			}
