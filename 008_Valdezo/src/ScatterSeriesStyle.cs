@@ -26,6 +26,7 @@ public sealed class ScatterSeriesStyle
   public ScatterSeriesStyle()
   {
    this.markerSize = new Size(10,10);
+   this.lineThickness = 1;
   }
  
 #region Events
