@@ -35,7 +35,7 @@ namespace Valdezo.Utils.Resource
 			}
 			catch(Exception ex)
 			{
-				MessageBox.Show("Can't Load this Resource : {0} ",ex.Message);
+				MessageBox.Show(string.Format("Can't Load this Resource : {0} ",ex.Message));
 			}
 			return null;
 		}
@@ -51,8 +51,9 @@ namespace Valdezo.Utils.Resource
                 return bitmap;
             }
             #region catch
-            catch
+            catch (Exception ex)
             {
+                MDebug.Log("Can't Load this Resource : " + ex.Message);
                 return null;
             }
             #endregion
@@ -70,8 +71,9 @@ namespace Valdezo.Utils.Resource
 				return bitmap;
 			}
 			#region catch
-			catch
+			catch (Exception ex)
             {
+				MDebug.Log("Can't Load this Resource : " + ex.Message);
 				return null;
             }
 			#endregion
@@ -106,7 +108,7 @@ namespace Valdezo.Utils.Resource
             #region catch
             catch (Exception ex)
             {
-                MessageBox.Show("Can't Load this Resource : {0} ", ex.Message);
+                MessageBox.Show(string.Format("Can't Load this Resource : {0} ", ex.Message));
             }
             #endregion
             return null;
@@ -125,7 +127,7 @@ namespace Valdezo.Utils.Resource
             #region catch
             catch (Exception ex)
             {
-                MDebug.Log("Can't Load this Resource : {0} " + ex.Message);
+                MDebug.Log("Can't Load this Resource : " + ex.Message);
             }
             #endregion
             return null;
