@@ -29,6 +29,8 @@ namespace Valdezo.Utils.TxtFormat
 				return myDT.ToString("G", myCI);
 			case "DATE":
 				return DateTime.Now.ToString("d");
+			case "TIME":
+				return DateTime.Now.ToString("t");
 			case "NOW":
 				return DateTime.Now.ToString("D");
 			
