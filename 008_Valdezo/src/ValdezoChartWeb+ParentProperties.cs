@@ -292,13 +292,13 @@ Regex.Replace(this.UniqueID.ToString(), ":", "_") + System.DateTime.Now.Ticks.To
                 }
                 else if (Directory.Exists(Page.Server.MapPath("//ValdezoTemp")) == true)
                 {
-                    tmpUrl = "http://" + this.Page.Request.Url.Host + port + "/ValdezoTemp";
+                    tmpUrl = this.Page.Request.Url.Scheme + "://" + this.Page.Request.Url.Host + port + "/ValdezoTemp";
                     tmpPath = Page.Server.MapPath("//ValdezoTemp") + "\\";
                 }
                 else
                 {
                     //Default temp directory and url are generated at runtime.
-                    tmpUrl = "http://" + this.Page.Request.Url.Host + port + this.Page.Request.ApplicationPath + "/ValdezoTemp";
+                    tmpUrl = this.Page.Request.Url.Scheme + "://" + this.Page.Request.Url.Host + port + this.Page.Request.ApplicationPath + "/ValdezoTemp";
                     tmpPath = this.Page.Request.PhysicalApplicationPath + "ValdezoTemp";
                     if (!Directory.Exists(tmpPath))
                     {
@@ -369,6 +369,9 @@ Regex.Replace(this.UniqueID.ToString(), ":", "_") + System.DateTime.Now.Ticks.To
                 }
             }
 
+            g.Dispose();
+            drawimage.Dispose();
+
             base.Render(output);
 
             if (IsRenderToolTip())
@@ -432,6 +435,7 @@ Regex.Replace(this.UniqueID.ToString(), ":", "_") + System.DateTime.Now.Ticks.To
                 System.Drawing.Image image = new Bitmap((int)width.Value, (int)this.Height.Value);
                 Graphics g = Graphics.FromImage(image);
                 this.Draw(g);
+                g.Dispose();
                 return image;
             }
         }
@@ -729,7 +733,7 @@ Regex.Replace(this.UniqueID.ToString(), ":", "_") + System.DateTime.Now.Ticks.To
             if (this.SecondaryLegend.Visible == true)
             {
                 secondaryRect = new Rectangle(this.SecondaryLegend.Location, this.SecondaryLegend.Size);
-                secondaryRect = LayoutUtils.GetControlDockStyleBound(input, SecondaryLegend.Location, SecondaryLegend.Size, SecondaryLegend.DockPosition);
+                secondaryRect = LayoutUtils.GetControlDockStyleBound(inputRect, SecondaryLegend.Location, SecondaryLegend.Size, SecondaryLegend.DockPosition);
                 LayoutUtils.SetBounds(secondaryLegend, secondaryRect);
 
                 if (this.SecondaryLegend.DockPosition != Position.Custom)
