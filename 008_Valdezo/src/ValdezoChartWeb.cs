@@ -137,7 +137,6 @@ namespace Valdezo
             currentChart.BeginInit();
             currentChart.XAxisStyle.SuspendLayout();
             currentChart.YAxisStyle.SuspendLayout();
-            currentChart.OnChartRenderError += new ValdezoChartRenderErrorEventHandler(currentChart_OnChartRenderError);
 
             this.ImageFormat = ValdezoWebImageFormat.Png;
 
@@ -1273,7 +1272,10 @@ namespace Valdezo
         public void BindDataAndListenForErrors(ValdezoDataSet dataset)
         {
             if (! currentChart.ThrowEventOnErrors)
+            {
+                currentChart.OnChartRenderError -= new ValdezoChartRenderErrorEventHandler(currentChart_OnChartRenderError);
                 currentChart.OnChartRenderError += new ValdezoChartRenderErrorEventHandler(currentChart_OnChartRenderError);
+            }
             this.BindData(dataset);
         }
         /// <summary>
@@ -1306,7 +1308,10 @@ namespace Valdezo
                         this.BindData(xmlData);
                     }
                 }
-                catch { }
+                catch
+                {
+                    throw;
+                }
             }
         }
         /// <summary>
@@ -1423,7 +1428,13 @@ namespace Valdezo
 
         private void UpdateChartType()
         {
+            if (currentChart != null)
+            {
+                currentChart.OnChartRenderError -= new ValdezoChartRenderErrorEventHandler(currentChart_OnChartRenderError);
+                currentChart.Dispose();
+            }
             currentChart = Valdezo.Glib.Container.ChartFactory.MakeChart(chartType, true);
+            currentChart.OnChartRenderError += new ValdezoChartRenderErrorEventHandler(currentChart_OnChartRenderError);
             currentChart.showEvaluationText = this.evalTextShow;
             currentChart.SmoothingMode = this.smoothingMode;
             currentChart.TextSmoothing = this.txtSmoothingMode;
