@@ -169,7 +169,7 @@ namespace PELVAVIO.Security
 				  WorkstationPlatform = Platforms.Win32_95;
 				  break;
 				case 10:
-				  if (ver.Revision.ToString() == "2222A")
+				  if (ver.Build == 2222)
 					WorkstationPlatform = Platforms.Win32_98SE;
 				  else
 					WorkstationPlatform = Platforms.Win32_98;
@@ -206,20 +206,23 @@ namespace PELVAVIO.Security
 
 		    // reads user groups
 		    foreach (IdentityReference group in ident.Groups)
+		    {
+			  try
+			  {
 			    this.UserGroups.Add(
 				  ((NTAccount)group.Translate(
 				  typeof(NTAccount))).Value);
+			  }
+			  catch (IdentityNotMappedException)
+			  {
+			    // group has no account name; skip it
+			  }
+		    }
 
 		    // reads user role
 		    if (princ.IsInRole(WindowsBuiltInRole.Administrator))
 			  this.WorkstationSecurityRole = 
 			    WindowsBuiltInRole.Administrator;
-		    else if (princ.IsInRole(WindowsBuiltInRole.User))
-		      this.WorkstationSecurityRole = 
-		        WindowsBuiltInRole.User;
-		    else if (princ.IsInRole(WindowsBuiltInRole.Guest))
-			  this.WorkstationSecurityRole = 
-			    WindowsBuiltInRole.Guest;
 		    else if (princ.IsInRole(WindowsBuiltInRole.PowerUser))
 			  this.WorkstationSecurityRole = 
 			    WindowsBuiltInRole.PowerUser;
@@ -238,6 +241,12 @@ namespace PELVAVIO.Security
 		    else if (princ.IsInRole(WindowsBuiltInRole.Replicator))
 			  this.WorkstationSecurityRole = 
 			    WindowsBuiltInRole.Replicator;
+		    else if (princ.IsInRole(WindowsBuiltInRole.User))
+		      this.WorkstationSecurityRole = 
+		        WindowsBuiltInRole.User;
+		    else if (princ.IsInRole(WindowsBuiltInRole.Guest))
+			  this.WorkstationSecurityRole = 
+			    WindowsBuiltInRole.Guest;
 		  }
 		  catch(Exception Ex)
 		  {
