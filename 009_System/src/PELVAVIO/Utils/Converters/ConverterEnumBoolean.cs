@@ -29,6 +29,9 @@ namespace PELVAVIO.Utils.Converters
             if (para == null)
                 return DependencyProperty.UnsetValue;
 
+            if (!true.Equals(value))
+                return Binding.DoNothing;
+
             return Enum.Parse(targetType, para);
         }
     }
