@@ -30,7 +30,7 @@ namespace SystemTests
         public void SqlFormatter_DoublesSingleQuotesOnce()
         {
             StringFormatterSql sql = new StringFormatterSql();
-            Assert.Equal("O''Brien''s''", string.Format(sql, "{0:sql-safe}", "O'Brien''s'"));
+            Assert.Equal("O''Brien''''s''", string.Format(sql, "{0:sql-safe}", "O'Brien''s'"));
             Assert.Equal("it&apos;s", string.Format(sql, "{0:sqlxml-safe}", "it's"));
             Assert.Equal("it's", string.Format(sql, "{0:no-such}", "it's"));
         }

@@ -85,7 +85,7 @@ namespace PELVAVIO.Utils.Strings
                         {
                             case '\'':
                                 {
-                                    oStrOUT = oStrOUT + p_achrCurrentCharacter;
+                                    oStrOUT = oStrOUT + '\'' + p_achrCurrentCharacter + '\'';
                                     break;
                                 }
                             default:
