@@ -520,7 +520,7 @@ namespace System {
                             continue;
 
                         PropertyDescriptor descriptor = TypeDescriptor.GetProperties(oClone)[propInfo.Name];
-                        object value = descriptor.GetValue(oClone);
+                        object value = descriptor != null ? descriptor.GetValue(oClone) : propInfo.GetValue(oClone, null);
 
                         if (value == null)
                             continue;
