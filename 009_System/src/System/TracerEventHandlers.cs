@@ -418,8 +418,9 @@ namespace System
                 }
 
 
-                if (TraceEvent != null)
-                    TraceEvent(null, new TracerEventArgs(tracerItem));
+                TracerEventHandler handler = TraceEvent;
+                if (handler != null)
+                    handler(null, new TracerEventArgs(tracerItem));
             }
             catch (Exception oEx)
             {
@@ -507,7 +508,7 @@ namespace System
                     if (currentTrhead.ManagedThreadId != UIThreadID)
                     {
                         System.Reflection.MethodInfo tracerMethodInfo;
-                        tracerMethodInfo = UIObject.GetType().GetMethod("TraceMethod");
+                        tracerMethodInfo = UIObject != null ? UIObject.GetType().GetMethod("TraceMethod") : null;
                         if (tracerMethodInfo != null)
                         {
                             result = (Result)tracerMethodInfo.Invoke(UIObject, new object[] { tracerItem });
@@ -524,8 +525,9 @@ namespace System
                 /*******************************************
                  * RAISE THE EVENT
                  * *****************************************/
-                    if (TraceEvent != null)
-                        TraceEvent(null, new TracerEventArgs(tracerItem));
+                    TracerEventHandler traceHandler = TraceEvent;
+                    if (traceHandler != null)
+                        traceHandler(null, new TracerEventArgs(tracerItem));
             }
                 //Exceptions are caught and left to fall to ensure exceptions in the Tracer
                 //never propogate upwards.
