@@ -208,8 +208,9 @@ namespace System
 				Elements.Add(Keys.ObjectName, sNS);
 			}
 
-			Elements.Add(Keys.ObjectMethod,
-					oStackFrame.GetMethod().Name);
+			if(oMB != null)
+			  Elements.Add(Keys.ObjectMethod,
+					oMB.Name);
 
 			if(oMB != null)
 			{
