@@ -20,8 +20,9 @@ namespace CalbeNia.ELM
             {
                 try
                 {
-                    SqlConnection sqlConnection = new SqlConnection(sConnectionString);
-                    SqlCommand sqlCommand = sqlConnection.CreateCommand();
+                    using (SqlConnection sqlConnection = new SqlConnection(sConnectionString))
+                    using (SqlCommand sqlCommand = sqlConnection.CreateCommand())
+                    {
 
                     sqlCommand.CommandTimeout = 3600; // 1 hour
                     sqlCommand.CommandType = CommandType.StoredProcedure;
@@ -56,6 +57,7 @@ namespace CalbeNia.ELM
                         throw (new DataException("No rows inserted"));
 
                     m_dataTable.Dispose();
+                    }
                 }
                 catch (Exception e)
                 {
