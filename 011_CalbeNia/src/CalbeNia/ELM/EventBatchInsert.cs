@@ -24,21 +24,27 @@ namespace CalbeNia.ELM
                         return 0;
                     }
 
-                    SqlConnection conn = new SqlConnection(sConnectionString);
+                    using (SqlConnection conn = new SqlConnection(sConnectionString))
+                    {
                     conn.Open();
 
                     string sQuery = "Select * from [INTERNAL].[SV_MergeEvents] where TimeGenerated=@p_TimeGenerated and PELVAVIOIndex=@p_PELVAVIOIndex";
-                    SqlCommand comm = new SqlCommand(sQuery, conn);
+                    using (SqlCommand comm = new SqlCommand(sQuery, conn))
+                    {
                     comm.Parameters.Add("@p_TimeGenerated", SqlDbType.Int).Value = m_dataTable.Rows[0].Field<int>(0);
                     comm.Parameters.Add("@p_PELVAVIOIndex", SqlDbType.BigInt).Value = m_dataTable.Rows[0].Field<Int64>(1);
 
-                    SqlDataReader r = comm.ExecuteReader();
+                    using (SqlDataReader r = comm.ExecuteReader())
+                    {
                     if (r.HasRows)
                         nRowFound = 1;
 
                     r.Close();
+                    }
                     comm.Dispose();
+                    }
                     conn.Dispose();
+                    }
                 }
                 catch (Exception e)
                 {
