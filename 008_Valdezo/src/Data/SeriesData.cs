@@ -74,7 +74,7 @@ namespace Valdezo.Data
 			// touched; with 3 values, only 0 to 2 pass.
 			if( index < 0 || index >= items.Count )
 			{
-				throw new ArgumentOutOfRangeException("Invalid Argumnet {0}: {1}", "index", index.ToString() ) ;
+				throw new ArgumentOutOfRangeException("index", index, String.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()) ) ;
 			}
 
 			items.RemoveAt(index);
@@ -105,11 +105,10 @@ namespace Valdezo.Data
 		/// <exception cref="ArgumentOutOfRangeException">If the index is out of bounds.</exception>
 		public void Insert(int index, double value)
 		{
-			// Only existing positions are accepted. The index must be below Count, so inserting at
-			// Count throws and Add must be used to append; on an empty series every index throws.
-			if( index < 0 || index >= items.Count )
+			// Positions 0 to Count are accepted; inserting at Count appends.
+			if( index < 0 || index > items.Count )
 			{
-				throw new ArgumentOutOfRangeException("Invalid Argumnet {0}: {1}", "index", index.ToString() ) ;
+				throw new ArgumentOutOfRangeException("index", index, String.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()) ) ;
 			}
 
 			// Shifts the value at index, and everything after it, up by one place.
@@ -226,7 +225,7 @@ namespace Valdezo.Data
                 // cast.
                 if (index < 0 || index >= items.Count)
                 {
-                    throw new ArgumentOutOfRangeException("Invalid Argumnet {0}: {1}", "index", index.ToString());
+                    throw new ArgumentOutOfRangeException("index", index, String.Format("Invalid Argumnet {0}: {1}", "index", index.ToString()));
                 }
                 return (double)items[index];
             }
@@ -327,7 +326,7 @@ namespace Valdezo.Data
 
         bool IList.Contains(object item)
         {
-            return Contains((double)item);
+            return (item is double) && Contains((double)item);
         }
 
         int IList.IndexOf(object item)

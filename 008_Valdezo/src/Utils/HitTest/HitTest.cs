@@ -28,7 +28,7 @@ namespace Valdezo.Utils.HitTest
 			{
 				if (index < 0 || index >= al.Count) 
 				{
-					throw new ArgumentOutOfRangeException(" Invalid Argumnet {0} : {1}" , "index" , index.ToString()  );
+					throw new ArgumentOutOfRangeException("index" , index , " Invalid Argumnet index : " + index.ToString()  );
 				}
 				// Items go in as object, so anything that is not a HitTestInfo makes this cast
 				// throw.
@@ -42,7 +42,7 @@ namespace Valdezo.Utils.HitTest
 				}
 				if (index < 0 || index >= al.Count) 
 				{
-					throw new ArgumentOutOfRangeException(" Invalid Argumnet {0} : {1}" , "index" , index.ToString()  );
+					throw new ArgumentOutOfRangeException("index" , index , " Invalid Argumnet index : " + index.ToString()  );
 				}
 				al[index] = value;
                 OnChanged();
