@@ -417,6 +417,7 @@ namespace Valdezo.Charts
 			g.DrawString(txt,font,sbrush,pt,format);
 			
 			sbrush.Dispose();
+			format.Dispose();
 		}
 
 		/// <summary>
@@ -445,6 +446,7 @@ namespace Valdezo.Charts
 			g.DrawString(txt,font,sbrush,outpt,format);
 			
 			sbrush.Dispose();
+			format.Dispose();
 		}
 
         /// <summary>

@@ -30,6 +30,7 @@ namespace Valdezo.Elements.Markers
 			p[1] = new Point(rect.Right, rect.Bottom);
 			p[2] = new Point(rect.X + rect.Width/2, rect.Top);
 			g.FillPolygon(b, p);
+			b.Dispose();
 		}
 
 	}

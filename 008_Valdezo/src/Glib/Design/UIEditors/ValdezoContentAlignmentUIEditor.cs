@@ -25,6 +25,7 @@ namespace Valdezo.Glib.Design.UIEditors
 					editorControl.SetFlat(editorControl.CurrentSelection,FlatStyle.Popup);
 					edSvc.DropDownControl(editorControl);
 					value = editorControl.CurrentSelection;
+					editorControl.Dispose();
 				}
 				
 			}
