@@ -440,7 +440,18 @@ namespace Valdezo.Charts
 		public virtual GuideLine GuideLine
 		{
 			get { return guideLine; }
-			set { guideLine = value; }
+			set
+			{
+				if (guideLine != null)
+				{
+					guideLine.StyleChanged -= new EventHandler(BaseChart_GuidLineStyleChanged);
+					guideLine.FocusChanged -= new GuideLineEventHandler(BaseChart_GuideLineFocusChanged);
+					guideLine.ResetChanged -= new EventHandler(BaseChart_GuideLineResetChanged);
+				}
+				guideLine = value;
+				if (guideLine != null)
+					BindingGuidLine();
+			}
 		}
 
 		protected bool ClipChartArea

@@ -360,6 +360,8 @@ namespace Valdezo.Glib.Axis
             {
                 if (this.customLabel != value)
                 {
+                    if (this.customLabel != null)
+                        this.customLabel.ValueChanged -= new EventHandler(CustomAxisLabelChanged);
                     this.customLabel = value;
                     // Hooking the assigned object means that later edits made to it also raise
                     // StyleChanged on the axis.
@@ -389,6 +391,8 @@ namespace Valdezo.Glib.Axis
             {
                 if (this.labelStyle != value)
                 {
+                    if (this.labelStyle != null)
+                        this.labelStyle.ValueChanged -= new EventHandler(this.AxisLabelStyleChanged);
                     this.labelStyle = value;
                     this.labelStyle.ValueChanged += new EventHandler(this.AxisLabelStyleChanged);
                     OnStyleChanged(System.EventArgs.Empty);
@@ -414,6 +418,8 @@ namespace Valdezo.Glib.Axis
             {
                 if (this.labelFomat != value)
                 {
+                    if (this.labelFomat != null)
+                        this.labelFomat.ValueChanged -= new EventHandler(this.AxisLabelFormatChanged);
                     this.labelFomat = value;
                     this.labelFomat.ValueChanged += new EventHandler(this.AxisLabelFormatChanged);
                     OnStyleChanged(System.EventArgs.Empty);
@@ -441,6 +447,8 @@ namespace Valdezo.Glib.Axis
             {
                 if (this.titleStyle != value)
                 {
+                    if (this.titleStyle != null)
+                        this.titleStyle.ValueChanged -= new EventHandler(this.TitleStyleChanged);
                     this.titleStyle = value;
                     this.titleStyle.ValueChanged += new EventHandler(this.TitleStyleChanged);
                     OnStyleChanged(System.EventArgs.Empty);
