@@ -76,7 +76,7 @@ namespace Valdezo.Glib.Axis
                                 g.DrawLine(pen, empty, zero);
                                 num4 = empty.X;
                             }
-                            if (((labels.Count % 2) == 0) && (labels.Count > 2))
+                            if (((labels.Count % 2) == 0) && (labels.Count > 1))
                             {
                                 PointF tf3;
                                 PointF tf5;
@@ -142,7 +142,7 @@ namespace Valdezo.Glib.Axis
                                 g.DrawLine(pen, empty, zero);
                                 num10 = empty.Y;
                             }
-                            if (((labels.Count % 2) == 0) && (labels.Count > 2))
+                            if (((labels.Count % 2) == 0) && (labels.Count > 1))
                             {
                                 PointF tf8;
                                 PointF tf9;
@@ -813,6 +813,10 @@ namespace Valdezo.Glib.Axis
             {
                 if (!object.ReferenceEquals(this.style, value))
                 {
+                    if (this.style != null)
+                    {
+                        this.UnbindAxisStyle(this.style);
+                    }
                     this.style = value;
                     this.BindAxisStyle();
                     this.OnStyleChanged(EventArgs.Empty);
