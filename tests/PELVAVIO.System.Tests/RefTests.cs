@@ -113,5 +113,22 @@ namespace SystemTests
             Assert.Equal(Result.Values.OkNull, plain.Value);
             Assert.Null(plain.Content);
         }
+
+        [RefElement]
+        public class Listener
+        {
+            [Ref] public string Name { get; set; }
+            [Ref] internal int Port { get; set; }
+        }
+
+        [Fact]
+        public void CloneElement_CopiesANonPublicRefProperty()
+        {
+            Result result = Ref.CloneElement(new Listener { Name = "syslog", Port = 514 });
+            Assert.True(result.IsOK);
+            Ref props = ((Ref)result.Content).Nodes.FindByKey(XtmlKeys.Properties);
+            Ref port = props.Nodes.FindByKeyPropertyValue(XtmlKeys.Property, XtmlKeys.Name, "Port");
+            Assert.Equal(514, port.Items.GetItemContent(XtmlKeys.Value));
+        }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
+using System.Threading;
 using Xunit;
 
 namespace SystemTests
@@ -53,6 +54,28 @@ namespace SystemTests
             {
                 Tracer.AddItem -= handler;
             }
+        }
+
+        [Fact]
+        public void ATraceFromAWorkerThread_WithNoUIObject_ReachesTheSubscribers()
+        {
+            TracerItem traced = null;
+            TracerEventHandler handler = (s, e) => traced = e.Item;
+            Tracer.InitializeTracer(null, null);
+            Tracer.AddItem += handler;
+            try
+            {
+                Thread worker = new Thread(() => Tracer.Developer("from a worker", Result.Values.NotFound));
+                worker.Start();
+                worker.Join();
+            }
+            finally
+            {
+                Tracer.AddItem -= handler;
+                Tracer.UIThreadID = 0;
+            }
+            Assert.NotNull(traced);
+            Assert.Equal("from a worker", traced.Elements[TracerItem.Keys.Message]);
         }
 
         [Fact]
