@@ -6,6 +6,7 @@ using System.Drawing.Imaging;
 using System.IO;
 using Valdezo.Charts;
 using Valdezo.Data.DataSet;
+using Valdezo.Elements.Markers;
 using Valdezo.Glib.Container;
 using Valdezo.Glib.Styles;
 using Xunit;
@@ -200,6 +201,26 @@ namespace Valdezo.Tests
                     if (Coloured(image.GetPixel(x, y)))
                         right = Math.Max(right, x);
             Assert.True(right < image.Width * 0.9, "last group reaches the right edge at " + right);
+        }
+
+        [Theory]
+        [InlineData(MarkerType.Hexagon)]
+        [InlineData(MarkerType.Octagon)]
+        [InlineData(MarkerType.Pentagon)]
+        public void MarkerKeepsTheCallersTransformForTheNextDrawing(MarkerType type)
+        {
+            // the chart is drawn translated to its area; a marker must not wipe that offset, or
+            // everything drawn after it lands at the image's corner
+            using (Bitmap canvas = new Bitmap(60, 60))
+            using (Graphics g = Graphics.FromImage(canvas))
+            {
+                g.Clear(Color.White);
+                g.TranslateTransform(30, 30);
+                MarkerFactory.MakeMarker(type).Draw(g, new Size(10, 10), new Point(0, 0), Color.Red);
+                g.FillRectangle(Brushes.Blue, -4, -4, 8, 8);
+                Assert.Equal(Color.Blue.ToArgb(), canvas.GetPixel(30, 30).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), canvas.GetPixel(2, 2).ToArgb());
+            }
         }
     }
 }

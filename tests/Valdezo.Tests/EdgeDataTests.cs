@@ -3,7 +3,10 @@ using System.Drawing.Imaging;
 using System.IO;
 using Valdezo.Charts;
 using Valdezo.Charts.Bar;
+using Valdezo.Charts.Line;
 using Valdezo.Data.DataSet;
+using Valdezo.Glib.Axis;
+using Valdezo.Glib.Axis.Label;
 using Valdezo.Glib.Container;
 using Valdezo.Glib.Styles;
 using Xunit;
@@ -65,6 +68,35 @@ namespace Valdezo.Tests
         }
 
         [Fact]
+        public void AllNegativeScaleGetsValueLabels()
+        {
+            // the value scale of all-negative data ends at zero, or just below it
+            foreach (double stop in new[] { 0.0, -5.0 })
+            {
+                AxisLabels labels = new NumbericLabelBuilder(new ScaleInfo(AxisScaleTypes.Unit, -60, stop, 10),
+                    new AxisStyle(), new RectangleF(0, -60, 10, 60)).GetInstance();
+                Assert.Equal(6, labels.Count);
+                Assert.Equal(-60.0, (double)labels[labels.Count - 1].Value);
+            }
+        }
+
+        [Fact]
+        public void Real3DCurvedLineAndSmallPieSliceRenderWithoutError()
+        {
+            // each curve segment ended in a face of no area, whose shading failed
+            BaseChart curve = ChartRenderTests.Chart(ChartTypes.Line, ChartViews.Real3D, ChartRenderTests.Data());
+            ((ChartStyle)curve.Style).LineProperties.LineSeriesType = LineSeriesType.Curved;
+            ChartRenderTests.Render(curve, "Line_Curved_Real3D");
+
+            // a pie slice of two degrees
+            BaseChart pie = ChartRenderTests.Chart(ChartTypes.Pie, ChartViews.Real3D,
+                new double[,] { { 2, 179, 179 }, { 179, 1, 1 }, { 179, 1, 1 }, { 179, 1, 1 } });
+            // the slices after the small one were not drawn (the chart showed an error text instead)
+            Bitmap image = ChartRenderTests.Render(pie, "Pie_Real3D_SmallSlice");
+            Assert.True(ChartRenderTests.CountPixels(image, c => ChartRenderTests.Coloured(c) && c.G + c.B > 100) > 5000, "slices missing");
+        }
+
+        [Fact]
         public void ChartDataAssignedWithoutLayoutIsShown()
         {
             BaseChart chart = ChartFactory.MakeChart(ChartTypes.VerticalBar, true);
@@ -93,6 +125,18 @@ namespace Valdezo.Tests
         }
 
         [Fact]
+        public void TwoPointCurvedStackedAreaRendersIn3D()
+        {
+            // two categories are the fewest a curved series takes
+            double[,] data = { { 10, 30 }, { 40, 20 } };
+            BaseChart area = Bound(ChartTypes.Area, new[] { "A", "B" }, new[] { "S1", "S2" }, data);
+            ((ChartStyle)area.Style).View = ChartViews.View3D;
+            ((ChartStyle)area.Style).AreaProperties.Stacked = true;
+            ((ChartStyle)area.Style).AreaProperties.Curved = true;
+            ChartRenderTests.Render(area, "Area_TwoPointCurved3D");
+        }
+
+        [Fact]
         public void BarPropertiesCloneCopiesTheSeriesStyles()
         {
             BaseChart chart = ChartRenderTests.Chart(ChartTypes.VerticalBar, ChartViews.View2D, ChartRenderTests.Data());
@@ -107,6 +151,93 @@ namespace Valdezo.Tests
             // a second copy replaces the styles of the first
             Assert.True(copy.Clone(source));
             Assert.Equal(count, copy.SeriesStyle.Count);
+        }
+
+        [Fact]
+        public void OneCategoryMultipleChartRendersWithoutError()
+        {
+            // one category: a bar (2D and 2.5D) and a multicolor line (2D) took their width from a second point
+            foreach (ChartViews view in new[] { ChartViews.View2D, ChartViews.View3D })
+            {
+                BaseChart chart = ChartFactory.MakeChart(ChartTypes.Multiple, true);
+                chart.Size = new Size(400, 300);
+                ChartStyle style = (ChartStyle)chart.Style;
+                style.ChartType = ChartTypes.Multiple;
+                style.View = view;
+                MultipleProperties bar = new MultipleProperties();
+                bar.Chart = MultipleChartType.Bar;
+                style.Series.Add(bar);
+                if (view == ChartViews.View2D)
+                {
+                    MultipleProperties line = new MultipleProperties();
+                    line.Chart = MultipleChartType.Line;
+                    line.MultiColor = true;
+                    style.Series.Add(line);
+                }
+                chart.BindData(new AutoDataSet(new[] { "A" }, new[] { "S1", "S2" }, new double[,] { { 10 }, { 30 } })
+                    .GetValdezoDataSet(), new ValdezoDataLayout());
+                ChartRenderTests.Render(chart, "Multiple_OneCategory_" + view);
+            }
+        }
+
+        [Fact]
+        public void PieTakesColorsBeforeItsData()
+        {
+            // the order the Pie class's own example uses
+            Valdezo.Charts.Pie.Pie pie = new Valdezo.Charts.Pie.Pie(new RectangleF(10, 10, 400, 400));
+            pie.SetColors(new[] { Color.IndianRed, Color.LightBlue });
+            pie.ManipulateData(new[] { "Winter", "Spring" }, new double[] { 23, 5 });
+            Assert.Equal(2, pie.Pieces.Count);
+        }
+
+        [Fact]
+        public void ScatterRangeCoversEverySeries()
+        {
+            // two series (X1, Y1) and (X2, Y2); the second lies further out on both axes
+            BaseChart chart = Bound(ChartTypes.Scatter, new[] { "A", "B" }, new[] { "X1", "Y1", "X2", "Y2" },
+                new double[,] { { 1, 2 }, { 2, 3 }, { 30, 35 }, { 40, 45 } });
+            Assert.True(chart.HorizontalMax >= 35 && chart.VerticalMax >= 45,
+                "range " + chart.HorizontalMax + " x " + chart.VerticalMax);
+        }
+
+        [Fact]
+        public void OneDimensionalArrayBuiltAsMultiKeepsItsValues()
+        {
+            object source = new double[] { 4, 7, 9 };
+            ArrayBuilder builder = new ArrayBuilder();
+            builder.BuildValdezoDataSet("multi", ref source);
+            ValdezoDataSet data = builder.GetValdezoDataSet();
+            Assert.Equal(1, data.GetColumnCount());
+            Assert.Equal(3, data.GetRowCount());
+            Assert.Equal(9, data.GetValue(0, 2));
+        }
+
+        [Fact]
+        public void TablesWithARowLabelColumnKeepTheLabelOutOfTheValues()
+        {
+            System.Data.DataTable table = new System.Data.DataTable();
+            table.Columns.Add("Year", typeof(int));
+            table.Columns.Add("S1", typeof(double));
+            table.Columns.Add("S2", typeof(double));
+            table.Rows.Add(2001, 1, 3);
+            table.Rows.Add(2002, 5, 2);
+            System.Data.DataSet source = new System.Data.DataSet();
+            source.Tables.Add(table);
+
+            ValdezoMultiDataSet multi = new ValdezoMultiDataSet();
+            multi.DataSetBucket = source;
+            Assert.Equal(5, multi.GetDataMax());
+            Assert.Equal(3, multi.GetDataMaxRow(0));
+
+            System.Data.DataTable single = new System.Data.DataTable();
+            single.Columns.Add("Month", typeof(string));
+            single.Columns.Add("Value", typeof(double));
+            single.Rows.Add("Jan", 8);
+            System.Data.DataSet singleSource = new System.Data.DataSet();
+            singleSource.Tables.Add(single);
+            ValdezoSingleDataSet one = new ValdezoSingleDataSet();
+            one.DataSetBucket = singleSource;
+            Assert.Equal(8, one.GetValue(0, 0));
         }
     }
 }
