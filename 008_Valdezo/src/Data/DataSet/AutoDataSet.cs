@@ -222,33 +222,8 @@ namespace Valdezo.Data.DataSet
 				else if (sName == "DemoArray")
 				{
 					builder = AbstractDataBuilder.GetInstance(sName);
-					switch (cType)
-					{
-						case "XYZ":
-							builder.BuildDemoDataSet("XYZ");
-							break;
-						case "XY":
-							builder.BuildDemoDataSet("XY");
-							break;
-						case "Single":
-							builder.BuildDemoDataSet("Single");
-							break;
-						case "DateTime":
-							builder.BuildDemoDataSet("DateTime");
-							break;
-						case "StackedBar":
-							builder.BuildDemoDataSet("StackedBar");
-							break;
-						case "Financial":
-							builder.BuildDemoDataSet("Financial");
-							break;
-						case "Scatter":
-							builder.BuildDemoDataSet("Scatter");
-							break;
-						default:
-							builder.BuildDemoDataSet("Normal");
-							break;
-					}
+					// DemoArrayBuilder builds the named demo data, and its Normal data for any other name.
+					builder.BuildDemoDataSet(cType);
 					dataset = builder.GetValdezoDataSet();
 				}
 				else if (sName == "DemoDataSet")
@@ -290,33 +265,8 @@ namespace Valdezo.Data.DataSet
 				else if (sName == "DemoArray")
 				{
 					builder = AbstractDataBuilder.GetInstance(sName);
-					switch (cType)
-					{
-						case "XYZ":
-							builder.BuildDemoDataSet("XYZ");
-							break;
-						case "StackedBar":
-							builder.BuildDemoDataSet("StackedBar");
-							break;
-						case "XY":
-							builder.BuildDemoDataSet("XY");
-							break;
-						case "Single":
-							builder.BuildDemoDataSet("Single");
-							break;
-						case "DateTime":
-							builder.BuildDemoDataSet("DateTime");
-							break;
-						case "Financial":
-							builder.BuildDemoDataSet("Financial");
-							break;
-						case "Scatter":
-							builder.BuildDemoDataSet("Scatter");
-							break;
-						default:
-							builder.BuildDemoDataSet("Normal");
-							break;
-					}
+					// DemoArrayBuilder builds the named demo data, and its Normal data for any other name.
+					builder.BuildDemoDataSet(cType);
 					dataset = builder.GetValdezoDataSet();
 				}
 				else if (sName == "DemoDataSet")
