@@ -8,32 +8,9 @@ namespace Valdezo.Data.DataSet
 	
 		public override void BuildValdezoDataSet(string cType,ref Object builderObject)
 		{
-			int x=1 ;
-			int y=1 ;
-			if(CheckType(builderObject)==1)
-			{
-				System.Array k = (System.Array)builderObject;
-				if (k.Rank==1)
-				{
-					x= k.GetLength(0);
-					y=1;
-				}
-				else
-				{
-					x= k.GetLength(1);
-					y= k.GetLength(0);	
-				}
-						
-			}
-			else if(CheckType(builderObject)==2)
-			{
-				ArrayList k = (ArrayList)builderObject;
-				x= k.Count;		
-			}
-			else
-			{
-				Console.WriteLine("Error");
-			}
+			int x ;
+			int y ;
+			GetLengths(builderObject, out x, out y);
 			Console.WriteLine("Debug Length = {0},{1}",y,x.ToString());			
 			// Created Valdezo Data Structure
 	
@@ -68,32 +45,9 @@ namespace Valdezo.Data.DataSet
 
 		public void BuildValdezoDataSet(string cType,object builderObject)
 		{
-			int x=1 ;
-			int y=1 ;
-			if(CheckType(builderObject)==1)
-			{
-				Array k = (Array)builderObject;
-				if (k.Rank==1)
-				{
-					x= k.GetLength(0);
-					y=1;
-				}
-				else
-				{
-					x= k.GetLength(1);
-					y= k.GetLength(0);	
-				}				
-						
-			}
-			else if(CheckType(builderObject)==2)
-			{
-				ArrayList k = (ArrayList)builderObject;
-				x= k.Count;		
-			}
-			else
-			{
-				Console.WriteLine("Error");
-			}
+			int x ;
+			int y ;
+			GetLengths(builderObject, out x, out y);
 			// Created Valdezo Data Structure
 	
 			if(cType =="single")
@@ -121,6 +75,35 @@ namespace Valdezo.Data.DataSet
 		public override ValdezoDataSet GetValdezoDataSet()
 		{
 			return arraydata;	
+		}
+
+		// Rows (y) and columns (x) of the source: a 1-D array or an ArrayList is one row.
+		private void GetLengths(Object builderObject, out int x, out int y)
+		{
+			x=1 ;
+			y=1 ;
+			if(CheckType(builderObject)==1)
+			{
+				Array k = (Array)builderObject;
+				if (k.Rank==1)
+				{
+					x= k.GetLength(0);
+				}
+				else
+				{
+					x= k.GetLength(1);
+					y= k.GetLength(0);	
+				}
+			}
+			else if(CheckType(builderObject)==2)
+			{
+				ArrayList k = (ArrayList)builderObject;
+				x= k.Count;		
+			}
+			else
+			{
+				Console.WriteLine("Error");
+			}
 		}
 
 
