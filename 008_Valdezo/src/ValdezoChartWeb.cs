@@ -1289,28 +1289,21 @@ namespace Valdezo
                 if (xmlData == null)
                     xmlData = new DataSet("DemoDataSet");
 
-                try
+                xmlData.Tables.Clear();
+                XmlReaderSettings settings = new XmlReaderSettings();
+                settings.DtdProcessing = DtdProcessing.Prohibit;
+                settings.XmlResolver = null;
+                using (XmlReader reader = XmlReader.Create(filename, settings))
                 {
-                    xmlData.Tables.Clear();
-                    XmlReaderSettings settings = new XmlReaderSettings();
-                    settings.DtdProcessing = DtdProcessing.Prohibit;
-                    settings.XmlResolver = null;
-                    using (XmlReader reader = XmlReader.Create(filename, settings))
-                    {
-                        xmlData.ReadXml(reader, XmlReadMode.Auto);
-                    }
-                    this.DataMember = "";
-                    this.DataSource = null;
-
-                    if (xmlData.Tables.Count > 0)
-                    {
-                        TestLabel(xmlData.Tables[0]);
-                        this.BindData(xmlData);
-                    }
+                    xmlData.ReadXml(reader, XmlReadMode.Auto);
                 }
-                catch
+                this.DataMember = "";
+                this.DataSource = null;
+
+                if (xmlData.Tables.Count > 0)
                 {
-                    throw;
+                    TestLabel(xmlData.Tables[0]);
+                    this.BindData(xmlData);
                 }
             }
         }

@@ -361,49 +361,41 @@ namespace Valdezo.Data.DataSet
 		// the correspond index number will be different from the row Index
 		public double GetValue(int cIndex, int rIndex)
 		{
-			try
-			{
-                double value;
-                if (dataLayout.DataSeriesInColumns == true) // legend is on the column
+            double value;
+            if (dataLayout.DataSeriesInColumns == true) // legend is on the column
+            {
+                // With series in columns, the layout column and row map straight to the source
+                // column and row.
+                value = dataSet.GetValue(dataLayout.GetColumnIndex(cIndex), dataLayout.getRowIndex(rIndex));
+            }
+            else
+            {
+                // With series in rows, the row map gives the source column and the column map
+                // gives the source row, which undoes the swap made in CreateDataLayout.
+                value = dataSet.GetValue(dataLayout.getRowIndex(rIndex), dataLayout.GetColumnIndex(cIndex));
+            }
+
+
+            // When MinimumPercentage is set, values below that share of the source maximum are
+            // replaced by ScalePercentage of it. With a maximum of 200, MinimumPercentage 5
+            // and ScalePercentage 3, the threshold is 10, so 4 becomes 6 while 12 stays 12.
+            if (dataLayout != null && dataLayout.MinimumPercentage != 0)
+            {
+                // The maximum comes from the wrapped source, not from the filtered view, and
+                // is fetched once; a source maximum of 0 is fetched again on every call.
+                if (dataMax == 0)
                 {
-                    // With series in columns, the layout column and row map straight to the source
-                    // column and row.
-                    value = dataSet.GetValue(dataLayout.GetColumnIndex(cIndex), dataLayout.getRowIndex(rIndex));
-                }
-                else
-                {
-                    // With series in rows, the row map gives the source column and the column map
-                    // gives the source row, which undoes the swap made in CreateDataLayout.
-                    value = dataSet.GetValue(dataLayout.getRowIndex(rIndex), dataLayout.GetColumnIndex(cIndex));
-                }
-
-
-                // When MinimumPercentage is set, values below that share of the source maximum are
-                // replaced by ScalePercentage of it. With a maximum of 200, MinimumPercentage 5
-                // and ScalePercentage 3, the threshold is 10, so 4 becomes 6 while 12 stays 12.
-                if (dataLayout != null && dataLayout.MinimumPercentage != 0)
-                {
-                    // The maximum comes from the wrapped source, not from the filtered view, and
-                    // is fetched once; a source maximum of 0 is fetched again on every call.
-                    if (dataMax == 0)
-                    {
-                        dataMax = dataSet.GetDataMax();
-                    }
-
-                    if (dataLayout.MinimumPercentage != 0 && value < dataMax * (dataLayout.MinimumPercentage / 100f))
-                    {
-                        value = dataMax * (dataLayout.ScalePercentage / 100f);
-                    }
-
+                    dataMax = dataSet.GetDataMax();
                 }
 
-                return value;
-			}
-			catch(Exception e)
-			{
-				string message = e.Message ;
-				throw;
-			}
+                if (dataLayout.MinimumPercentage != 0 && value < dataMax * (dataLayout.MinimumPercentage / 100f))
+                {
+                    value = dataMax * (dataLayout.ScalePercentage / 100f);
+                }
+
+            }
+
+            return value;
 		}
 
 		public object GetObjectValue(int cIndex, int rIndex)
