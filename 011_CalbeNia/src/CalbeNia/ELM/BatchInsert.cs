@@ -49,9 +49,6 @@ namespace CalbeNia.ELM
                     // Notifciation
                     pelvavioTrace.DebugTrace(string.Format("{0} rows inserted via {1}, num rows in insertion attempt {2}, first row {3}", nRowsInserted, m_sCommandName, m_dataTable.Rows.Count, nFirstRow));
 
-                    sqlCommand.Dispose();
-                    sqlConnection.Dispose();
-
                     // This should not be possible
                     if ((m_dataTable.Rows.Count > 0) && (nRowsInserted <= 0))
                         throw (new DataException("No rows inserted"));

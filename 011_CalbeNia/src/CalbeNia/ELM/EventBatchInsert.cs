@@ -41,9 +41,7 @@ namespace CalbeNia.ELM
 
                     r.Close();
                     }
-                    comm.Dispose();
                     }
-                    conn.Dispose();
                     }
                 }
                 catch (Exception e)
