@@ -38,10 +38,10 @@ namespace Valdezo.Glib.Axis
                     System.Drawing.Color color = System.Drawing.Color.FromArgb((int) this.XYStyle.MajorGrid.Alpha, this.XYStyle.MajorGrid.Color);
                     Pen pen = new Pen(color, (float) this.XYStyle.MajorGrid.Thickness);
                     pen.DashStyle = this.XYStyle.MajorGrid.DashStyle;
-                    bool flag = this.Style.AxisType == AxisTypes.Horizontal;
+                    bool horizontal = this.Style.AxisType == AxisTypes.Horizontal;
                     PointF empty = System.Drawing.Point.Empty;
                     PointF zero = System.Drawing.Point.Empty;
-                    if (flag)
+                    if (horizontal)
                     {
                         empty.Y = (float) plot.ViewportBound.Top;
                         zero.Y = (float) plot.ViewportBound.Bottom;
@@ -56,7 +56,7 @@ namespace Valdezo.Glib.Axis
                         }
                         else
                         {
-                            float num4 = 0f;
+                            float previousX = 0f;
                             System.Drawing.Color color3 = System.Drawing.Color.FromArgb((int) this.XYStyle.MajorGrid.Alpha, this.XYStyle.AlternateColor);
                             System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(color3);
                             labels.SortbyValue();
@@ -65,22 +65,22 @@ namespace Valdezo.Glib.Axis
                                 PointF tf = plot.World2Screen(labels[j].Location);
                                 if (j == 0)
                                 {
-                                    num4 = plot.World2Screen(plot.WorldBound.Left, plot.WorldBound.Top).X;
+                                    previousX = plot.World2Screen(plot.WorldBound.Left, plot.WorldBound.Top).X;
                                 }
                                 empty.X = zero.X = tf.X;
                                 if ((j % 2) == 0)
                                 {
-                                    RectangleF rect = RectangleF.FromLTRB(Math.Min(num4, empty.X), empty.Y, Math.Max(num4, empty.X), zero.Y);
+                                    RectangleF rect = RectangleF.FromLTRB(Math.Min(previousX, empty.X), empty.Y, Math.Max(previousX, empty.X), zero.Y);
                                     g.FillRectangle(brush, rect);
                                 }
                                 g.DrawLine(pen, empty, zero);
-                                num4 = empty.X;
+                                previousX = empty.X;
                             }
                             if (((labels.Count % 2) == 0) && (labels.Count > 1))
                             {
                                 PointF tf3;
                                 PointF tf5;
-                                int right;
+                                int edge;
                                 if (this.XYStyle.Inverted)
                                 {
                                     tf5 = (PointF) plot.World2Screen(labels[labels.Count - 1].Location);
@@ -93,15 +93,15 @@ namespace Valdezo.Glib.Axis
                                 }
                                 if (tf5.X > plot.ViewportBound.Left)
                                 {
-                                    right = plot.ViewportBound.Left;
-                                    RectangleF num7 = RectangleF.FromLTRB(Math.Min(tf5.X, (float) right), empty.Y, Math.Max(tf5.X, (float) right), zero.Y);
-                                    g.FillRectangle(brush, num7);
+                                    edge = plot.ViewportBound.Left;
+                                    RectangleF leftBand = RectangleF.FromLTRB(Math.Min(tf5.X, (float) edge), empty.Y, Math.Max(tf5.X, (float) edge), zero.Y);
+                                    g.FillRectangle(brush, leftBand);
                                 }
                                 if (tf3.X < plot.ViewportBound.Right)
                                 {
-                                    right = plot.ViewportBound.Right;
-                                    RectangleF num8 = RectangleF.FromLTRB(Math.Min(tf3.X, (float) right), empty.Y, Math.Max(tf3.X, (float) right), zero.Y);
-                                    g.FillRectangle(brush, num8);
+                                    edge = plot.ViewportBound.Right;
+                                    RectangleF rightBand = RectangleF.FromLTRB(Math.Min(tf3.X, (float) edge), empty.Y, Math.Max(tf3.X, (float) edge), zero.Y);
+                                    g.FillRectangle(brush, rightBand);
                                 }
                             }
                             brush.Dispose();
@@ -122,7 +122,7 @@ namespace Valdezo.Glib.Axis
                         }
                         else
                         {
-                            float num10 = 0f;
+                            float previousY = 0f;
                             System.Drawing.Color color4 = System.Drawing.Color.FromArgb((int) this.XYStyle.MajorGrid.Alpha, this.XYStyle.AlternateColor);
                             System.Drawing.SolidBrush brush2 = new System.Drawing.SolidBrush(color4);
                             labels.SortbyValue();
@@ -131,22 +131,22 @@ namespace Valdezo.Glib.Axis
                                 PointF tf7 = plot.World2Screen(labels[m].Location);
                                 if (m == 0)
                                 {
-                                    num10 = plot.World2Screen(plot.WorldBound.Left, plot.WorldBound.Top).Y;
+                                    previousY = plot.World2Screen(plot.WorldBound.Left, plot.WorldBound.Top).Y;
                                 }
                                 empty.Y = zero.Y = tf7.Y;
                                 if ((m % 2) == 0)
                                 {
-                                    RectangleF ef5 = RectangleF.FromLTRB(empty.X, Math.Min(empty.Y, num10), zero.X, Math.Max(empty.Y, num10));
-                                    g.FillRectangle(brush2, ef5);
+                                    RectangleF rect = RectangleF.FromLTRB(empty.X, Math.Min(empty.Y, previousY), zero.X, Math.Max(empty.Y, previousY));
+                                    g.FillRectangle(brush2, rect);
                                 }
                                 g.DrawLine(pen, empty, zero);
-                                num10 = empty.Y;
+                                previousY = empty.Y;
                             }
                             if (((labels.Count % 2) == 0) && (labels.Count > 1))
                             {
                                 PointF tf8;
                                 PointF tf9;
-                                int bottom;
+                                int edge;
                                 if (this.XYStyle.Inverted)
                                 {
                                     tf8 = (PointF) plot.World2Screen(labels[labels.Count - 1].Location);
@@ -159,15 +159,15 @@ namespace Valdezo.Glib.Axis
                                 }
                                 if (tf8.Y < plot.ViewportBound.Bottom)
                                 {
-                                    bottom = plot.ViewportBound.Bottom;
-                                    RectangleF ef7 = RectangleF.FromLTRB(empty.X, Math.Min(tf8.Y, (float) bottom), zero.X, Math.Max(tf8.Y, (float) bottom));
-                                    g.FillRectangle(brush2, ef7);
+                                    edge = plot.ViewportBound.Bottom;
+                                    RectangleF bottomBand = RectangleF.FromLTRB(empty.X, Math.Min(tf8.Y, (float) edge), zero.X, Math.Max(tf8.Y, (float) edge));
+                                    g.FillRectangle(brush2, bottomBand);
                                 }
                                 if (tf9.Y > plot.ViewportBound.Top)
                                 {
-                                    bottom = plot.ViewportBound.Top;
-                                    RectangleF ef8 = RectangleF.FromLTRB(empty.X, Math.Min(tf9.Y, (float) bottom), zero.X, Math.Max(tf9.Y, (float) bottom));
-                                    g.FillRectangle(brush2, ef8);
+                                    edge = plot.ViewportBound.Top;
+                                    RectangleF topBand = RectangleF.FromLTRB(empty.X, Math.Min(tf9.Y, (float) edge), zero.X, Math.Max(tf9.Y, (float) edge));
+                                    g.FillRectangle(brush2, topBand);
                                 }
                             }
                             brush2.Dispose();
