@@ -186,7 +186,7 @@ namespace Valdezo.Glib.Axis
                 System.Drawing.Color color = System.Drawing.Color.FromArgb((int) this.XYStyle.MinorGrid.Alpha, this.XYStyle.MinorGrid.Color);
                 Pen pen = new Pen(color, (float) this.XYStyle.MinorGrid.Thickness);
                 pen.DashStyle = this.XYStyle.MinorGrid.DashStyle;
-                bool flag = this.Style.AxisType == AxisTypes.Horizontal;
+                bool horizontal = this.Style.AxisType == AxisTypes.Horizontal;
                 GridScaleType scaleType = this.XYStyle.MinorGrid.ScaleType;
                 float stepScale = (float) this.XYStyle.MinorGrid.StepScale;
                 float num3 = 0f;
@@ -195,7 +195,7 @@ namespace Valdezo.Glib.Axis
                     PointF empty = System.Drawing.Point.Empty;
                     PointF zero = System.Drawing.Point.Empty;
                     labels.SortbyValue();
-                    if (flag)
+                    if (horizontal)
                     {
                         if (scaleType == GridScaleType.World)
                         {
@@ -277,14 +277,14 @@ namespace Valdezo.Glib.Axis
                 {
                     System.Drawing.Color color = this.Style.Color;
                     Pen pen = new Pen(color);
-                    bool flag = this.Style.AxisType == AxisTypes.Horizontal;
+                    bool horizontal = this.Style.AxisType == AxisTypes.Horizontal;
                     GridScaleType scaleType = this.XYStyle.MinorGrid.ScaleType;
                     float stepScale = (float) this.XYStyle.MinorGrid.StepScale;
                     float num3 = 0f;
                     AxisSide side = this.Side;
-                    bool flag2 = this.Style.MinorTickMark == TickMark.Inside;
-                    bool flag3 = this.Style.MinorTickMark == TickMark.Outside;
-                    bool flag4 = this.Style.MinorTickMark == TickMark.Cross;
+                    bool inside = this.Style.MinorTickMark == TickMark.Inside;
+                    bool outside = this.Style.MinorTickMark == TickMark.Outside;
+                    bool cross = this.Style.MinorTickMark == TickMark.Cross;
                     float minorTickMarkWidth = this.Style.MinorTickMarkWidth;
                     if ((scaleType != GridScaleType.Percent) || (stepScale < 100f))
                     {
@@ -292,7 +292,7 @@ namespace Valdezo.Glib.Axis
                         PointF zero = System.Drawing.Point.Empty;
                         labels.SortbyValue();
                         GraphicsContainer graphics = g.BeginContainer();
-                        if (flag)
+                        if (horizontal)
                         {
                             if (scaleType == GridScaleType.World)
                             {
@@ -303,18 +303,18 @@ namespace Valdezo.Glib.Axis
                             {
                                 case AxisSide.Bottom:
                                 case AxisSide.VerticalInside:
-                                    if (!flag2)
+                                    if (!inside)
                                     {
-                                        if (flag3)
+                                        if (outside)
                                         {
                                             empty = new PointF(0f, base.Bound.Y);
                                             zero = new PointF(empty.X, base.Bound.Y + minorTickMarkWidth);
                                         }
-                                        else if (flag4)
+                                        else if (cross)
                                         {
-                                            float num8 = minorTickMarkWidth / 2f;
-                                            empty = new PointF(0f, base.Bound.Y - num8);
-                                            zero = new PointF(empty.X, base.Bound.Y + num8);
+                                            float halfWidth = minorTickMarkWidth / 2f;
+                                            empty = new PointF(0f, base.Bound.Y - halfWidth);
+                                            zero = new PointF(empty.X, base.Bound.Y + halfWidth);
                                         }
                                         break;
                                     }
@@ -323,14 +323,14 @@ namespace Valdezo.Glib.Axis
                                     break;
 
                                 case AxisSide.Top:
-                                    if (!flag2)
+                                    if (!inside)
                                     {
-                                        if (flag3)
+                                        if (outside)
                                         {
                                             empty = new PointF(0f, base.Bound.Bottom - minorTickMarkWidth);
                                             zero = new PointF(empty.X, base.Bound.Bottom);
                                         }
-                                        else if (flag4)
+                                        else if (cross)
                                         {
                                             RectangleF ef2 = base.Bound;
                                             float num7 = ef2.X;
@@ -381,18 +381,18 @@ namespace Valdezo.Glib.Axis
                             switch (side)
                             {
                                 case AxisSide.Left:
-                                    if (!flag2)
+                                    if (!inside)
                                     {
-                                        if (flag3)
+                                        if (outside)
                                         {
                                             empty = new PointF(base.Bound.Right, 0f);
                                             zero = new PointF(base.Bound.Right - minorTickMarkWidth, 0f);
                                         }
-                                        else if (flag4)
+                                        else if (cross)
                                         {
-                                            float num9 = minorTickMarkWidth / 2f;
-                                            empty = new PointF(base.Bound.Right - num9, 0f);
-                                            zero = new PointF(base.Bound.Right + num9, 0f);
+                                            float halfWidth = minorTickMarkWidth / 2f;
+                                            empty = new PointF(base.Bound.Right - halfWidth, 0f);
+                                            zero = new PointF(base.Bound.Right + halfWidth, 0f);
                                         }
                                         break;
                                     }
@@ -402,17 +402,17 @@ namespace Valdezo.Glib.Axis
 
                                 case AxisSide.Right:
                                 case AxisSide.HorizontalInside:
-                                    if (!flag2)
+                                    if (!inside)
                                     {
-                                        if (flag3)
+                                        if (outside)
                                         {
                                             empty = new PointF(base.Bound.Left, 0f);
                                             zero = new PointF(base.Bound.Left + minorTickMarkWidth, 0f);
                                         }
-                                        else if (flag4)
+                                        else if (cross)
                                         {
-                                            float num10 = minorTickMarkWidth / 2f;
-                                            empty = new PointF(base.Bound.Left - num10, 0f);
+                                            float halfWidth = minorTickMarkWidth / 2f;
+                                            empty = new PointF(base.Bound.Left - halfWidth, 0f);
                                             zero = new PointF(base.Bound.Left + (minorTickMarkWidth / 2f), 0f);
                                         }
                                         break;
