@@ -460,13 +460,13 @@ namespace Valdezo.Glib.Axis
                     System.Drawing.Color color = System.Drawing.Color.FromArgb((int) this.XYStyle.MajorGrid.Alpha, this.XYStyle.MajorGrid.Color);
                     Pen pen = new Pen(color, (float) this.XYStyle.MajorGrid.Thickness);
                     pen.DashStyle = this.XYStyle.MajorGrid.DashStyle;
-                    bool flag = this.Style.AxisType == AxisTypes.Horizontal;
+                    bool horizontal = this.Style.AxisType == AxisTypes.Horizontal;
                     RectangleF viewportBound = plot.ViewportBound;
                     PointF empty = System.Drawing.Point.Empty;
                     PointF zero = System.Drawing.Point.Empty;
                     PointF tf4 = System.Drawing.Point.Empty;
                     PointF tf5 = System.Drawing.Point.Empty;
-                    if (flag)
+                    if (horizontal)
                     {
                         empty.Y = viewportBound.Top;
                         zero.Y = viewportBound.Bottom;
@@ -576,41 +576,41 @@ namespace Valdezo.Glib.Axis
                                 if (tf10.X > plot.ViewportBound.Left)
                                 {
                                     int left = plot.ViewportBound.Left;
-                                    RectangleF ef7 = RectangleF.FromLTRB(Math.Min(tf10.X, (float) left), empty.Y, Math.Max(tf10.X, (float) left), tf5.Y);
+                                    RectangleF leftBand = RectangleF.FromLTRB(Math.Min(tf10.X, (float) left), empty.Y, Math.Max(tf10.X, (float) left), tf5.Y);
                                     if (wall.Top)
                                     {
                                         brush.Color = Wall.GetSideColor(color2, WallSide.Top);
-                                        g.FillPolygon(brush, new PointF[] { new PointF(ef7.Left, ef7.Top), new PointF(ef7.Right, ef7.Top), Graphics2D.MakeDepth(new PointF(ef7.Right, ef7.Top), (SizeF) depth), Graphics2D.MakeDepth(new PointF(ef7.Left, ef7.Top), (SizeF) depth) });
+                                        g.FillPolygon(brush, new PointF[] { new PointF(leftBand.Left, leftBand.Top), new PointF(leftBand.Right, leftBand.Top), Graphics2D.MakeDepth(new PointF(leftBand.Right, leftBand.Top), (SizeF) depth), Graphics2D.MakeDepth(new PointF(leftBand.Left, leftBand.Top), (SizeF) depth) });
                                     }
                                     if (wall.Back)
                                     {
                                         brush.Color = color2;
-                                        g.FillPolygon(brush, new PointF[] { Graphics2D.MakeDepth(new PointF(ef7.Left, ef7.Top), (SizeF) depth), Graphics2D.MakeDepth(new PointF(ef7.Right, ef7.Top), (SizeF) depth), Graphics2D.MakeDepth(new PointF(ef7.Right, ef7.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(ef7.Left, ef7.Bottom), (SizeF) depth) });
+                                        g.FillPolygon(brush, new PointF[] { Graphics2D.MakeDepth(new PointF(leftBand.Left, leftBand.Top), (SizeF) depth), Graphics2D.MakeDepth(new PointF(leftBand.Right, leftBand.Top), (SizeF) depth), Graphics2D.MakeDepth(new PointF(leftBand.Right, leftBand.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(leftBand.Left, leftBand.Bottom), (SizeF) depth) });
                                     }
                                     if (wall.Bottom)
                                     {
                                         brush.Color = Wall.GetSideColor(color2, WallSide.Bottom);
-                                        g.FillPolygon(brush, new PointF[] { new PointF(ef7.Left, ef7.Bottom), new PointF(ef7.Right, ef7.Bottom), Graphics2D.MakeDepth(new PointF(ef7.Right, ef7.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(ef7.Left, ef7.Bottom), (SizeF) depth) });
+                                        g.FillPolygon(brush, new PointF[] { new PointF(leftBand.Left, leftBand.Bottom), new PointF(leftBand.Right, leftBand.Bottom), Graphics2D.MakeDepth(new PointF(leftBand.Right, leftBand.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(leftBand.Left, leftBand.Bottom), (SizeF) depth) });
                                     }
                                 }
                                 if (tf11.X < plot.ViewportBound.Right)
                                 {
-                                    int num12 = plot.ViewportBound.Right;
-                                    RectangleF ef8 = RectangleF.FromLTRB(Math.Min(tf11.X, (float) num12), empty.Y, Math.Max(tf11.X, (float) num12), tf5.Y);
+                                    int right = plot.ViewportBound.Right;
+                                    RectangleF rightBand = RectangleF.FromLTRB(Math.Min(tf11.X, (float) right), empty.Y, Math.Max(tf11.X, (float) right), tf5.Y);
                                     if (wall.Top)
                                     {
                                         brush.Color = Wall.GetSideColor(color2, WallSide.Top);
-                                        g.FillPolygon(brush, new PointF[] { new PointF(ef8.Left, ef8.Top), new PointF(ef8.Right, ef8.Top), Graphics2D.MakeDepth(new PointF(ef8.Right, ef8.Top), (SizeF) depth), Graphics2D.MakeDepth(new PointF(ef8.Left, ef8.Top), (SizeF) depth) });
+                                        g.FillPolygon(brush, new PointF[] { new PointF(rightBand.Left, rightBand.Top), new PointF(rightBand.Right, rightBand.Top), Graphics2D.MakeDepth(new PointF(rightBand.Right, rightBand.Top), (SizeF) depth), Graphics2D.MakeDepth(new PointF(rightBand.Left, rightBand.Top), (SizeF) depth) });
                                     }
                                     if (wall.Back)
                                     {
                                         brush.Color = color2;
-                                        g.FillPolygon(brush, new PointF[] { Graphics2D.MakeDepth(new PointF(ef8.Left, ef8.Top), (SizeF) depth), Graphics2D.MakeDepth(new PointF(ef8.Right, ef8.Top), (SizeF) depth), Graphics2D.MakeDepth(new PointF(ef8.Right, ef8.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(ef8.Left, ef8.Bottom), (SizeF) depth) });
+                                        g.FillPolygon(brush, new PointF[] { Graphics2D.MakeDepth(new PointF(rightBand.Left, rightBand.Top), (SizeF) depth), Graphics2D.MakeDepth(new PointF(rightBand.Right, rightBand.Top), (SizeF) depth), Graphics2D.MakeDepth(new PointF(rightBand.Right, rightBand.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(rightBand.Left, rightBand.Bottom), (SizeF) depth) });
                                     }
                                     if (wall.Bottom)
                                     {
                                         brush.Color = Wall.GetSideColor(color2, WallSide.Bottom);
-                                        g.FillPolygon(brush, new PointF[] { new PointF(ef8.Left, ef8.Bottom), new PointF(ef8.Right, ef8.Bottom), Graphics2D.MakeDepth(new PointF(ef8.Right, ef8.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(ef8.Left, ef8.Bottom), (SizeF) depth) });
+                                        g.FillPolygon(brush, new PointF[] { new PointF(rightBand.Left, rightBand.Bottom), new PointF(rightBand.Right, rightBand.Bottom), Graphics2D.MakeDepth(new PointF(rightBand.Right, rightBand.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(rightBand.Left, rightBand.Bottom), (SizeF) depth) });
                                     }
                                 }
                             }
@@ -689,42 +689,42 @@ namespace Valdezo.Glib.Axis
                             }
                             if (tf16.Y < plot.ViewportBound.Bottom)
                             {
-                                int num13 = plot.ViewportBound.Bottom;
-                                RectangleF ef11 = RectangleF.FromLTRB(empty.X, Math.Min(tf16.Y, (float) num13), tf5.X, Math.Max(tf16.Y, (float) num13));
+                                int bottom = plot.ViewportBound.Bottom;
+                                RectangleF bottomBand = RectangleF.FromLTRB(empty.X, Math.Min(tf16.Y, (float) bottom), tf5.X, Math.Max(tf16.Y, (float) bottom));
                                 if (wall.Left)
                                 {
                                     brush2.Color = Wall.GetSideColor(color3, WallSide.Left);
-                                    g.FillPolygon(brush2, new PointF[] { new PointF(ef11.Left, ef11.Top), new PointF(ef11.Left, ef11.Bottom), Graphics2D.MakeDepth(new PointF(ef11.Left, ef11.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(ef11.Left, ef11.Top), (SizeF) depth) });
+                                    g.FillPolygon(brush2, new PointF[] { new PointF(bottomBand.Left, bottomBand.Top), new PointF(bottomBand.Left, bottomBand.Bottom), Graphics2D.MakeDepth(new PointF(bottomBand.Left, bottomBand.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(bottomBand.Left, bottomBand.Top), (SizeF) depth) });
                                 }
                                 if (wall.Back)
                                 {
                                     brush2.Color = color3;
-                                    g.FillPolygon(brush2, new PointF[] { Graphics2D.MakeDepth(new PointF(ef11.Left, ef11.Top), (SizeF) depth), Graphics2D.MakeDepth(new PointF(ef11.Right, ef11.Top), (SizeF) depth), Graphics2D.MakeDepth(new PointF(ef11.Right, ef11.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(ef11.Left, ef11.Bottom), (SizeF) depth) });
+                                    g.FillPolygon(brush2, new PointF[] { Graphics2D.MakeDepth(new PointF(bottomBand.Left, bottomBand.Top), (SizeF) depth), Graphics2D.MakeDepth(new PointF(bottomBand.Right, bottomBand.Top), (SizeF) depth), Graphics2D.MakeDepth(new PointF(bottomBand.Right, bottomBand.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(bottomBand.Left, bottomBand.Bottom), (SizeF) depth) });
                                 }
                                 if (wall.Right)
                                 {
                                     brush2.Color = Wall.GetSideColor(color3, WallSide.Right);
-                                    g.FillPolygon(brush2, new PointF[] { new PointF(ef11.Right, ef11.Top), new PointF(ef11.Right, ef11.Bottom), Graphics2D.MakeDepth(new PointF(ef11.Right, ef11.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(ef11.Right, ef11.Top), (SizeF) depth) });
+                                    g.FillPolygon(brush2, new PointF[] { new PointF(bottomBand.Right, bottomBand.Top), new PointF(bottomBand.Right, bottomBand.Bottom), Graphics2D.MakeDepth(new PointF(bottomBand.Right, bottomBand.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(bottomBand.Right, bottomBand.Top), (SizeF) depth) });
                                 }
                             }
                             if (tf23.Y > plot.ViewportBound.Top)
                             {
-                                int num14 = plot.ViewportBound.Top;
-                                RectangleF ef12 = RectangleF.FromLTRB(empty.X, Math.Min(tf23.Y, (float) num14), tf5.X, Math.Max(tf23.Y, (float) num14));
+                                int top = plot.ViewportBound.Top;
+                                RectangleF topBand = RectangleF.FromLTRB(empty.X, Math.Min(tf23.Y, (float) top), tf5.X, Math.Max(tf23.Y, (float) top));
                                 if (wall.Left)
                                 {
                                     brush2.Color = Wall.GetSideColor(color3, WallSide.Left);
-                                    g.FillPolygon(brush2, new PointF[] { new PointF(ef12.Left, ef12.Top), new PointF(ef12.Left, ef12.Bottom), Graphics2D.MakeDepth(new PointF(ef12.Left, ef12.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(ef12.Left, ef12.Top), (SizeF) depth) });
+                                    g.FillPolygon(brush2, new PointF[] { new PointF(topBand.Left, topBand.Top), new PointF(topBand.Left, topBand.Bottom), Graphics2D.MakeDepth(new PointF(topBand.Left, topBand.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(topBand.Left, topBand.Top), (SizeF) depth) });
                                 }
                                 if (wall.Back)
                                 {
                                     brush2.Color = color3;
-                                    g.FillPolygon(brush2, new PointF[] { Graphics2D.MakeDepth(new PointF(ef12.Left, ef12.Top), (SizeF) depth), Graphics2D.MakeDepth(new PointF(ef12.Right, ef12.Top), (SizeF) depth), Graphics2D.MakeDepth(new PointF(ef12.Right, ef12.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(ef12.Left, ef12.Bottom), (SizeF) depth) });
+                                    g.FillPolygon(brush2, new PointF[] { Graphics2D.MakeDepth(new PointF(topBand.Left, topBand.Top), (SizeF) depth), Graphics2D.MakeDepth(new PointF(topBand.Right, topBand.Top), (SizeF) depth), Graphics2D.MakeDepth(new PointF(topBand.Right, topBand.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(topBand.Left, topBand.Bottom), (SizeF) depth) });
                                 }
                                 if (wall.Right)
                                 {
                                     brush2.Color = Wall.GetSideColor(color3, WallSide.Right);
-                                    g.FillPolygon(brush2, new PointF[] { new PointF(ef12.Right, ef12.Top), new PointF(ef12.Right, ef12.Bottom), Graphics2D.MakeDepth(new PointF(ef12.Right, ef12.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(ef12.Right, ef12.Top), (SizeF) depth) });
+                                    g.FillPolygon(brush2, new PointF[] { new PointF(topBand.Right, topBand.Top), new PointF(topBand.Right, topBand.Bottom), Graphics2D.MakeDepth(new PointF(topBand.Right, topBand.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(topBand.Right, topBand.Top), (SizeF) depth) });
                                 }
                             }
                         }
@@ -843,7 +843,7 @@ namespace Valdezo.Glib.Axis
         {
             get
             {
-                bool flag = this.Style.AxisType == AxisTypes.Horizontal;
+                bool horizontal = this.Style.AxisType == AxisTypes.Horizontal;
                 Valdezo.Glib.Axis.AxisPosition position = this.Style.Position;
                 if (this.opppositeAxisInverted)
                 {
@@ -856,7 +856,7 @@ namespace Valdezo.Glib.Axis
                         position = Valdezo.Glib.Axis.AxisPosition.Near;
                     }
                 }
-                if (flag)
+                if (horizontal)
                 {
                     if (position == Valdezo.Glib.Axis.AxisPosition.Near)
                     {
