@@ -212,7 +212,7 @@ namespace Valdezo.Glib.Axis
                             {
                                 for (num3 = stepScale; num3 < 100f; num3 += stepScale)
                                 {
-                                    empty.X = (zero.X = tf.X + ((((float) Math.Abs((float) (tf.X - tf2.X))) * num3) * 0.01f));
+                                    empty.X = (zero.X = tf.X + ((Math.Abs(tf.X - tf2.X) * num3) * 0.01f));
                                     g.DrawLine(pen, empty, zero);
                                 }
                             }
@@ -231,7 +231,7 @@ namespace Valdezo.Glib.Axis
                         if (scaleType == GridScaleType.World)
                         {
                             PointF tf4 = plot.World2Screen(0f, stepScale);
-                            stepScale = Math.Abs((float) (tf4.Y - plot.World2Screen(0f, 0f).Y));
+                            stepScale = Math.Abs(tf4.Y - plot.World2Screen(0f, 0f).Y);
                         }
                         empty.X = (float) plot.ViewportBound.Left;
                         zero.X = (float) plot.ViewportBound.Right;
@@ -243,7 +243,7 @@ namespace Valdezo.Glib.Axis
                             {
                                 for (num3 = stepScale; num3 < 100f; num3 += stepScale)
                                 {
-                                    empty.Y = (zero.Y = tf5.Y - ((((float) Math.Abs((float) (tf5.Y - tf6.Y))) * num3) * 0.01f));
+                                    empty.Y = (zero.Y = tf5.Y - ((Math.Abs(tf5.Y - tf6.Y) * num3) * 0.01f));
                                     g.DrawLine(pen, empty, zero);
                                 }
                             }
@@ -357,7 +357,7 @@ namespace Valdezo.Glib.Axis
                                 {
                                     for (num3 = stepScale; num3 < 100f; num3 += stepScale)
                                     {
-                                        empty.X = zero.X = tf2.X + ((((float) Math.Abs((float) (tf2.X - tf3.X))) * num3) * 0.01f);
+                                        empty.X = zero.X = tf2.X + ((Math.Abs(tf2.X - tf3.X) * num3) * 0.01f);
                                         g.DrawLine(pen, empty, zero);
                                     }
                                 }
@@ -376,7 +376,7 @@ namespace Valdezo.Glib.Axis
                             if (scaleType == GridScaleType.World)
                             {
                                 PointF tf5 = plot.World2Screen(0f, stepScale);
-                                stepScale = Math.Abs((float) (tf5.Y - plot.World2Screen(0f, 0f).Y));
+                                stepScale = Math.Abs(tf5.Y - plot.World2Screen(0f, 0f).Y);
                             }
                             switch (side)
                             {
@@ -429,7 +429,7 @@ namespace Valdezo.Glib.Axis
                                 {
                                     for (num3 = stepScale; num3 < 100f; num3 += stepScale)
                                     {
-                                        empty.Y = zero.Y = tf4.Y - ((((float) Math.Abs((float) (tf4.Y - tf6.Y))) * num3) * 0.01f);
+                                        empty.Y = zero.Y = tf4.Y - ((Math.Abs(tf4.Y - tf6.Y) * num3) * 0.01f);
                                         g.DrawLine(pen, empty, zero);
                                     }
                                 }
