@@ -39,68 +39,68 @@ namespace Valdezo.Glib.Axis
                     Pen pen = new Pen(color, (float) this.XYStyle.MajorGrid.Thickness);
                     pen.DashStyle = this.XYStyle.MajorGrid.DashStyle;
                     bool horizontal = this.Style.AxisType == AxisTypes.Horizontal;
-                    PointF empty = System.Drawing.Point.Empty;
-                    PointF zero = System.Drawing.Point.Empty;
+                    PointF lineStart = System.Drawing.Point.Empty;
+                    PointF lineEnd = System.Drawing.Point.Empty;
                     if (horizontal)
                     {
-                        empty.Y = (float) plot.ViewportBound.Top;
-                        zero.Y = (float) plot.ViewportBound.Bottom;
+                        lineStart.Y = (float) plot.ViewportBound.Top;
+                        lineEnd.Y = (float) plot.ViewportBound.Bottom;
                         if (!this.XYStyle.Interlaced)
                         {
                             for (int i = 0; i < labels.Count; i++)
                             {
-                                PointF tf4 = plot.World2Screen(labels[i].Location);
-                                empty.X = (zero.X = tf4.X);
-                                g.DrawLine(pen, empty, zero);
+                                PointF labelPoint = plot.World2Screen(labels[i].Location);
+                                lineStart.X = (lineEnd.X = labelPoint.X);
+                                g.DrawLine(pen, lineStart, lineEnd);
                             }
                         }
                         else
                         {
                             float previousX = 0f;
-                            System.Drawing.Color color3 = System.Drawing.Color.FromArgb((int) this.XYStyle.MajorGrid.Alpha, this.XYStyle.AlternateColor);
-                            System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(color3);
+                            System.Drawing.Color alternateColor = System.Drawing.Color.FromArgb((int) this.XYStyle.MajorGrid.Alpha, this.XYStyle.AlternateColor);
+                            System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(alternateColor);
                             labels.SortbyValue();
                             for (int j = 0; j < labels.Count; j++)
                             {
-                                PointF tf = plot.World2Screen(labels[j].Location);
+                                PointF labelPoint = plot.World2Screen(labels[j].Location);
                                 if (j == 0)
                                 {
                                     previousX = plot.World2Screen(plot.WorldBound.Left, plot.WorldBound.Top).X;
                                 }
-                                empty.X = zero.X = tf.X;
+                                lineStart.X = lineEnd.X = labelPoint.X;
                                 if ((j % 2) == 0)
                                 {
-                                    RectangleF rect = RectangleF.FromLTRB(Math.Min(previousX, empty.X), empty.Y, Math.Max(previousX, empty.X), zero.Y);
+                                    RectangleF rect = RectangleF.FromLTRB(Math.Min(previousX, lineStart.X), lineStart.Y, Math.Max(previousX, lineStart.X), lineEnd.Y);
                                     g.FillRectangle(brush, rect);
                                 }
-                                g.DrawLine(pen, empty, zero);
-                                previousX = empty.X;
+                                g.DrawLine(pen, lineStart, lineEnd);
+                                previousX = lineStart.X;
                             }
                             if (((labels.Count % 2) == 0) && (labels.Count > 1))
                             {
-                                PointF tf3;
-                                PointF tf5;
+                                PointF rightLabelPoint;
+                                PointF leftLabelPoint;
                                 int edge;
                                 if (this.XYStyle.Inverted)
                                 {
-                                    tf5 = (PointF) plot.World2Screen(labels[labels.Count - 1].Location);
-                                    tf3 = (PointF) plot.World2Screen(labels[0].Location);
+                                    leftLabelPoint = (PointF) plot.World2Screen(labels[labels.Count - 1].Location);
+                                    rightLabelPoint = (PointF) plot.World2Screen(labels[0].Location);
                                 }
                                 else
                                 {
-                                    tf5 = (PointF) plot.World2Screen(labels[0].Location);
-                                    tf3 = (PointF) plot.World2Screen(labels[labels.Count - 1].Location);
+                                    leftLabelPoint = (PointF) plot.World2Screen(labels[0].Location);
+                                    rightLabelPoint = (PointF) plot.World2Screen(labels[labels.Count - 1].Location);
                                 }
-                                if (tf5.X > plot.ViewportBound.Left)
+                                if (leftLabelPoint.X > plot.ViewportBound.Left)
                                 {
                                     edge = plot.ViewportBound.Left;
-                                    RectangleF leftBand = RectangleF.FromLTRB(Math.Min(tf5.X, (float) edge), empty.Y, Math.Max(tf5.X, (float) edge), zero.Y);
+                                    RectangleF leftBand = RectangleF.FromLTRB(Math.Min(leftLabelPoint.X, (float) edge), lineStart.Y, Math.Max(leftLabelPoint.X, (float) edge), lineEnd.Y);
                                     g.FillRectangle(brush, leftBand);
                                 }
-                                if (tf3.X < plot.ViewportBound.Right)
+                                if (rightLabelPoint.X < plot.ViewportBound.Right)
                                 {
                                     edge = plot.ViewportBound.Right;
-                                    RectangleF rightBand = RectangleF.FromLTRB(Math.Min(tf3.X, (float) edge), empty.Y, Math.Max(tf3.X, (float) edge), zero.Y);
+                                    RectangleF rightBand = RectangleF.FromLTRB(Math.Min(rightLabelPoint.X, (float) edge), lineStart.Y, Math.Max(rightLabelPoint.X, (float) edge), lineEnd.Y);
                                     g.FillRectangle(brush, rightBand);
                                 }
                             }
@@ -109,68 +109,68 @@ namespace Valdezo.Glib.Axis
                     }
                     else
                     {
-                        empty.X = (float) plot.ViewportBound.Left;
-                        zero.X = (float) plot.ViewportBound.Right;
+                        lineStart.X = (float) plot.ViewportBound.Left;
+                        lineEnd.X = (float) plot.ViewportBound.Right;
                         if (!this.XYStyle.Interlaced)
                         {
                             for (int k = 0; k < labels.Count; k++)
                             {
-                                PointF tf6 = plot.World2Screen(labels[k].Location);
-                                empty.Y = zero.Y = tf6.Y;
-                                g.DrawLine(pen, empty, zero);
+                                PointF labelPoint = plot.World2Screen(labels[k].Location);
+                                lineStart.Y = lineEnd.Y = labelPoint.Y;
+                                g.DrawLine(pen, lineStart, lineEnd);
                             }
                         }
                         else
                         {
                             float previousY = 0f;
-                            System.Drawing.Color color4 = System.Drawing.Color.FromArgb((int) this.XYStyle.MajorGrid.Alpha, this.XYStyle.AlternateColor);
-                            System.Drawing.SolidBrush brush2 = new System.Drawing.SolidBrush(color4);
+                            System.Drawing.Color alternateColor = System.Drawing.Color.FromArgb((int) this.XYStyle.MajorGrid.Alpha, this.XYStyle.AlternateColor);
+                            System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(alternateColor);
                             labels.SortbyValue();
                             for (int m = 0; m < labels.Count; m++)
                             {
-                                PointF tf7 = plot.World2Screen(labels[m].Location);
+                                PointF labelPoint = plot.World2Screen(labels[m].Location);
                                 if (m == 0)
                                 {
                                     previousY = plot.World2Screen(plot.WorldBound.Left, plot.WorldBound.Top).Y;
                                 }
-                                empty.Y = zero.Y = tf7.Y;
+                                lineStart.Y = lineEnd.Y = labelPoint.Y;
                                 if ((m % 2) == 0)
                                 {
-                                    RectangleF rect = RectangleF.FromLTRB(empty.X, Math.Min(empty.Y, previousY), zero.X, Math.Max(empty.Y, previousY));
-                                    g.FillRectangle(brush2, rect);
+                                    RectangleF rect = RectangleF.FromLTRB(lineStart.X, Math.Min(lineStart.Y, previousY), lineEnd.X, Math.Max(lineStart.Y, previousY));
+                                    g.FillRectangle(brush, rect);
                                 }
-                                g.DrawLine(pen, empty, zero);
-                                previousY = empty.Y;
+                                g.DrawLine(pen, lineStart, lineEnd);
+                                previousY = lineStart.Y;
                             }
                             if (((labels.Count % 2) == 0) && (labels.Count > 1))
                             {
-                                PointF tf8;
-                                PointF tf9;
+                                PointF bottomLabelPoint;
+                                PointF topLabelPoint;
                                 int edge;
                                 if (this.XYStyle.Inverted)
                                 {
-                                    tf8 = (PointF) plot.World2Screen(labels[labels.Count - 1].Location);
-                                    tf9 = (PointF) plot.World2Screen(labels[0].Location);
+                                    bottomLabelPoint = (PointF) plot.World2Screen(labels[labels.Count - 1].Location);
+                                    topLabelPoint = (PointF) plot.World2Screen(labels[0].Location);
                                 }
                                 else
                                 {
-                                    tf8 = (PointF) plot.World2Screen(labels[0].Location);
-                                    tf9 = (PointF) plot.World2Screen(labels[labels.Count - 1].Location);
+                                    bottomLabelPoint = (PointF) plot.World2Screen(labels[0].Location);
+                                    topLabelPoint = (PointF) plot.World2Screen(labels[labels.Count - 1].Location);
                                 }
-                                if (tf8.Y < plot.ViewportBound.Bottom)
+                                if (bottomLabelPoint.Y < plot.ViewportBound.Bottom)
                                 {
                                     edge = plot.ViewportBound.Bottom;
-                                    RectangleF bottomBand = RectangleF.FromLTRB(empty.X, Math.Min(tf8.Y, (float) edge), zero.X, Math.Max(tf8.Y, (float) edge));
-                                    g.FillRectangle(brush2, bottomBand);
+                                    RectangleF bottomBand = RectangleF.FromLTRB(lineStart.X, Math.Min(bottomLabelPoint.Y, (float) edge), lineEnd.X, Math.Max(bottomLabelPoint.Y, (float) edge));
+                                    g.FillRectangle(brush, bottomBand);
                                 }
-                                if (tf9.Y > plot.ViewportBound.Top)
+                                if (topLabelPoint.Y > plot.ViewportBound.Top)
                                 {
                                     edge = plot.ViewportBound.Top;
-                                    RectangleF topBand = RectangleF.FromLTRB(empty.X, Math.Min(tf9.Y, (float) edge), zero.X, Math.Max(tf9.Y, (float) edge));
-                                    g.FillRectangle(brush2, topBand);
+                                    RectangleF topBand = RectangleF.FromLTRB(lineStart.X, Math.Min(topLabelPoint.Y, (float) edge), lineEnd.X, Math.Max(topLabelPoint.Y, (float) edge));
+                                    g.FillRectangle(brush, topBand);
                                 }
                             }
-                            brush2.Dispose();
+                            brush.Dispose();
                         }
                     }
                     pen.Dispose();
