@@ -189,39 +189,39 @@ namespace Valdezo.Glib.Axis
                 bool horizontal = this.Style.AxisType == AxisTypes.Horizontal;
                 GridScaleType scaleType = this.XYStyle.MinorGrid.ScaleType;
                 float stepScale = (float) this.XYStyle.MinorGrid.StepScale;
-                float num3 = 0f;
+                float position = 0f;
                 if ((scaleType != GridScaleType.Percent) || (stepScale < 100f))
                 {
-                    PointF empty = System.Drawing.Point.Empty;
-                    PointF zero = System.Drawing.Point.Empty;
+                    PointF lineStart = System.Drawing.Point.Empty;
+                    PointF lineEnd = System.Drawing.Point.Empty;
                     labels.SortbyValue();
                     if (horizontal)
                     {
                         if (scaleType == GridScaleType.World)
                         {
-                            PointF tf3 = plot.World2Screen(stepScale, 0f);
-                            stepScale = tf3.X - plot.World2Screen(0f, 0f).X;
+                            PointF stepPoint = plot.World2Screen(stepScale, 0f);
+                            stepScale = stepPoint.X - plot.World2Screen(0f, 0f).X;
                         }
-                        empty.Y = (float) plot.ViewportBound.Top;
-                        zero.Y = (float) plot.ViewportBound.Bottom;
+                        lineStart.Y = (float) plot.ViewportBound.Top;
+                        lineEnd.Y = (float) plot.ViewportBound.Bottom;
                         for (int i = 0; i < (labels.Count - 1); i++)
                         {
-                            PointF tf = plot.World2Screen(labels[i].Location);
-                            PointF tf2 = plot.World2Screen(labels[i + 1].Location);
+                            PointF labelPoint = plot.World2Screen(labels[i].Location);
+                            PointF nextLabelPoint = plot.World2Screen(labels[i + 1].Location);
                             if (scaleType == GridScaleType.Percent)
                             {
-                                for (num3 = stepScale; num3 < 100f; num3 += stepScale)
+                                for (position = stepScale; position < 100f; position += stepScale)
                                 {
-                                    empty.X = (zero.X = tf.X + ((Math.Abs(tf.X - tf2.X) * num3) * 0.01f));
-                                    g.DrawLine(pen, empty, zero);
+                                    lineStart.X = (lineEnd.X = labelPoint.X + ((Math.Abs(labelPoint.X - nextLabelPoint.X) * position) * 0.01f));
+                                    g.DrawLine(pen, lineStart, lineEnd);
                                 }
                             }
                             else
                             {
-                                for (num3 = tf.X + stepScale; num3 < tf2.X; num3 += stepScale)
+                                for (position = labelPoint.X + stepScale; position < nextLabelPoint.X; position += stepScale)
                                 {
-                                    empty.X = zero.X = num3;
-                                    g.DrawLine(pen, empty, zero);
+                                    lineStart.X = lineEnd.X = position;
+                                    g.DrawLine(pen, lineStart, lineEnd);
                                 }
                             }
                         }
@@ -230,29 +230,29 @@ namespace Valdezo.Glib.Axis
                     {
                         if (scaleType == GridScaleType.World)
                         {
-                            PointF tf4 = plot.World2Screen(0f, stepScale);
-                            stepScale = Math.Abs(tf4.Y - plot.World2Screen(0f, 0f).Y);
+                            PointF stepPoint = plot.World2Screen(0f, stepScale);
+                            stepScale = Math.Abs(stepPoint.Y - plot.World2Screen(0f, 0f).Y);
                         }
-                        empty.X = (float) plot.ViewportBound.Left;
-                        zero.X = (float) plot.ViewportBound.Right;
+                        lineStart.X = (float) plot.ViewportBound.Left;
+                        lineEnd.X = (float) plot.ViewportBound.Right;
                         for (int j = 0; j < (labels.Count - 1); j++)
                         {
-                            PointF tf5 = plot.World2Screen(labels[j].Location);
-                            PointF tf6 = plot.World2Screen(labels[j + 1].Location);
+                            PointF labelPoint = plot.World2Screen(labels[j].Location);
+                            PointF nextLabelPoint = plot.World2Screen(labels[j + 1].Location);
                             if (scaleType == GridScaleType.Percent)
                             {
-                                for (num3 = stepScale; num3 < 100f; num3 += stepScale)
+                                for (position = stepScale; position < 100f; position += stepScale)
                                 {
-                                    empty.Y = (zero.Y = tf5.Y - ((Math.Abs(tf5.Y - tf6.Y) * num3) * 0.01f));
-                                    g.DrawLine(pen, empty, zero);
+                                    lineStart.Y = (lineEnd.Y = labelPoint.Y - ((Math.Abs(labelPoint.Y - nextLabelPoint.Y) * position) * 0.01f));
+                                    g.DrawLine(pen, lineStart, lineEnd);
                                 }
                             }
                             else
                             {
-                                for (num3 = tf5.Y - stepScale; num3 > tf6.Y; num3 -= stepScale)
+                                for (position = labelPoint.Y - stepScale; position > nextLabelPoint.Y; position -= stepScale)
                                 {
-                                    empty.Y = zero.Y = num3;
-                                    g.DrawLine(pen, empty, zero);
+                                    lineStart.Y = lineEnd.Y = position;
+                                    g.DrawLine(pen, lineStart, lineEnd);
                                 }
                             }
                         }
