@@ -264,12 +264,12 @@ namespace Valdezo.Glib.Axis
 
         public void DrawMinorThickMark(Plot plot, System.Drawing.Graphics g)
         {
-            PointF tf2;
-            PointF tf3;
-            int num;
-            int num2;
-            PointF tf4;
-            PointF tf6;
+            PointF horizontalLabelPoint;
+            PointF nextHorizontalLabelPoint;
+            int i;
+            int j;
+            PointF verticalLabelPoint;
+            PointF nextVerticalLabelPoint;
             if ((this.Style.MinorTickMark != TickMark.None) && (this.Style.MinorTickMarkWidth != 0))
             {
                 AxisLabels labels = this.GenerateLabel();
@@ -280,7 +280,7 @@ namespace Valdezo.Glib.Axis
                     bool horizontal = this.Style.AxisType == AxisTypes.Horizontal;
                     GridScaleType scaleType = this.XYStyle.MinorGrid.ScaleType;
                     float stepScale = (float) this.XYStyle.MinorGrid.StepScale;
-                    float num3 = 0f;
+                    float position = 0f;
                     AxisSide side = this.Side;
                     bool inside = this.Style.MinorTickMark == TickMark.Inside;
                     bool outside = this.Style.MinorTickMark == TickMark.Outside;
@@ -288,16 +288,16 @@ namespace Valdezo.Glib.Axis
                     float minorTickMarkWidth = this.Style.MinorTickMarkWidth;
                     if ((scaleType != GridScaleType.Percent) || (stepScale < 100f))
                     {
-                        PointF empty = System.Drawing.Point.Empty;
-                        PointF zero = System.Drawing.Point.Empty;
+                        PointF tickStart = System.Drawing.Point.Empty;
+                        PointF tickEnd = System.Drawing.Point.Empty;
                         labels.SortbyValue();
                         GraphicsContainer graphics = g.BeginContainer();
                         if (horizontal)
                         {
                             if (scaleType == GridScaleType.World)
                             {
-                                PointF tf = plot.World2Screen(stepScale, 0f);
-                                stepScale = tf.X - plot.World2Screen(0f, 0f).X;
+                                PointF stepPoint = plot.World2Screen(stepScale, 0f);
+                                stepScale = stepPoint.X - plot.World2Screen(0f, 0f).X;
                             }
                             switch (side)
                             {
@@ -307,19 +307,19 @@ namespace Valdezo.Glib.Axis
                                     {
                                         if (outside)
                                         {
-                                            empty = new PointF(0f, base.Bound.Y);
-                                            zero = new PointF(empty.X, base.Bound.Y + minorTickMarkWidth);
+                                            tickStart = new PointF(0f, base.Bound.Y);
+                                            tickEnd = new PointF(tickStart.X, base.Bound.Y + minorTickMarkWidth);
                                         }
                                         else if (cross)
                                         {
                                             float halfWidth = minorTickMarkWidth / 2f;
-                                            empty = new PointF(0f, base.Bound.Y - halfWidth);
-                                            zero = new PointF(empty.X, base.Bound.Y + halfWidth);
+                                            tickStart = new PointF(0f, base.Bound.Y - halfWidth);
+                                            tickEnd = new PointF(tickStart.X, base.Bound.Y + halfWidth);
                                         }
                                         break;
                                     }
-                                    empty = new PointF(0f, base.Bound.Y - minorTickMarkWidth);
-                                    zero = new PointF(empty.X, base.Bound.Y);
+                                    tickStart = new PointF(0f, base.Bound.Y - minorTickMarkWidth);
+                                    tickEnd = new PointF(tickStart.X, base.Bound.Y);
                                     break;
 
                                 case AxisSide.Top:
@@ -327,8 +327,8 @@ namespace Valdezo.Glib.Axis
                                     {
                                         if (outside)
                                         {
-                                            empty = new PointF(0f, base.Bound.Bottom - minorTickMarkWidth);
-                                            zero = new PointF(empty.X, base.Bound.Bottom);
+                                            tickStart = new PointF(0f, base.Bound.Bottom - minorTickMarkWidth);
+                                            tickEnd = new PointF(tickStart.X, base.Bound.Bottom);
                                         }
                                         else if (cross)
                                         {
@@ -336,37 +336,37 @@ namespace Valdezo.Glib.Axis
                                             float num7 = ef2.X;
                                             RectangleF ef6 = base.Bound;
                                             float num5 = ef6.Bottom - (minorTickMarkWidth / 2f);
-                                            empty = new PointF(num7, num5);
+                                            tickStart = new PointF(num7, num5);
                                             ef2 = base.Bound;
                                             num7 = ef2.X;
                                             ef6 = base.Bound;
                                             num5 = ef6.Bottom + (minorTickMarkWidth / 2f);
-                                            zero = new PointF(num7, num5);
+                                            tickEnd = new PointF(num7, num5);
                                         }
                                         break;
                                     }
-                                    empty = new PointF(0f, base.Bound.Bottom);
-                                    zero = new PointF(empty.X, base.Bound.Bottom + minorTickMarkWidth);
+                                    tickStart = new PointF(0f, base.Bound.Bottom);
+                                    tickEnd = new PointF(tickStart.X, base.Bound.Bottom + minorTickMarkWidth);
                                     break;
                             }
-                            for (num = 0; num < (labels.Count - 1); num++)
+                            for (i = 0; i < (labels.Count - 1); i++)
                             {
-                                tf2 = (PointF) plot.World2Screen(labels[num].Location);
-                                tf3 = (PointF) plot.World2Screen(labels[num + 1].Location);
+                                horizontalLabelPoint = (PointF) plot.World2Screen(labels[i].Location);
+                                nextHorizontalLabelPoint = (PointF) plot.World2Screen(labels[i + 1].Location);
                                 if (scaleType == GridScaleType.Percent)
                                 {
-                                    for (num3 = stepScale; num3 < 100f; num3 += stepScale)
+                                    for (position = stepScale; position < 100f; position += stepScale)
                                     {
-                                        empty.X = zero.X = tf2.X + ((Math.Abs(tf2.X - tf3.X) * num3) * 0.01f);
-                                        g.DrawLine(pen, empty, zero);
+                                        tickStart.X = tickEnd.X = horizontalLabelPoint.X + ((Math.Abs(horizontalLabelPoint.X - nextHorizontalLabelPoint.X) * position) * 0.01f);
+                                        g.DrawLine(pen, tickStart, tickEnd);
                                     }
                                 }
                                 else
                                 {
-                                    for (num3 = tf2.X + stepScale; num3 < tf3.X; num3 += stepScale)
+                                    for (position = horizontalLabelPoint.X + stepScale; position < nextHorizontalLabelPoint.X; position += stepScale)
                                     {
-                                        empty.X = zero.X = num3;
-                                        g.DrawLine(pen, empty, zero);
+                                        tickStart.X = tickEnd.X = position;
+                                        g.DrawLine(pen, tickStart, tickEnd);
                                     }
                                 }
                             }
@@ -375,8 +375,8 @@ namespace Valdezo.Glib.Axis
                         {
                             if (scaleType == GridScaleType.World)
                             {
-                                PointF tf5 = plot.World2Screen(0f, stepScale);
-                                stepScale = Math.Abs(tf5.Y - plot.World2Screen(0f, 0f).Y);
+                                PointF stepPoint = plot.World2Screen(0f, stepScale);
+                                stepScale = Math.Abs(stepPoint.Y - plot.World2Screen(0f, 0f).Y);
                             }
                             switch (side)
                             {
@@ -385,19 +385,19 @@ namespace Valdezo.Glib.Axis
                                     {
                                         if (outside)
                                         {
-                                            empty = new PointF(base.Bound.Right, 0f);
-                                            zero = new PointF(base.Bound.Right - minorTickMarkWidth, 0f);
+                                            tickStart = new PointF(base.Bound.Right, 0f);
+                                            tickEnd = new PointF(base.Bound.Right - minorTickMarkWidth, 0f);
                                         }
                                         else if (cross)
                                         {
                                             float halfWidth = minorTickMarkWidth / 2f;
-                                            empty = new PointF(base.Bound.Right - halfWidth, 0f);
-                                            zero = new PointF(base.Bound.Right + halfWidth, 0f);
+                                            tickStart = new PointF(base.Bound.Right - halfWidth, 0f);
+                                            tickEnd = new PointF(base.Bound.Right + halfWidth, 0f);
                                         }
                                         break;
                                     }
-                                    empty = new PointF(base.Bound.Right, 0f);
-                                    zero = new PointF(base.Bound.Right + minorTickMarkWidth, 0f);
+                                    tickStart = new PointF(base.Bound.Right, 0f);
+                                    tickEnd = new PointF(base.Bound.Right + minorTickMarkWidth, 0f);
                                     break;
 
                                 case AxisSide.Right:
@@ -406,39 +406,39 @@ namespace Valdezo.Glib.Axis
                                     {
                                         if (outside)
                                         {
-                                            empty = new PointF(base.Bound.Left, 0f);
-                                            zero = new PointF(base.Bound.Left + minorTickMarkWidth, 0f);
+                                            tickStart = new PointF(base.Bound.Left, 0f);
+                                            tickEnd = new PointF(base.Bound.Left + minorTickMarkWidth, 0f);
                                         }
                                         else if (cross)
                                         {
                                             float halfWidth = minorTickMarkWidth / 2f;
-                                            empty = new PointF(base.Bound.Left - halfWidth, 0f);
-                                            zero = new PointF(base.Bound.Left + (minorTickMarkWidth / 2f), 0f);
+                                            tickStart = new PointF(base.Bound.Left - halfWidth, 0f);
+                                            tickEnd = new PointF(base.Bound.Left + (minorTickMarkWidth / 2f), 0f);
                                         }
                                         break;
                                     }
-                                    empty = new PointF(base.Bound.Left, 0f);
-                                    zero = new PointF(base.Bound.Left - minorTickMarkWidth, 0f);
+                                    tickStart = new PointF(base.Bound.Left, 0f);
+                                    tickEnd = new PointF(base.Bound.Left - minorTickMarkWidth, 0f);
                                     break;
                             }
-                            for (num2 = 0; num2 < (labels.Count - 1); num2++)
+                            for (j = 0; j < (labels.Count - 1); j++)
                             {
-                                tf4 = (PointF) plot.World2Screen(labels[num2].Location);
-                                tf6 = (PointF) plot.World2Screen(labels[num2 + 1].Location);
+                                verticalLabelPoint = (PointF) plot.World2Screen(labels[j].Location);
+                                nextVerticalLabelPoint = (PointF) plot.World2Screen(labels[j + 1].Location);
                                 if (scaleType == GridScaleType.Percent)
                                 {
-                                    for (num3 = stepScale; num3 < 100f; num3 += stepScale)
+                                    for (position = stepScale; position < 100f; position += stepScale)
                                     {
-                                        empty.Y = zero.Y = tf4.Y - ((Math.Abs(tf4.Y - tf6.Y) * num3) * 0.01f);
-                                        g.DrawLine(pen, empty, zero);
+                                        tickStart.Y = tickEnd.Y = verticalLabelPoint.Y - ((Math.Abs(verticalLabelPoint.Y - nextVerticalLabelPoint.Y) * position) * 0.01f);
+                                        g.DrawLine(pen, tickStart, tickEnd);
                                     }
                                 }
                                 else
                                 {
-                                    for (num3 = tf4.Y - stepScale; num3 > tf6.Y; num3 -= stepScale)
+                                    for (position = verticalLabelPoint.Y - stepScale; position > nextVerticalLabelPoint.Y; position -= stepScale)
                                     {
-                                        empty.Y = zero.Y = num3;
-                                        g.DrawLine(pen, empty, zero);
+                                        tickStart.Y = tickEnd.Y = position;
+                                        g.DrawLine(pen, tickStart, tickEnd);
                                     }
                                 }
                             }
