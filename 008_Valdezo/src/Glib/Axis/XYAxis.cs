@@ -332,16 +332,8 @@ namespace Valdezo.Glib.Axis
                                         }
                                         else if (cross)
                                         {
-                                            RectangleF ef2 = base.Bound;
-                                            float num7 = ef2.X;
-                                            RectangleF ef6 = base.Bound;
-                                            float num5 = ef6.Bottom - (minorTickMarkWidth / 2f);
-                                            tickStart = new PointF(num7, num5);
-                                            ef2 = base.Bound;
-                                            num7 = ef2.X;
-                                            ef6 = base.Bound;
-                                            num5 = ef6.Bottom + (minorTickMarkWidth / 2f);
-                                            tickEnd = new PointF(num7, num5);
+                                            tickStart = new PointF(base.Bound.X, base.Bound.Bottom - (minorTickMarkWidth / 2f));
+                                            tickEnd = new PointF(base.Bound.X, base.Bound.Bottom + (minorTickMarkWidth / 2f));
                                         }
                                         break;
                                     }
