@@ -454,154 +454,154 @@ namespace Valdezo.Glib.Axis
                     pen.DashStyle = this.XYStyle.MajorGrid.DashStyle;
                     bool horizontal = this.Style.AxisType == AxisTypes.Horizontal;
                     RectangleF viewportBound = plot.ViewportBound;
-                    PointF empty = System.Drawing.Point.Empty;
-                    PointF zero = System.Drawing.Point.Empty;
-                    PointF tf4 = System.Drawing.Point.Empty;
-                    PointF tf5 = System.Drawing.Point.Empty;
+                    PointF frontStart = System.Drawing.Point.Empty;
+                    PointF backStart = System.Drawing.Point.Empty;
+                    PointF backEnd = System.Drawing.Point.Empty;
+                    PointF frontEnd = System.Drawing.Point.Empty;
                     if (horizontal)
                     {
-                        empty.Y = viewportBound.Top;
-                        zero.Y = viewportBound.Bottom;
-                        tf4.Y = viewportBound.Top;
+                        frontStart.Y = viewportBound.Top;
+                        backStart.Y = viewportBound.Bottom;
+                        backEnd.Y = viewportBound.Top;
                         if (!this.XYStyle.Interlaced)
                         {
                             for (int i = 0; i < labels.Count; i++)
                             {
-                                PointF tf2 = plot.World2Screen(labels[i].Location);
+                                PointF labelPoint = plot.World2Screen(labels[i].Location);
                                 if (this.opppositeAxisInverted)
                                 {
-                                    empty.Y = zero.Y = viewportBound.Bottom;
-                                    tf4.Y = tf5.Y = viewportBound.Top;
+                                    frontStart.Y = backStart.Y = viewportBound.Bottom;
+                                    backEnd.Y = frontEnd.Y = viewportBound.Top;
                                 }
                                 else
                                 {
-                                    empty.Y = zero.Y = viewportBound.Top;
-                                    tf4.Y = tf5.Y = viewportBound.Bottom;
+                                    frontStart.Y = backStart.Y = viewportBound.Top;
+                                    backEnd.Y = frontEnd.Y = viewportBound.Bottom;
                                 }
-                                empty.X = zero.X = tf4.X = tf5.X = tf2.X;
-                                zero = Graphics2D.MakeDepth(zero, (SizeF) depth);
-                                tf4 = Graphics2D.MakeDepth(tf4, (SizeF) depth);
+                                frontStart.X = backStart.X = backEnd.X = frontEnd.X = labelPoint.X;
+                                backStart = Graphics2D.MakeDepth(backStart, (SizeF) depth);
+                                backEnd = Graphics2D.MakeDepth(backEnd, (SizeF) depth);
                                 if (wall.Top)
                                 {
-                                    g.DrawLine(pen, empty, zero);
+                                    g.DrawLine(pen, frontStart, backStart);
                                 }
                                 if (wall.Back)
                                 {
-                                    g.DrawLine(pen, zero, tf4);
+                                    g.DrawLine(pen, backStart, backEnd);
                                 }
                                 if (wall.Bottom)
                                 {
-                                    g.DrawLine(pen, tf4, tf5);
+                                    g.DrawLine(pen, backEnd, frontEnd);
                                 }
                             }
                         }
                         else
                         {
-                            float x = 0f;
-                            float num4 = 0f;
-                            System.Drawing.Color color2 = System.Drawing.Color.FromArgb((int) this.XYStyle.MajorGrid.Alpha, this.XYStyle.AlternateColor);
-                            System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(color2);
+                            float previousFrontX = 0f;
+                            float previousBackX = 0f;
+                            System.Drawing.Color alternateColor = System.Drawing.Color.FromArgb((int) this.XYStyle.MajorGrid.Alpha, this.XYStyle.AlternateColor);
+                            System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(alternateColor);
                             labels.SortbyValue();
                             for (int j = 0; j < labels.Count; j++)
                             {
-                                PointF tf8 = plot.World2Screen(labels[j].Location);
+                                PointF labelPoint = plot.World2Screen(labels[j].Location);
                                 if (this.opppositeAxisInverted)
                                 {
-                                    empty.Y = zero.Y = viewportBound.Bottom;
-                                    tf4.Y = tf5.Y = viewportBound.Top;
+                                    frontStart.Y = backStart.Y = viewportBound.Bottom;
+                                    backEnd.Y = frontEnd.Y = viewportBound.Top;
                                 }
                                 else
                                 {
-                                    empty.Y = zero.Y = viewportBound.Top;
-                                    tf4.Y = tf5.Y = viewportBound.Bottom;
+                                    frontStart.Y = backStart.Y = viewportBound.Top;
+                                    backEnd.Y = frontEnd.Y = viewportBound.Bottom;
                                 }
-                                empty.X = zero.X = tf4.X = tf5.X = tf8.X;
-                                zero = Graphics2D.MakeDepth(zero, (SizeF) depth);
-                                tf4 = Graphics2D.MakeDepth(tf4, (SizeF) depth);
+                                frontStart.X = backStart.X = backEnd.X = frontEnd.X = labelPoint.X;
+                                backStart = Graphics2D.MakeDepth(backStart, (SizeF) depth);
+                                backEnd = Graphics2D.MakeDepth(backEnd, (SizeF) depth);
                                 if ((j != 0) && ((j % 2) == 0))
                                 {
                                     if (wall.Top)
                                     {
-                                        brush.Color = Wall.GetSideColor(color2, WallSide.Top);
-                                        g.FillPolygon(brush, new PointF[] { empty, zero, new PointF(num4, zero.Y), new PointF(x, empty.Y) });
+                                        brush.Color = Wall.GetSideColor(alternateColor, WallSide.Top);
+                                        g.FillPolygon(brush, new PointF[] { frontStart, backStart, new PointF(previousBackX, backStart.Y), new PointF(previousFrontX, frontStart.Y) });
                                     }
                                     if (wall.Back)
                                     {
-                                        brush.Color = color2;
-                                        g.FillPolygon(brush, new PointF[] { zero, tf4, new PointF(num4, tf4.Y), new PointF(num4, zero.Y) });
+                                        brush.Color = alternateColor;
+                                        g.FillPolygon(brush, new PointF[] { backStart, backEnd, new PointF(previousBackX, backEnd.Y), new PointF(previousBackX, backStart.Y) });
                                     }
                                     if (wall.Bottom)
                                     {
-                                        brush.Color = Wall.GetSideColor(color2, WallSide.Bottom);
-                                        g.FillPolygon(brush, new PointF[] { tf4, tf5, new PointF(x, tf5.Y), new PointF(num4, tf4.Y) });
+                                        brush.Color = Wall.GetSideColor(alternateColor, WallSide.Bottom);
+                                        g.FillPolygon(brush, new PointF[] { backEnd, frontEnd, new PointF(previousFrontX, frontEnd.Y), new PointF(previousBackX, backEnd.Y) });
                                     }
                                 }
                                 if (wall.Top)
                                 {
-                                    g.DrawLine(pen, empty, zero);
+                                    g.DrawLine(pen, frontStart, backStart);
                                 }
                                 if (wall.Back)
                                 {
-                                    g.DrawLine(pen, zero, tf4);
+                                    g.DrawLine(pen, backStart, backEnd);
                                 }
                                 if (wall.Bottom)
                                 {
-                                    g.DrawLine(pen, tf4, tf5);
+                                    g.DrawLine(pen, backEnd, frontEnd);
                                 }
-                                x = empty.X;
-                                num4 = zero.X;
+                                previousFrontX = frontStart.X;
+                                previousBackX = backStart.X;
                             }
                             if (((labels.Count % 2) == 0) && (labels.Count > 1))
                             {
-                                PointF tf10;
-                                PointF tf11;
+                                PointF leftLabelPoint;
+                                PointF rightLabelPoint;
                                 if (this.XYStyle.Inverted)
                                 {
-                                    tf10 = (PointF) plot.World2Screen(labels[labels.Count - 1].Location);
-                                    tf11 = (PointF) plot.World2Screen(labels[0].Location);
+                                    leftLabelPoint = (PointF) plot.World2Screen(labels[labels.Count - 1].Location);
+                                    rightLabelPoint = (PointF) plot.World2Screen(labels[0].Location);
                                 }
                                 else
                                 {
-                                    tf10 = (PointF) plot.World2Screen(labels[0].Location);
-                                    tf11 = (PointF) plot.World2Screen(labels[labels.Count - 1].Location);
+                                    leftLabelPoint = (PointF) plot.World2Screen(labels[0].Location);
+                                    rightLabelPoint = (PointF) plot.World2Screen(labels[labels.Count - 1].Location);
                                 }
-                                if (tf10.X > plot.ViewportBound.Left)
+                                if (leftLabelPoint.X > plot.ViewportBound.Left)
                                 {
                                     int left = plot.ViewportBound.Left;
-                                    RectangleF leftBand = RectangleF.FromLTRB(Math.Min(tf10.X, (float) left), empty.Y, Math.Max(tf10.X, (float) left), tf5.Y);
+                                    RectangleF leftBand = RectangleF.FromLTRB(Math.Min(leftLabelPoint.X, (float) left), frontStart.Y, Math.Max(leftLabelPoint.X, (float) left), frontEnd.Y);
                                     if (wall.Top)
                                     {
-                                        brush.Color = Wall.GetSideColor(color2, WallSide.Top);
+                                        brush.Color = Wall.GetSideColor(alternateColor, WallSide.Top);
                                         g.FillPolygon(brush, new PointF[] { new PointF(leftBand.Left, leftBand.Top), new PointF(leftBand.Right, leftBand.Top), Graphics2D.MakeDepth(new PointF(leftBand.Right, leftBand.Top), (SizeF) depth), Graphics2D.MakeDepth(new PointF(leftBand.Left, leftBand.Top), (SizeF) depth) });
                                     }
                                     if (wall.Back)
                                     {
-                                        brush.Color = color2;
+                                        brush.Color = alternateColor;
                                         g.FillPolygon(brush, new PointF[] { Graphics2D.MakeDepth(new PointF(leftBand.Left, leftBand.Top), (SizeF) depth), Graphics2D.MakeDepth(new PointF(leftBand.Right, leftBand.Top), (SizeF) depth), Graphics2D.MakeDepth(new PointF(leftBand.Right, leftBand.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(leftBand.Left, leftBand.Bottom), (SizeF) depth) });
                                     }
                                     if (wall.Bottom)
                                     {
-                                        brush.Color = Wall.GetSideColor(color2, WallSide.Bottom);
+                                        brush.Color = Wall.GetSideColor(alternateColor, WallSide.Bottom);
                                         g.FillPolygon(brush, new PointF[] { new PointF(leftBand.Left, leftBand.Bottom), new PointF(leftBand.Right, leftBand.Bottom), Graphics2D.MakeDepth(new PointF(leftBand.Right, leftBand.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(leftBand.Left, leftBand.Bottom), (SizeF) depth) });
                                     }
                                 }
-                                if (tf11.X < plot.ViewportBound.Right)
+                                if (rightLabelPoint.X < plot.ViewportBound.Right)
                                 {
                                     int right = plot.ViewportBound.Right;
-                                    RectangleF rightBand = RectangleF.FromLTRB(Math.Min(tf11.X, (float) right), empty.Y, Math.Max(tf11.X, (float) right), tf5.Y);
+                                    RectangleF rightBand = RectangleF.FromLTRB(Math.Min(rightLabelPoint.X, (float) right), frontStart.Y, Math.Max(rightLabelPoint.X, (float) right), frontEnd.Y);
                                     if (wall.Top)
                                     {
-                                        brush.Color = Wall.GetSideColor(color2, WallSide.Top);
+                                        brush.Color = Wall.GetSideColor(alternateColor, WallSide.Top);
                                         g.FillPolygon(brush, new PointF[] { new PointF(rightBand.Left, rightBand.Top), new PointF(rightBand.Right, rightBand.Top), Graphics2D.MakeDepth(new PointF(rightBand.Right, rightBand.Top), (SizeF) depth), Graphics2D.MakeDepth(new PointF(rightBand.Left, rightBand.Top), (SizeF) depth) });
                                     }
                                     if (wall.Back)
                                     {
-                                        brush.Color = color2;
+                                        brush.Color = alternateColor;
                                         g.FillPolygon(brush, new PointF[] { Graphics2D.MakeDepth(new PointF(rightBand.Left, rightBand.Top), (SizeF) depth), Graphics2D.MakeDepth(new PointF(rightBand.Right, rightBand.Top), (SizeF) depth), Graphics2D.MakeDepth(new PointF(rightBand.Right, rightBand.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(rightBand.Left, rightBand.Bottom), (SizeF) depth) });
                                     }
                                     if (wall.Bottom)
                                     {
-                                        brush.Color = Wall.GetSideColor(color2, WallSide.Bottom);
+                                        brush.Color = Wall.GetSideColor(alternateColor, WallSide.Bottom);
                                         g.FillPolygon(brush, new PointF[] { new PointF(rightBand.Left, rightBand.Bottom), new PointF(rightBand.Right, rightBand.Bottom), Graphics2D.MakeDepth(new PointF(rightBand.Right, rightBand.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(rightBand.Left, rightBand.Bottom), (SizeF) depth) });
                                     }
                                 }
@@ -611,146 +611,146 @@ namespace Valdezo.Glib.Axis
                     }
                     else if (this.XYStyle.Interlaced)
                     {
-                        float num6 = 0f;
-                        float num7 = 0f;
-                        System.Drawing.Color color3 = System.Drawing.Color.FromArgb((int) this.XYStyle.MajorGrid.Alpha, this.XYStyle.AlternateColor);
-                        System.Drawing.SolidBrush brush2 = new System.Drawing.SolidBrush(color3);
+                        float previousFrontY = 0f;
+                        float previousBackY = 0f;
+                        System.Drawing.Color alternateColor = System.Drawing.Color.FromArgb((int) this.XYStyle.MajorGrid.Alpha, this.XYStyle.AlternateColor);
+                        System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(alternateColor);
                         labels.SortbyValue();
                         for (int m = 0; m < labels.Count; m++)
                         {
-                            PointF tf9 = plot.World2Screen(labels[m].Location);
+                            PointF labelPoint = plot.World2Screen(labels[m].Location);
                             if (this.opppositeAxisInverted)
                             {
-                                empty.X = zero.X = viewportBound.Right;
-                                tf4.X = tf5.X = viewportBound.Left;
+                                frontStart.X = backStart.X = viewportBound.Right;
+                                backEnd.X = frontEnd.X = viewportBound.Left;
                             }
                             else
                             {
-                                empty.X = zero.X = viewportBound.Left;
-                                tf4.X = tf5.X = viewportBound.Right;
+                                frontStart.X = backStart.X = viewportBound.Left;
+                                backEnd.X = frontEnd.X = viewportBound.Right;
                             }
-                            empty.Y = zero.Y = tf4.Y = tf5.Y = tf9.Y;
-                            zero = Graphics2D.MakeDepth(zero, (SizeF) depth);
-                            tf4 = Graphics2D.MakeDepth(tf4, (SizeF) depth);
+                            frontStart.Y = backStart.Y = backEnd.Y = frontEnd.Y = labelPoint.Y;
+                            backStart = Graphics2D.MakeDepth(backStart, (SizeF) depth);
+                            backEnd = Graphics2D.MakeDepth(backEnd, (SizeF) depth);
                             if ((m != 0) && ((m % 2) == 0))
                             {
                                 if (wall.Left)
                                 {
-                                    brush2.Color = Wall.GetSideColor(color3, WallSide.Left);
-                                    g.FillPolygon(brush2, new PointF[] { empty, zero, new PointF(zero.X, num7), new PointF(empty.X, num6) });
+                                    brush.Color = Wall.GetSideColor(alternateColor, WallSide.Left);
+                                    g.FillPolygon(brush, new PointF[] { frontStart, backStart, new PointF(backStart.X, previousBackY), new PointF(frontStart.X, previousFrontY) });
                                 }
                                 if (wall.Back)
                                 {
-                                    brush2.Color = color3;
-                                    g.FillPolygon(brush2, new PointF[] { zero, tf4, new PointF(tf4.X, num7), new PointF(zero.X, num7) });
+                                    brush.Color = alternateColor;
+                                    g.FillPolygon(brush, new PointF[] { backStart, backEnd, new PointF(backEnd.X, previousBackY), new PointF(backStart.X, previousBackY) });
                                 }
                                 if (wall.Right)
                                 {
-                                    brush2.Color = Wall.GetSideColor(color3, WallSide.Right);
-                                    g.FillPolygon(brush2, new PointF[] { tf4, tf5, new PointF(tf5.X, num6), new PointF(tf4.X, num7) });
+                                    brush.Color = Wall.GetSideColor(alternateColor, WallSide.Right);
+                                    g.FillPolygon(brush, new PointF[] { backEnd, frontEnd, new PointF(frontEnd.X, previousFrontY), new PointF(backEnd.X, previousBackY) });
                                 }
                             }
                             if (wall.Left)
                             {
-                                g.DrawLine(pen, empty, zero);
+                                g.DrawLine(pen, frontStart, backStart);
                             }
                             if (wall.Back)
                             {
-                                g.DrawLine(pen, zero, tf4);
+                                g.DrawLine(pen, backStart, backEnd);
                             }
                             if (wall.Right)
                             {
-                                g.DrawLine(pen, tf4, tf5);
+                                g.DrawLine(pen, backEnd, frontEnd);
                             }
-                            num6 = empty.Y;
-                            num7 = zero.Y;
+                            previousFrontY = frontStart.Y;
+                            previousBackY = backStart.Y;
                         }
                         if (((labels.Count % 2) == 0) && (labels.Count > 1))
                         {
-                            PointF tf16;
-                            PointF tf23;
+                            PointF bottomLabelPoint;
+                            PointF topLabelPoint;
                             if (this.XYStyle.Inverted)
                             {
-                                tf16 = (PointF) plot.World2Screen(labels[labels.Count - 1].Location);
-                                tf23 = (PointF) plot.World2Screen(labels[0].Location);
+                                bottomLabelPoint = (PointF) plot.World2Screen(labels[labels.Count - 1].Location);
+                                topLabelPoint = (PointF) plot.World2Screen(labels[0].Location);
                             }
                             else
                             {
-                                tf16 = (PointF) plot.World2Screen(labels[0].Location);
-                                tf23 = (PointF) plot.World2Screen(labels[labels.Count - 1].Location);
+                                bottomLabelPoint = (PointF) plot.World2Screen(labels[0].Location);
+                                topLabelPoint = (PointF) plot.World2Screen(labels[labels.Count - 1].Location);
                             }
-                            if (tf16.Y < plot.ViewportBound.Bottom)
+                            if (bottomLabelPoint.Y < plot.ViewportBound.Bottom)
                             {
                                 int bottom = plot.ViewportBound.Bottom;
-                                RectangleF bottomBand = RectangleF.FromLTRB(empty.X, Math.Min(tf16.Y, (float) bottom), tf5.X, Math.Max(tf16.Y, (float) bottom));
+                                RectangleF bottomBand = RectangleF.FromLTRB(frontStart.X, Math.Min(bottomLabelPoint.Y, (float) bottom), frontEnd.X, Math.Max(bottomLabelPoint.Y, (float) bottom));
                                 if (wall.Left)
                                 {
-                                    brush2.Color = Wall.GetSideColor(color3, WallSide.Left);
-                                    g.FillPolygon(brush2, new PointF[] { new PointF(bottomBand.Left, bottomBand.Top), new PointF(bottomBand.Left, bottomBand.Bottom), Graphics2D.MakeDepth(new PointF(bottomBand.Left, bottomBand.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(bottomBand.Left, bottomBand.Top), (SizeF) depth) });
+                                    brush.Color = Wall.GetSideColor(alternateColor, WallSide.Left);
+                                    g.FillPolygon(brush, new PointF[] { new PointF(bottomBand.Left, bottomBand.Top), new PointF(bottomBand.Left, bottomBand.Bottom), Graphics2D.MakeDepth(new PointF(bottomBand.Left, bottomBand.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(bottomBand.Left, bottomBand.Top), (SizeF) depth) });
                                 }
                                 if (wall.Back)
                                 {
-                                    brush2.Color = color3;
-                                    g.FillPolygon(brush2, new PointF[] { Graphics2D.MakeDepth(new PointF(bottomBand.Left, bottomBand.Top), (SizeF) depth), Graphics2D.MakeDepth(new PointF(bottomBand.Right, bottomBand.Top), (SizeF) depth), Graphics2D.MakeDepth(new PointF(bottomBand.Right, bottomBand.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(bottomBand.Left, bottomBand.Bottom), (SizeF) depth) });
+                                    brush.Color = alternateColor;
+                                    g.FillPolygon(brush, new PointF[] { Graphics2D.MakeDepth(new PointF(bottomBand.Left, bottomBand.Top), (SizeF) depth), Graphics2D.MakeDepth(new PointF(bottomBand.Right, bottomBand.Top), (SizeF) depth), Graphics2D.MakeDepth(new PointF(bottomBand.Right, bottomBand.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(bottomBand.Left, bottomBand.Bottom), (SizeF) depth) });
                                 }
                                 if (wall.Right)
                                 {
-                                    brush2.Color = Wall.GetSideColor(color3, WallSide.Right);
-                                    g.FillPolygon(brush2, new PointF[] { new PointF(bottomBand.Right, bottomBand.Top), new PointF(bottomBand.Right, bottomBand.Bottom), Graphics2D.MakeDepth(new PointF(bottomBand.Right, bottomBand.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(bottomBand.Right, bottomBand.Top), (SizeF) depth) });
+                                    brush.Color = Wall.GetSideColor(alternateColor, WallSide.Right);
+                                    g.FillPolygon(brush, new PointF[] { new PointF(bottomBand.Right, bottomBand.Top), new PointF(bottomBand.Right, bottomBand.Bottom), Graphics2D.MakeDepth(new PointF(bottomBand.Right, bottomBand.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(bottomBand.Right, bottomBand.Top), (SizeF) depth) });
                                 }
                             }
-                            if (tf23.Y > plot.ViewportBound.Top)
+                            if (topLabelPoint.Y > plot.ViewportBound.Top)
                             {
                                 int top = plot.ViewportBound.Top;
-                                RectangleF topBand = RectangleF.FromLTRB(empty.X, Math.Min(tf23.Y, (float) top), tf5.X, Math.Max(tf23.Y, (float) top));
+                                RectangleF topBand = RectangleF.FromLTRB(frontStart.X, Math.Min(topLabelPoint.Y, (float) top), frontEnd.X, Math.Max(topLabelPoint.Y, (float) top));
                                 if (wall.Left)
                                 {
-                                    brush2.Color = Wall.GetSideColor(color3, WallSide.Left);
-                                    g.FillPolygon(brush2, new PointF[] { new PointF(topBand.Left, topBand.Top), new PointF(topBand.Left, topBand.Bottom), Graphics2D.MakeDepth(new PointF(topBand.Left, topBand.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(topBand.Left, topBand.Top), (SizeF) depth) });
+                                    brush.Color = Wall.GetSideColor(alternateColor, WallSide.Left);
+                                    g.FillPolygon(brush, new PointF[] { new PointF(topBand.Left, topBand.Top), new PointF(topBand.Left, topBand.Bottom), Graphics2D.MakeDepth(new PointF(topBand.Left, topBand.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(topBand.Left, topBand.Top), (SizeF) depth) });
                                 }
                                 if (wall.Back)
                                 {
-                                    brush2.Color = color3;
-                                    g.FillPolygon(brush2, new PointF[] { Graphics2D.MakeDepth(new PointF(topBand.Left, topBand.Top), (SizeF) depth), Graphics2D.MakeDepth(new PointF(topBand.Right, topBand.Top), (SizeF) depth), Graphics2D.MakeDepth(new PointF(topBand.Right, topBand.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(topBand.Left, topBand.Bottom), (SizeF) depth) });
+                                    brush.Color = alternateColor;
+                                    g.FillPolygon(brush, new PointF[] { Graphics2D.MakeDepth(new PointF(topBand.Left, topBand.Top), (SizeF) depth), Graphics2D.MakeDepth(new PointF(topBand.Right, topBand.Top), (SizeF) depth), Graphics2D.MakeDepth(new PointF(topBand.Right, topBand.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(topBand.Left, topBand.Bottom), (SizeF) depth) });
                                 }
                                 if (wall.Right)
                                 {
-                                    brush2.Color = Wall.GetSideColor(color3, WallSide.Right);
-                                    g.FillPolygon(brush2, new PointF[] { new PointF(topBand.Right, topBand.Top), new PointF(topBand.Right, topBand.Bottom), Graphics2D.MakeDepth(new PointF(topBand.Right, topBand.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(topBand.Right, topBand.Top), (SizeF) depth) });
+                                    brush.Color = Wall.GetSideColor(alternateColor, WallSide.Right);
+                                    g.FillPolygon(brush, new PointF[] { new PointF(topBand.Right, topBand.Top), new PointF(topBand.Right, topBand.Bottom), Graphics2D.MakeDepth(new PointF(topBand.Right, topBand.Bottom), (SizeF) depth), Graphics2D.MakeDepth(new PointF(topBand.Right, topBand.Top), (SizeF) depth) });
                                 }
                             }
                         }
-                        brush2.Dispose();
+                        brush.Dispose();
                     }
                     else
                     {
                         for (int n = 0; n < labels.Count; n++)
                         {
-                            PointF tf26 = plot.World2Screen(labels[n].Location);
+                            PointF labelPoint = plot.World2Screen(labels[n].Location);
                             if (this.opppositeAxisInverted)
                             {
-                                empty.X = zero.X = viewportBound.Right;
-                                tf4.X = tf5.X = viewportBound.Left;
+                                frontStart.X = backStart.X = viewportBound.Right;
+                                backEnd.X = frontEnd.X = viewportBound.Left;
                             }
                             else
                             {
-                                empty.X = zero.X = viewportBound.Left;
-                                tf4.X = tf5.X = viewportBound.Right;
+                                frontStart.X = backStart.X = viewportBound.Left;
+                                backEnd.X = frontEnd.X = viewportBound.Right;
                             }
-                            empty.Y = zero.Y = tf4.Y = tf5.Y = tf26.Y;
-                            zero = Graphics2D.MakeDepth(zero, (SizeF) depth);
-                            tf4 = Graphics2D.MakeDepth(tf4, (SizeF) depth);
+                            frontStart.Y = backStart.Y = backEnd.Y = frontEnd.Y = labelPoint.Y;
+                            backStart = Graphics2D.MakeDepth(backStart, (SizeF) depth);
+                            backEnd = Graphics2D.MakeDepth(backEnd, (SizeF) depth);
                             if (wall.Left)
                             {
-                                g.DrawLine(pen, empty, zero);
+                                g.DrawLine(pen, frontStart, backStart);
                             }
                             if (wall.Back)
                             {
-                                g.DrawLine(pen, zero, tf4);
+                                g.DrawLine(pen, backStart, backEnd);
                             }
                             if (wall.Right)
                             {
-                                g.DrawLine(pen, tf4, tf5);
+                                g.DrawLine(pen, backEnd, frontEnd);
                             }
                         }
                     }
