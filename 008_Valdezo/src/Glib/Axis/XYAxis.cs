@@ -291,7 +291,7 @@ namespace Valdezo.Glib.Axis
                         PointF tickStart = System.Drawing.Point.Empty;
                         PointF tickEnd = System.Drawing.Point.Empty;
                         labels.SortbyValue();
-                        GraphicsContainer graphics = g.BeginContainer();
+                        GraphicsContainer container = g.BeginContainer();
                         if (horizontal)
                         {
                             if (scaleType == GridScaleType.World)
@@ -435,7 +435,7 @@ namespace Valdezo.Glib.Axis
                                 }
                             }
                         }
-                        g.EndContainer(graphics);
+                        g.EndContainer(container);
                     }
                     pen.Dispose();
                 }
