@@ -163,7 +163,7 @@ namespace Valdezo.Glib.Axis
 							for(int i = 0; i < xLabel.Count;i++ )
 							{
 								x = xLabel[i].Location.X;
-								pt1 = plot.World2Screen(x,drawBox.Bottom,(float)(drawBox.Location.Z  - tickness * 2.0f));
+								pt1 = plot.World2Screen(x,drawBox.Bottom,drawBox.Location.Z  - tickness * 2.0f);
 								if(xLabel[i].Enable)
 									g.DrawString(xLabel[i].ToString(xLabelFormat) , labelFont , textBrush , pt1 , sf );	
 							}
@@ -240,11 +240,11 @@ namespace Valdezo.Glib.Axis
 
 							float labelOffset = 0;
 							if(yLabel.Count > 1 && axisY.LabelType != AxisLabelTypes.ValueLabel)
-								labelOffset = (float)Math.Abs(yLabel[1].Location.Y - yLabel[0].Location.Y) / 2.2f;
+								labelOffset = Math.Abs(yLabel[1].Location.Y - yLabel[0].Location.Y) / 2.2f;
 							for(int i = 0; i < yLabel.Count - (axisY.LabelType != AxisLabelTypes.ValueLabel ? 1 : 0);i++ )
 							{
 								y = yLabel[i].Location.Y;
-								pt1 = plot.World2Screen(drawBox.Right,y + labelOffset,(float)(drawBox.Front - tickness * 2.0f));
+								pt1 = plot.World2Screen(drawBox.Right,y + labelOffset,drawBox.Front - tickness * 2.0f);
 								if(yLabel[i].Enable)
 									g.DrawString(yLabel[i].ToString(yLabelFormat)  , labelFont , textBrush , pt1  , sf );
 							}
