@@ -23,8 +23,8 @@ namespace Valdezo.Glib.Axis.Label
 			{				
 				axisLabel= new StringLabels();
 
-				double _autoMin	= (double)scaleInfo.Start; 
-				double _autoMax	= (double)scaleInfo.Stop;  				
+				double _autoMin	= scaleInfo.Start; 
+				double _autoMax	= scaleInfo.Stop;  				
 				float _factor = (float)scaleInfo.Scale;
 				double dataValue = 0;
 
@@ -74,8 +74,8 @@ namespace Valdezo.Glib.Axis.Label
 			{				
 				axisLabel= new StringLabels();
 
-				double _autoMin	= (double)scaleInfo.Start; 
-				double _autoMax	= (double)scaleInfo.Stop;  				
+				double _autoMin	= scaleInfo.Start; 
+				double _autoMax	= scaleInfo.Stop;  				
 				float _factor = (float)(scaleInfo.Scale / xUnitScale);
 				double dataValue = 0;
  
