@@ -561,7 +561,7 @@ namespace Valdezo.Glib.Axis
 			MDebug.Log(" (Axis) PreRenderInfo ");
 			double space;
 
-			bool isVertical = ((AxisTypes)Style.AxisType == AxisTypes.Horizontal);
+			bool isVertical = (Style.AxisType == AxisTypes.Horizontal);
 			bool overlap = false;
 			AutoLabelTypes overlapType = AutoLabelTypes.NotOverlapped;
 			SizeF old_size = Size.Empty;
