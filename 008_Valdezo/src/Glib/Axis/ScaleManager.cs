@@ -107,16 +107,16 @@ namespace Valdezo.Glib.Axis
 				throw new ArgumentException("The step scale cannot be equal or less than zero.");	
 			if(labelType==AxisLabelTypes.DateTimeLabel || labelType==AxisLabelTypes.Value)
 			{
-				double retdouble = Math.Floor((max - min) * stepScale * 0.01);
+				double wholeStep = Math.Floor((max - min) * stepScale * 0.01);
 
-				if(retdouble <= 0)
+				if(wholeStep <= 0)
 				{
 					
 					 return 1;
 				}
 				else
 				{
-					return retdouble;
+					return wholeStep;
 				}
 			}
 			return (max - min) * stepScale * 0.01;
@@ -127,15 +127,15 @@ namespace Valdezo.Glib.Axis
 
 			if(labelType==AxisLabelTypes.DateTimeLabel || labelType==AxisLabelTypes.Value)
 			{
-				int tempInt = (int)stepScale;
-				if( tempInt <= 0)
+				int wholeStep = (int)stepScale;
+				if( wholeStep <= 0)
 				{
 					
 					 return stepScale;
 				}
 				else
 				{
-					return tempInt;
+					return wholeStep;
 				}
 			}
 			return stepScale;
@@ -235,14 +235,14 @@ namespace Valdezo.Glib.Axis
 				}
 				SizeF	s = g.MeasureString(label[0].ToString(labelFormat), font);
 				float h = s.Height;
-				bool result = h<interval;
+				bool heightFits = h<interval;
 				if(totalLength > interval)
 				{
 					if(detected && !staggered && labelStyle.AutoLabel.Staggered)		return AutoLabelTypes.Staggered;
 					
 					if(!detected)
 					{
-						if(result && labelStyle.AutoLabel.Rotated)	
+						if(heightFits && labelStyle.AutoLabel.Rotated)	
 						{
 							if( h * 1.2F < interval)	return AutoLabelTypes.Rotate45;
 							else return AutoLabelTypes.Rotate90;
