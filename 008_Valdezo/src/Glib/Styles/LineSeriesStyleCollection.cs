@@ -3,7 +3,7 @@
  * collection stores nothing itself, so every read and write goes straight to the owner's list, and
  * every collection over the same owner sees the same items. Most changes raise the Changed event
  * through OnChanged. Styles added through the IList.Add route also forward their own ValueChanged
- * into Changed. Subscribers to Changed are combined into cl with lock-free compare-and-swap loops.
+ * into Changed. Subscribers to Changed are combined into changedHandlers with lock-free compare-and-swap loops.
  */
 using System;
 using System.Drawing.Drawing2D ;
@@ -25,7 +25,7 @@ namespace Valdezo.Glib.Styles
 		/// <summary>
 		/// The delegate list behind the Changed event; it is null while nobody is subscribed.
 		/// </summary>
-		private System.EventHandler cl;
+		private System.EventHandler changedHandlers;
 
 		internal ArrayList InnerArray
 		{
@@ -279,9 +279,9 @@ namespace Valdezo.Glib.Styles
 		private void OnChanged()
 		{
 			// Sends the collection itself as the sender, with empty arguments.
-			if( cl != null )
+			if( changedHandlers != null )
 			{
-				cl( this , EventArgs.Empty) ;
+				changedHandlers( this , EventArgs.Empty) ;
 			}
 		}
 
@@ -307,30 +307,30 @@ namespace Valdezo.Glib.Styles
 			add 
 			{
 				// Lock-free subscribe: the handler is combined with the delegate last read, and
-				// the result is installed only if cl still holds that delegate. If another thread
-				// changed cl in the meantime, CompareExchange returns the newer value and the loop
+				// the result is installed only if changedHandlers still holds that delegate. If another thread
+				// changed changedHandlers in the meantime, CompareExchange returns the newer value and the loop
 				// retries with it.
 				System.EventHandler prevHandler;
-				System.EventHandler tmpHandler = cl;
+				System.EventHandler tmpHandler = changedHandlers;
 				do 
 				{
 					prevHandler = tmpHandler;
 					System.EventHandler newHandler = (System.EventHandler)System.Delegate.Combine(prevHandler, value);
-					tmpHandler = System.Threading.Interlocked.CompareExchange(ref cl, newHandler ,prevHandler);
+					tmpHandler = System.Threading.Interlocked.CompareExchange(ref changedHandlers, newHandler ,prevHandler);
 				}while(tmpHandler != prevHandler);
 			}
 
 			remove 
 			{
 				// Uses the same compare-and-swap retry as add, with Delegate.Remove; removing a
-				// handler that is not subscribed leaves cl unchanged.
+				// handler that is not subscribed leaves changedHandlers unchanged.
 				System.EventHandler prevHandler;
-				System.EventHandler tmpHandler = cl;
+				System.EventHandler tmpHandler = changedHandlers;
 				do 
 				{
 					prevHandler = tmpHandler;
 					System.EventHandler newHandler = (System.EventHandler)System.Delegate.Remove(prevHandler, value);
-					tmpHandler = System.Threading.Interlocked.CompareExchange(ref cl, newHandler ,prevHandler);
+					tmpHandler = System.Threading.Interlocked.CompareExchange(ref changedHandlers, newHandler ,prevHandler);
 				}while(tmpHandler != prevHandler);
 			}
 		}
