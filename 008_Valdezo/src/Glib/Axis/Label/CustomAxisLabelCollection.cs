@@ -23,7 +23,7 @@ namespace Valdezo.Glib.Axis.Label
 		/// Holds the handlers for InnerStyleChanged, which is internal and uses the same
 		/// compare-and-swap subscription as the style class.
 		/// </summary>
-		private EventHandler ew = null;
+		private EventHandler innerStyleChangedHandlers = null;
 		internal event EventHandler InnerStyleChanged
 		{
 			add
@@ -31,12 +31,12 @@ namespace Valdezo.Glib.Axis.Label
 				EventHandler evEvent;
 				EventHandler prev;
 
-				evEvent = ew;
+				evEvent = innerStyleChangedHandlers;
 				do
 				{
 					prev = evEvent;
 					EventHandler next = (EventHandler) Delegate.Combine( prev, value );
-					evEvent = Interlocked.CompareExchange(ref ew, next, prev);
+					evEvent = Interlocked.CompareExchange(ref innerStyleChangedHandlers, next, prev);
 
 				}while ( (object)evEvent != (object)prev );
 			}
@@ -45,12 +45,12 @@ namespace Valdezo.Glib.Axis.Label
 				EventHandler evEvent;
 				EventHandler prev;
 
-				evEvent = ew;
+				evEvent = innerStyleChangedHandlers;
 				do
 				{
 					prev = evEvent;
 					EventHandler next = (EventHandler) Delegate.Remove( prev, value );
-					evEvent = Interlocked.CompareExchange(ref ew, next, prev);
+					evEvent = Interlocked.CompareExchange(ref innerStyleChangedHandlers, next, prev);
 
 				}while ( (object)evEvent != (object)prev );
 			}			
@@ -305,8 +305,8 @@ namespace Valdezo.Glib.Axis.Label
 		/// </summary>
 		private void OnAddRange()
 		{
-			int Count = this.Count;
-			for(int i= 0 ;i < Count ;i ++ )
+			int count = this.Count;
+			for(int i= 0 ;i < count ;i ++ )
 			{
 				this[i].ValueChanged -=new EventHandler(OnItemChanged);
 				this[i].ValueChanged +=new EventHandler(OnItemChanged);
@@ -327,8 +327,8 @@ namespace Valdezo.Glib.Axis.Label
 		{
 			// The collection is the sender, and the item's own EventArgs is replaced by
 			// EventArgs.Empty.
-			if( ew != null )
-				ew( this, EventArgs.Empty);
+			if( innerStyleChangedHandlers != null )
+				innerStyleChangedHandlers( this, EventArgs.Empty);
 		}
 	}
 }

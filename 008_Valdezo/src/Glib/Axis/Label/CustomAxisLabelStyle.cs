@@ -19,12 +19,12 @@ namespace Valdezo.Glib.Axis.Label
 		private bool visible = false;
 		private CustomAxisLabelCollection itemsCollection = null;
 		
-		private EventHandler ev = null;
+		private EventHandler valueChangedHandlers = null;
 
 		[Browsable(false)]		
 		public event EventHandler ValueChanged
 		{
-			// Handlers are combined in a compare-and-swap loop: if another thread replaced ev
+			// Handlers are combined in a compare-and-swap loop: if another thread replaced valueChangedHandlers
 			// between the read and the exchange, the loop retries with the newer delegate, so no
 			// subscription is lost.
 			add
@@ -32,12 +32,12 @@ namespace Valdezo.Glib.Axis.Label
 				EventHandler evHandler;
 				EventHandler prev;
 
-				evHandler = ev;
+				evHandler = valueChangedHandlers;
 				do
 				{
 					prev = evHandler;
 					EventHandler next = (EventHandler) Delegate.Combine( prev, value );
-					evHandler = Interlocked.CompareExchange(ref ev, next, prev);
+					evHandler = Interlocked.CompareExchange(ref valueChangedHandlers, next, prev);
 
 				}while ( (object)evHandler != (object)prev );
 			}
@@ -46,12 +46,12 @@ namespace Valdezo.Glib.Axis.Label
 				EventHandler evHandler;
 				EventHandler prev;
 
-				evHandler = ev;
+				evHandler = valueChangedHandlers;
 				do
 				{
 					prev = evHandler;
 					EventHandler next = (EventHandler) Delegate.Remove( prev, value );
-					evHandler = Interlocked.CompareExchange(ref ev, next, prev);
+					evHandler = Interlocked.CompareExchange(ref valueChangedHandlers, next, prev);
 
 				}while ( (object)evHandler != (object)prev );
 			}		
@@ -117,8 +117,8 @@ namespace Valdezo.Glib.Axis.Label
 		private void OnChanged()
 		{
 			// The null check covers the case of no subscribers.
-			if( ev != null )
-				ev( this, EventArgs.Empty);
+			if( valueChangedHandlers != null )
+				valueChangedHandlers( this, EventArgs.Empty);
 		}
 	}
 }
