@@ -48,7 +48,7 @@ namespace Valdezo.Glib.Axis.Label
 				double stop = scaleInfo.Stop;
 				double scale = scaleInfo.Scale;
 				System.DateTime date = System.DateTime.Now;
-				double tmpStart = start;
+				double current = start;
 				PointF location = new PointF(dataBound.Left, dataBound.Top);
 
 				#region date init
@@ -65,7 +65,7 @@ namespace Valdezo.Glib.Axis.Label
 				}
 				#endregion
 
-				while (tmpStart <= stop)
+				while (current <= stop)
 				{
 					axisLabel.Add(new DateTimeItem(location, date));
 					switch (this.IncreaseType)
@@ -104,7 +104,7 @@ namespace Valdezo.Glib.Axis.Label
 								date = date.Add(new TimeSpan(1, 0, 0, 0));
 							break;
 					}
-					tmpStart += scale;
+					current += scale;
 					if (xUnitScale == 0.0)
 					{
 						if (style.AxisType == AxisTypes.Horizontal)
