@@ -245,8 +245,7 @@ namespace Valdezo.Glib.Axis.Label
 					decimal value = decimal.Parse(input.ToString());
 					value*=(decimal)xUnitScale;
 					value*=multiValue;
-                    int d = (int)value;
-                    return d.ToString(subType);
+                    return ((int)value).ToString(subType);
 				}
 				catch
 				{
