@@ -878,46 +878,46 @@ namespace Valdezo.Glib.Axis.Scroll
 
         private void DrawArrowButtom(Graphics g)
         {
-            SolidBrush b0, b1, b2;
+            SolidBrush buttonBrush, arrowBrush, pressedArrowBrush;
             Pen p;
             Rectangle rect;
 
-            b0 = new SolidBrush(foreColor);
-            b1 = new SolidBrush(Color.FromKnownColor(KnownColor.HotTrack));
-            b2 = new SolidBrush(pressColor);
+            buttonBrush = new SolidBrush(foreColor);
+            arrowBrush = new SolidBrush(Color.FromKnownColor(KnownColor.HotTrack));
+            pressedArrowBrush = new SolidBrush(pressColor);
             p = new Pen(foreColor);
 
             rect = Rectangle.Round(GetSmallChangedBound(true, type));
-            g.FillRectangle(b0, rect);
+            g.FillRectangle(buttonBrush, rect);
 
             if (StartArrowState == ArrowState.Normal)
             {
-                g.FillPolygon(b1, GetSmallChangedArrow(true, type, rect));
+                g.FillPolygon(arrowBrush, GetSmallChangedArrow(true, type, rect));
             }
             else if (StartArrowState == ArrowState.Pressed)
             {
-                g.FillPolygon(b2, GetSmallChangedArrow(true, type, rect));
+                g.FillPolygon(pressedArrowBrush, GetSmallChangedArrow(true, type, rect));
             }
 
             g.DrawRectangle(p, rect);
 
             rect = Rectangle.Round(GetSmallChangedBound(false, type));
-            g.FillRectangle(b0, rect);
+            g.FillRectangle(buttonBrush, rect);
 
             if (StopArrowState == ArrowState.Normal)
             {
-                g.FillPolygon(b1, GetSmallChangedArrow(false, type, rect));
+                g.FillPolygon(arrowBrush, GetSmallChangedArrow(false, type, rect));
             }
             else if (StopArrowState == ArrowState.Pressed)
             {
-                g.FillPolygon(b2, GetSmallChangedArrow(false, type, rect));
+                g.FillPolygon(pressedArrowBrush, GetSmallChangedArrow(false, type, rect));
             }
 
             g.DrawRectangle(p, rect);
 
-            b2.Dispose();
-            b1.Dispose();
-            b0.Dispose();
+            pressedArrowBrush.Dispose();
+            arrowBrush.Dispose();
+            buttonBrush.Dispose();
             p.Dispose();
         }
 
@@ -1065,12 +1065,12 @@ namespace Valdezo.Glib.Axis.Scroll
 
         private void DrawResetButtom(Graphics g)
         {
-            SolidBrush b, b1;
+            SolidBrush b, circleBrush;
             RectangleF rect;
             SizeF inflate;
 
             b = new SolidBrush(backColor);
-            b1 = new SolidBrush(Color.Red);
+            circleBrush = new SolidBrush(Color.Red);
 
             rect = GetResetBound(type);
             inflate = new SizeF(-rect.Width * 0.1f, -rect.Height * 0.1f);
@@ -1079,17 +1079,17 @@ namespace Valdezo.Glib.Axis.Scroll
             {
                 g.FillRectangle(b, rect);
                 rect.Inflate(inflate);
-                g.FillEllipse(b1, rect);
+                g.FillEllipse(circleBrush, rect);
             }
             else if (ResetState == ResetState.Pressed)
             {
-                b1.Color = pressColor;
+                circleBrush.Color = pressColor;
                 g.FillRectangle(b, rect);
                 rect.Inflate(inflate);
-                g.FillEllipse(b1, rect);
+                g.FillEllipse(circleBrush, rect);
             }
 
-            b1.Dispose();
+            circleBrush.Dispose();
             b.Dispose();
         }
 
