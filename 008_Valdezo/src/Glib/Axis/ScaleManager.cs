@@ -233,8 +233,7 @@ namespace Valdezo.Glib.Axis
 					Point	p3=plot.World2Screen(label[2].Location);
 					if(Math.Abs(p3.X - plot.World2Screen(label[0].Location).X) < totalLength)		detected = false;
 				}
-				SizeF	s = g.MeasureString(label[0].ToString(labelFormat), font);
-				float h = s.Height;
+				float h = g.MeasureString(label[0].ToString(labelFormat), font).Height;
 				bool heightFits = h<interval;
 				if(totalLength > interval)
 				{
@@ -269,8 +268,7 @@ namespace Valdezo.Glib.Axis
 			{
 				if(label.Count>1)
 				{
-					SizeF	s = g.MeasureString(label[0].ToString(labelFormat), font);
-					totalLength	= s.Height;
+					totalLength	= g.MeasureString(label[0].ToString(labelFormat), font).Height;
 				}
 				if(!staggered)
 				{
