@@ -21,9 +21,9 @@ namespace Valdezo.Glib.Container.Layout
 			for (int i = 0; i < parentControl.Controls.Count; i++)
 			{	
 				try {
-					IDockableObject doc = (IDockableObject) parentControl.Controls[i];
-					Valdezo.Utils.Debug.MDebug.Log ("Attempting to layout dockable... " + doc.ToString());
-					LayoutDockableObject (doc);
+					IDockableObject dockable = (IDockableObject) parentControl.Controls[i];
+					Valdezo.Utils.Debug.MDebug.Log ("Attempting to layout dockable... " + dockable.ToString());
+					LayoutDockableObject (dockable);
 				}
 				catch (Exception ex) {
 					Valdezo.Utils.Debug.MDebug.Log ("A Control Does not Implement the Dockable Interface... " + ex.StackTrace);
