@@ -122,9 +122,9 @@ namespace Valdezo.Glib.Styles
 							// starts from them.
 							if (ColorPalette.GetType() != typeof(CustomPalette))
 							{
-								Color[] cl = colorPalette.Palettes; 
+								Color[] oldColors = colorPalette.Palettes; 
 								ColorPalette = new CustomPalette();
-								((CustomPalette)ColorPalette).Palettes = cl;
+								((CustomPalette)ColorPalette).Palettes = oldColors;
 							}
 							ColorPalette.UseCustomPalette += new EventHandler(ElementStyle_UseCustomPalette);
 							break;
