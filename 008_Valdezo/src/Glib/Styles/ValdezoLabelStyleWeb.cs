@@ -118,15 +118,15 @@ namespace Valdezo.Glib.Styles
 			{
 				if (dockPosition != value)
 				{
-					int y,x;
+					int height,width;
 					if (dockPosition == Position.Bottom || dockPosition == Position.Top)
 					{
 						if (value == Position.Left ||value == Position.Right)
 						{
 							if (Size.Width > Size.Height)
 							{
-								y = size.Height;
-								Size = new Size(y,y);
+								height = size.Height;
+								Size = new Size(height,height);
 							}
 						}
 					}
@@ -136,8 +136,8 @@ namespace Valdezo.Glib.Styles
 						{
 							if (Size.Width < Size.Height)
 							{
-								x = size.Width;
-								Size = new Size(x,x);
+								width = size.Width;
+								Size = new Size(width,width);
 							}
 						}
 					}
