@@ -740,26 +740,26 @@ namespace ELM.Reports.CustomReports.ReportSchedule
 					{
 						DataContainer dc		= new DataContainer(typeof(DataContainer).Name);
 
-						IRef ref00				= new Ref(XtmlKeys.DataContainer);
-						ref00.Items.AddItem		(XtmlKeys.Version, DataManager.FormatVersion);
-						ref00.Items.AddItem		(XtmlKeys.TimeStamp, DateTime.Now);
-						ref00.Items.AddItem		(XtmlKeys.Root, typeof(ScheduleResult).Name);
+						IRef irefDataContainer				= new Ref(XtmlKeys.DataContainer);
+						irefDataContainer.Items.AddItem		(XtmlKeys.Version, DataManager.FormatVersion);
+						irefDataContainer.Items.AddItem		(XtmlKeys.TimeStamp, DateTime.Now);
+						irefDataContainer.Items.AddItem		(XtmlKeys.Root, typeof(ScheduleResult).Name);
 
-						IRef ref01				= new Ref(typeof(ScheduleResult).Name );
-						ref01.Items.AddItem		(XtmlKeys.Title, srResult.ReportName );
-						ref01.Items.AddItem		(@"ErrorOccurred", srResult.ErrorOccurred);
-						ref01.Items.AddItem		(@"Started", srResult.Started);
-						ref01.Items.AddItem		(@"Finished", System.DateTime.Now);
-						ref01.Items.AddItem		(@"xerror", srResult.ExtendedErrorResult);
+						IRef irefScheduleResult				= new Ref(typeof(ScheduleResult).Name );
+						irefScheduleResult.Items.AddItem		(XtmlKeys.Title, srResult.ReportName );
+						irefScheduleResult.Items.AddItem		(@"ErrorOccurred", srResult.ErrorOccurred);
+						irefScheduleResult.Items.AddItem		(@"Started", srResult.Started);
+						irefScheduleResult.Items.AddItem		(@"Finished", System.DateTime.Now);
+						irefScheduleResult.Items.AddItem		(@"xerror", srResult.ExtendedErrorResult);
 
 						if ( !string.IsNullOrEmpty(srResult.FileName) )
 						{
-							ref01.Items.AddItem		(@"FileName", srResult.FileName);
+							irefScheduleResult.Items.AddItem		(@"FileName", srResult.FileName);
 						}
 
-						ref01.Nodes.AddItem		(oResult.Content as DataContainer );
-						ref00.Nodes.AddItem		(ref01);
-						dc.Content				= ref00;
+						irefScheduleResult.Nodes.AddItem		(oResult.Content as DataContainer );
+						irefDataContainer.Nodes.AddItem		(irefScheduleResult);
+						dc.Content				= irefDataContainer;
 
 						srResult.Container		= dc;
 					}
@@ -821,13 +821,13 @@ namespace ELM.Reports.CustomReports.ReportSchedule
 
 				if(srResult.ErrorOccurred && srResult.Container != null)
 				{
-					IRef ref01				= (srResult.Container.Content as IRef).Nodes.FindByKey(@"ScheduleResult");
-					if ( ref01 != null )
+					IRef irefScheduleResult				= (srResult.Container.Content as IRef).Nodes.FindByKey(@"ScheduleResult");
+					if ( irefScheduleResult != null )
 					{
-						IRef ref02 = ref01.Items.FindByKey(@"xerror");
-						if ( ref02 != null )
+						IRef irefExtendedError = irefScheduleResult.Items.FindByKey(@"xerror");
+						if ( irefExtendedError != null )
 						{
-							ref02.Content = srResult.ExtendedErrorResult;
+							irefExtendedError.Content = srResult.ExtendedErrorResult;
 						}
 					}
 				}
