@@ -1087,42 +1087,42 @@ namespace ELM.Reports.CustomReports.ReportSchedule
 
 				string sBody	  = @"<P><B>Northwind ELM Editor generated report.</B></P>";
 				sBody			 += @"<table style=""border-style:none"" width=""100%"" >";
-				string strTD	  = @"<tr align=left><th align=left width=""75"" bgcolor=""#E0E0E0"" scope=""row"" style=""border-style:solid;border-width:1px"">{0}</th>";
-				string strTD2	  = "<td width=\"300\" style=\"border-style:solid;border-width:1px\">{0}</td></tr>";
+				string strRowHeader	  = @"<tr align=left><th align=left width=""75"" bgcolor=""#E0E0E0"" scope=""row"" style=""border-style:solid;border-width:1px"">{0}</th>";
+				string strRowValue	  = "<td width=\"300\" style=\"border-style:solid;border-width:1px\">{0}</td></tr>";
 
-				sBody			 += string.Format(	strTD, "Report Name");
-				sBody			 += string.Format(	strTD2, srResult.ReportFullName);
-                sBody += string.Format(strTD, "Created at");
-				sBody			 += string.Format(	strTD2, dtCreateAt );
-				sBody			 += string.Format(	strTD, "Time used");
-				sBody			 += string.Format(	strTD2, string.Format( "{0}:{1}:{2}", srResult.TimeUsed.Hours.ToString("00"), srResult.TimeUsed.Minutes.ToString("00"), srResult.TimeUsed.Seconds.ToString("00") ) );
-				sBody			 += string.Format(	strTD, "Frequency");
-				sBody			 += string.Format(	strTD2, this.Definition.Frequency.ToString() );
-				sBody			 += string.Format(	strTD, "Next Run Is");
+				sBody			 += string.Format(	strRowHeader, "Report Name");
+				sBody			 += string.Format(	strRowValue, srResult.ReportFullName);
+                sBody += string.Format(strRowHeader, "Created at");
+				sBody			 += string.Format(	strRowValue, dtCreateAt );
+				sBody			 += string.Format(	strRowHeader, "Time used");
+				sBody			 += string.Format(	strRowValue, string.Format( "{0}:{1}:{2}", srResult.TimeUsed.Hours.ToString("00"), srResult.TimeUsed.Minutes.ToString("00"), srResult.TimeUsed.Seconds.ToString("00") ) );
+				sBody			 += string.Format(	strRowHeader, "Frequency");
+				sBody			 += string.Format(	strRowValue, this.Definition.Frequency.ToString() );
+				sBody			 += string.Format(	strRowHeader, "Next Run Is");
 				if(this.Definition.Frequency != ScheduleTypeEnum.Once && this.Definition.Frequency != ScheduleTypeEnum.None)
 				{
-					sBody		 += string.Format(	strTD2, string.Format( "{0} {1}", dtNextRun.ToShortDateString(), dtNextRun.ToShortTimeString() ) );
+					sBody		 += string.Format(	strRowValue, string.Format( "{0} {1}", dtNextRun.ToShortDateString(), dtNextRun.ToShortTimeString() ) );
 				}
 				else
 				{
-					sBody		 += string.Format(	strTD2, "N/A" );
+					sBody		 += string.Format(	strRowValue, "N/A" );
 				}
 
-				sBody			 += string.Format(	strTD, "Date Range");
+				sBody			 += string.Format(	strRowHeader, "Date Range");
 				if(this.Definition.DateRange == PELVAVIODateRange.NoChange)
 				{
-					sBody		 += string.Format(	strTD2, "N/A");
+					sBody		 += string.Format(	strRowValue, "N/A");
 				}
 				else
 				{
-					sBody		 += string.Format(	strTD2, EnumHandler<PELVAVIODateRange>.ToDisplayString(this.Definition.DateRange));
+					sBody		 += string.Format(	strRowValue, EnumHandler<PELVAVIODateRange>.ToDisplayString(this.Definition.DateRange));
 				}
 
 
-				sBody			 += string.Format(	strTD, "Monitoring Categories");
+				sBody			 += string.Format(	strRowHeader, "Monitoring Categories");
 				if ( string.IsNullOrEmpty( this.Definition.AgentCategories ) )
 				{
-					sBody		 += string.Format(	strTD2, "N/A");
+					sBody		 += string.Format(	strRowValue, "N/A");
 				}
 				else
 				{
@@ -1138,7 +1138,7 @@ namespace ELM.Reports.CustomReports.ReportSchedule
 				if( ScheduleTypeEnum.Weekly == this.Definition.Frequency)
 				{
 
-					sBody		 += string.Format(	strTD, "Run on Days");
+					sBody		 += string.Format(	strRowHeader, "Run on Days");
 					sBody		 += "<td width=\"300\" style=\"border-style:solid;border-width:1px\">";
 					if(this.Definition.RunOnSunday)
 					{
@@ -1173,8 +1173,8 @@ namespace ELM.Reports.CustomReports.ReportSchedule
 
 				if( ScheduleTypeEnum.Monthly == this.Definition.Frequency )
 				{
-					sBody		 += string.Format(	strTD, "Run on Day");
-					sBody		 += string.Format(	strTD2, this.Definition.RunOnDay.ToString() );	
+					sBody		 += string.Format(	strRowHeader, "Run on Day");
+					sBody		 += string.Format(	strRowValue, this.Definition.RunOnDay.ToString() );	
 				}
 
 				sBody			 += "</table>";
@@ -1210,8 +1210,8 @@ namespace ELM.Reports.CustomReports.ReportSchedule
                     }
                     else
                     {
-				        sBody += string.Format( strTD, "Report Creation");
-				        sBody += string.Format( strTD2, "Failed");
+				        sBody += string.Format( strRowHeader, "Report Creation");
+				        sBody += string.Format( strRowValue, "Failed");
 				        myMail.Body = sBody;
                     }
 
