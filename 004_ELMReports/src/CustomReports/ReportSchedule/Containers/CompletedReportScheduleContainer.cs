@@ -572,18 +572,18 @@ namespace ELM.Reports.CustomReports.ReportSchedule.Containers
                     bool bWebResult = true;
                     try
                     {
-                        string o = string.Format("select ( (SELECT CAST([PELVAVIOScheduleResult] as xml ) FROM [dbo].[PELVAVIOReportSchedules] where [PELVAVIOScheduleIdx] = '{0}').value('(/ScheduleResult/@ReportName)[1]', 'nvarchar(max)'))", gScheduleIDX.ToString());
+                        string strQuery = string.Format("select ( (SELECT CAST([PELVAVIOScheduleResult] as xml ) FROM [dbo].[PELVAVIOReportSchedules] where [PELVAVIOScheduleIdx] = '{0}').value('(/ScheduleResult/@ReportName)[1]', 'nvarchar(max)'))", gScheduleIDX.ToString());
 
-                        string text;
+                        string strXml;
                         lock (this.Session.ITNTDatabaseSQLQueryField)
                         {
-                            this.Session.ITNTDatabaseSQLQueryField.SQLQuery = o;
+                            this.Session.ITNTDatabaseSQLQueryField.SQLQuery = strQuery;
                             this.Session.ITNTDatabaseSQLQueryField.Execute();
-                            text = this.Session.ITNTDatabaseSQLQueryField.XML;
+                            strXml = this.Session.ITNTDatabaseSQLQueryField.XML;
                         }
 
-                        int num = text.IndexOf('\0');
-                        if (num > 0 && num < 40)
+                        int iFirstNull = strXml.IndexOf('\0');
+                        if (iFirstNull > 0 && iFirstNull < 40)
                         {   // If it get assigned a file name it is a <DataFormat> not the web content.
                             bWebResult = false;
                         }
@@ -596,7 +596,7 @@ namespace ELM.Reports.CustomReports.ReportSchedule.Containers
                     if (bWebResult)
                     {
                         ScheduleResult schedres = null;
-                        bool bSuccess = this._GetScheduleResult_65(gScheduleIDX, out schedres);
+                        bool bSuccess = this._GetScheduleResult(gScheduleIDX, out schedres);
                         if (schedres != null)
                         {
                             if (bSuccess)
@@ -725,13 +725,13 @@ namespace ELM.Reports.CustomReports.ReportSchedule.Containers
             }
         }
 
-        bool _GetScheduleResult_65(Guid gScheduleIDX, out ScheduleResult srResult)
+        bool _GetScheduleResult(Guid gScheduleIDX, out ScheduleResult srResult)
         {
             srResult = null;
             bool bReturnStatus = true;
             try
             {
-                string ret;
+                string strXml;
                 string strQL = string.Empty;
                 strQL = string.Format(@"
                                 SELECT 
@@ -746,17 +746,17 @@ namespace ELM.Reports.CustomReports.ReportSchedule.Containers
                 {
                     Session.ITNTDatabaseSQLQueryField.SQLQuery = strQL;
                     Session.ITNTDatabaseSQLQueryField.Execute();
-                    ret = Session.ITNTDatabaseSQLQueryField.XML;
+                    strXml = Session.ITNTDatabaseSQLQueryField.XML;
                 }
 
-                XmlDocument xmlGlossary = new XmlDocument();
+                XmlDocument xmlScheduleResult = new XmlDocument();
 
-                xmlGlossary.LoadXml(ret);
+                xmlScheduleResult.LoadXml(strXml);
                 // pull first node out
-                XmlNode xnTNTROW = xmlGlossary.SelectSingleNode("//TNTROW");
-                string strGlossaryFile = string.Empty;
-                bReturnStatus = XmlHelper.GetAttribute(xnTNTROW, "ScheduleResult", out strGlossaryFile);
-                srResult = ScheduleResult.FromXml(strGlossaryFile);
+                XmlNode xnTNTROW = xmlScheduleResult.SelectSingleNode("//TNTROW");
+                string strScheduleResult = string.Empty;
+                bReturnStatus = XmlHelper.GetAttribute(xnTNTROW, "ScheduleResult", out strScheduleResult);
+                srResult = ScheduleResult.FromXml(strScheduleResult);
                 if (srResult == null)
                 {
                     bReturnStatus = false;
