@@ -96,8 +96,7 @@ namespace ELM.Reports.CustomReports.ReportSchedule.Containers
             m_pmiDeleteAllResults.Enabled = false;
 
             Guid gScheduledIDX_out = Guid.Empty;
-            bool b = GetSelectedScheduledIDX(out gScheduledIDX_out);
-            if (b)
+            if (GetSelectedScheduledIDX(out gScheduledIDX_out))
             {
                 if (gScheduledIDX_out != Guid.Empty)
                 {
