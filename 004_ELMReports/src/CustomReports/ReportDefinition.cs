@@ -216,15 +216,15 @@ namespace ELM.Reports.CustomReports
         {
             get
             {
-                bool b = false;
+                bool bHasParseXmlErrors = false;
                 foreach (ReportSection section in this.ReportSections)
                 {
                     if (section.HasParseXmlError == true)
                     {
-                        b = section.HasParseXmlError;
+                        bHasParseXmlErrors = section.HasParseXmlError;
                     }
                 }
-                return b;
+                return bHasParseXmlErrors;
             }
         }
         #endregion
@@ -876,12 +876,12 @@ namespace ELM.Reports.CustomReports
                                 PELVAVIOReportIDX = '{0}'"
                                 , gReportIdx.ToString());
 
-                ITNTDatabase3 itd3 = sSession.ITNTDatabase;
-                itd3.SQLQuery = query;
-                itd3.Execute();
-                string sXml = itd3.XML;
+                ITNTDatabase3 pITNTDatabase3 = sSession.ITNTDatabase;
+                pITNTDatabase3.SQLQuery = query;
+                pITNTDatabase3.Execute();
+                string sXml = pITNTDatabase3.XML;
 
-                if (itd3.RecordsRead < 1)
+                if (pITNTDatabase3.RecordsRead < 1)
                 {
                     bReportExists = false;
                 }
