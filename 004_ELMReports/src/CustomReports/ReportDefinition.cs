@@ -57,7 +57,6 @@ namespace ELM.Reports.CustomReports
             }
             set 
             {
-                //fix for issue 893
                 if (value.Length > 254)
                 {
                     _Name = value.Substring(0, 254);
@@ -1041,7 +1040,6 @@ namespace ELM.Reports.CustomReports
                         bGood = false;
                     }
 
-                    //fix for ELM-283
                     string sName = string.Empty;
                     if (bGood)
                     {

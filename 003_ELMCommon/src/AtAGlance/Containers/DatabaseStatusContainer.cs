@@ -54,7 +54,7 @@ namespace ELM.Common.AtAGlance.Containers
 
         public override void RenderTable()
         {
-            // bugfix: TWC00862554 Intermittent error when refreshing data in ALEN.
+            // Fix for an intermittent error when refreshing data in ALEN.
             Session session = new Session();
             session.ITNTSession = this.Session.ITNTSession;
 
