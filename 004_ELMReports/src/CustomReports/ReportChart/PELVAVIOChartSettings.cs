@@ -217,13 +217,13 @@ namespace ELM.Reports.CustomReports.ReportChart
                         {
                             foreach (DataColumn col in Chart.PELVAVIODataSet.DataColumns)
                             {
-                                cboGroupBy.Items.Add((object)col.ColumnName.ToString());
-                                cboPivot.Items.Add((object)col.ColumnName.ToString());
-                                cboValue.Items.Add((object)col.ColumnName.ToString());
+                                cboGroupBy.Items.Add(col.ColumnName.ToString());
+                                cboPivot.Items.Add(col.ColumnName.ToString());
+                                cboValue.Items.Add(col.ColumnName.ToString());
                             }
                         }
-                        cboPivot.Items.Add((object)"(None)");
-                        cboValue.Items.Add((object)"(None)");
+                        cboPivot.Items.Add("(None)");
+                        cboValue.Items.Add("(None)");
                         if (Chart.PELVAVIODataSet.DataColumns == null || Chart.PELVAVIODataSet.DataColumns.Count < 1)
                         {
                             TNTREException ex = new TNTREException(PELVAVIOChart.s_NoErrorMessage);
