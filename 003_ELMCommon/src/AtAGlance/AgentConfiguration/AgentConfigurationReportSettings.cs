@@ -251,7 +251,7 @@ namespace ELM.Common.AtAGlance.AgentConfiguration
                     XmlNode valueCategory = m_xmlReportDefinition.CreateAttribute("value");
                     valueCategory.Value = (String)e.Item.Group.Tag;
                     nodeCategory.Attributes.SetNamedItem(valueCategory);
-                    ((XmlNode)m_xmlReportDefinition.SelectSingleNode("/*")).AppendChild(nodeCategory);
+                    m_xmlReportDefinition.SelectSingleNode("/*").AppendChild(nodeCategory);
                 }
                 XmlNode nodeColumn = nodeCategory.SelectSingleNode(String.Format("{0}[@name=\"{1}\"]", e.Item.Tag, e.Item.Text));
                 if (nodeColumn == null)
