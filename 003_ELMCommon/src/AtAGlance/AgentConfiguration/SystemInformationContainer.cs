@@ -559,11 +559,11 @@ namespace ELM.Common.AtAGlance.AgentConfiguration
                     {
                         continue;
                     }
-                    ToolStripMenuItem item2 = new ToolStripMenuItem(agent.ItemName);
-                    item2.Tag = agent;
+                    ToolStripMenuItem agentItem = new ToolStripMenuItem(agent.ItemName);
+                    agentItem.Tag = agent;
                     //add all agents to the menu
-                    item2.DropDownOpening += CompareAgent_Opening;
-                    menuItem.DropDownItems.Add(item2);
+                    agentItem.DropDownOpening += CompareAgent_Opening;
+                    menuItem.DropDownItems.Add(agentItem);
                 }
             }
             else
@@ -704,9 +704,9 @@ namespace ELM.Common.AtAGlance.AgentConfiguration
             // Compare the config data to find historical data specific to the same config
             TNTCMNLib.ITNTXmlParser2 objDiffXP = Session.GetXmlParser();
 
-            objDiffXP.MergeHistory(configFile, historyDoc, historyFile, out string resultXml1);
+            objDiffXP.MergeHistory(configFile, historyDoc, historyFile, out string mergedHistoryXml);
 
-            objDiffXP.CompareContent(m_pxmlData.InnerXml, resultXml1, out string resultXml);
+            objDiffXP.CompareContent(m_pxmlData.InnerXml, mergedHistoryXml, out string resultXml);
 
             var doc = new XmlDocument();
             doc.LoadXml(resultXml);

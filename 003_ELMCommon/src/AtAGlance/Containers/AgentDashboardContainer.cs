@@ -318,30 +318,30 @@ namespace ELM.Common.AtAGlance.Containers
 
         private ValdezoChartWeb MakeChart(int[] arrayData, string[] arrayNames, int[] thresholds, string title, string xaxis, string yaxis)
         {
-            ValdezoChartWeb m1 = new ValdezoChartWeb();
-            m1.Chart = ChartTypes.VerticalBar;
-            m1.Height = 200;
-            m1.Width = 300;
+            ValdezoChartWeb chartWeb = new ValdezoChartWeb();
+            chartWeb.Chart = ChartTypes.VerticalBar;
+            chartWeb.Height = 200;
+            chartWeb.Width = 300;
 
-            m1.PrimaryLabel.Text = m_pITNTAgent.ItemName + " " + title;
-            m1.PrimaryLabel.Visible = (title != null);
+            chartWeb.PrimaryLabel.Text = m_pITNTAgent.ItemName + " " + title;
+            chartWeb.PrimaryLabel.Visible = (title != null);
 
-            m1.RoundCorner.SetRoundFactor(false, true, false, true);
-            m1.View = ChartViews.View3D;
+            chartWeb.RoundCorner.SetRoundFactor(false, true, false, true);
+            chartWeb.View = ChartViews.View3D;
 
-            m1.ChartStyle.BarProperties.Cylinder = true;
-            m1.ChartStyle.BarProperties.BarSpacing = 10;
+            chartWeb.ChartStyle.BarProperties.Cylinder = true;
+            chartWeb.ChartStyle.BarProperties.BarSpacing = 10;
 
-            m1.DataLayout.DataSeriesInColumns = true;
-            m1.DataLayout.DataSeriesInRows = false;
-            m1.DataLayout.FirstColumnasLabel = false;
-            m1.DataLayout.FirstRowasLabel = false;
+            chartWeb.DataLayout.DataSeriesInColumns = true;
+            chartWeb.DataLayout.DataSeriesInRows = false;
+            chartWeb.DataLayout.FirstColumnasLabel = false;
+            chartWeb.DataLayout.FirstRowasLabel = false;
 
-            m1.YAxis.ScaleType = AxisScaleTypes.Unit;
-            Valdezo.Charts.Bar.VerticalGroupBarChart chart = (Valdezo.Charts.Bar.VerticalGroupBarChart)m1.CurrentChart;
+            chartWeb.YAxis.ScaleType = AxisScaleTypes.Unit;
+            Valdezo.Charts.Bar.VerticalGroupBarChart chart = (Valdezo.Charts.Bar.VerticalGroupBarChart)chartWeb.CurrentChart;
 
-            m1.YAxis.TitleStyle.Text = yaxis;
-            m1.XAxis.TitleStyle.Text = xaxis;
+            chartWeb.YAxis.TitleStyle.Text = yaxis;
+            chartWeb.XAxis.TitleStyle.Text = xaxis;
             int min = 0;
             int max = 0;
             if (title.Contains("%"))
@@ -349,32 +349,32 @@ namespace ELM.Common.AtAGlance.Containers
                 // Assume the values are within the scale defined below.
                 max = 100;
                 min = 0;
-                m1.YAxis.ScaleType = AxisScaleTypes.Percent;
-                m1.YAxis.Min = 0;
-                m1.YAxis.Max = 100;
-                m1.YAxis.StepScale = 20;
+                chartWeb.YAxis.ScaleType = AxisScaleTypes.Percent;
+                chartWeb.YAxis.Min = 0;
+                chartWeb.YAxis.Max = 100;
+                chartWeb.YAxis.StepScale = 20;
             }
             else
             {
                 for (int i = 0; i < arrayData.Length; i++)
                     if (arrayData[i] > max) max = arrayData[i];
-                m1.YAxis.StepScale = Convert.ToInt32(max / 5);
-                if (m1.YAxis.StepScale <= 0)
-                    m1.YAxis.StepScale = 1;
+                chartWeb.YAxis.StepScale = Convert.ToInt32(max / 5);
+                if (chartWeb.YAxis.StepScale <= 0)
+                    chartWeb.YAxis.StepScale = 1;
                 if (max <= 0)
-                    max = Convert.ToInt32(5 * m1.YAxis.StepScale);
-                m1.YAxis.Min = min;
-                m1.YAxis.Max = max;
+                    max = Convert.ToInt32(5 * chartWeb.YAxis.StepScale);
+                chartWeb.YAxis.Min = min;
+                chartWeb.YAxis.Max = max;
             }
 
             Valdezo.Data.DataSet.AutoDataSet autoDataSet = new Valdezo.Data.DataSet.AutoDataSet(arrayNames, new string[] { xaxis }, arrayData);
-            m1.PrimaryLabel.Font = new Font(m1.ChartStyle.Font.FontFamily, m1.ChartStyle.Font.Size, FontStyle.Bold);
+            chartWeb.PrimaryLabel.Font = new Font(chartWeb.ChartStyle.Font.FontFamily, chartWeb.ChartStyle.Font.Size, FontStyle.Bold);
             chart.AlternateColors = false;
-            m1.ChartStyle.ColorPalette.Palettes[0] = Color.DarkBlue;
-            m1.PrimaryLabel.ForeColor = Color.DarkBlue;
-            m1.BindData(autoDataSet.GetValdezoDataSet());
-            m1.DescriptionUrl = "http://www.product.example";
-            return m1;
+            chartWeb.ChartStyle.ColorPalette.Palettes[0] = Color.DarkBlue;
+            chartWeb.PrimaryLabel.ForeColor = Color.DarkBlue;
+            chartWeb.BindData(autoDataSet.GetValdezoDataSet());
+            chartWeb.DescriptionUrl = "http://www.product.example";
+            return chartWeb;
         }
         #endregion
         #region Contextmenu related stuff
