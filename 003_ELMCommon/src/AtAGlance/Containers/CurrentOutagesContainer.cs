@@ -195,17 +195,17 @@ namespace ELM.Common.AtAGlance.Containers
 
                     m_pToolsMenu.AgentName = ecServerName.innerText;
 
-                    bool bMyBool = true;
+                    bool bEnabled = true;
 
                     if (m_pToolsMenu.AgentName.Contains(NoDataMessage) ||
                         !m_pToolsMenu.Enabled)
                     {
-                        bMyBool = false;
+                        bEnabled = false;
                     }
 
-                    m_pMenuAgentProperties.Enabled = bMyBool;
-                    m_MenuOutageDelete.Enabled = bMyBool;
-                    m_MenuOutageClose.Enabled = bMyBool;
+                    m_pMenuAgentProperties.Enabled = bEnabled;
+                    m_MenuOutageDelete.Enabled = bEnabled;
+                    m_MenuOutageClose.Enabled = bEnabled;
                 }
             }
         }
@@ -386,7 +386,7 @@ namespace ELM.Common.AtAGlance.Containers
                 nDuration = 1;
             }
 
-            string sQuery2 = String.Format(
+            string sUpdateQuery = String.Format(
                @"UPDATE PELVAVIOOutage
                 SET PELVAVIOStopTime = '{0}', PELVAVIODuration = '{1}'
                 WHERE EXISTS
@@ -407,7 +407,7 @@ namespace ELM.Common.AtAGlance.Containers
             {
                 lock (Session.ITNTDatabase)
                 {
-                    Session.ITNTDatabase.SQLQuery = sQuery2;
+                    Session.ITNTDatabase.SQLQuery = sUpdateQuery;
                     Session.ITNTDatabase.Execute();
                 }
                 Refresh();
