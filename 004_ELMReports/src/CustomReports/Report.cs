@@ -1378,10 +1378,10 @@ namespace ELM.Reports.CustomReports
             {
                 if (null != provider)
                 {
-                    Result result2 = provider.Close();
-                    if (result2.NotOK)
+                    Result resultClose = provider.Close();
+                    if (resultClose.NotOK)
                     {
-                        result = result2;
+                        result = resultClose;
                     }
                 }
             }
@@ -2106,11 +2106,11 @@ namespace ELM.Reports.CustomReports
             DataContainer xmlRoot = null;
             try
             {
-                using (PELVAVIOTrace tt2 = new PELVAVIOTrace(this.GetType(), "CreateDefaultXML",
+                using (PELVAVIOTrace tt = new PELVAVIOTrace(this.GetType(), "CreateDefaultXML",
                     this.Name,
                     this.Id))
                 {
-                    tt2.DebugTrace("Begin");
+                    tt.DebugTrace("Begin");
 
                     this.ReportDefinition.Render(Session);
 
@@ -2138,7 +2138,7 @@ namespace ELM.Reports.CustomReports
                         }
                     }
 
-                    tt2.DebugTrace(string.Format(@"CreateDefaultXML, RenderCompleted = {0}, timeout = {1}",
+                    tt.DebugTrace(string.Format(@"CreateDefaultXML, RenderCompleted = {0}, timeout = {1}",
                         RenderCompleted.ToString(),
                         ts.ToString()));
                     if (false == RenderCompleted)
@@ -2147,11 +2147,11 @@ namespace ELM.Reports.CustomReports
                         {
                             if (false == rsCurrent.RenderCompleted)
                             {
-                                tt2.DebugTrace(string.Format(@"Report section with this sql not completed: {0}", rsCurrent.Sql));
+                                tt.DebugTrace(string.Format(@"Report section with this sql not completed: {0}", rsCurrent.Sql));
                             }
                         }
                     }
-                    tt2.DebugTrace("End");
+                    tt.DebugTrace("End");
                 }
             }
             catch (Exception e)
