@@ -473,7 +473,7 @@ namespace ELM.Common
 					// can only determine whether we've connected by interacting
 					// with the database
 
-					int ii = this.ITNTSession.ItemType;
+					int iItemType = this.ITNTSession.ItemType;
 					return true;
 				}
 				catch
