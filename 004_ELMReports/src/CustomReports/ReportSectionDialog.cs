@@ -79,7 +79,7 @@ namespace ELM.Reports.CustomReports
 				btnNext.Text = "&Preview";
 
 			if ( TabControl.SelectedIndex + 1 == TabControl.TabPages.Count - 1 )
-				SendMessage( this.m_ipWizDlgHandle, 1025, 0, 0 );
+				SendMessage( this.m_ipWizDlgHandle, WM_DISABLE_BUTTONS_WHILE_RENDERING, 0, 0 );
 			return true;
 		}
 
@@ -104,7 +104,7 @@ namespace ELM.Reports.CustomReports
 
 		private void ReportSection_OnRenderCompleted( object sender, EventArgs e )
 		{
-			SendMessage( m_ipWizDlgHandle, 1024, 0, 0 );
+			SendMessage( m_ipWizDlgHandle, WM_QUERY_COMPLETED, 0, 0 );
 		}
 		#endregion // ReportSection Property
 
