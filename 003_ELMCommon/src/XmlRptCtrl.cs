@@ -826,8 +826,7 @@ namespace ELM.Common
 				return null;
 			}
 
-			System.Reflection.Assembly oreturn=System.Reflection.Assembly.LoadFrom(thispath);
-			return oreturn;
+			return System.Reflection.Assembly.LoadFrom(thispath);
 		}	
 
 	}

@@ -465,8 +465,7 @@ namespace ELM.Common.Utils
 					throw new PELVAVIOBaseException(String.Format("The value for {0} in appsettings.xml did not return anything.", sName));
 				}//--End if--
 				
-				String sValReturn =  sValue.Trim();
-				return sValReturn;
+				return sValue.Trim();
 				
 			}//--End try--
 			catch(PELVAVIOBaseException exc )
