@@ -471,8 +471,7 @@ namespace ELM.Reports.CustomReports.ReportChart
 
 		public static PELVAVIOChartType GetPELVAVIOChartTypeFromString(string sChartType)
 		{
-			PELVAVIOChartType ePELVAVIOChartType = (PELVAVIOChartType)Enum.Parse(typeof(PELVAVIOChartType),sChartType.Trim());
-			return ePELVAVIOChartType;
+			return (PELVAVIOChartType)Enum.Parse(typeof(PELVAVIOChartType),sChartType.Trim());
 		}
 
 		public static PELVAVIOChartType GetPELVAVIOChartTypeFromValdezoChartType(ChartTypes eValdezoChartTypes)

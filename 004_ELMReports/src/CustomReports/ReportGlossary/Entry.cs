@@ -43,8 +43,7 @@ namespace ELM.Reports.CustomReports.ReportGlossary
         {
             get
             {
-                string strXml = ELM.Common.Utils.XmlHelper.ToXml(this);
-                return strXml;
+                return ELM.Common.Utils.XmlHelper.ToXml(this);
             }
         }
 

@@ -72,8 +72,7 @@ namespace ELM.Reports.CustomReports.ReportSchedule.Containers
         {
             get
             {
-                string result = "There are no scheduled results in the database.";
-                return result;
+                return "There are no scheduled results in the database.";
             }
         }
 
