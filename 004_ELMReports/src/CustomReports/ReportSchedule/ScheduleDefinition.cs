@@ -387,38 +387,31 @@ namespace ELM.Reports.CustomReports.ReportSchedule
 
                 string sRunMon = string.Empty;
                 bResult = XmlHelper.GetAttribute(xnReportSchedule, ScheduleDefinition.CONST_ATTR_MON, out sRunMon);
-                bool bMonday = Convert.ToBoolean(sRunMon);
-                m_pbMonday = bMonday;
+                m_pbMonday = Convert.ToBoolean(sRunMon);
 
                 string sRunTue = string.Empty;
                 bResult = XmlHelper.GetAttribute(xnReportSchedule, ScheduleDefinition.CONST_ATTR_TUE, out sRunTue);
-                bool bTue = Convert.ToBoolean(sRunTue);
-                m_pbTuesday = bTue;
+                m_pbTuesday = Convert.ToBoolean(sRunTue);
 
                 string sRunWed = string.Empty;
                 bResult = XmlHelper.GetAttribute(xnReportSchedule, ScheduleDefinition.CONST_ATTR_WED, out sRunWed);
-                bool bWed = Convert.ToBoolean(sRunWed);
-                m_pbWednesday = bWed;
+                m_pbWednesday = Convert.ToBoolean(sRunWed);
 
                 string sRunThu = string.Empty;
                 bResult = XmlHelper.GetAttribute(xnReportSchedule, ScheduleDefinition.CONST_ATTR_THU, out sRunThu);
-                bool bThu = Convert.ToBoolean(sRunThu);
-                m_pbThursday = bThu;
+                m_pbThursday = Convert.ToBoolean(sRunThu);
 
                 string sRunFri = string.Empty;
                 bResult = XmlHelper.GetAttribute(xnReportSchedule, ScheduleDefinition.CONST_ATTR_FRI, out sRunFri);
-                bool bFri = Convert.ToBoolean(sRunFri);
-                m_pbFriday = bFri;
+                m_pbFriday = Convert.ToBoolean(sRunFri);
 
                 string sRunSat = string.Empty;
                 bResult = XmlHelper.GetAttribute(xnReportSchedule, ScheduleDefinition.CONST_ATTR_SAT, out sRunSat);
-                bool bSat = Convert.ToBoolean(sRunSat);
-                this.RunOnSaturday = bSat;
+                this.RunOnSaturday = Convert.ToBoolean(sRunSat);
 
                 string sRunSun = string.Empty;
                 bResult = XmlHelper.GetAttribute(xnReportSchedule, ScheduleDefinition.CONST_ATTR_SUN, out sRunSun);
-                bool bSun = Convert.ToBoolean(sRunSun);
-                this.RunOnSunday= bSun;
+                this.RunOnSunday= Convert.ToBoolean(sRunSun);
 
                     
 				string sDateRange = string.Empty;

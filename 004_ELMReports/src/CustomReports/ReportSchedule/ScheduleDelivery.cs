@@ -178,8 +178,7 @@ namespace ELM.Reports.CustomReports.ReportSchedule
 
                 //type
                 bRet = XmlHelper.GetAttribute(xnReportSchedule, CONST_ATTR_NAME_DELIVERYTYPE, out sTemp);
-                ScheduleDeliveryType nDeliveryType = (ScheduleDeliveryType)Enum.Parse(typeof(ScheduleDeliveryType), sTemp);
-                this.DeliveryType = nDeliveryType;
+                this.DeliveryType = (ScheduleDeliveryType)Enum.Parse(typeof(ScheduleDeliveryType), sTemp);
 
                 //email sendto
                 string sSendTo = String.Empty;
