@@ -675,9 +675,9 @@ namespace ELM.Reports.CustomReports
 			// 
 			// m_pelvavioChartSettings
 			// 
-			pelvavioChart1.ChartType = (Valdezo.ChartTypes) 15;
+			pelvavioChart1.ChartType = Valdezo.ChartTypes.VerticalBar;
 			pelvavioChart1.Height = 211;
-			pelvavioChart1.LegendPosition = (Valdezo.Glib.Container.Layout.Position) 2;
+			pelvavioChart1.LegendPosition = Valdezo.Glib.Container.Layout.Position.Left;
 			pelvavioChart1.LegendPositionValue = 2;
 			pelvavioChart1.LegendVisible = false;
 			pelvavioChart1.Width = 220;
