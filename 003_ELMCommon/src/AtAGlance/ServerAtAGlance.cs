@@ -60,7 +60,7 @@ namespace ELM.Common.AtAGlance
             // The property arrives as an object and the cast unboxes it, throwing if it is not a
             // bool; when false the alerts container is left out, giving four containers instead of
             // five.
-            bool m_bHasAM = (bool)this.Session.ITNTSession.get_Properties(PELVAVIOPropertyIdEnum.PELVAVIOProperty_HasAM);
+            bool bHasAM = (bool)this.Session.ITNTSession.get_Properties(PELVAVIOPropertyIdEnum.PELVAVIOProperty_HasAM);
 
             // Now instantiate the various containers to display on the At-A-Glance
 
@@ -68,7 +68,7 @@ namespace ELM.Common.AtAGlance
             this.Add(new CurrentOutagesContainer(sSession, bBrowser));
 
             // Current Alerts Container (if HasAM = True)
-            if (m_bHasAM)
+            if (bHasAM)
             {
                 this.Add(new CurrentAlertsContainer(sSession, bBrowser));
             }

@@ -148,11 +148,11 @@ namespace ELM.Reports.CustomReports.ReportSchedule
 
 
 
-                List<string> m_Hosts = new List<string>();
+                List<string> hosts = new List<string>();
                 string[] HostsList = this.AgentCategories.Split(';');
                 foreach (string host in HostsList)
                 {
-                    m_Hosts.Add(host);
+                    hosts.Add(host);
                 }
 
                 if (HostsList.Length == 1 && HostsList[0] == "All Agents")
@@ -167,7 +167,7 @@ namespace ELM.Reports.CustomReports.ReportSchedule
                 else if (bPerf_Computer) sWhereClause = "( PELVAVIOPerfServer IN ( ";
 
                 bool firstTime = true;
-                foreach (string host in m_Hosts)
+                foreach (string host in hosts)
                 {
                     if (!firstTime)
                     {
