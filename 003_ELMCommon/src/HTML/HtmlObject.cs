@@ -786,7 +786,7 @@ namespace ELM.Common.HTML
             dispScript.id = name;
             dispScript.language = "javascript";
             dispScript.innerHTML = script;
-            string ss = dispScript.outerHTML;
+            string sOuterHtml = dispScript.outerHTML;
             Head.appendChild((IHTMLDOMNode)dispScript);
 
         }
