@@ -341,7 +341,6 @@ namespace ELM.Reports.CustomReports.ReportSchedule
             PELVAVIO.Tpf.Reports.ReportProvider SystemProvider;
             PELVAVIO.Tpf.Reports.Formats defaultFormatter;
             string formatString;
-            string formatString2;
 
             try
             {
@@ -448,8 +447,8 @@ namespace ELM.Reports.CustomReports.ReportSchedule
                         else
                         {
                             PELVAVIO.Utils.Strings.StringFormatterCase formatter = new PELVAVIO.Utils.Strings.StringFormatterCase();
-                            formatString2 = string.Format(formatter, "{0:upper-first-only}", m_Delivery.m_comboBoxFileFormat.SelectedItem.ToString());
-                            this.Schedule.Definition.Delivery.DeliveryFormat = (PELVAVIO.Tpf.Reports.Formats)Enum.Parse(typeof(PELVAVIO.Tpf.Reports.Formats), formatString2, true);
+                            formatString = string.Format(formatter, "{0:upper-first-only}", m_Delivery.m_comboBoxFileFormat.SelectedItem.ToString());
+                            this.Schedule.Definition.Delivery.DeliveryFormat = (PELVAVIO.Tpf.Reports.Formats)Enum.Parse(typeof(PELVAVIO.Tpf.Reports.Formats), formatString, true);
 
                         }
                     }
