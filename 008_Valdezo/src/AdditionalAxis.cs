@@ -1018,7 +1018,7 @@ namespace Valdezo{
 				{
 					if(i % 2 == 0)
 					{
-                        p.X -= (float)this.SpaceInfo.LabelWidth;
+                        p.X -= this.SpaceInfo.LabelWidth;
 					}
 				}
 
@@ -1057,7 +1057,7 @@ namespace Valdezo{
 				{
 					if(i % 2 == 0)
 					{
-						p.X += (float)this.SpaceInfo.LabelWidth;
+						p.X += this.SpaceInfo.LabelWidth;
 					}
 				}
 
@@ -1096,7 +1096,7 @@ namespace Valdezo{
 				if((this.SpaceInfo.OverlappedType == AutoLabelTypes.Staggered ||
 					this.LabelStyle.Staggered) && i % 2 == 0)
 				{
-					p.Y += (float)this.SpaceInfo.LabelWidth;
+					p.Y += this.SpaceInfo.LabelWidth;
 				}
 				else if(this.SpaceInfo.OverlappedType == AutoLabelTypes.Rotate45)
 				{
@@ -1111,7 +1111,7 @@ namespace Valdezo{
 					angle = 90;
 					if(i % 2 == 0)
 					{
-						p.Y += (float)this.SpaceInfo.LabelWidth;
+						p.Y += this.SpaceInfo.LabelWidth;
 					}
 				}
 				else if (this.SpaceInfo.OverlappedType == AutoLabelTypes.Truncated)
@@ -1123,7 +1123,7 @@ namespace Valdezo{
 					angle = 0;
 					if(i % 2 == 0)
 					{
-						p.Y += (float)this.SpaceInfo.LabelWidth;
+						p.Y += this.SpaceInfo.LabelWidth;
 					}
 				}
 
@@ -1170,7 +1170,7 @@ namespace Valdezo{
 				if((this.SpaceInfo.OverlappedType == AutoLabelTypes.Staggered||
 					this.LabelStyle.Staggered) && i % 2 == 0)
 				{
-					p.Y -= (float)this.SpaceInfo.LabelWidth;
+					p.Y -= this.SpaceInfo.LabelWidth;
 				}
 				else if(this.SpaceInfo.OverlappedType == AutoLabelTypes.Rotate45)
 				{
@@ -1185,7 +1185,7 @@ namespace Valdezo{
 					angle = 270;
 					if(i % 2 == 0)
 					{
-						p.Y -= (float)this.SpaceInfo.LabelWidth;
+						p.Y -= this.SpaceInfo.LabelWidth;
 					}
 				}
 				else if (this.SpaceInfo.OverlappedType == AutoLabelTypes.Truncated)
@@ -1197,7 +1197,7 @@ namespace Valdezo{
 					angle = 0;
 					if(i % 2 == 0)
 					{
-						p.Y -= (float)this.SpaceInfo.LabelWidth;
+						p.Y -= this.SpaceInfo.LabelWidth;
 					}
 				}
 
@@ -1381,7 +1381,7 @@ namespace Valdezo{
 				SolidBrush foreBrush = new SolidBrush(TitleStyle.ForeColor);
 				if(!TitleStyle.BackColor.Equals(Color.Transparent))
 				{
-					g.FillRectangle((Brush)backBrush , tb);
+					g.FillRectangle(backBrush , tb);
 				}
 				if(side == AxisSide.Left)
 				{
@@ -1394,17 +1394,17 @@ namespace Valdezo{
 					g.SmoothingMode = smooth;
 					g.TextRenderingHint = thti;
 					format.FormatFlags = System.Drawing.StringFormatFlags.DirectionVertical;
-					g.DrawString(this.TitleStyle.Text , this.TitleStyle.Font , (Brush)foreBrush , new RectangleF(0 , 0 , tb.Width , tb.Height) , format);
+					g.DrawString(this.TitleStyle.Text , this.TitleStyle.Font , foreBrush , new RectangleF(0 , 0 , tb.Width , tb.Height) , format);
 					g.EndContainer(container);
 				}
 				else if(side == AxisSide.Right || side == AxisSide.HorizontalInside)
 				{
 					format.FormatFlags = System.Drawing.StringFormatFlags.DirectionVertical;
-					g.DrawString(this.TitleStyle.Text , this.TitleStyle.Font , (Brush)foreBrush , tb , format);
+					g.DrawString(this.TitleStyle.Text , this.TitleStyle.Font , foreBrush , tb , format);
 				}
 				else
 				{
-					g.DrawString(this.TitleStyle.Text , this.TitleStyle.Font , (Brush)foreBrush , tb , format);
+					g.DrawString(this.TitleStyle.Text , this.TitleStyle.Font , foreBrush , tb , format);
 				}
 				backBrush.Dispose();
 				foreBrush.Dispose();
