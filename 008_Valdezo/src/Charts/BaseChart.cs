@@ -1764,13 +1764,13 @@ namespace Valdezo.Charts
 						max = data.GetColumnCount();
 						seriesLabels = new String[max];
 						for (int i = 0; i < max; i++)
-							this.seriesLabels[i] = (String)data.GetRowLabel(i);
+							this.seriesLabels[i] = data.GetRowLabel(i);
 
 						// get category label
 						max = data.GetRowCount();
 						categoriesLabels = new string[max];
 						for (int i = 0; i < max; i++)
-							categoriesLabels[i] = (string) data.GetColumnLabel(i);
+							categoriesLabels[i] = data.GetColumnLabel(i);
 					}
 					else
 					{
@@ -1778,13 +1778,13 @@ namespace Valdezo.Charts
 						max = data.GetRowCount();
 						seriesLabels = new string[ (max > 3) ? max:3 ];
 						for (int i = 0; i < max; i++)
-							seriesLabels[i] = (string) data.GetRowLabel(i);
+							seriesLabels[i] = data.GetRowLabel(i);
 
 						// get category label
 						max = data.GetColumnCount();
 						categoriesLabels = new string[max];
 						for (int i = 0; i < max; i++)
-							categoriesLabels[i] = (string) data.GetColumnLabel(i);
+							categoriesLabels[i] = data.GetColumnLabel(i);
 					}
 				}
 				else 
@@ -1793,13 +1793,13 @@ namespace Valdezo.Charts
 					max = data.GetRowCount();
 					seriesLabels = new string[max];
 					for (int i = 0; i < max; i++) 
-						seriesLabels[i] = (string) data.GetRowLabel(i);
+						seriesLabels[i] = data.GetRowLabel(i);
 				
 					// Get the categories labels
 					max = data.GetColumnCount();
 					categoriesLabels = new string[max];
 					for (int i = 0; i < max; i++) 
-						categoriesLabels[i] = (string) data.GetColumnLabel(i);
+						categoriesLabels[i] = data.GetColumnLabel(i);
 				}
 			}
 			catch (System.Exception ex)
@@ -2184,10 +2184,10 @@ namespace Valdezo.Charts
 					if (stacked)
 					{
 						for (int z = 0; z <= r; z++)
-							sum += (float)data[z, c];
+							sum += data[z, c];
 					}
 					else 
-						sum = (float)data[r, c];
+						sum = data[r, c];
 
 					if (view3D) 
 					{
@@ -2226,10 +2226,10 @@ namespace Valdezo.Charts
 					if (stacked)
 					{
 						for (int z = 0; z <= r; z++)
-							sum += (float)data[z, c];
+							sum += data[z, c];
 					}
 					else 
-						sum = (float)data[r, c];
+						sum = data[r, c];
 
 					if (view3D) 
 					{
