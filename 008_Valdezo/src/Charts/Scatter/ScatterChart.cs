@@ -638,20 +638,20 @@ namespace Valdezo.Charts.Scatter
                         if (((ChartStyle)Style).ScatterProperties.Series)
                         {
                             marker = MarkerFactory.MakeMarker(((ChartStyle)Style).ScatterProperties.SeriesStyle[a].MarkerType);
-                            size = this.SetMarkerSize((Size)this.Properties.SeriesStyle[a].MarkerSize, 2.5E-03F);
+                            size = this.SetMarkerSize(this.Properties.SeriesStyle[a].MarkerSize, 2.5E-03F);
 
 
                         }
                         else if (((ChartStyle)Style).ScatterProperties.MultiMarker)
                         {
                             marker = MarkerFactory.MakeMarker((Valdezo.Elements.Markers.MarkerType)Enum.Parse(typeof(Valdezo.Elements.Markers.MarkerType), markerName[a]));
-                            size = this.SetMarkerSize( (Size)this.BaseChartStyle.MarkerProperties.MarkerSize, 2.5E-03F);
+                            size = this.SetMarkerSize( this.BaseChartStyle.MarkerProperties.MarkerSize, 2.5E-03F);
 
                         }
                         else
                         {
                             marker = MarkerFactory.MakeMarker(((ChartStyle)Style).MarkerProperties.MarkerType);
-                            size = this.SetMarkerSize((Size)this.BaseChartStyle.MarkerProperties.MarkerSize, 2.5E-03F);
+                            size = this.SetMarkerSize(this.BaseChartStyle.MarkerProperties.MarkerSize, 2.5E-03F);
                         }
 
 
@@ -859,7 +859,7 @@ namespace Valdezo.Charts.Scatter
                 {
                     for (int j = 0; j < (index0 - 2); j = j + 3)
                     {
-                        x = (int)j / 3;
+                        x = j / 3;
                         item = new LegendItem(LegendSymbol.Square, GetStyleColor(x), "Series#" + x);
                         e.Items.Add(item);
                     }
@@ -869,7 +869,7 @@ namespace Valdezo.Charts.Scatter
                     Color colr = this.BaseChartStyle.BackColor;
                     for (int j = 0; j < (index0 - 1); j = j + 2)
                     {
-                        x = (int)j / 2;
+                        x = j / 2;
                         if (Properties.Series)
                         {
                             colr = Properties.SeriesStyle[x].SeriesColor;
