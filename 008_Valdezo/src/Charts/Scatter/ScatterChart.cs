@@ -110,23 +110,23 @@ namespace Valdezo.Charts.Scatter
         private double GetDataMaxColumn(IValdezoData data, string xy)
         {
             double Temp = 0;
-            int Max;
+            int firstColumn;
 
             if (xy == "X")
             {
-                Max = 0;
+                firstColumn = 0;
             }
             else if (xy == "Y")
             {
-                Max = 1;
+                firstColumn = 1;
             }
             else
             {
-                Max = 2;
+                firstColumn = 2;
             }
 
-            double tempMax = data.GetValue(Max, 0);
-            for (int i = Max; i < data.GetColumnCount(); i += 2)
+            double tempMax = data.GetValue(firstColumn, 0);
+            for (int i = firstColumn; i < data.GetColumnCount(); i += 2)
             {
                 for (int j = 0; j < data.GetRowCount(); j++)
                 {
@@ -148,23 +148,23 @@ namespace Valdezo.Charts.Scatter
         private double GetDataMinColumn(IValdezoData data, string xy)
         {
             double Temp = 0;
-            int Min;
+            int firstColumn;
 
             if (xy == "X")
             {
-                Min = 0;
+                firstColumn = 0;
             }
             else if (xy == "Y")
             {
-                Min = 1;
+                firstColumn = 1;
             }
             else
             {
-                Min = 2;
+                firstColumn = 2;
             }
 
-            double tempMin = data.GetValue(Min, 0);
-            for (int i = Min; i < data.GetColumnCount(); i += 2)
+            double tempMin = data.GetValue(firstColumn, 0);
+            for (int i = firstColumn; i < data.GetColumnCount(); i += 2)
             {
                 for (int j = 0; j < data.GetRowCount(); j++)
                 {
@@ -381,16 +381,16 @@ namespace Valdezo.Charts.Scatter
 
 
             Object3D Shape;
-            int Temp = 0;
+            int seriesNumber = 0;
 
-            int Temp2 = (int)Math.Floor(Math.Log10(Math.Abs(this.totalmax)));
+            int magnitude = (int)Math.Floor(Math.Log10(Math.Abs(this.totalmax)));
 
             //divider between data and cube size
-            float Divider = 0.1f * (float)Math.Pow(10, Temp2);
+            float Divider = 0.1f * (float)Math.Pow(10, magnitude);
 
             for (int i = 0; i < ColumnCount - 2; i += 3)
             {
-                Temp++;
+                seriesNumber++;
 
                 for (int j = 0; j < RowCount; j++)
                 {
@@ -403,14 +403,14 @@ namespace Valdezo.Charts.Scatter
 
                     //set color
 
-                    Shape.FillColor = GetStyleColor(Temp - 1);
+                    Shape.FillColor = GetStyleColor(seriesNumber - 1);
 
 
                     graph3D.ComplexType = true;
 
                     graph3D.DrawObject3D(g, Shape, BaseChartStyle.ColorPalette.Wireframe);
 
-                    UpdateToolTip(graph3D.GetObject3DPath(Shape), Temp, j, true);
+                    UpdateToolTip(graph3D.GetObject3DPath(Shape), seriesNumber, j, true);
 
 
                 }
@@ -852,12 +852,12 @@ namespace Valdezo.Charts.Scatter
 
                 LegendItemsEventArgs e = new LegendItemsEventArgs();
                 LegendItem item;
-                int index0 = datapoint.GetLength(0);
+                int ColumnCount = datapoint.GetLength(0);
                 int x = 0;
 
                 if (this.IsReal3D())
                 {
-                    for (int j = 0; j < (index0 - 2); j = j + 3)
+                    for (int j = 0; j < (ColumnCount - 2); j = j + 3)
                     {
                         x = j / 3;
                         item = new LegendItem(LegendSymbol.Square, GetStyleColor(x), "Series#" + x);
@@ -867,7 +867,7 @@ namespace Valdezo.Charts.Scatter
                 else
                 {
                     Color colr = this.BaseChartStyle.BackColor;
-                    for (int j = 0; j < (index0 - 1); j = j + 2)
+                    for (int j = 0; j < (ColumnCount - 1); j = j + 2)
                     {
                         x = j / 2;
                         if (Properties.Series)
@@ -917,14 +917,14 @@ namespace Valdezo.Charts.Scatter
                 DataPointLabel.VerticalOffSet = .2f;
                 DataPointLabel.Clear();
 
-                int index0 = datapoint.GetLength(0);
-                int index1 = datapoint.GetLength(1);
+                int ColumnCount = datapoint.GetLength(0);
+                int RowCount = datapoint.GetLength(1);
                 PointF cp = PointF.Empty;
                 int z = 0;
-                for (int i = 0; i < (index0 - 1); i = i + 2)
+                for (int i = 0; i < (ColumnCount - 1); i = i + 2)
                 {
                     z++;
-                    for (int j = 0; j < index1; j++)
+                    for (int j = 0; j < RowCount; j++)
                     {
                         cp.X = datapoint[i, j];
                         cp.Y = datapoint[i + 1, j];
@@ -944,14 +944,14 @@ namespace Valdezo.Charts.Scatter
                 DataPointLabel.VerticalOffSet = .2f;
                 DataPointLabel.Clear();
 
-                int index0 = datapoint.GetLength(0);
-                int index1 = datapoint.GetLength(1);
+                int ColumnCount = datapoint.GetLength(0);
+                int RowCount = datapoint.GetLength(1);
                 Point3DF cp = Point3DF.Empty;
                 int z = 0;
-                for (int i = 0; i < (index0 - 2); i = i + 3)
+                for (int i = 0; i < (ColumnCount - 2); i = i + 3)
                 {
                     z++;
-                    for (int j = 0; j < index1; j++)
+                    for (int j = 0; j < RowCount; j++)
                     {
                         cp.X = datapoint[i, j];
                         cp.Y = datapoint[i + 1, j];
