@@ -1109,7 +1109,7 @@ namespace Valdezo.Charts.Area
 			}
 
 
-			minWithoutStacked = (float)retValue.Top;
+			minWithoutStacked = retValue.Top;
 		
 			return retValue;
 		}

@@ -388,7 +388,7 @@ namespace Valdezo.Charts.Bar
 					seriesStyle[i].ValueChanged += new System.EventHandler(this.BarChartStyle_ItemChanged);
 				}
 				SeriesStyle.Clear();
-				SeriesStyle.AddRange((BackgroundSeriesStyle[])seriesStyle);
+				SeriesStyle.AddRange(seriesStyle);
 			}
 			else
 			{

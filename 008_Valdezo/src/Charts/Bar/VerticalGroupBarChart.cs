@@ -475,7 +475,7 @@ namespace Valdezo.Charts.Bar {
                             }
                         }
                         plot.ComplexType = true;
-                        obj.EdgeColor = obj.FillColor = (Color)GetStyleColor(i);
+                        obj.EdgeColor = obj.FillColor = GetStyleColor(i);
                         if (BaseChartStyle.OutLineSameColor) obj.EdgeColor = this.Style.ForeColor;
                         plot.DrawObject3D(g, obj, BaseChartStyle.ColorPalette.Wireframe, BaseChartStyle.OutLineSameColor, true);
                         plot.ComplexType = true;

@@ -305,7 +305,7 @@ namespace Valdezo.Charts.Bubble {
 			float wholeTotal=0;
 			float[] tempPercent=new float[data.GetLength(1)];
 			for(int i=0;i<tempData.Length;i++) {
-				tempData[i]=( float )data[column,i];
+				tempData[i]=data[column,i];
 				wholeTotal=wholeTotal+tempData[i];
 			}
 

@@ -834,7 +834,7 @@ namespace Valdezo.Charts.Doughnut
                         RadiusDataPointLabel.GetDataPointLocation(center, radius, radius * 2, startAngle, angle)
                         , RadiusDataPointLabel.GetDataPointLocation(center, radius, radius * 2, startAngle, angle)
                         , pctAngle.ToString("F2"), "", 0
-                        , rowsLabel[i], i, (float)datapoint[i], pctAngle));
+                        , rowsLabel[i], i, datapoint[i], pctAngle));
                 // fill the slice
                 startAngle += angle;
                 

@@ -39,7 +39,7 @@ namespace Valdezo.Charts.HightLowOpenClose {
         #region Properties
         public HightLowOpenCloseProperties Properties {
             get {
-                return (HightLowOpenCloseProperties)((ChartStyle)this.Style).HightLowOpenCloseProperties;
+                return ((ChartStyle)this.Style).HightLowOpenCloseProperties;
             }
         }
         #endregion

@@ -261,7 +261,7 @@ namespace Valdezo.Charts.Pie
 				return;
 
 			int nSeries = 1;	// pie can only have one datarow
-			int nValue = (int)datapoint.Length;
+			int nValue = datapoint.Length;
 
 			float height;
 			float [][] datum = new float[nSeries][];

@@ -296,7 +296,7 @@ namespace Valdezo.Charts.Pie
 			{
 				System.Drawing.SolidBrush brush = new SolidBrush(fillc);
 				g.FillPie( brush, rect.X, rect.Y, rect.Width ,rect.Height,
-					start, (float)sweepAngle );
+					start, sweepAngle );
 
 				// LightEffect.None, or any other value, adds no overlay.
 				switch( this.lightEffect )
@@ -312,7 +312,7 @@ namespace Valdezo.Charts.Pie
 			{
 				Pen pen = new Pen( borderColor , borderWidth );
 				g.DrawPie ( pen, rect.X, rect.Y, rect.Width ,rect.Height,
-					start, (float)sweepAngle );
+					start, sweepAngle );
 				pen.Dispose();
 			}
 		}
@@ -501,9 +501,9 @@ namespace Valdezo.Charts.Pie
 			PointF p  = new PointF(0,0);
 			double angle = 0;
 			if( start) 
-				angle = (double) Math.PI / 180 * this.start;
+				angle = Math.PI / 180 * this.start;
 			else
-				angle = (double) Math.PI / 180 * (this.start + sweepAngle );
+				angle = Math.PI / 180 * (this.start + sweepAngle );
 			p.X = (float) (this.location.X + radius * Math.Cos( angle) );
 			p.Y = (float) (this.location.Y + radius * Math.Sin( angle) );
 			return p ;
@@ -520,7 +520,7 @@ namespace Valdezo.Charts.Pie
 
 			// The sweep is added to this slice's start, so a sweep of 0 returns the same point as
 			// PointInArc(true).
-			angle = (double)Math.PI / 180 * (this.start + sweep );
+			angle = Math.PI / 180 * (this.start + sweep );
 			p.X =(float) (this.location.X + radius * Math.Cos( angle) );
 			p.Y = (float)( this.location.Y + radius * Math.Sin( angle) );
 			return p ;
@@ -538,7 +538,7 @@ namespace Valdezo.Charts.Pie
 
 			// The slice's own start angle is ignored here. Only the centre and radius come from
 			// the slice, so any angle on this circle can be located.
-			angle = (double)Math.PI / 180 * (start + sweep );
+			angle = Math.PI / 180 * (start + sweep );
 			p.X = (float)(this.location.X + radius * Math.Cos( angle) );
 			p.Y = (float)(this.location.Y + radius * Math.Sin( angle) );
 			return p ;
