@@ -316,7 +316,7 @@ namespace Valdezo.Data.DataSet
 				{
 					this.builder = AbstractDataBuilder.GetInstance("DataSet");
 					this.builder.BuildValdezoDataSet("multi", ref dataSetObject);
-					this.dataset = (ValdezoDataSet)this.builder.GetValdezoDataSet();
+					this.dataset = this.builder.GetValdezoDataSet();
 				}
 			}
 			catch (Exception e)

@@ -57,13 +57,13 @@ namespace Valdezo.Data.DataSet {
                 Console.WriteLine("Error");
             }
             if (cType == "single") {
-                arraydata = (ValdezoDataSet) new ValdezoSingleArray(cols);
+                arraydata = new ValdezoSingleArray(cols);
                 if (!CopySingleDArray(ref iob, arraydata.ArrayBucket,cols)) {
                     throw new Exception(" Can't Copy Array ");
                 }
             }
             else {
-                arraydata = (ValdezoDataSet) new ValdezoMultiArray(rows,cols);
+                arraydata = new ValdezoMultiArray(rows,cols);
                 if (!CopySingleDArray(ref iob,arraydata.ArrayBucket,rows*cols)) {
                     throw new Exception(" Can't Copy Array ");
                 }

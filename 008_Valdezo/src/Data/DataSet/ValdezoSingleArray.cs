@@ -45,7 +45,7 @@ namespace Valdezo.Data.DataSet
 		public double[,] ArrayBucket
 		{
 			set {ar = value;}
-			get {return (double[,])ar;}
+			get {return ar;}
 		}
 
 
