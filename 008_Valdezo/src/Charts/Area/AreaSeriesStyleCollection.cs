@@ -59,7 +59,7 @@ namespace Valdezo.Charts.Area
 			}
 		}
 		object IList.this[int index]{ 
-			get { return (object) this[index]; }
+			get { return this[index]; }
 			set	{ this[index] = (BackgroundSeriesStyle) value; } 
 		}
 		

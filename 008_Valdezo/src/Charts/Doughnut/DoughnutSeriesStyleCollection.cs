@@ -40,7 +40,7 @@ namespace Valdezo.Charts.Doughnut
 
 		object IList.this[int index]{
 			get{
-				return (object)this[index];
+				return this[index];
 			}
 			set{
                 this[index] = (BackgroundSeriesStyle)value;
