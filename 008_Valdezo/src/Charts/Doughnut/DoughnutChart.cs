@@ -145,11 +145,11 @@ namespace Valdezo.Charts.Doughnut
             float startAngle = properties.StartAngle;
             
             // compute radius
-            float dr1 = GetRadius(25f);
+            float innerRadius = GetRadius(25f);
             if (properties.LabelStyle == PieLabelStyle.Outside) 
-                dr1 = GetRadius(20);        
+                innerRadius = GetRadius(20);        
             
-            if (dr1 <= 0)
+            if (innerRadius <= 0)
                 return;
             
             Color color;            
@@ -170,14 +170,14 @@ namespace Valdezo.Charts.Doughnut
                 if (!BaseChartStyle.ColorPalette.Wireframe) // wireframe
                 {
                     if (properties.Series)// style of single data 
-                        graph.FillDoughnut(g, (Valdezo.Elements.Background.BackgroundStyle)properties.SeriesStyle[i],center, dr1, dr1 * 2f, startAngle, angle);
+                        graph.FillDoughnut(g, (Valdezo.Elements.Background.BackgroundStyle)properties.SeriesStyle[i],center, innerRadius, innerRadius * 2f, startAngle, angle);
                     else
-                        graph.FillDoughnut(g, center, dr1, dr1 * 2f, startAngle, angle, BaseChartStyle.ForeColor, color, BaseChartStyle.OutLineSameColor);
+                        graph.FillDoughnut(g, center, innerRadius, innerRadius * 2f, startAngle, angle, BaseChartStyle.ForeColor, color, BaseChartStyle.OutLineSameColor);
                    
                 }
                 else
-                    graph.DrawDoughnut(g, center, dr1, dr1 * 2f, startAngle, angle, BaseChartStyle.ForeColor, 1);
-                UpdateToolTip(graph.GetDoughnutPath(center, dr1, dr1*2f,startAngle,angle), 0,i,true);
+                    graph.DrawDoughnut(g, center, innerRadius, innerRadius * 2f, startAngle, angle, BaseChartStyle.ForeColor, 1);
+                UpdateToolTip(graph.GetDoughnutPath(center, innerRadius, innerRadius*2f,startAngle,angle), 0,i,true);
 
                 startAngle += angle;
             }
@@ -328,15 +328,15 @@ namespace Valdezo.Charts.Doughnut
             bottomBound.Offset(2 * centerOffset.Width, centerOffset.Height);
             bound.Offset(2 * centerOffset.Width, centerOffset.Height);
 
-            RectangleF insideBound2 = insideBound;
-            insideBound2.Offset(0, -height);
+            RectangleF insideBottomBound = insideBound;
+            insideBottomBound.Offset(0, -height);
 
             // outside arc
             path.AddArc(bottomBound, start + sweep, -sweep);
             path.GetLastPoint();
 
             // inside arc
-            path.AddArc(insideBound2, start, sweep);
+            path.AddArc(insideBottomBound, start, sweep);
 
             // outside again
             path.AddArc(bottomBound, start + sweep, -sweep);
@@ -377,7 +377,7 @@ namespace Valdezo.Charts.Doughnut
             
             // geometrical data
             GraphicsPath path = new GraphicsPath();
-            GraphicsPath path2 = new GraphicsPath();
+            GraphicsPath topPath = new GraphicsPath();
             try
             {
             PointF p1, p2, p3, p4, p6, p5, p7, p8;
@@ -388,8 +388,8 @@ namespace Valdezo.Charts.Doughnut
             bottomBound.Offset(2 * centerOffset.Width, centerOffset.Height);
             bound.Offset(2 * centerOffset.Width, centerOffset.Height);
 
-            RectangleF insideBound2 = insideBound;
-            insideBound2.Offset(0, -height);
+            RectangleF insideBottomBound = insideBound;
+            insideBottomBound.Offset(0, -height);
 
             // outside arc
             path.AddArc(bound, start, sweep);
@@ -407,11 +407,11 @@ namespace Valdezo.Charts.Doughnut
             }
 
             // get top
-            path2.AddArc(bottomBound, start + sweep, -sweep);
-            p6 = path2.GetLastPoint();
-            path2.AddArc(insideBound2, start, sweep);
-            p4 = path2.GetLastPoint();
-            path2.CloseFigure();
+            topPath.AddArc(bottomBound, start + sweep, -sweep);
+            p6 = topPath.GetLastPoint();
+            topPath.AddArc(insideBottomBound, start, sweep);
+            p4 = topPath.GetLastPoint();
+            topPath.CloseFigure();
 
             // fill the outside wall
             path.Reset();
@@ -429,7 +429,7 @@ namespace Valdezo.Charts.Doughnut
 
             // fill the inside wall
             path.Reset();
-            path.AddArc(insideBound2, start + sweep, -sweep);
+            path.AddArc(insideBottomBound, start + sweep, -sweep);
             p7 = path.GetLastPoint();
             path.AddArc(insideBound, start, sweep);
             p5 = path.GetLastPoint();
@@ -471,8 +471,8 @@ namespace Valdezo.Charts.Doughnut
             {
                 brush.Color = fillColor;
                 if (!wireframe)
-                    g.FillPath(brush, path2);
-                g.DrawPath(pen, path2);
+                    g.FillPath(brush, topPath);
+                g.DrawPath(pen, topPath);
             }
             
             
@@ -483,7 +483,7 @@ namespace Valdezo.Charts.Doughnut
             pen.Dispose();
             brush.Dispose();
             path.Dispose();
-            path2.Dispose();
+            topPath.Dispose();
             }
         }
 
@@ -510,7 +510,7 @@ namespace Valdezo.Charts.Doughnut
         {
             // geometrical data
             GraphicsPath path = new GraphicsPath();
-            GraphicsPath path2 = new GraphicsPath();
+            GraphicsPath topPath = new GraphicsPath();
             PointF p1, p2, p3, p4, p6, p5, p7, p8;
 
             // get top and bottom bounds
@@ -519,8 +519,8 @@ namespace Valdezo.Charts.Doughnut
             bottomBound.Offset(2 * centerOffset.Width, centerOffset.Height);
             bound.Offset(2 * centerOffset.Width, centerOffset.Height);
 
-            RectangleF insideBound2 = insideBound;
-            insideBound2.Offset(0, -height);
+            RectangleF insideBottomBound = insideBound;
+            insideBottomBound.Offset(0, -height);
 
             // outside arc
             path.AddArc(bound, start, sweep);
@@ -539,11 +539,11 @@ namespace Valdezo.Charts.Doughnut
 
 
             // get top
-            path2.AddArc(bottomBound, start + sweep, -sweep);
-            p6 = path2.GetLastPoint();
-            path2.AddArc(insideBound2, start, sweep);
-            p4 = path2.GetLastPoint();
-            path2.CloseFigure();
+            topPath.AddArc(bottomBound, start + sweep, -sweep);
+            p6 = topPath.GetLastPoint();
+            topPath.AddArc(insideBottomBound, start, sweep);
+            p4 = topPath.GetLastPoint();
+            topPath.CloseFigure();
 
             // fill the outside wall
             path.Reset();
@@ -561,7 +561,7 @@ namespace Valdezo.Charts.Doughnut
 
             // fill the inside wall
             path.Reset();
-            path.AddArc(insideBound2, start + sweep, -sweep);
+            path.AddArc(insideBottomBound, start + sweep, -sweep);
             p7 = path.GetLastPoint();
             path.AddArc(insideBound, start, sweep);
             p5 = path.GetLastPoint();
@@ -601,14 +601,14 @@ namespace Valdezo.Charts.Doughnut
             if (top)
             {
                 if (!wireframe)
-                    backgroundObject.ApplyBackgroundStyle(g, path2);
-                backgroundObject.BorderObject.ApplyBorder(g, backgroundObject.Alpha, path2);
+                    backgroundObject.ApplyBackgroundStyle(g, topPath);
+                backgroundObject.BorderObject.ApplyBorder(g, backgroundObject.Alpha, topPath);
             }
 
 
             // dispose of GDI+ objects
             path.Dispose();
-            path2.Dispose();
+            topPath.Dispose();
         }
         /// <summary>
         /// Renders the Doughnut Chart in 3D.
