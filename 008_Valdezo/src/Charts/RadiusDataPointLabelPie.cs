@@ -83,16 +83,16 @@ namespace Valdezo.Charts
 
 
 			Pen p = new Pen(System.Drawing.Color.Black);		
-			Region r1 = new Region(new RectangleF(start,size));
-			Region r2 = new Region(bound);
-			r1.Exclude(bound);
+			Region clipRegion = new Region(new RectangleF(start,size));
+			Region boundRegion = new Region(bound);
+			clipRegion.Exclude(bound);
 			
 			//-- Store Graphics
 			SmoothingMode sm = g.SmoothingMode;
 			GraphicsContainer gc = g.BeginContainer();
 
 			g.SmoothingMode = sm;
-			g.Clip = r1;
+			g.Clip = clipRegion;
 			g.DrawLine(p,pt1,pt2);
 			
 
@@ -101,8 +101,8 @@ namespace Valdezo.Charts
 
 			//-- Free Resources
 			p.Dispose();
-			r2.Dispose();
-			r1.Dispose();
+			boundRegion.Dispose();
+			clipRegion.Dispose();
 		}
 		
 		public static PointF GetDataPointLocation(PointF center,float near,float far,float start,float sweep)
