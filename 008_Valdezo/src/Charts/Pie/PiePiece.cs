@@ -396,11 +396,11 @@ namespace Valdezo.Charts.Pie
 			RectangleF rect = new RectangleF( location.X - radius , location.Y - radius ,
 				radius * 2 , radius * 2 );
 
-			GraphicsPath path1 = new GraphicsPath();
-			path1.AddPie( rect.X, rect.Y, rect.Width, rect.Height, start, sweepAngle );
+			GraphicsPath path = new GraphicsPath();
+			path.AddPie( rect.X, rect.Y, rect.Width, rect.Height, start, sweepAngle );
 	
-			bool ret = path1.IsVisible(x,y);
-			path1.Dispose();
+			bool ret = path.IsVisible(x,y);
+			path.Dispose();
 			return ret ;
 		}
 		/// <summary>
@@ -412,10 +412,10 @@ namespace Valdezo.Charts.Pie
 			RectangleF rect = new RectangleF( location.X - radius , location.Y - radius ,
 				radius * 2 , radius * 2 );
 
-			GraphicsPath path1 = new GraphicsPath();
-			path1.AddPie( rect.X, rect.Y, rect.Width, rect.Height, start, sweepAngle );
+			GraphicsPath path = new GraphicsPath();
+			path.AddPie( rect.X, rect.Y, rect.Width, rect.Height, start, sweepAngle );
 	
-			return path1 ;
+			return path ;
 		}
 		internal PiePieceStatus GetStatus( PointF center )
 		{
