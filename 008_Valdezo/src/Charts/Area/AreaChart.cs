@@ -493,8 +493,8 @@ namespace Valdezo.Charts.Area
 				isCurved = false;
 		
 
-			PointF[] _tmp = new PointF[numOfValue];
-			PointF[] _tmp2 = new PointF[numOfValue];
+			PointF[] backPoints = new PointF[numOfValue];
+			PointF[] previousReversed = new PointF[numOfValue];
 
 			float tension = properties.Tension/100.0F;
 
@@ -526,12 +526,12 @@ namespace Valdezo.Charts.Area
 				brush.Color = Wall.GetSideColor(c, WallSide.Top );
 			
 				//reverse the y value for draw top face
-				Array.Copy(pts[i], _tmp, numOfValue);
+				Array.Copy(pts[i], backPoints, numOfValue);
 			
-				Array.Reverse(_tmp);
+				Array.Reverse(backPoints);
 
 				for(int j=0;j<numOfValue;j++)
-					_tmp[j] = DetectDepth(_tmp[j]);
+					backPoints[j] = DetectDepth(backPoints[j]);
 
 			
 				if( isCurved )
@@ -539,10 +539,10 @@ namespace Valdezo.Charts.Area
 					//draw top
 					gp.AddCurve(pts[i], tension);
 		
-					gp.AddLine ( pts[i][numOfValue -1], _tmp[0] );
+					gp.AddLine ( pts[i][numOfValue -1], backPoints[0] );
 
 					//draw bottom
-					gp.AddCurve(_tmp, tension);
+					gp.AddCurve(backPoints, tension);
 
 					gp.CloseFigure(); 
 					
@@ -566,14 +566,14 @@ namespace Valdezo.Charts.Area
 							for(int j = 0 ; j < numOfValue -1;j++)
 							{
 								properties.SeriesStyle[i].ApplyBackgroundStyle(g,
-									new PointF[]{ pts[i][j], pts[i][j+1], _tmp[numOfValue-2-j], _tmp[numOfValue-1-j]});
+									new PointF[]{ pts[i][j], pts[i][j+1], backPoints[numOfValue-2-j], backPoints[numOfValue-1-j]});
 							}
 						}
 						else
 						{
 							for(int j = 0 ; j < numOfValue -1;j++)
 							{
-								g.FillPolygon(brush, new PointF[]{ pts[i][j], pts[i][j+1], _tmp[numOfValue-2-j], _tmp[numOfValue-1-j]});
+								g.FillPolygon(brush, new PointF[]{ pts[i][j], pts[i][j+1], backPoints[numOfValue-2-j], backPoints[numOfValue-1-j]});
 							}
 						}
 					}
@@ -581,8 +581,8 @@ namespace Valdezo.Charts.Area
 					//add other points from the lower to higher face. Note that we have to have to repeat
 					//to avoid cross
 					gp.AddLines ( pts[i] );
-					gp.AddLine ( pts[i][numOfValue -1], _tmp[0] );
-					gp.AddLines ( _tmp );
+					gp.AddLine ( pts[i][numOfValue -1], backPoints[0] );
+					gp.AddLines ( backPoints );
 			
 					gp.CloseFigure();
 				}//end else
@@ -619,7 +619,7 @@ namespace Valdezo.Charts.Area
 
 
 						g.FillPolygon( brush, 
-							new PointF[]{depth, DetectDepth(depth), _tmp[0], pts[i][numOfValue-1]});
+							new PointF[]{depth, DetectDepth(depth), backPoints[0], pts[i][numOfValue-1]});
 					}
 					
 						//if it is the front one, just fill it and don't need to compare with previous one
@@ -644,18 +644,18 @@ namespace Valdezo.Charts.Area
 							g.FillPath(brush, gpPolygon);
 					
 						//reset the pts series
-						Array.Copy(pts[i], _tmp2, numOfValue);
-						Array.Reverse(_tmp2);
+						Array.Copy(pts[i], previousReversed, numOfValue);
+						Array.Reverse(previousReversed);
 					
 						brush.Color = Wall.GetSideColor(c, WallSide.Right );
 						
 
 						if(properties.Series)
 							properties.SeriesStyle[i].ApplyBackgroundStyle(g, 
-								new PointF[]{depth, DetectDepth(depth), _tmp[0], pts[i][numOfValue-1]});
+								new PointF[]{depth, DetectDepth(depth), backPoints[0], pts[i][numOfValue-1]});
 						else
 							g.FillPolygon( brush, 
-							new PointF[]{depth, DetectDepth(depth), _tmp[0], pts[i][numOfValue-1]});
+							new PointF[]{depth, DetectDepth(depth), backPoints[0], pts[i][numOfValue-1]});
 					
 					}
 						//otherwise fill the area border between 
@@ -675,9 +675,9 @@ namespace Valdezo.Charts.Area
 							gpPolygon.AddLine (pts[i][numOfValue-1],pts[i-1][numOfValue-1]);
 
 							if(isCurved)
-								gpPolygon.AddCurve(_tmp2,tension);
+								gpPolygon.AddCurve(previousReversed,tension);
 							else
-								gpPolygon.AddLines(_tmp2);
+								gpPolygon.AddLines(previousReversed);
 
 							if(properties.Series)
 								properties.SeriesStyle[i].ApplyBackgroundStyle(g,gpPolygon);
@@ -688,16 +688,16 @@ namespace Valdezo.Charts.Area
 							brush.Color = Wall.GetSideColor(c, WallSide.Right );
 							if(properties.Series)
 								properties.SeriesStyle[i].ApplyBackgroundStyle(g, 
-									new PointF[]{pts[i][numOfValue-1], _tmp[0], DetectDepth(_tmp2[0]), pts[i-1][numOfValue-1]});
+									new PointF[]{pts[i][numOfValue-1], backPoints[0], DetectDepth(previousReversed[0]), pts[i-1][numOfValue-1]});
 							else
 							g.FillPolygon( brush, 
-								new PointF[]{pts[i][numOfValue-1], _tmp[0], DetectDepth(_tmp2[0]), pts[i-1][numOfValue-1]});
+								new PointF[]{pts[i][numOfValue-1], backPoints[0], DetectDepth(previousReversed[0]), pts[i-1][numOfValue-1]});
 					
 						}
 
 
-						Array.Copy(pts[i], _tmp2, numOfValue);
-						Array.Reverse(_tmp2);
+						Array.Copy(pts[i], previousReversed, numOfValue);
+						Array.Reverse(previousReversed);
 					}
 
 				}//end if !wireframe
@@ -737,12 +737,12 @@ namespace Valdezo.Charts.Area
 							{
 								properties.SeriesStyle[i].BorderObject.ApplyBorder(g,
 									properties.SeriesStyle[i].Alpha, new PointF[]{pts[i][j], 
-										 _tmp[numOfValue-1-j]});
+										 backPoints[numOfValue-1-j]});
 							}
 						}
 						else
 						{
-							g.DrawLine(p, pts[i][j], _tmp[numOfValue-1-j]);
+							g.DrawLine(p, pts[i][j], backPoints[numOfValue-1-j]);
 						}
 					}
 
@@ -777,13 +777,13 @@ namespace Valdezo.Charts.Area
 							{
 								properties.SeriesStyle[i].BorderObject.ApplyBorder(g,
 									properties.SeriesStyle[i].Alpha, new PointF[]
-										{depth, DetectDepth(depth), _tmp[0], 
+										{depth, DetectDepth(depth), backPoints[0], 
 										 pts[i][numOfValue-1],depth});
 							}
 						}
 						else
 						{
-							g.DrawPolygon(p, new PointF[]{depth, DetectDepth(depth), _tmp[0], 
+							g.DrawPolygon(p, new PointF[]{depth, DetectDepth(depth), backPoints[0], 
 													  pts[i][numOfValue-1],depth});
 						}
 					
@@ -1092,12 +1092,12 @@ namespace Valdezo.Charts.Area
 
 			RectangleF retValue;
 			
-			double mw = data.GetDataMin();
+			double dataMin = data.GetDataMin();
 			float max = GetDataMaximum(data);
 			
 			maxWithoutStacked = (float)data.GetDataMax();
 
-			if(mw <0)
+			if(dataMin <0)
 			{
 				retValue =  new RectangleF(0, (float)data.GetDataMin(), data.GetRowCount()-1.0F,
 					(float)data.GetDataMax() - (float)data.GetDataMin());
@@ -1234,15 +1234,15 @@ namespace Valdezo.Charts.Area
 		{
 			Object3D prim;
 
-			Graphics3D plob = this.Plot as Graphics3D;
+			Graphics3D graph3D = this.Plot as Graphics3D;
 
 			for(int j=0;j < data.Length-1 ; j++)
 			{
 				prim = new Shape(data, zeroPoint, prop.SeriesDepth/100F, 
 					prop.Tension/100F, prop.Curved, false, j );
 
-				plob.ComplexType = true;
-				this.UpdateToolTip(plob.GetObject3DPath(prim), column, j);
+				graph3D.ComplexType = true;
+				this.UpdateToolTip(graph3D.GetObject3DPath(prim), column, j);
 			}
 		}
 
