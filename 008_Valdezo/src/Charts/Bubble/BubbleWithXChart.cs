@@ -282,8 +282,8 @@ namespace Valdezo.Charts.Bubble {
 				total=total+tempData[i];
 			}
 
-			for(int i0=0;i0<tempData.Length;i0++)  {
-				tempPercent[i0]=(tempData[i0]*100)/total;
+			for(int i=0;i<tempData.Length;i++)  {
+				tempPercent[i]=(tempData[i]*100)/total;
 			}
 			for(int j=0;j<tempData.Length;j++) {
 				System.Console.WriteLine(tempPercent[j].ToString());
@@ -309,8 +309,8 @@ namespace Valdezo.Charts.Bubble {
 				wholeTotal=wholeTotal+tempData[i];
 			}
 
-			for(int i0=0;i0<tempData.Length;i0++)  {
-				tempPercent[i0]=(tempData[i0]*100)/wholeTotal;
+			for(int i=0;i<tempData.Length;i++)  {
+				tempPercent[i]=(tempData[i]*100)/wholeTotal;
 			}
 
 			return tempPercent[index];
@@ -399,8 +399,8 @@ namespace Valdezo.Charts.Bubble {
 
 					}
 
-					Point temp=new Point(( int )datapoint[0,i],( int )datapoint[1,i]);
-					DataPointLabel.Add(new DataPoint(temp,temp,datapoint[2,i].ToString(),ColumnsLabel[2],2,RowsLabel[i],i,datapoint[2,i],CalBubbleSizePercent(datapoint,i,2)));
+					Point worldPoint=new Point(( int )datapoint[0,i],( int )datapoint[1,i]);
+					DataPointLabel.Add(new DataPoint(worldPoint,worldPoint,datapoint[2,i].ToString(),ColumnsLabel[2],2,RowsLabel[i],i,datapoint[2,i],CalBubbleSizePercent(datapoint,i,2)));
 					GraphicsPath ep=new GraphicsPath();
 					ep.AddEllipse(rectangle);
 					UpdateToolTip(ep,2,i);
@@ -491,8 +491,8 @@ namespace Valdezo.Charts.Bubble {
 
 					}
 
-					Point temp=new Point(( int )datapoint[0,i],( int )datapoint[1,i]);
-					DataPointLabel.Add(new DataPoint(temp,temp,datapoint[2,i].ToString(),ColumnsLabel[2],2,RowsLabel[i],i,datapoint[2,i],CalBubbleSizePercent(datapoint,i,2)));
+					Point worldPoint=new Point(( int )datapoint[0,i],( int )datapoint[1,i]);
+					DataPointLabel.Add(new DataPoint(worldPoint,worldPoint,datapoint[2,i].ToString(),ColumnsLabel[2],2,RowsLabel[i],i,datapoint[2,i],CalBubbleSizePercent(datapoint,i,2)));
 					GraphicsPath ep=new GraphicsPath();
 					ep.AddEllipse(rectangle);
 					UpdateToolTip(ep,2,i);
