@@ -302,9 +302,9 @@ namespace Valdezo.Charts.Bar
 
 				// find total for that group
 				totalAll = 0;
-				for(int t1=0;t1<seriesCount;t1++)
+				for(int series=0;series<seriesCount;series++)
                 {
-				    totalAll += data[t1, j];
+				    totalAll += data[series, j];
                 }
 				for(int i = 0; i< seriesCount ;i ++)
 				{
