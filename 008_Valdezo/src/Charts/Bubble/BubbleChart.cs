@@ -317,8 +317,8 @@ namespace Valdezo.Charts.Bubble
 					pen.Dispose();
 					// The label anchors at the unprojected world point and carries the column 1
 					// value as text, with its percent share.
-					Point p1 = new Point(ser+offset,(int)datapoint[0,ser]);
-					this.DataPointLabel.Add(new DataPoint(p1,p1,datapoint[1,ser].ToString(),
+					Point worldPoint = new Point(ser+offset,(int)datapoint[0,ser]);
+					this.DataPointLabel.Add(new DataPoint(worldPoint,worldPoint,datapoint[1,ser].ToString(),
 						this.ColumnsLabel[1], 1,this.RowsLabel[ser],ser,datapoint[1,ser],this.CalBubbleSizePercent(datapoint,ser,1)));
 
 					// The tooltip hit area is the same ellipse as the drawn bubble, tied to column
@@ -407,8 +407,8 @@ namespace Valdezo.Charts.Bubble
 					}
 					brush.Dispose();
 					pen.Dispose();
-					Point p1 = new Point(ser,(int)datapoint[0,ser]);
-					this.DataPointLabel.Add(new DataPoint(p1,p1,datapoint[1,ser].ToString(),
+					Point worldPoint = new Point(ser,(int)datapoint[0,ser]);
+					this.DataPointLabel.Add(new DataPoint(worldPoint,worldPoint,datapoint[1,ser].ToString(),
 						this.ColumnsLabel[1], 1,this.RowsLabel[ser],ser,datapoint[1,ser],this.CalBubbleSizePercent(datapoint,ser,1)));
 
 					GraphicsPath path = new GraphicsPath();

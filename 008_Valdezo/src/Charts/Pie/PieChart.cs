@@ -296,7 +296,7 @@ namespace Valdezo.Charts.Pie
 			linePen.EndCap = LineCap.ArrowAnchor;
 			
 
-			Point p0 = new Point(0,0);
+			Point labelPoint = new Point(0,0);
 			
 			Point3DF label;
 			StringFormat noWrapFormat = new StringFormat();
@@ -359,9 +359,9 @@ namespace Valdezo.Charts.Pie
 								0,
 								percentDisplacement*0.5f,2);
 							
-							p0 = plot3D.World2Screen(label);
+							labelPoint = plot3D.World2Screen(label);
 
-							if ( p0.X < center.X )
+							if ( labelPoint.X < center.X )
 							{
 								noWrapFormat.Alignment = StringAlignment.Far;				
 							}
@@ -370,12 +370,12 @@ namespace Valdezo.Charts.Pie
 								noWrapFormat.Alignment = StringAlignment.Near;									
 							}
 
-							if ( (p0.X <= (center.X+20)) && 
-								 (p0.X >= (center.X-20)) )
+							if ( (labelPoint.X <= (center.X+20)) && 
+								 (labelPoint.X >= (center.X-20)) )
 							{
 								noWrapFormat.Alignment = StringAlignment.Center;
 
-								if ( (p0.Y > center.Y) )
+								if ( (labelPoint.Y > center.Y) )
 								{
 									noWrapFormat.LineAlignment = StringAlignment.Near;
 								}
@@ -391,7 +391,7 @@ namespace Valdezo.Charts.Pie
 
 							g.DrawLine(linePen,
 								plot3D.World2Screen(pie.Center),
-								p0
+								labelPoint
 								);
 
 							plot3D.DrawString3D(g,label,

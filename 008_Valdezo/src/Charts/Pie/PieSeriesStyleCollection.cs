@@ -240,9 +240,9 @@ namespace Valdezo.Charts.Pie
 		/// </summary>
 		void ICollection.CopyTo( Array dest, int index )
 		{
-			for( int index1 = 0, count = InnerArray.Count; index1 < count; index1++ )
+			for( int i = 0, count = InnerArray.Count; i < count; i++ )
 			{
-				dest.SetValue( InnerArray[ index1 ], index1 + index);
+				dest.SetValue( InnerArray[ i ], i + index);
 			}
 		}
 
