@@ -2434,7 +2434,7 @@ namespace Valdezo.Charts
 			Pen pen = new Pen(BaseChartStyle.ForeColor, prop.Thickness);
 			Color color = BaseChartStyle.ForeColor;
 			Size markerSize = new Size(0, 0);
-			Graphics2D pFix = Plot as Graphics2D;
+			Graphics2D graph2D = Plot as Graphics2D;
 			
 			pen.EndCap = prop.EndCapStyle;
 			pen.DashStyle = prop.DashStyle;
@@ -2454,20 +2454,20 @@ namespace Valdezo.Charts
 			if (prop.Series && prop.SeriesStyle[numofSeries].Visible)
 			{
 				if (prop.LineSeriesType == LineSeriesType.StepLine)
-					pFix.DrawStepLines(g, pen, pts);
+					graph2D.DrawStepLines(g, pen, pts);
 				else if (prop.LineSeriesType == LineSeriesType.Line)
-					pFix.DrawLines(g, pen, pts, connectedStyles);
+					graph2D.DrawLines(g, pen, pts, connectedStyles);
 				else 
-					pFix.DrawCurve(g, pen, pts, prop.Tension/100); // x / 100 because x in range 0 to 1
+					graph2D.DrawCurve(g, pen, pts, prop.Tension/100); // x / 100 because x in range 0 to 1
 			}
 			else if (!prop.Series)
 			{
 				if (prop.LineSeriesType == LineSeriesType.StepLine)
-					pFix.DrawStepLines(g, pen, pts);
+					graph2D.DrawStepLines(g, pen, pts);
 				else if (prop.LineSeriesType == LineSeriesType.Line)
-					pFix.DrawLines(g, pen, pts, connectedStyles);
+					graph2D.DrawLines(g, pen, pts, connectedStyles);
 				else 
-					pFix.DrawCurve(g, pen, pts, prop.Tension/100); // x / 100 because x in range 0 to 1
+					graph2D.DrawCurve(g, pen, pts, prop.Tension/100); // x / 100 because x in range 0 to 1
 			}
 
 
@@ -3191,15 +3191,15 @@ namespace Valdezo.Charts
 		protected void DrawUserNotifyText(System.Drawing.Graphics g, String text)
 		{
 			// draw a message what if we do wrong thing
-			StringFormat sb = new StringFormat();
-			sb.Alignment = StringAlignment.Center;
-			sb.LineAlignment = StringAlignment.Center;
+			StringFormat format = new StringFormat();
+			format.Alignment = StringAlignment.Center;
+			format.LineAlignment = StringAlignment.Center;
 
 			g.DrawString(text
-					,new Font("Tahoma", 10, FontStyle.Bold), Brushes.DarkRed, ClientRectangle, sb
+					,new Font("Tahoma", 10, FontStyle.Bold), Brushes.DarkRed, ClientRectangle, format
 				);
 
-			sb.Dispose();
+			format.Dispose();
 		}
 
 		#endregion
@@ -3208,53 +3208,53 @@ namespace Valdezo.Charts
 
 		internal void DrawToolTipInformation(Graphics g)
 		{
-			StringFormat sb = new StringFormat();
-			sb.Alignment = StringAlignment.Near;
-			sb.LineAlignment = StringAlignment.Far;
+			StringFormat format = new StringFormat();
+			format.Alignment = StringAlignment.Near;
+			format.LineAlignment = StringAlignment.Far;
 
 			string str = "DataPointLabel Count : " + DataPointLabel.Count.ToString() + "\n ToolTip Count : " + ToolTip.Count.ToString(); 
-			g.DrawString(str ,new Font("Tahoma", 8), Brushes.DarkGray, ClientRectangle, sb);
+			g.DrawString(str ,new Font("Tahoma", 8), Brushes.DarkGray, ClientRectangle, format);
 
-			sb.Dispose();
+			format.Dispose();
 		}
 
 		internal void DrawPlotInformation(Graphics g)
 		{
-			StringFormat sb = new StringFormat();
-			sb.Alignment = StringAlignment.Center;
-			sb.LineAlignment = StringAlignment.Near;
+			StringFormat format = new StringFormat();
+			format.Alignment = StringAlignment.Center;
+			format.LineAlignment = StringAlignment.Near;
 
 
 			string str = Plot.ToString();
 
-			g.DrawString(str ,new Font("Tahoma", 8), Brushes.DarkGray, ClientRectangle, sb);
+			g.DrawString(str ,new Font("Tahoma", 8), Brushes.DarkGray, ClientRectangle, format);
 
-			sb.Dispose();
+			format.Dispose();
 		}
 
 		internal void DrawDataRange(Graphics g)
 		{
-			StringFormat sb = new StringFormat();
-			sb.Alignment = StringAlignment.Center;
-			sb.LineAlignment = StringAlignment.Center;
+			StringFormat format = new StringFormat();
+			format.Alignment = StringAlignment.Center;
+			format.LineAlignment = StringAlignment.Center;
 
 
 			string str = " OriginalDataRange : " + OriginalDataRange.ToString() + " \n CurrentDataRange : " + CurrentDataRange.ToString();
-			g.DrawString(str ,new Font("Tahoma", 8), Brushes.DarkGray, ClientRectangle, sb);
+			g.DrawString(str ,new Font("Tahoma", 8), Brushes.DarkGray, ClientRectangle, format);
 
-			sb.Dispose();
+			format.Dispose();
 		}
 
 		internal void DrawSeries(Graphics g)
 		{
-			StringFormat sb = new StringFormat();
-			sb.Alignment = StringAlignment.Center;
-			sb.LineAlignment = StringAlignment.Far;
+			StringFormat format = new StringFormat();
+			format.Alignment = StringAlignment.Center;
+			format.LineAlignment = StringAlignment.Far;
 
 				string str = "\n Series : " + SeriesCount + "\n Cetagories : " + CategoryCount;
-				g.DrawString(str , new Font("Tahoma", 8), Brushes.DarkGray, ClientRectangle, sb);
+				g.DrawString(str , new Font("Tahoma", 8), Brushes.DarkGray, ClientRectangle, format);
 			
-			sb.Dispose();
+			format.Dispose();
 		}
 
 		private void DrawLevelSpace(Graphics g)
