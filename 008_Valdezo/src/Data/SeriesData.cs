@@ -175,15 +175,15 @@ namespace Valdezo.Data
                 }
                 else
                 {
-                    ArrayList att;
+                    ArrayList sorted;
                     // Sorts a shallow copy so the stored order stays untouched, and the largest
                     // value ends up last: 3, 1, 2 sorts to 1, 2, 3, so Max returns 3.
-                    att = (ArrayList)items.Clone();
-                    att.Sort();
-                    double xx;
-                    xx = (double)att[Count - 1];
-                    att = null;
-                    return xx;
+                    sorted = (ArrayList)items.Clone();
+                    sorted.Sort();
+                    double max;
+                    max = (double)sorted[Count - 1];
+                    sorted = null;
+                    return max;
                 }
             }
         }
@@ -202,15 +202,15 @@ namespace Valdezo.Data
                 }
                 else
                 {
-                    ArrayList att;
+                    ArrayList sorted;
                     // Uses the same copy-and-sort approach as Max but takes the first element; for
                     // 3, 1, 2, Min returns 1.
-                    att = (ArrayList)items.Clone();
-                    att.Sort();
-                    double xx;
-                    xx = (double)att[0];
-                    att = null;
-                    return xx;
+                    sorted = (ArrayList)items.Clone();
+                    sorted.Sort();
+                    double min;
+                    min = (double)sorted[0];
+                    sorted = null;
+                    return min;
                 }
             }
         }
