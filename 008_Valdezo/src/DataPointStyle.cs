@@ -205,9 +205,9 @@ namespace Valdezo
 		/// </summary>
 		private int [] CalculateRange(string input)
 		{
-            string [] trj = Valdezo.Utils.TxtFormat.CustomFormat.FindRangeWord(input);
-            int [] ss;			
-			System.Collections.ArrayList tt = new System.Collections.ArrayList();
+            string [] pieces = Valdezo.Utils.TxtFormat.CustomFormat.FindRangeWord(input);
+            int [] indexes;			
+			System.Collections.ArrayList indexList = new System.Collections.ArrayList();
 			System.Text.RegularExpressions.Regex reg = new System.Text.RegularExpressions.Regex(@"(\d)-(\d)?");
 			System.Text.RegularExpressions.Regex reg2 = new System.Text.RegularExpressions.Regex(@"(?<start>[\d]+)-(?<stop>[\d]+)");
 			System.Text.RegularExpressions.Match m;
@@ -215,25 +215,25 @@ namespace Valdezo
 			int to=0;
 			try
 			{
-				if(trj.Length>0)
+				if(pieces.Length>0)
 				{
-					for(int i=0; i<trj.Length ; i++)
+					for(int i=0; i<pieces.Length ; i++)
 					{
-						if(reg.IsMatch(trj[i]))
+						if(reg.IsMatch(pieces[i]))
 						{
-							m = reg2.Match(trj[i]);
+							m = reg2.Match(pieces[i]);
 							if(m.Success)
 							{
 								from = int.Parse(  m.Groups["start"].Value );
 								to = int.Parse( m.Groups["stop"].Value);
 								for(int j =from; j<=to; j++)
-									tt.Add(j-1);
+									indexList.Add(j-1);
 							}
 							else
 								throw new Exception("Can't Convert this Statment to Data Range ");
 						}
 						else
-							tt.Add( int.Parse(trj[i].Trim()) -1 );					
+							indexList.Add( int.Parse(pieces[i].Trim()) -1 );					
 					}
 				}				
 				
@@ -242,9 +242,9 @@ namespace Valdezo
 			{
 				throw new Exception("Can't Convert this Statment to Data Range ");
 			}						
-			ss = new int[tt.Count];
-			tt.CopyTo(ss);
-			return ss;
+			indexes = new int[indexList.Count];
+			indexList.CopyTo(indexes);
+			return indexes;
 			
 		}
 
@@ -270,9 +270,9 @@ namespace Valdezo
 		private bool ShouldSerializeFont()
 		{
 			Font f = new Font("Tahoma",8.0f);
-			bool equ = font != null && !font.Equals(f);
+			bool differs = font != null && !font.Equals(f);
 			f.Dispose();
-			return equ;
+			return differs;
 		}
 		
 	
