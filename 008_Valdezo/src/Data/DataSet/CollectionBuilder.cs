@@ -157,10 +157,10 @@ namespace Valdezo.Data.DataSet
 		}
 		private int CheckType(Object ob)
 		{
-			Type T = ob.GetType();
+			Type type = ob.GetType();
 			if(ob.GetType().HasElementType)
 				return 1;
-			if(T == typeof(ArrayList))
+			if(type == typeof(ArrayList))
 				return 2;
 			return 0;
 		}

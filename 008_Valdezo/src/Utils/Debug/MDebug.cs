@@ -114,11 +114,11 @@ namespace Valdezo.Utils.Debug
                 {
                     bugDialog = new BugReporter();
                 }
-                string mow = "( Error Level = " + l.ToString() + ") Error Message : \n " + s;
+                string message = "( Error Level = " + l.ToString() + ") Error Message : \n " + s;
                 // The dialog is shown only when SameBug returns false for this text.
-                if (!bugDialog.SameBug(mow))
+                if (!bugDialog.SameBug(message))
                 {
-                    bugDialog.SetErrorText(mow);
+                    bugDialog.SetErrorText(message);
                     bugDialog.ShowDialog();
                 }
                 showMessage = false;

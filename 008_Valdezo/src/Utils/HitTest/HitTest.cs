@@ -309,8 +309,8 @@ namespace Valdezo.Utils.HitTest
 		{
 			if(!data.StartsWith("{") || !data.EndsWith("}"))
 				throw new ArgumentException("Invalid Type of data");
-			string clu = data.Substring(1 , data.Length-2);
-			string [] val = clu.Split('|');
+			string content = data.Substring(1 , data.Length-2);
+			string [] val = content.Split('|');
 			ColumnLabel = val[0];
 			ColumnNumber = int.Parse(val[1]);
 			RowLabel = val[2];
