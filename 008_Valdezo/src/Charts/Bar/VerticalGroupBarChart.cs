@@ -233,8 +233,8 @@ namespace Valdezo.Charts.Bar {
 
             for (int i = 0; i < numpts; ++i) {
                 if (i > 1) {
-                    Point groupUnitTest2 = plot.World2Screen(i, 0);
-                    groupUnit = Math.Abs(groupUnitTest2.X - plot.World2Screen(i - 1, 0).X);
+                    Point categoryPoint = plot.World2Screen(i, 0);
+                    groupUnit = Math.Abs(categoryPoint.X - plot.World2Screen(i - 1, 0).X);
                 }
 
                 spacing = CalculateVBarSpacing(barProperties.BarSpacing, numseries,
@@ -334,8 +334,8 @@ namespace Valdezo.Charts.Bar {
             int i, j;
             for (i = 0; i < numpts; ++i) {
                 if (i > 1) {
-                    Point groupUnitTest2 = Plot.World2Screen(i, 0);
-                    groupUnit = Math.Abs(groupUnitTest2.X - Plot.World2Screen(i - 1, 0).X);
+                    Point categoryPoint = Plot.World2Screen(i, 0);
+                    groupUnit = Math.Abs(categoryPoint.X - Plot.World2Screen(i - 1, 0).X);
                 }
 
                 spacing = this.CalculateVBarSpacing(barProperties.BarSpacing, numseries,
