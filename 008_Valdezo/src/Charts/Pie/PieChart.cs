@@ -553,9 +553,7 @@ namespace Valdezo.Charts.Pie
 			float y = (float)((radius+a*Math.Cos(GraphicsUtil.ToRadians(v)))*Math.Sin(GraphicsUtil.ToRadians(u)));
 			float z = (float)(a*Math.Sin(GraphicsUtil.ToRadians(v)));
 
-			Point3DF rv = new Point3DF(x,y,z);
-			 
-			return rv;
+			return new Point3DF(x,y,z);
 		}
 
 		private void DrawDatapointLabel(Graphics g,string text,PointF center,float near,float far,float start,float sweep)

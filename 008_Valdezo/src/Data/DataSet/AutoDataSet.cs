@@ -337,8 +337,7 @@ namespace Valdezo.Data.DataSet
 
 		private int DetectArrayDimensions(System.Array array)
 		{
-			int i = array.Rank;
-			return i;
+			return array.Rank;
 		}
 	}
 }
