@@ -54,10 +54,10 @@ namespace Valdezo
             Rectangle chartArea = Rectangle.Round(this.DrawableArea);
             RectangleF childBound = LayoutUtils.GetBounds(this);
 
-            GraphicsState CS = g.Save();
+            GraphicsState savedState = g.Save();
             this.OnChartPreRender(new ChartPaintEventArgs(g, chartArea));
-            g.Restore(CS);
-            CS = g.Save();
+            g.Restore(savedState);
+            savedState = g.Save();
 
             this.BaseChartStyle.ChartType = Chart;
 
@@ -165,7 +165,7 @@ namespace Valdezo
                 valdezoFrame.DrawFrameShadow(g);
             }
 
-            g.Restore(CS);
+            g.Restore(savedState);
             this.OnChartPostRender(new ChartPaintEventArgs(g, chartArea));
             MDebug.Log(" (ValdezoChartWeb) Draw->End");
         }
