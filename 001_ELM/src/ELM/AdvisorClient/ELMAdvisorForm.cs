@@ -992,7 +992,7 @@ namespace ELM.AdvisorClient
 					{
 						AdvisorLibrary.DesktopNotification desktopNotification = (AdvisorLibrary.DesktopNotification)qNotifications.Dequeue();
 						AddNotification(desktopNotification);
-						Response response = (Response) m_responses[desktopNotification.Event.EventLogType];
+						Response response = m_responses[desktopNotification.Event.EventLogType];
 						response.QueueResponse(desktopNotification);
 					}
 				}
@@ -1755,7 +1755,7 @@ namespace ELM.AdvisorClient
 					desktopNotificationRow.Source == desktopNotification.Event.Source &&
 					desktopNotificationRow.UserName == desktopNotification.Event.UserName)
 				{
-					if(!(bool) desktopNotificationRow.IsRead)
+					if(!desktopNotificationRow.IsRead)
 					{
 						desktopNotificationRow.IsRead = true;
 						m_notificationDataSet.DesktopNotifications.AcceptChanges();
@@ -1793,9 +1793,9 @@ namespace ELM.AdvisorClient
 			for(int nIndex = 0; nIndex < alRowsToMark.Count; nIndex++)
 			{
 				int nRowToMark = Convert.ToInt32(alRowsToMark[nIndex]);
-				DataRowView dataRowView = (DataRowView) m_dataViewNotifications[nRowToMark];
+				DataRowView dataRowView = m_dataViewNotifications[nRowToMark];
 				NotificationData.DesktopNotificationsRow desktopNotificationRow = (NotificationData.DesktopNotificationsRow) dataRowView.Row;
-				if(! (bool) desktopNotificationRow.IsRead)
+				if(! desktopNotificationRow.IsRead)
 				{
 					desktopNotificationRow.IsRead = true;
 					m_notificationDataSet.DesktopNotifications.AcceptChanges();
@@ -1817,7 +1817,7 @@ namespace ELM.AdvisorClient
 				return;
 			for (int nIndex = 0; nIndex < m_dataViewNotifications.Count; nIndex++)
 			{
-				DataRowView dataRowView = (DataRowView) m_dataViewNotifications[nIndex];
+				DataRowView dataRowView = m_dataViewNotifications[nIndex];
 				NotificationData.DesktopNotificationsRow desktopNotificationRow = (NotificationData.DesktopNotificationsRow) dataRowView.Row;
 				desktopNotificationRow.IsRead = true;
 			}
@@ -2039,7 +2039,7 @@ namespace ELM.AdvisorClient
 		/// <returns>Image index</returns>
 		private int GetImageIndexForNotificationRow(int nRow)
 		{
-			DataRowView dataRowView = (DataRowView) m_dataViewNotifications[nRow];
+			DataRowView dataRowView = m_dataViewNotifications[nRow];
 			EventLogEntryType eventLogEntryType = (EventLogEntryType) dataRowView["EventType"];
 			switch (eventLogEntryType)
 			{
@@ -2064,7 +2064,7 @@ namespace ELM.AdvisorClient
 		/// <returns>Image index</returns>
 		private int GetImageIndexForConnectionRow(int row)
 		{
-			DataRowView drv = (DataRowView) m_dataViewConnectEvents[row];
+			DataRowView drv = m_dataViewConnectEvents[row];
 			AdvisorLibrary.ConnectEventType type = (ELM.AdvisorLibrary.ConnectEventType) drv["EventType"];
 			switch (type)
 			{
@@ -2087,7 +2087,7 @@ namespace ELM.AdvisorClient
 			if(m_advisorDataGrid.IsSelected(nRow) == true)
 				return System.Drawing.Color.FromKnownColor(System.Drawing.KnownColor.HighlightText);
 
-			DataRowView dataRowView = (DataRowView) m_dataViewNotifications[nRow];
+			DataRowView dataRowView = m_dataViewNotifications[nRow];
 			EventLogEntryType eventLogEntryType = (EventLogEntryType) dataRowView["EventType"];
 			switch (eventLogEntryType)
 			{
@@ -2114,7 +2114,7 @@ namespace ELM.AdvisorClient
 		{
 			if(m_advisorDataGrid.IsSelected(nRow) == true)
 				return System.Drawing.Color.FromKnownColor(KnownColor.HighlightText);
-            DataRowView dataRowView = (DataRowView) m_dataViewConnectEvents[nRow];
+            DataRowView dataRowView = m_dataViewConnectEvents[nRow];
 			AdvisorLibrary.ConnectEventType eventLogEntryType = (AdvisorLibrary.ConnectEventType) dataRowView["EventType"];
 			switch (eventLogEntryType)
 			{
@@ -2133,7 +2133,7 @@ namespace ELM.AdvisorClient
 		/// <returns>true to display text in the grid bold, false otherwise</returns>
 		private bool GetFontBoldForNotificationRow(int nRow)
 		{
-			DataRowView dataRowView = (DataRowView) m_dataViewNotifications[nRow];
+			DataRowView dataRowView = m_dataViewNotifications[nRow];
 			bool bIsRead = (bool) dataRowView["IsRead"];
 			return (! bIsRead);
 		}
@@ -2242,7 +2242,7 @@ namespace ELM.AdvisorClient
 				int nRowToDelete = Convert.ToInt32(alRowsToDelete[nIndex]);
 				if(m_viewState == ViewState.Notifications)
 				{
-					DataRowView dataRowView = (DataRowView) m_dataViewNotifications[nRowToDelete];
+					DataRowView dataRowView = m_dataViewNotifications[nRowToDelete];
 					if(Convert.ToInt32(dataRowView["IsRead"]) == 0)
 						m_nUnreadCount--;
 					m_notificationDataSet.DesktopNotifications.Rows.Remove(dataView[nRowToDelete].Row);
@@ -2631,7 +2631,7 @@ namespace ELM.AdvisorClient
 			ArrayList alRowsToDelete = new ArrayList();
 			for(int nIndex = 0; nIndex < m_dataViewNotifications.Count; nIndex++)
 			{
-				DataRowView dataRowView = (DataRowView) m_dataViewNotifications[nIndex];
+				DataRowView dataRowView = m_dataViewNotifications[nIndex];
 				if(Convert.ToBoolean(dataRowView["IsRead"]) == true)
 					alRowsToDelete.Add(nIndex);
 			}
