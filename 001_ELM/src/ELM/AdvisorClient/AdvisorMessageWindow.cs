@@ -197,19 +197,19 @@ namespace ELM.AdvisorClient
                     // closed, and any other code is ignored.
                     switch ((int)message.LParam)
                     {
-                        case 1026:
+                        case Win32Support.PELVAVIOWin32Support.NIN_BALLOONSHOW:
                             PopupShown();
                             break;
 
-                        case 1027:
+                        case Win32Support.PELVAVIOWin32Support.NIN_BALLOONHIDE:
                             PopupClosed();
                             break;
 
-                        case 1028:
+                        case Win32Support.PELVAVIOWin32Support.NIN_BALLOONTIMEOUT:
                             PopupClosed();
                             break;
 
-                        case 1029:
+                        case Win32Support.PELVAVIOWin32Support.NIN_BALLOONUSERCLICK:
                             PopupClicked();
                             break;
                     }

@@ -1062,7 +1062,7 @@ namespace ELM.AdvisorClient
 		protected override void WndProc(ref System.Windows.Forms.Message m)
 		{
 			Int32 msg = m.Msg;
-			if ((msg == 274) && (Int32)m.WParam == 0xf060)
+			if ((msg == PELVAVIOWin32Support.WM_SYSCOMMAND) && (Int32)m.WParam == PELVAVIOWin32Support.SC_CLOSE)
 			{
 				this.mnuFileClose_Click(null, null);
 				return;
@@ -2401,15 +2401,15 @@ namespace ELM.AdvisorClient
 			PELVAVIOWin32Support.ManagedWindowPlacement managedWindowPlacement = new PELVAVIOWin32Support.ManagedWindowPlacement();
 			PELVAVIOWin32Support.GetWindowPlacement(hwndInstance, managedWindowPlacement);
 			// 3 = SW_SHOWMAXIMIZED, 1 = SW_SHOWNORMAL
-			if (bTerminate || (managedWindowPlacement.showCmd != 3 && managedWindowPlacement.showCmd != 1))
+			if (bTerminate || (managedWindowPlacement.showCmd != PELVAVIOWin32Support.SW_SHOWMAXIMIZED && managedWindowPlacement.showCmd != PELVAVIOWin32Support.SW_SHOWNORMAL))
 			{
 				s_nLookForAdvisorProcessId = nProcId;
 				PELVAVIOWin32Support.CallBack callbackEnumWindows = new PELVAVIOWin32Support.CallBack(FindAdvisorMessageWindow);
 				PELVAVIOWin32Support.EnumWindows(callbackEnumWindows, nProcId);
 				if (bTerminate)
-					PELVAVIOWin32Support.SendMessage(s_hwndAdvisorMessageWindow, 1029, 0, 0);
+					PELVAVIOWin32Support.SendMessage(s_hwndAdvisorMessageWindow, AdvisorMessageWindow.WM_TERMINATE_ADVISOR, 0, 0);
 				else
-					PELVAVIOWin32Support.SendMessage(s_hwndAdvisorMessageWindow, 1027, 0, 0);
+					PELVAVIOWin32Support.SendMessage(s_hwndAdvisorMessageWindow, AdvisorMessageWindow.WM_ACTIVATE_MINIMIZED_ADVISOR, 0, 0);
 			}
 			else
 				PELVAVIOWin32Support.SetForegroundWindow(hwndInstance);

@@ -148,7 +148,7 @@ namespace ELM.AdvisorClient
                     {
                         // The shared window records the notification and the timeout; 5000 ms
                         // becomes a TimeSpan of 5 seconds.
-                        nidata.uCallbackMessage = 1031u;
+                        nidata.uCallbackMessage = AdvisorMessageWindow.WM_POPUP_WINDOW_CALLBACK;
                         s_AdvisorMessageWindow.DesktopNotificationData = desktopNotification;
                         s_AdvisorMessageWindow.UpdateTimeOut = new TimeSpan(0, 0, 0, 0, (int)m_nTimeout);
                     }
