@@ -278,24 +278,24 @@ namespace ELM.AdvisorClient
 		/// </summary>
 		public ELMAdvisorForm(bool bLaunchOnStartup)
 		{
-			using (PELVAVIOTrace m_pelvavioTrace = new PELVAVIOTrace(this.GetType(), ""))
+			using (PELVAVIOTrace pelvavioTrace = new PELVAVIOTrace(this.GetType(), ""))
 			{
-				m_pelvavioTrace.DebugTrace("In ELMAdvisorForm(bool bLaunchOnStartup) method.");
+				pelvavioTrace.DebugTrace("In ELMAdvisorForm(bool bLaunchOnStartup) method.");
 				m_bLaunchOnStartup = bLaunchOnStartup;
 
-				m_pelvavioTrace.DebugTrace("Initializing");
+				pelvavioTrace.DebugTrace("Initializing");
 				try
 				{
 					InitializeComponent();
 				}
 				catch (Exception ex)
 				{
-					m_pelvavioTrace.TraceException(ex);
+					pelvavioTrace.TraceException(ex);
 				}
 
-				m_pelvavioTrace.DebugTrace("Component done");
+				pelvavioTrace.DebugTrace("Component done");
 				InitializeDataGrid();
-				m_pelvavioTrace.DebugTrace("Done Initializing");
+				pelvavioTrace.DebugTrace("Done Initializing");
 				int nX;
 				int nY;
 				Rectangle rectWorkingArea = System.Windows.Forms.Screen.PrimaryScreen.WorkingArea;
@@ -332,11 +332,11 @@ namespace ELM.AdvisorClient
 
 				s_controlHelp.CreateControl();
 				this.Text = m_sELMAdvisor;
-				m_pelvavioTrace.DebugTrace("Going to get product name...");
+				pelvavioTrace.DebugTrace("Going to get product name...");
 
 				ELM.AdvisorLibrary.Server.ELMProductName = ELMAdvisorForm.ELMProductName();
 
-				m_pelvavioTrace.DebugTrace("Exiting ELMAdvisorForm method. Going into ELMAdvisorForm_Load");
+				pelvavioTrace.DebugTrace("Exiting ELMAdvisorForm method. Going into ELMAdvisorForm_Load");
 			}
 
 		}
@@ -923,9 +923,9 @@ namespace ELM.AdvisorClient
 				}
 				catch (Exception ex)
 				{
-					using (PELVAVIOTrace m_pelvavioTrace = new PELVAVIOTrace("ELMAdvisorForm", "Main"))
+					using (PELVAVIOTrace pelvavioTrace = new PELVAVIOTrace("ELMAdvisorForm", "Main"))
 					{
-						m_pelvavioTrace.TraceException(ex);
+						pelvavioTrace.TraceException(ex);
 					}
 				}
 			}
@@ -1537,8 +1537,8 @@ namespace ELM.AdvisorClient
 		/// </summary>
 		private void LoadData()
 		{
-			using(PELVAVIOTrace m_pelvavioTrace = new PELVAVIOTrace(GetType(), "")){
-				m_pelvavioTrace.DebugTrace("Entered LoadData() method.");
+			using(PELVAVIOTrace pelvavioTrace = new PELVAVIOTrace(GetType(), "")){
+				pelvavioTrace.DebugTrace("Entered LoadData() method.");
 
 				Stream fileStream = null;
 				// Used to determine if we will save data after this function is complete
@@ -1554,7 +1554,7 @@ namespace ELM.AdvisorClient
 					{
 						try
 						{
-							m_pelvavioTrace.DebugTrace("DataFileDirectoryPath doesn't exist, try to create.");
+							pelvavioTrace.DebugTrace("DataFileDirectoryPath doesn't exist, try to create.");
 							Directory.CreateDirectory(sDataFilePath);
 						}
 						catch (Exception ex)
@@ -1562,7 +1562,7 @@ namespace ELM.AdvisorClient
 							Trace.WriteLine(ex.Message);
 							return;
 						}
-						m_pelvavioTrace.DebugTrace("Created directory.");
+						pelvavioTrace.DebugTrace("Created directory.");
 					}
 
 					sDataFilePath += string.Format(@"\{0}.dat", SystemInformation.UserName);
@@ -1627,14 +1627,14 @@ namespace ELM.AdvisorClient
 					// add local machine tracking by default if no servers exist
 					if(m_servers == null)
 					{
-						m_pelvavioTrace.DebugTrace("m_servers is Null, create new server collection.");
+						pelvavioTrace.DebugTrace("m_servers is Null, create new server collection.");
 						m_servers = new ELM.AdvisorLibrary.ServersCollection();
 					}
 					foreach (AdvisorLibrary.Server server in m_servers)
 					{
 						try
 						{
-							m_pelvavioTrace.DebugTrace("Trying to connect to: " + server.Name);
+							pelvavioTrace.DebugTrace("Trying to connect to: " + server.Name);
 							server.Connect(false);
 						}
 						catch (Exception ex)
@@ -1666,14 +1666,14 @@ namespace ELM.AdvisorClient
 					// add localhost to list of servers if no servers exist
 					if(m_servers.Count == 0)
 					{
-						m_pelvavioTrace.DebugTrace("m_server collection count is 0");
+						pelvavioTrace.DebugTrace("m_server collection count is 0");
 						//
 						// this is a kludge to make sure we have registered an event
 						// source and can see messages upon startup
 						//
 						Thread.Sleep(20000);
 						AdvisorLibrary.Server server = new AdvisorLibrary.Server(Environment.MachineName);
-						m_pelvavioTrace.DebugTrace("Setting server to local server and calling connect()");
+						pelvavioTrace.DebugTrace("Setting server to local server and calling connect()");
 						server.Connect(true);
 						if(server.IsConnected)
 						{
@@ -2115,8 +2115,8 @@ namespace ELM.AdvisorClient
 			if(m_advisorDataGrid.IsSelected(nRow) == true)
 				return System.Drawing.Color.FromKnownColor(KnownColor.HighlightText);
             DataRowView dataRowView = m_dataViewConnectEvents[nRow];
-			AdvisorLibrary.ConnectEventType eventLogEntryType = (AdvisorLibrary.ConnectEventType) dataRowView["EventType"];
-			switch (eventLogEntryType)
+			AdvisorLibrary.ConnectEventType connectEventType = (AdvisorLibrary.ConnectEventType) dataRowView["EventType"];
+			switch (connectEventType)
 			{
 				case AdvisorLibrary.ConnectEventType.Success:
 					return (System.Drawing.Color.FromArgb(0, 0, 128)); 
