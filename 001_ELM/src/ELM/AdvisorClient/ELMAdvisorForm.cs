@@ -1061,8 +1061,7 @@ namespace ELM.AdvisorClient
 		/// <param name="m">Windows message</param>
 		protected override void WndProc(ref System.Windows.Forms.Message m)
 		{
-			Int32 msg = m.Msg;
-			if ((msg == PELVAVIOWin32Support.WM_SYSCOMMAND) && (Int32)m.WParam == PELVAVIOWin32Support.SC_CLOSE)
+			if ((m.Msg == PELVAVIOWin32Support.WM_SYSCOMMAND) && (Int32)m.WParam == PELVAVIOWin32Support.SC_CLOSE)
 			{
 				this.mnuFileClose_Click(null, null);
 				return;
@@ -2523,8 +2522,7 @@ namespace ELM.AdvisorClient
 			// create data view
 			DataView dataView = new DataView(m_notificationDataSet.DesktopNotifications);
 			dataView.RowFilter = "[IsRead] = 0";
-			int nUnreadCount = dataView.Count;
-			return (nUnreadCount);
+			return (dataView.Count);
 		}
 
 		/// <summary>
