@@ -73,7 +73,7 @@ namespace ELM.AdvisorClient
 
 		public override void DoResponse(DesktopNotification desktopNotification)
 		{
-			for(int  n = 0; n < (int)this.m_nRepeat; n++)
+			for(int  n = 0; n < this.m_nRepeat; n++)
 			{
 				if(Beep(this.Frequency, this.Duration) == 0)
 				{
