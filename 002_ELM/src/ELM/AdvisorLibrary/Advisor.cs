@@ -193,17 +193,17 @@ namespace ELM.AdvisorLibrary
 
 				foreach (SearchResult objSearchResult in colSearchResults)
 				{
-					ResultPropertyValueCollection c = objSearchResult.Properties["samaccountname"];
-					if (c != null)
+					ResultPropertyValueCollection colAccountNames = objSearchResult.Properties["samaccountname"];
+					if (colAccountNames != null)
 					{
-						foreach(object o in c)
+						foreach(object objAccountName in colAccountNames)
 						{
-							string s = o.ToString();
-							if (s.Length > 0)
+							string sAccountName = objAccountName.ToString();
+							if (sAccountName.Length > 0)
 							{
 								// An account can have several sAMAccountName values, and each
 								// non-empty one becomes its own row.
-								m_listBoxUsers.Items.Add(s);
+								m_listBoxUsers.Items.Add(sAccountName);
 							}
 						}
 					}
