@@ -110,15 +110,13 @@ namespace ELM.Resources
 		public static string GetThreadLocalizedString( XmlNode xmlNode )
 		{
 			LocalizedString localizedString = new LocalizedString( xmlNode );
-			string displayString = localizedString.GetString( GetCultureString() );
-			return( displayString );
+			return( localizedString.GetString( GetCultureString() ) );
 		}
 
 		public static string GetSystemLocalizedString( XmlNode xmlNode )
 		{
 			LocalizedString localizedString = new LocalizedString( xmlNode );
-            string displayString = localizedString.GetString(System.Threading.Thread.CurrentThread.CurrentCulture.TwoLetterISOLanguageName);
-			return( displayString );
+			return( localizedString.GetString(System.Threading.Thread.CurrentThread.CurrentCulture.TwoLetterISOLanguageName) );
 		}
 
         /// <summary>
