@@ -83,8 +83,8 @@ namespace ELM.Wizards
                     int hgt = 0;
                     int h;
 
-                    if ( ((TabAlignment)((int)Alignment)) == TabAlignment.Top 
-                        || ((TabAlignment)((int)Alignment)) == TabAlignment.Bottom)
+                    if ( Alignment == TabAlignment.Top 
+                        || Alignment == TabAlignment.Bottom)
                     {
                         h = ItemSize.Height;
                     }
@@ -93,7 +93,7 @@ namespace ELM.Wizards
                         h = ItemSize.Width;
                     }
 
-                    if (((TabAppearance)((int)Appearance)) == TabAppearance.Normal)
+                    if (Appearance == TabAppearance.Normal)
                     {
                         hgt = 5 + (h * RowCount);
                     }

@@ -42,7 +42,7 @@ namespace ELM.Wizards
 
             m_pShared.RemoveAll();
             Point ptPosition = new Point(ePosition == ToolTipPosition.TopRight ? control.Width : 0, 0);
-            m_pShared.Show(sMessage, (IWin32Window)control, ptPosition, 5000);
+            m_pShared.Show(sMessage, control, ptPosition, 5000);
         }
     }
 }
