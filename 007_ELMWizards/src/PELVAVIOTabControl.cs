@@ -80,37 +80,37 @@ namespace ELM.Wizards
                 }
                 else
                 {
-                    int hgt = 0;
-                    int h;
+                    int tabStripSize = 0;
+                    int tabRowSize;
 
                     if ( Alignment == TabAlignment.Top 
                         || Alignment == TabAlignment.Bottom)
                     {
-                        h = ItemSize.Height;
+                        tabRowSize = ItemSize.Height;
                     }
                     else
                     {
-                        h = ItemSize.Width;
+                        tabRowSize = ItemSize.Width;
                     }
 
                     if (Appearance == TabAppearance.Normal)
                     {
-                        hgt = 5 + (h * RowCount);
+                        tabStripSize = 5 + (tabRowSize * RowCount);
                     }
                     else
                     {
-                        hgt = (3 + h) * RowCount;
+                        tabStripSize = (3 + tabRowSize) * RowCount;
                     }
                     switch (Alignment)
                     {
                         case TabAlignment.Bottom:
-                            return new Rectangle(4, 4, Width - 8, Height - hgt - 4);
+                            return new Rectangle(4, 4, Width - 8, Height - tabStripSize - 4);
                         case TabAlignment.Left:
-                            return new Rectangle(hgt, 4, Width - hgt - 4, Height - 8);
+                            return new Rectangle(tabStripSize, 4, Width - tabStripSize - 4, Height - 8);
                         case TabAlignment.Right:
-                            return new Rectangle(4, 4, Width - hgt - 4, Height - 8);
+                            return new Rectangle(4, 4, Width - tabStripSize - 4, Height - 8);
                         default:
-                            return new Rectangle(4, hgt, Width - 8, Height - hgt - 4);
+                            return new Rectangle(4, tabStripSize, Width - 8, Height - tabStripSize - 4);
                     }					
                 }
             }
