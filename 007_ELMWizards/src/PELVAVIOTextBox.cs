@@ -356,12 +356,12 @@ namespace ELM.Wizards
         }
 
         /// <summary>
-        /// Follows the same scheme as MaskIpAddr with '-' as the delimiter: pos is the digit count
-        /// of the first group and pos2 that of the second, and the mask appends a dash after each.
+        /// Follows the same scheme as MaskIpAddr with '-' as the delimiter: nFirstGroupLength is the digit count
+        /// of the first group and nSecondGroupLength that of the second, and the mask appends a dash after each.
         /// With 3 and 3, "55" + '5' gives "555-" and "555-12" + '3' gives "555-123-". In the last
         /// group a fifth digit is blocked, because "555-123-4567" gives 12 - 7 = 5.
         /// </summary>
-        private void MaskPhoneSSN(KeyPressEventArgs e, int pos, int pos2)
+        private void MaskPhoneSSN(KeyPressEventArgs e, int nFirstGroupLength, int nSecondGroupLength)
         {
             int nLength = txtTextBox.Text.Length;
             int nDelimiter = txtTextBox.Text.LastIndexOf("-");
@@ -412,14 +412,14 @@ namespace ELM.Wizards
                     
                     // Each rule appends the digit and a dash itself and blocks the key. The
                     // DelimitNumber checks of 1 and 0 tie each rule to its own dash.
-                    if ((nDelimiter > -1) && (digitPos == pos2) && (DelimitNumber == 1)  && (e.KeyChar != '-') )
+                    if ((nDelimiter > -1) && (digitPos == nSecondGroupLength) && (DelimitNumber == 1)  && (e.KeyChar != '-') )
                     {
                         (txtTextBox).AppendText(e.KeyChar.ToString());
                         (txtTextBox).AppendText("-");
                         e.Handled = true;
                         DelimitNumber = DelimitNumber + 1;
                     }
-                    if ((digitPos == pos) && (DelimitNumber == 0) && (e.KeyChar != '-') )
+                    if ((digitPos == nFirstGroupLength) && (DelimitNumber == 0) && (e.KeyChar != '-') )
                     {
                         (txtTextBox).AppendText(e.KeyChar.ToString());
                         (txtTextBox).AppendText("-");
@@ -483,12 +483,12 @@ namespace ELM.Wizards
             // The caret is read before Text is assigned because assigning Text moves the caret;
             // each branch restores it afterwards.
             int nPos = txtTextBox.SelectionStart;
-            int nLength = txtTextBox.SelectionLength;
+            int nSelectionLength = txtTextBox.SelectionLength;
 
-            if (nLength > 0)
+            if (nSelectionLength > 0)
             {
                 //Some text was selected so delete it then add the new character, unless the key is a backspace.
-                String trimmedText = txtTextBox.Text.Remove(nPos, nLength);
+                String trimmedText = txtTextBox.Text.Remove(nPos, nSelectionLength);
                 // For example, "192.168" with "168" selected (start 4, length 3) and '1' typed
                 // becomes "192.1" with the caret at 5.
                 if (e.KeyChar == (char)ConsoleKey.Backspace)
@@ -505,7 +505,7 @@ namespace ELM.Wizards
                 }
                 return true;
             }
-            else if (nLength == 0 && (txtTextBox.SelectionStart > 0 && txtTextBox.SelectionStart < len))
+            else if (nSelectionLength == 0 && (txtTextBox.SelectionStart > 0 && txtTextBox.SelectionStart < len))
             {
                 //If the user typed the character in the middle of the text then insert the pressed character.
                 //If the pressed character is a backspace just delete the previous character.
