@@ -611,7 +611,7 @@ namespace ELM.Wizards
         protected override bool ProcessKeyPreview(ref System.Windows.Forms.Message message)
         {
             bool bRet = false;
-            if ((message.Msg == 0x100) && ((int)message.WParam == 9))
+            if ((message.Msg == 0x100) && ((int)message.WParam == (int)Keys.Tab))
             {
                 bRet = this.ProcessTabKey((Control.ModifierKeys & Keys.Shift) != Keys.Shift);
             }
