@@ -109,8 +109,7 @@ namespace ELM.Wizards
         /// </summary>
         protected virtual object GetControlValue()
         {
-            object objValue = new object();
-            return objValue;
+            return new object();
         }
 
         /// <summary>
@@ -251,8 +250,7 @@ namespace ELM.Wizards
             //Strings..
             if (AppSettings.IsText(objValue) || objValue is String)
             {
-                string sString = objValue.ToString();
-                return (sString.Trim() == string.Empty);
+                return (objValue.ToString().Trim() == string.Empty);
             }
             //Numeric..
             else

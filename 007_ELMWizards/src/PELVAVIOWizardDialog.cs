@@ -251,8 +251,7 @@ namespace ELM.Wizards
                 // The report dialogs needed to be based off PELVAVIOWizardDialog due to the need for 
                 // help functionality. For now we'll check the type and do the required button
                 // functionality
-                Type frmType = this.GetType();
-                if (frmType.ToString() == "ELM.Reports.CustomReports.ReportSectionDialog")
+                if (this.GetType().ToString() == "ELM.Reports.CustomReports.ReportSectionDialog")
                 {
                     this.EnableDisablePreviewFinishButtons();
                 }
@@ -290,8 +289,7 @@ namespace ELM.Wizards
             // The report dialogs needed to be based off PELVAVIOWizardDialog due to the need for 
             // help functionality. For now we'll check the type and do the required button
             // functionality
-            Type frmType = this.GetType();
-            if (frmType.ToString() == "ELM.Reports.CustomReports.ReportSectionDialog")
+            if (this.GetType().ToString() == "ELM.Reports.CustomReports.ReportSectionDialog")
             {
                 this.EnableDisablePreviewFinishButtons();
             }
