@@ -37,8 +37,7 @@ namespace CalbeNia.ELM
 
             while (bRunning)
             {
-                int x = EventWaitHandle.WaitAny(aewh);
-                switch (x)
+                switch (EventWaitHandle.WaitAny(aewh))
                 {
                     case 0:
 
