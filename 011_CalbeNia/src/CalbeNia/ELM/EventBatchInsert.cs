@@ -34,12 +34,12 @@ namespace CalbeNia.ELM
                     comm.Parameters.Add("@p_TimeGenerated", SqlDbType.Int).Value = m_dataTable.Rows[0].Field<int>(0);
                     comm.Parameters.Add("@p_PELVAVIOIndex", SqlDbType.BigInt).Value = m_dataTable.Rows[0].Field<Int64>(1);
 
-                    using (SqlDataReader r = comm.ExecuteReader())
+                    using (SqlDataReader reader = comm.ExecuteReader())
                     {
-                    if (r.HasRows)
+                    if (reader.HasRows)
                         nRowFound = 1;
 
-                    r.Close();
+                    reader.Close();
                     }
                     }
                     }
