@@ -226,11 +226,11 @@ namespace ELM.AdvisorClient
         /// </summary>
         private int FindNotifyWindowCallback(IntPtr hWnd, uint lParam)
         {
-            StringBuilder sb = new StringBuilder(256);
-            Win32.GetClassName(hWnd, sb, sb.Capacity);
-            Regex r = new Regex(@"^WindowsForms10\.Window\.0\.app(\d|\.0)");
-            Match m = r.Match(sb.ToString());
-            if (m.Success)
+            StringBuilder stringBuilder = new StringBuilder(256);
+            Win32.GetClassName(hWnd, stringBuilder, stringBuilder.Capacity);
+            Regex regexClassName = new Regex(@"^WindowsForms10\.Window\.0\.app(\d|\.0)");
+            Match matchClassName = regexClassName.Match(stringBuilder.ToString());
+            if (matchClassName.Success)
             {
                 m_notifyWindow = hWnd;
                 // stop the enumeration
