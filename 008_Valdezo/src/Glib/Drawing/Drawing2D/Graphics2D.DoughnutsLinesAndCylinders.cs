@@ -100,14 +100,14 @@ namespace Valdezo.Glib.Drawing.Drawing2D {
             SolidBrush brush = new SolidBrush(fillColor);
             Pen pen = new Pen(borderColor);
             GraphicsPath path = new GraphicsPath(FillMode.Winding);
-            int num1 = topPoints.Length;
-            int num2 = bottomPoints.Length;
+            int topCount = topPoints.Length;
+            int bottomCount = bottomPoints.Length;
             PointF[] invertPoints = GenerateInvertedPoint(topPoints, depth, 0);
             PointF[] bottomInvertPoints = GenerateInvertedPoint(bottomPoints, depth, 0);
             // draw surface
             int resolution = 10;
-            int p1Index = 0, p2Index = 0, p3Index = 1, p4Index = Math.Min(2, num2 - 1);
-            for (int i = 0; i < num2 - 1; i++) {
+            int p1Index = 0, p2Index = 0, p3Index = 1, p4Index = Math.Min(2, bottomCount - 1);
+            for (int i = 0; i < bottomCount - 1; i++) {
                 path.AddLines(GetCanonicalSegment(bottomPoints[p1Index], bottomPoints[p2Index], bottomPoints[p3Index], bottomPoints[p4Index], tension, resolution));
                 path.Reverse();
                 path.AddLines(GetCanonicalSegment(bottomInvertPoints[p1Index], bottomInvertPoints[p2Index], bottomInvertPoints[p3Index], bottomInvertPoints[p4Index], tension, resolution));
@@ -119,8 +119,8 @@ namespace Valdezo.Glib.Drawing.Drawing2D {
                 p1Index = p2Index;
                 p2Index = p3Index; p3Index = p4Index;
                 p4Index++;
-                if (p4Index >= num2)
-                    p4Index = num2 - 1;
+                if (p4Index >= bottomCount)
+                    p4Index = bottomCount - 1;
             }
             // left
             path.Reset();
@@ -132,8 +132,8 @@ namespace Valdezo.Glib.Drawing.Drawing2D {
                 g.DrawPath(pen, path);
             // right
             path.Reset();
-            path.AddLine(bottomPoints[num2 - 1], topPoints[num1 - 1]);
-            path.AddLine(invertPoints[num1 - 1], bottomInvertPoints[num2 - 1]);
+            path.AddLine(bottomPoints[bottomCount - 1], topPoints[topCount - 1]);
+            path.AddLine(invertPoints[topCount - 1], bottomInvertPoints[bottomCount - 1]);
             brush.Color = Wall.GetSideColor(fillColor, WallSide.Right);
             g.FillPath(brush, path);
             if (outLine)
@@ -142,10 +142,10 @@ namespace Valdezo.Glib.Drawing.Drawing2D {
             p1Index = 0;
             p2Index = 0;
             p3Index = 1;
-            p4Index = Math.Min(2, num1 - 1);
+            p4Index = Math.Min(2, topCount - 1);
             path.Reset();
             brush.Color = Wall.GetSideColor(fillColor, WallSide.Top);
-            for (int i = 0; i < num1 - 1; i++) {
+            for (int i = 0; i < topCount - 1; i++) {
                 path.AddLines(GetCanonicalSegment(topPoints[p1Index], topPoints[p2Index], topPoints[p3Index], topPoints[p4Index], tension, resolution));
                 path.Reverse();
                 path.AddLines(GetCanonicalSegment(invertPoints[p1Index], invertPoints[p2Index], invertPoints[p3Index], invertPoints[p4Index], tension, resolution));
@@ -157,8 +157,8 @@ namespace Valdezo.Glib.Drawing.Drawing2D {
                 p1Index = p2Index;
                 p2Index = p3Index; p3Index = p4Index;
                 p4Index++;
-                if (p4Index >= num1)
-                    p4Index = num1 - 1;
+                if (p4Index >= topCount)
+                    p4Index = topCount - 1;
             }
             // front
             path.Reset();
@@ -197,7 +197,7 @@ namespace Valdezo.Glib.Drawing.Drawing2D {
             if (fromZOrder >= toZOrder)
                 throw new ArgumentException("The formZOrder Argument should be grater than toZOrder", "fromZOrder, toZOrder");
             SizeF innerDepth = new SizeF(depth.Width * ((toZOrder - fromZOrder) / 100), depth.Height * ((toZOrder - fromZOrder) / 100));
-            int num1 = topPoints.Length;
+            int topCount = topPoints.Length;
             PointF[] invertPoints = GenerateInvertedPoint(topPoints, depth, fromZOrder);
             PointF[] bottomInvertPoints = GenerateInvertedPoint(bottomPoints, depth, fromZOrder);
             // draw surface
@@ -206,8 +206,8 @@ namespace Valdezo.Glib.Drawing.Drawing2D {
             } else {
                 Color fillColor = fillColors[0];
                 int resolution = 10;
-                int p1Index = 0, p2Index = 0, p3Index = 1, p4Index = Math.Min(2, num1 - 1);
-                for (int i = 0; i < num1 - 1; i++) {
+                int p1Index = 0, p2Index = 0, p3Index = 1, p4Index = Math.Min(2, topCount - 1);
+                for (int i = 0; i < topCount - 1; i++) {
                     fillColor = Color.FromArgb(alpha, fillColors[i % fillColors.Length]);
                     DrawCurvedAreaSegment(g, fillColor, borderColor, innerDepth, tension, resolution, outLine, bottomInvertPoints[i], invertPoints[i], invertPoints[i + 1], bottomInvertPoints[i + 1],
                         new PointF[] { invertPoints[p1Index], invertPoints[p2Index], invertPoints[p3Index], invertPoints[p4Index] },
@@ -215,8 +215,8 @@ namespace Valdezo.Glib.Drawing.Drawing2D {
                     p1Index = p2Index;
                     p2Index = p3Index; p3Index = p4Index;
                     p4Index++;
-                    if (p4Index >= num1)
-                        p4Index = num1 - 1;
+                    if (p4Index >= topCount)
+                        p4Index = topCount - 1;
                 }
             }
         }
@@ -245,8 +245,8 @@ namespace Valdezo.Glib.Drawing.Drawing2D {
             int p1Index = 0, p2Index = 0, p3Index = 1, p4Index = 2;
             GraphicsPath path = new GraphicsPath(FillMode.Winding);
             SizeF innerDepth = new SizeF(depth.Width * ((toZOrder - fromZOrder) / 100), depth.Height * ((toZOrder - fromZOrder) / 100));
-            int num1 = topPoints.Length;
-            int num2 = bottomPoints.Length;
+            int topCount = topPoints.Length;
+            int bottomCount = bottomPoints.Length;
             PointF[] invertPoints = GenerateInvertedPoint(topPoints, depth, fromZOrder);
             PointF[] bottomInvertPoints = GenerateInvertedPoint(bottomPoints, depth, fromZOrder);
             PointF[] invertInvertPoints = GenerateInvertedPoint(invertPoints, innerDepth);
@@ -260,8 +260,8 @@ namespace Valdezo.Glib.Drawing.Drawing2D {
             fillStyle.BorderObject.ApplyBorder(g, fillStyle.Alpha, path);
             // right
             path.Reset();
-            path.AddLine(bottomInvertPoints[num2 - 1], invertPoints[num1 - 1]);
-            path.AddLine(invertInvertPoints[num1 - 1], bottomInvertInvertPoints[num2 - 1]);
+            path.AddLine(bottomInvertPoints[bottomCount - 1], invertPoints[topCount - 1]);
+            path.AddLine(invertInvertPoints[topCount - 1], bottomInvertInvertPoints[bottomCount - 1]);
             fillStyle.ApplyBackgroundStyle(g, path);
             brush.Color = Wall.GetSideColor(borderColor, WallSide.Right);
             g.FillPath(brush, path);
@@ -270,9 +270,9 @@ namespace Valdezo.Glib.Drawing.Drawing2D {
             p1Index = 0;
             p2Index = 0;
             p3Index = 1;
-            p4Index = Math.Min(2, num1 - 1);
+            p4Index = Math.Min(2, topCount - 1);
             path.Reset();
-            for (int i = 0; i < num1 - 1; i++) {
+            for (int i = 0; i < topCount - 1; i++) {
                 path.AddLines(GetCanonicalSegment(invertPoints[p1Index], invertPoints[p2Index], invertPoints[p3Index], invertPoints[p4Index], tension, resolution));
                 path.Reverse();
                 path.AddLines(GetCanonicalSegment(invertInvertPoints[p1Index], invertInvertPoints[p2Index], invertInvertPoints[p3Index], invertInvertPoints[p4Index], tension, resolution));
@@ -283,8 +283,8 @@ namespace Valdezo.Glib.Drawing.Drawing2D {
                 p1Index = p2Index;
                 p2Index = p3Index; p3Index = p4Index;
                 p4Index++;
-                if (p4Index >= num1)
-                    p4Index = num1 - 1;
+                if (p4Index >= topCount)
+                    p4Index = topCount - 1;
             }
             // front
             path.Reset();
