@@ -43,15 +43,13 @@ namespace Valdezo.Glib.Design.TypeConverters
 		/// <returns>the object of the convert result</returns>
 		public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destType)
 		{
-			object obj2;
 			if (destType == typeof(InstanceDescriptor))
 			{
 				MultipleProperties properties = (MultipleProperties)value;
 				ConstructorInfo constructor = typeof(MultipleProperties).GetConstructor(new Type[0]);
 				return new InstanceDescriptor(constructor, null, false);
 			}
-			obj2 = base.ConvertTo(context, culture, value, destType);
-			return obj2;
+			return base.ConvertTo(context, culture, value, destType);
 		}
 	}
 
