@@ -88,12 +88,12 @@ namespace Valdezo.Glib.Design.TypeConverters
 		public override PropertyDescriptorCollection GetProperties(ITypeDescriptorContext context, object value, Attribute[] attributes)
 		{
 			PropertyDescriptorCollection collection = TypeDescriptor.GetProperties(typeof(MarkerProperties), attributes);
-			string[] strArray = new string[collection.Count];
+			string[] propertyNames = new string[collection.Count];
 			for (int loop = 0; loop < collection.Count; loop++)
 			{
-				strArray[loop] = collection[loop].Name;
+				propertyNames[loop] = collection[loop].Name;
 			}
-			return collection.Sort(strArray);
+			return collection.Sort(propertyNames);
 		}
 
 
@@ -179,7 +179,7 @@ namespace Valdezo.Glib.Design.TypeConverters
 		/// <returns>the object of the result</returns>
 		public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
 		{
-			object obj2 = null;
+			object result = null;
 			MarkerProperties properties = (MarkerProperties)value;
 			if (destinationType == typeof(InstanceDescriptor))
 			{
@@ -187,11 +187,11 @@ namespace Valdezo.Glib.Design.TypeConverters
 					typeof(Size),
 					typeof(int)
 				});
-				object[] objArray = new object[] {
+				object[] ctorArgs = new object[] {
 					properties.MarkerSize,
 					null
 				};
-				obj2 = new InstanceDescriptor(constructor, objArray);
+				result = new InstanceDescriptor(constructor, ctorArgs);
 			}
 			else if (destinationType == typeof(string))
 			{
@@ -199,16 +199,16 @@ namespace Valdezo.Glib.Design.TypeConverters
 				{
 					culture = CultureInfo.CurrentCulture;
 				}
-				string[] textArray1 = new string[2];
-				TypeConverter converter = TypeDescriptor.GetConverter(typeof(byte));
-				TypeConverter converter2 = TypeDescriptor.GetConverter(typeof(bool));
-				obj2 = string.Join(culture.TextInfo.ListSeparator + " ", textArray1);
+				string[] values = new string[2];
+				TypeConverter byteConverter = TypeDescriptor.GetConverter(typeof(byte));
+				TypeConverter boolConverter = TypeDescriptor.GetConverter(typeof(bool));
+				result = string.Join(culture.TextInfo.ListSeparator + " ", values);
 			}
 			else
 			{
-				obj2 = base.ConvertTo(context, culture, value, destinationType);
+				result = base.ConvertTo(context, culture, value, destinationType);
 			}
-			return obj2;
+			return result;
 		}
 	}
 
