@@ -22,15 +22,15 @@ namespace Valdezo.Glib.Drawing.Drawing3D {
 		
 		private void MakeBezier(Point3DF[] pt3D, int freq, float width) {
 			Point3DF[] p1Pt = this.Bezier(pt3D, pt3D.Length, freq);
-			int tmp = p1Pt.Length*2;
-			vertices = new Vector3D[tmp];
+			int vertexCount = p1Pt.Length*2;
+			vertices = new Vector3D[vertexCount];
 			for(int i=0;i<p1Pt.Length;i++) {
 				vertices[i] = new Vector3D(p1Pt[i]);
-				vertices[tmp -1 -i] = new Vector3D(p1Pt[i].X, p1Pt[i].Y +width,p1Pt[i].Z);				
+				vertices[vertexCount -1 -i] = new Vector3D(p1Pt[i].X, p1Pt[i].Y +width,p1Pt[i].Z);				
 			}
             faces = new Face[Math.Max(p1Pt.Length - 1, 0)];
 			for(int i=0;i<p1Pt.Length-1;i++) {
-				faces[i] = new Face(fillcolor,new int[] {i,i+1,tmp-2-i,tmp-1-i});
+				faces[i] = new Face(fillcolor,new int[] {i,i+1,vertexCount-2-i,vertexCount-1-i});
 			}
 			center = new Point3DF(0.0f,0.0f,0.0f);
 		}
@@ -51,15 +51,15 @@ namespace Valdezo.Glib.Drawing.Drawing3D {
 				}
 			}
 			Point3DF[] p1Pt = CanonicalSegment(pt3D[p1], pt3D[p2], pt3D[p3], pt3D[p4],tension, freq);
-			int tmp = p1Pt.Length*2;
-			vertices = new Vector3D[tmp];
+			int vertexCount = p1Pt.Length*2;
+			vertices = new Vector3D[vertexCount];
 			for(int i=0;i<p1Pt.Length;i++) {
 				vertices[i] = new Vector3D(p1Pt[i]);
-				vertices[tmp -1 -i] = new Vector3D(p1Pt[i].X, p1Pt[i].Y +width, p1Pt[i].Z);
+				vertices[vertexCount -1 -i] = new Vector3D(p1Pt[i].X, p1Pt[i].Y +width, p1Pt[i].Z);
 			}
 			faces = new Face[Math.Max(p1Pt.Length - 1, 0)];
 			for(int i=0;i<p1Pt.Length-1;i++) {
-				faces[i] = new Face(fillcolor,new int[] {i,i+1,tmp-2-i,tmp-1-i});
+				faces[i] = new Face(fillcolor,new int[] {i,i+1,vertexCount-2-i,vertexCount-1-i});
 			}
 			center = new Point3DF(0.0f,0.0f,0.0f);
 		}
@@ -83,15 +83,15 @@ namespace Valdezo.Glib.Drawing.Drawing3D {
 
 			Point3DF[] p1Pt = new Point3DF[list.Count];
 			list.CopyTo(p1Pt,0);
-			int tmp = p1Pt.Length*2;
-			vertices = new Vector3D[tmp];
+			int vertexCount = p1Pt.Length*2;
+			vertices = new Vector3D[vertexCount];
 			for(int i=0;i<p1Pt.Length;i++) {
 				vertices[i] = new Vector3D(p1Pt[i]);
-				vertices[tmp -1 -i] = new Vector3D(p1Pt[i].X, p1Pt[i].Y +width ,p1Pt[i].Z);
+				vertices[vertexCount -1 -i] = new Vector3D(p1Pt[i].X, p1Pt[i].Y +width ,p1Pt[i].Z);
 			}
 			faces = new Face[Math.Max(p1Pt.Length - 1, 0)];
 			for(int i=0;i<p1Pt.Length-1;i++) {			
-				faces[i] = new Face(fillcolor,new int[]{ i, i+1,tmp-2-i,tmp-1-i});
+				faces[i] = new Face(fillcolor,new int[]{ i, i+1,vertexCount-2-i,vertexCount-1-i});
 			}
 			center = new Point3DF(0.0f,0.0f,0.0f);
 		}
@@ -111,11 +111,11 @@ namespace Valdezo.Glib.Drawing.Drawing3D {
 		private Point3DF ComputePoint(float u, int nControls, Point3DF[] controls,int[] Coffs) {
 			Point3DF reVal = new Point3DF(0.0f,0.0f,0.0f);
 			int n = nControls -1;
-			float tmp;
+			float weight;
 			for(int i=0;i<nControls;i++) {
-				tmp = (float)(Coffs[i]*Math.Pow(u,(double)i)*Math.Pow((double)(1-u), (double)(n-i)));
-				reVal.X += controls[i].X * tmp;
-				reVal.Z += controls[i].Z * tmp;
+				weight = (float)(Coffs[i]*Math.Pow(u,(double)i)*Math.Pow((double)(1-u), (double)(n-i)));
+				reVal.X += controls[i].X * weight;
+				reVal.Z += controls[i].Z * weight;
 				reVal.Y = controls[i].Y;
 			}
 			return reVal;
