@@ -332,8 +332,8 @@ namespace Valdezo.Glib.Drawing.Drawing3D
             for (int i = 0; i < segment.Length; i++)
             {
                 float t = (float)i / (segment.Length - 1);
-                segment[i].X = (float)(p1 * (t * t * t) + p3 * (t * t) + dx1 * t + y1);
-                segment[i].Z = (float)(p2 * (t * t * t) + p4 * (t * t) + dz1 * t + z1);
+                segment[i].X = p1 * (t * t * t) + p3 * (t * t) + dx1 * t + y1;
+                segment[i].Z = p2 * (t * t * t) + p4 * (t * t) + dz1 * t + z1;
                 segment[i].Y = pt0.Y;
             }
             return segment;
