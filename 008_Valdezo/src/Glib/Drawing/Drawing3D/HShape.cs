@@ -326,13 +326,13 @@ namespace Valdezo.Glib.Drawing.Drawing3D
 
             float dx1 = dx3;
             float dz1 = dz3;
-            float y1 = pt1.X;
+            float x1 = pt1.X;
             float z1 = pt1.Z;
 
             for (int i = 0; i < segment.Length; i++)
             {
                 float t = (float)i / (segment.Length - 1);
-                segment[i].X = p1 * (t * t * t) + p3 * (t * t) + dx1 * t + y1;
+                segment[i].X = p1 * (t * t * t) + p3 * (t * t) + dx1 * t + x1;
                 segment[i].Z = p2 * (t * t * t) + p4 * (t * t) + dz1 * t + z1;
                 segment[i].Y = pt0.Y;
             }
