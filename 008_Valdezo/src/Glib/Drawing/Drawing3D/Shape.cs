@@ -94,19 +94,19 @@ namespace Valdezo.Glib.Drawing.Drawing3D
 				bottomls = this.CanonicalSegment(bottomPts[p0],bottomPts[p1],bottomPts[p2],bottomPts[p3],tension, freq);
 			}
 
-			int v1 = 4;
+			int topVertexCount = 4;
 			if(pts != null)
 			{
-				v1 = pts.Length *2;
+				topVertexCount = pts.Length *2;
 			}
 
-			int v2 = 4;
+			int bottomVertexCount = 4;
 			if(bottomls != null)
 			{
-				v2 = bottomls.Length *2;
+				bottomVertexCount = bottomls.Length *2;
 			}
 			
-			vertices = new Vector3D[v1 +v2];
+			vertices = new Vector3D[topVertexCount +bottomVertexCount];
 
 			if(topCurve)
 			{
@@ -128,23 +128,23 @@ namespace Valdezo.Glib.Drawing.Drawing3D
 			{
 				for(int i =0;i< bottomls.Length;i++)
 				{
-					vertices[v1 + i] = new Vector3D(bottomls[i]);
-					vertices[v1 + v2- 1 - i] = new Vector3D(bottomls[i].X, bottomls[i].Y + width, bottomls[i].Z);
+					vertices[topVertexCount + i] = new Vector3D(bottomls[i]);
+					vertices[topVertexCount + bottomVertexCount- 1 - i] = new Vector3D(bottomls[i].X, bottomls[i].Y + width, bottomls[i].Z);
 				}
 			}
 			else
 			{
-				vertices[v1] = new Vector3D(bottomPts[segmentNumber]);
-				vertices[v1 +1] = new Vector3D(bottomPts[segmentNumber+1]);
-				vertices[v1 +2] = new Vector3D(bottomPts[segmentNumber+1].X, bottomPts[segmentNumber+1].Y + width, bottomPts[segmentNumber+1].Z);
-				vertices[v1 +3] = new Vector3D(bottomPts[segmentNumber].X, bottomPts[segmentNumber].Y + width, bottomPts[segmentNumber].Z);	
+				vertices[topVertexCount] = new Vector3D(bottomPts[segmentNumber]);
+				vertices[topVertexCount +1] = new Vector3D(bottomPts[segmentNumber+1]);
+				vertices[topVertexCount +2] = new Vector3D(bottomPts[segmentNumber+1].X, bottomPts[segmentNumber+1].Y + width, bottomPts[segmentNumber+1].Z);
+				vertices[topVertexCount +3] = new Vector3D(bottomPts[segmentNumber].X, bottomPts[segmentNumber].Y + width, bottomPts[segmentNumber].Z);	
 			}
 
-			int m = 0;
+			int faceCount = 0;
 			
 			if(!topCurve && !bottomCurve)
 			{
-				m = 6;
+				faceCount = 6;
 			}
 			else if(topCurve && bottomCurve)
 			{
@@ -152,19 +152,19 @@ namespace Valdezo.Glib.Drawing.Drawing3D
 			}
 			else if(topCurve && !bottomCurve)
 			{
-				m = pts.Length + 4;
+				faceCount = pts.Length + 4;
 				
-				faces = new Face[m];
+				faces = new Face[faceCount];
 				
-				faces[0] = new Face( fillcolor,  new int[]{0,  v1-pts.Length,  v1+3,  v1});
+				faces[0] = new Face( fillcolor,  new int[]{0,  topVertexCount-pts.Length,  topVertexCount+3,  topVertexCount});
 				
-				faces[1] = new Face( fillcolor,  new int[]{v1+1,  v1+2,  v1-1,  pts.Length-1});
+				faces[1] = new Face( fillcolor,  new int[]{topVertexCount+1,  topVertexCount+2,  topVertexCount-1,  pts.Length-1});
 				
-				faces[2] = new Face( fillcolor,  new int[]{v1,  v1+3,  v1+2,  v1+1});
+				faces[2] = new Face( fillcolor,  new int[]{topVertexCount,  topVertexCount+3,  topVertexCount+2,  topVertexCount+1});
 				
 				int[] temp = new int[(pts.Length + 2)];
-				temp[0] = v1;
-				temp[1] = v1+1;
+				temp[0] = topVertexCount;
+				temp[1] = topVertexCount+1;
 				for(int i =0; i< pts.Length; i++)
 				{
 					temp[i + 2]=i;
@@ -175,8 +175,8 @@ namespace Valdezo.Glib.Drawing.Drawing3D
 				{
 					temp[i] =pts.Length + i;
 				}
-				temp[pts.Length] = v1+2;
-				temp[pts.Length + 1] =v1+3;
+				temp[pts.Length] = topVertexCount+2;
+				temp[pts.Length + 1] =topVertexCount+3;
 				faces[4] = new Face( fillcolor, temp);
 
 
@@ -191,7 +191,7 @@ namespace Valdezo.Glib.Drawing.Drawing3D
 				return;
 			}
 			
-			faces = new Face[m];
+			faces = new Face[faceCount];
 
 			faces[0] = new Face( fillcolor,  new int[]{0,  3,  7,  4});
 
