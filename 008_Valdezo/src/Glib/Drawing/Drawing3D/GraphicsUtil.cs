@@ -22,8 +22,7 @@ namespace Valdezo.Glib.Drawing.Drawing3D {
 			vt=default(Vector3D);
 
 		
-			Coordinate coorType = coor;
-			switch(coorType) {
+			switch(coor) {
 				case Coordinate.Cartesian:
 					vt.X = -(float)a;
 					vt.Y = -(float)b;
@@ -39,8 +38,7 @@ namespace Valdezo.Glib.Drawing.Drawing3D {
 			mat1.Translate(vt.X, vt.Y, vt.Z);
 			mat1.RotateX((float)d);
 
-			Coordinate coorType2 = coor;
-			switch(coorType2) {
+			switch(coor) {
 				case Coordinate.Cartesian:
 					e = a*a + b*b;
 					f = Math.Sqrt(e);
