@@ -16,8 +16,8 @@ namespace Valdezo.Glib.Drawing.Drawing3D {
 			double f = 0.0;
 			double g = 0.0;
 			double h = 0.0;
-			Matrix3D mat1 = new Matrix3D();
-			Matrix3D mat2 = new Matrix3D();
+			Matrix3D viewMatrix = new Matrix3D();
+			Matrix3D rotation = new Matrix3D();
 			Vector3D vt;
 			vt=default(Vector3D);
 
@@ -35,8 +35,8 @@ namespace Valdezo.Glib.Drawing.Drawing3D {
 					break;
 			}
 		
-			mat1.Translate(vt.X, vt.Y, vt.Z);
-			mat1.RotateX((float)d);
+			viewMatrix.Translate(vt.X, vt.Y, vt.Z);
+			viewMatrix.RotateX((float)d);
 
 			switch(coor) {
 				case Coordinate.Cartesian:
@@ -44,26 +44,26 @@ namespace Valdezo.Glib.Drawing.Drawing3D {
 					f = Math.Sqrt(e);
 					g = f == 0.0 ? -1.0 : - b/f;
 					h = f == 0.0 ? 0.0 : a/f;
-					mat2=new Matrix3D((float)g,0f,(float)h,0f, 0F, 1F, 0F, 0F, (float)-h,0F,(float)g,0F, 0F, 0F, 0F, 1F);
-					mat1.Multiply(mat2);
+					rotation=new Matrix3D((float)g,0f,(float)h,0f, 0F, 1F, 0F, 0F, (float)-h,0F,(float)g,0F, 0F, 0F, 0F, 1F);
+					viewMatrix.Multiply(rotation);
 					g = f;
 					f = Math.Sqrt(e + c*c);
 					g = g/f;
 					h = -c/f;
-					mat2 = new Matrix3D(1F, 0F, 0F, 0F, 0F, (float)g, (float)-h, 0F, 0F, (float)h, (float)g, 0F, 0F, 0F, 0F, 1F);
+					rotation = new Matrix3D(1F, 0F, 0F, 0F, 0F, (float)g, (float)-h, 0F, 0F, (float)h, (float)g, 0F, 0F, 0F, 0F, 1F);
 					break;
 
 				case Coordinate.Spherical:
-					mat1.RotateY(azimuth);
-					mat2.Reset();
-					mat2.RotateX(-elevation);
+					viewMatrix.RotateY(azimuth);
+					rotation.Reset();
+					rotation.RotateX(-elevation);
 					break;
 			}
-			mat1.Multiply(mat2);
+			viewMatrix.Multiply(rotation);
 
 			vt = new Vector3D((float)(screenDistance/(0.5*location.Width)), (float)(screenDistance/(0.5*location.Height)), -1F);
-			mat1.Scale(vt.X, vt.Y, vt.Z);
-			return mat1;
+			viewMatrix.Scale(vt.X, vt.Y, vt.Z);
+			return viewMatrix;
 		}
 
 		public static Matrix ViewTransformMatrix2D(float rotate, float distance, PointF location, float screenDistance) {
