@@ -162,7 +162,7 @@ namespace Valdezo.Glib.Drawing.Drawing3D{
 					for(int t=0;t<4;t++){
 						value=value+1.0f*mrow[t]*mcolumn[t];
 					}
-					cmat[index++]=(float)GraphicsUtil.Defuzz(value);
+					cmat[index++]=GraphicsUtil.Defuzz(value);
 				}
 			}
 			Array.Copy(cmat,matrix,16);
@@ -177,8 +177,8 @@ namespace Valdezo.Glib.Drawing.Drawing3D{
 		}
 
 		public void RotateX(float angle, MatrixOrder order){
-			float cosA=(float)GraphicsUtil.Defuzz((float)Math.Cos(angle));
-			float sinA=(float)GraphicsUtil.Defuzz((float)Math.Sin(angle));
+			float cosA=GraphicsUtil.Defuzz((float)Math.Cos(angle));
+			float sinA=GraphicsUtil.Defuzz((float)Math.Sin(angle));
 			Matrix3D m=new Matrix3D(
 				1f, 0f, 0f, 0f,
 				0f, cosA, -sinA, 0f,
@@ -192,8 +192,8 @@ namespace Valdezo.Glib.Drawing.Drawing3D{
 		}
 
 		public void RotateY(float angle, MatrixOrder order){
-			float cosA=(float)GraphicsUtil.Defuzz((float)Math.Cos(angle));
-			float sinA=(float)GraphicsUtil.Defuzz((float)Math.Sin(angle));
+			float cosA=GraphicsUtil.Defuzz((float)Math.Cos(angle));
+			float sinA=GraphicsUtil.Defuzz((float)Math.Sin(angle));
 			Matrix3D m=new Matrix3D(
 				cosA, 0f, sinA, 0f,
 				0f,   1f, 0f,   0f,
@@ -207,8 +207,8 @@ namespace Valdezo.Glib.Drawing.Drawing3D{
 		}
 
 		public void RotateZ(float angle, MatrixOrder order){
-			float cosA=(float)GraphicsUtil.Defuzz((float)Math.Cos(angle));
-			float sinA=(float)GraphicsUtil.Defuzz((float)Math.Sin(angle));
+			float cosA=GraphicsUtil.Defuzz((float)Math.Cos(angle));
+			float sinA=GraphicsUtil.Defuzz((float)Math.Sin(angle));
 			Matrix3D m=new Matrix3D(
 				cosA, -sinA, 0f, 0f,
 				sinA, cosA,  0f, 0f,
