@@ -92,15 +92,15 @@ namespace Valdezo.Glib.Drawing.Drawing3D{
 		/* Return the elements in the passed column as reference (if use ref)*/
 		private void GetColumn(int cindex,ref float[] values){
 			int index=0;
-			for(int i=0;i<4;i++){
-				index=cindex+i*4;
+			for(int i=0;i<multiplier;i++){
+				index=cindex+i*multiplier;
 				values[i]=matrix[index];
 			}
 		}
 
 		/* Return the elements in passed row as reference (if use ref) */
 		private void GetRow(int rindex,ref float[] values){
-			Array.Copy(matrix,rindex*4,values,0,multiplier);
+			Array.Copy(matrix,rindex*multiplier,values,0,multiplier);
 		}
 
 		/* Set this matrix to indenity matrix*/
@@ -144,14 +144,14 @@ namespace Valdezo.Glib.Drawing.Drawing3D{
 			int index=0;
 			float[] cmat=new float[multiplier*multiplier];
 
-			for(int r=0;r<4;r++){
+			for(int r=0;r<multiplier;r++){
 				if(order==MatrixOrder.Append){
 					GetRow(r,ref mrow);
 				}
 				else{
 					m.GetRow(r,ref mrow);
 				}
-				for(int c=0;c<4;c++){
+				for(int c=0;c<multiplier;c++){
 					value=0f;
 					if(order==MatrixOrder.Append){
 						m.GetColumn(c,ref mcolumn);
@@ -159,7 +159,7 @@ namespace Valdezo.Glib.Drawing.Drawing3D{
 					else{
 						GetColumn(c,ref mcolumn);
 					}
-					for(int t=0;t<4;t++){
+					for(int t=0;t<multiplier;t++){
 						value=value+1.0f*mrow[t]*mcolumn[t];
 					}
 					cmat[index++]=GraphicsUtil.Defuzz(value);
