@@ -297,10 +297,10 @@ namespace Valdezo.Glib.Drawing.Drawing2D
 			PointF nPosition = PointinArc(position , textWidth , angle );
 			
 			return RectangleF.FromLTRB(
-				(float)Math.Min(position.X , nPosition.X) ,
-				(float)Math.Min(position.Y , nPosition.Y) ,
-				(float)Math.Max(position.X , nPosition.X) ,
-				(float)Math.Max(position.Y , nPosition.Y) );
+				Math.Min(position.X , nPosition.X) ,
+				Math.Min(position.Y , nPosition.Y) ,
+				Math.Max(position.X , nPosition.X) ,
+				Math.Max(position.Y , nPosition.Y) );
 		}
 	
 		public static SizeF GetCircleStringSize(
