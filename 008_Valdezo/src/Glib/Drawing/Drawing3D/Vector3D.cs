@@ -123,9 +123,9 @@ namespace Valdezo.Glib.Drawing.Drawing3D{
 		//
 		/* Normalize this vector by v vector */
 		public void Normalize(Vector3D v){
-			this.x=(float)v.X/(float)v.Length;
-			this.y=(float)v.Y/(float)v.Length;
-			this.z=(float)v.Z/(float)v.Length;
+			this.x=v.X/(float)v.Length;
+			this.y=v.Y/(float)v.Length;
+			this.z=v.Z/(float)v.Length;
 		}
 
 		/* ---------------------------[ normalize() ]-- */
@@ -157,7 +157,7 @@ namespace Valdezo.Glib.Drawing.Drawing3D{
 		//
 		/* Transform this vector by matrix, and return new Vector3D */
 		public Vector3D TransformVector3D(Matrix3D matrix){
-			Matrix3D v=new Matrix3D((float)this.X,(float)this.Y,(float)this.Z,1f,0f,0f,0f,0f,0f,0f,0f,0f,0f,0f,0f,0f);
+			Matrix3D v=new Matrix3D(this.X,this.Y,this.Z,1f,0f,0f,0f,0f,0f,0f,0f,0f,0f,0f,0f,0f);
 			v.Multiply(matrix);
 			return new Vector3D(v.Elements[0],v.Elements[1],v.Elements[2]);
 		}
