@@ -222,7 +222,7 @@ namespace Valdezo.Glib.Drawing.Drawing3D{
 			n	= Vector3D.Cross(v0, v2);
 			n.Normalize();
 
-			float d		= (float)Math.Abs(n.Dot(Light)) / ((Light.Magnitude() * n.Magnitude())); 
+			float d		= Math.Abs(n.Dot(Light)) / ((Light.Magnitude() * n.Magnitude())); 
 			int r		= color.R;
 			int g		= color.G;
 			int b		= color.B;
@@ -287,16 +287,16 @@ namespace Valdezo.Glib.Drawing.Drawing3D{
 			float z = zmax - zmin;
 			float y = ymax - ymin;
 
-			float d  = (float)Math.Max(Math.Max(x,y),z);
+			float d  = Math.Max(Math.Max(x,y),z);
 			if(d >= 100.0f)
 				this.WorldBound = new RectangleF(-40,-40, 80, 80);
 			else
 				this.WorldBound = new RectangleF(-25,-25, 50, 50);
 			if( x > z)		
-				this.internalBound = new Box3D(new Point3DF(xmin, ymin, zmin), (float)Math.Max(z,y), ymax, zmax);	
+				this.internalBound = new Box3D(new Point3DF(xmin, ymin, zmin), Math.Max(z,y), ymax, zmax);	
 			else if(x == y && y == z || (x ==z))
 				this.internalBound = new Box3D(new Point3DF(0.0f,0.0f,0.0f), 10.0f, 10.0f, 10.0f);	
-			else		this.internalBound = new Box3D(new Point3DF(xmin, ymin, 0.0f),xmax,ymax, (float)Math.Max(x,y));	
+			else		this.internalBound = new Box3D(new Point3DF(xmin, ymin, 0.0f),xmax,ymax, Math.Max(x,y));	
 		}
 		#region	Primitive Drawing
 		public void DrawObject3D(Graphics g, Object3D o3D, bool wireframe, bool samecolor)
