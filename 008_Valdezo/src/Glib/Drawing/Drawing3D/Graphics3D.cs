@@ -270,8 +270,7 @@ namespace Valdezo.Glib.Drawing.Drawing3D{
 
 			v  = GraphicsUtil.ToCartesian(this.Coordinate, v);
 			v  = v.TransformVector3D(this.Transform);
-			Point p  = W2S(v);
-			return p;
+			return W2S(v);
 		}
 		#endregion
 		public void SetWorld3DBound(float xmin, float xmax, float ymin, float ymax, float zmin, float zmax)
