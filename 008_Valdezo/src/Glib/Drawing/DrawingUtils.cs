@@ -261,7 +261,7 @@ namespace Valdezo.Glib.Drawing
                 var h = (int) (size.Height*s);
                 var x = (int) (w*factor);
                 var y = (int) (h*factor);
-                return DefinePath(x, y, (int) (size.Width*s), (int) (size.Height*s), (int) r);
+                return DefinePath(x, y, (int) (size.Width*s), (int) (size.Height*s), r);
             }
             else
             {
@@ -304,7 +304,7 @@ namespace Valdezo.Glib.Drawing
             else
             {
                 centerPoint = Graphics2D.PointinArc(new PointF((bound.Left + bound.Right)/2, (bound.Top + bound.Bottom)/2),
-                                                    (float) Math.Min(bound.Width, bound.Height)/2, 180 - shadowAngle);
+                                                    Math.Min(bound.Width, bound.Height)/2, 180 - shadowAngle);
             }
             var brush = new PathGradientBrush(gp)
             {
@@ -346,7 +346,7 @@ namespace Valdezo.Glib.Drawing
             else
             {
                 centerPoint = Graphics2D.PointinArc(new PointF((bound.Left + bound.Right)/2, (bound.Top + bound.Bottom)/2),
-                                                    (float) Math.Min(bound.Width, bound.Height)/2, 180 - shadowAngle);
+                                                    Math.Min(bound.Width, bound.Height)/2, 180 - shadowAngle);
             }
             var brush = new PathGradientBrush(gp)
             {
