@@ -581,20 +581,20 @@ namespace Valdezo.Glib.Drawing
 
         public static void DrawCandleLegend(Graphics g, RectangleF bound, Color fillColor, Color foreColor, Font font)
         {
-            RectangleF bound1;
-            RectangleF bound2;
+            RectangleF blackCandleBound;
+            RectangleF whiteCandleBound;
             if (bound.Width > bound.Height)
             {
-                bound1 = new RectangleF(bound.Location, new SizeF(bound.Width/2, bound.Height));
-                bound2 = new RectangleF((bound.Left + bound.Right)/2, bound.Y, bound.Width/2, bound.Height);
+                blackCandleBound = new RectangleF(bound.Location, new SizeF(bound.Width/2, bound.Height));
+                whiteCandleBound = new RectangleF((bound.Left + bound.Right)/2, bound.Y, bound.Width/2, bound.Height);
             }
             else
             {
-                bound1 = new RectangleF(bound.Location, new SizeF(bound.Width, bound.Height/2));
-                bound2 = new RectangleF(bound.X, (bound.Top + bound.Bottom)/2, bound.Width, bound.Height/2);
+                blackCandleBound = new RectangleF(bound.Location, new SizeF(bound.Width, bound.Height/2));
+                whiteCandleBound = new RectangleF(bound.X, (bound.Top + bound.Bottom)/2, bound.Width, bound.Height/2);
             }
-            DrawBlackCandleLegend(g, bound1, fillColor, foreColor, font);
-            DrawWhiteCandleLegend(g, bound2, fillColor, foreColor, font);
+            DrawBlackCandleLegend(g, blackCandleBound, fillColor, foreColor, font);
+            DrawWhiteCandleLegend(g, whiteCandleBound, fillColor, foreColor, font);
         }
 
         private static void DrawBlackCandleLegend(Graphics g, RectangleF bound, Color fillColor, Color foreColor,
