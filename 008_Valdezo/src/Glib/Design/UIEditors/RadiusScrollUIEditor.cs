@@ -88,7 +88,7 @@ namespace Valdezo.Glib.Design.UIEditors
 		private int innerRadius = 4;//内圆半径
 		private System.ComponentModel.Container components = null;//设备类容器
 		private int currentValue;//当前值
-		private int temp;//临时值
+		private int previewValue;//临时值
 		private ArrayList hitPoints;//转换点
 		private int minChanged;//最小可控旋转量，孰和arrStep相等
 		private int maxChanged;//最想可控旋转量，孰和arrUnite相等
@@ -168,7 +168,7 @@ namespace Valdezo.Glib.Design.UIEditors
 			Pen p1 = new Pen(Color.Black);
 			SolidBrush sb = new SolidBrush(Color.Red);
 			//计算当前值在内环的位置，转换为逆时针
-			PointF point = Graphics2D.PointinArc(center, re.Width / 2.0f, -temp);
+			PointF point = Graphics2D.PointinArc(center, re.Width / 2.0f, -previewValue);
 
 			RectangleF pointer = new RectangleF(point.X - innerRadius, point.Y - innerRadius, innerRadius * 2, innerRadius * 2);
 
@@ -181,7 +181,7 @@ namespace Valdezo.Glib.Design.UIEditors
 			sf.Alignment = StringAlignment.Center;
 			sf.LineAlignment = StringAlignment.Center;
 
-			g.DrawString(temp.ToString(), this.Font, Brushes.GhostWhite, this.ClientRectangle, sf);
+			g.DrawString(previewValue.ToString(), this.Font, Brushes.GhostWhite, this.ClientRectangle, sf);
 
 			//释放内存
 			p.Dispose();
@@ -241,7 +241,7 @@ namespace Valdezo.Glib.Design.UIEditors
 				if(hp.Bound.Contains(me.X,me.Y))
 				{
 					//发生指针滑动，产生变化
-					temp = hp.Value;
+					previewValue = hp.Value;
 
 					//使控件无效
 					this.Invalidate();
@@ -274,7 +274,7 @@ namespace Valdezo.Glib.Design.UIEditors
 		internal int CurrentValue
 		{
 			get { return currentValue; }
-			set { currentValue = value; temp = value; }
+			set { currentValue = value; previewValue = value; }
 		}
 		#endregion
 		#endregion
