@@ -133,7 +133,7 @@ namespace Valdezo.Glib.Drawing.Drawing2D
 			// The focus scale shrinks the pure white centre by a 5-pixel border on each side
 			// relative to the width: width 50 gives 1 - 10/50 = 0.8, so the blend toward grey
 			// happens in the outer band.
-			float foucs = 1 -(float) border *2 / width;
+			float foucs = 1 -border *2 / width;
 			PathGradientBrush shade = new PathGradientBrush(path);
 			shade.CenterColor = Color.FromArgb(128, Color.White);
 			shade.CenterPoint = new PointF(width / 2f, height / 2f);
@@ -178,7 +178,7 @@ namespace Valdezo.Glib.Drawing.Drawing2D
 					{
 						radius = buttonRoundCorner;
 					}
-					foucs = 1 -(float) border *2 / width;
+					foucs = 1 -border *2 / width;
 				}
 				else
 				{
@@ -190,7 +190,7 @@ namespace Valdezo.Glib.Drawing.Drawing2D
 					{
 						radius = buttonRoundCorner;
 					}
-					foucs = 1 -(float) border *2 / height;
+					foucs = 1 -border *2 / height;
 				}
 
 				// A corner of 0 or less leaves the radius at 0 or below, so it is forced to 1
