@@ -206,8 +206,8 @@ namespace Valdezo.Glib.Drawing.Drawing2D {
 
                 //中心渐变
                 float focus = (100 - roundPercent) / 10f;
-                float focusX = 1 - (float)focus * 2 / (float)newRect.Width;
-                float focusY = 1 - (float)focus * 2 / (float)newRect.Height;
+                float focusX = 1 - focus * 2 / (float)newRect.Width;
+                float focusY = 1 - focus * 2 / (float)newRect.Height;
                 PathGradientBrush p = new PathGradientBrush(path);
                 p.CenterColor = Color.FromArgb(128, Color.White);
                 p.CenterPoint = new PointF(newRect.Width / 2f, newRect.Height / 2f);
@@ -271,8 +271,8 @@ namespace Valdezo.Glib.Drawing.Drawing2D {
 
                 //中心渐变
                 float focus = (100-roundPercent)/10f;
-                float focusX = 1-(float)focus*2/(float)newRect.Width;
-                float focusY = 1-(float)focus*2/(float)newRect.Height;
+                float focusX = 1-focus*2/(float)newRect.Width;
+                float focusY = 1-focus*2/(float)newRect.Height;
                 PathGradientBrush p = new PathGradientBrush(path);
                 p.CenterColor = Color.FromArgb(128,Color.White);
                 p.CenterPoint = new PointF(newRect.Width/2f,newRect.Height/2f);
