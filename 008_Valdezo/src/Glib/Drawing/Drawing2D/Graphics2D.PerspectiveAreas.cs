@@ -108,8 +108,8 @@ namespace Valdezo.Glib.Drawing.Drawing2D
             for (int i = 0; i < resolution; i++)
             {
                 float t = ((float) i) / ((float) (resolution - 1));
-                segment[i].X = (float) (((((cubicX * t) * t) * t) + ((quadraticX * t) * t)) + (linearX * t) + constantX);
-                segment[i].Y = (float) (((((cubicY * t) * t) * t) + ((quadraticY * t) * t)) + (linearY * t) + constantY);
+                segment[i].X = ((((cubicX * t) * t) * t) + ((quadraticX * t) * t)) + (linearX * t) + constantX;
+                segment[i].Y = ((((cubicY * t) * t) * t) + ((quadraticY * t) * t)) + (linearY * t) + constantY;
             }
             return segment;
         }
@@ -135,8 +135,8 @@ namespace Valdezo.Glib.Drawing.Drawing2D
             for (int i = 0; i < resolution; i++)
             {
                 float t = ((float) i) / ((float) (resolution - 1));
-                curvePoints[i].X = (float) (((((cubicX * t) * t) * t) + ((quadraticX * t) * t)) + (linearX * t) + constantX);
-                curvePoints[i].Y = (float) (((((cubicY * t) * t) * t) + ((quadraticY * t) * t)) + (linearY * t) + constantY);
+                curvePoints[i].X = ((((cubicX * t) * t) * t) + ((quadraticX * t) * t)) + (linearX * t) + constantX;
+                curvePoints[i].Y = ((((cubicY * t) * t) * t) + ((quadraticY * t) * t)) + (linearY * t) + constantY;
                 depthPoints[i] = this.DetectDepth(curvePoints[i], depth);
             }
             g.DrawLines(pen, curvePoints);
