@@ -338,7 +338,7 @@ namespace Valdezo.Glib.Drawing.Drawing2D
 				pts[0] = pt;
 				area = WorldBound;
 				origin=new PointF((float) viewportBound.Left,(float) viewportBound.Top);
-				conv = new SizeF(((float) WorldBound.Width) / ViewportBound.Width,((float) WorldBound.Height)/ ViewportBound.Height);
+				conv = new SizeF(WorldBound.Width / ViewportBound.Width,WorldBound.Height/ ViewportBound.Height);
 			}
 			else 
 			{
@@ -347,8 +347,8 @@ namespace Valdezo.Glib.Drawing.Drawing2D
 				 Clip2D(viewportBound, ref pts[0]);
 				area = clipBound;
 				origin = new PointF((float) viewportBound.Left,(float) viewportBound.Top);
-				conv =new SizeF(((float) clipBound.Width) / ViewportBound.Width,
-					((float) clipBound.Height) /ViewportBound.Height);
+				conv =new SizeF(clipBound.Width / ViewportBound.Width,
+					clipBound.Height /ViewportBound.Height);
 			} 
 
 			if(HorizontalInvert && VerticalInvert)
