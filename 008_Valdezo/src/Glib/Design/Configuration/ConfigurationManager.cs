@@ -109,7 +109,7 @@ namespace Valdezo.Glib.Design.Configuration
 				return string.Empty;
 			}
 			XmlTextReader reader = null;
-			string str = string.Empty;
+			string configValue = string.Empty;
 			try
 			{
 				reader = new XmlTextReader(file);
@@ -121,7 +121,7 @@ namespace Valdezo.Glib.Design.Configuration
 					if (!reader.IsEmptyElement && reader.Name.Equals(key))
 					{
 						
-						str = reader.ReadString();
+						configValue = reader.ReadString();
 						break;
 					}
 				}
@@ -133,7 +133,7 @@ namespace Valdezo.Glib.Design.Configuration
 					reader.Close();
 				}
 			}
-			return str;
+			return configValue;
 		}
 
 		/// <summary>
