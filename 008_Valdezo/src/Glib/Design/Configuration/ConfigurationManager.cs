@@ -24,12 +24,12 @@ namespace Valdezo.Glib.Design.Configuration
 				if( winInstallDirectory == null )
 				{
 					RegistryKey RK = Registry.LocalMachine;
-					RegistryKey installmode = RK.OpenSubKey("SOFTWARE\\Valdezo Technologies\\ValdezoChartWin");
-					if (installmode == null)
+					RegistryKey installKey = RK.OpenSubKey("SOFTWARE\\Valdezo Technologies\\ValdezoChartWin");
+					if (installKey == null)
 					{
-						installmode = RK.CreateSubKey("SOFTWARE\\Valdezo Technologies\\ValdezoChartWin");
+						installKey = RK.CreateSubKey("SOFTWARE\\Valdezo Technologies\\ValdezoChartWin");
 					}
-					winInstallDirectory = (String) installmode.GetValue("Install_Directory");
+					winInstallDirectory = (String) installKey.GetValue("Install_Directory");
 					if (winInstallDirectory == null)
 					{
 						MDebug.Log("Registry Entry could not find/generate an Install Directory", MDebug.Level.Red);
@@ -47,12 +47,12 @@ namespace Valdezo.Glib.Design.Configuration
 				if( webInstallDirectory == null)
 				{
 					RegistryKey RK = Registry.LocalMachine;		
-					RegistryKey webInstallmode = RK.OpenSubKey("SOFTWARE\\Valdezo Technologies\\ValdezoChart");
-					if (webInstallmode == null)
+					RegistryKey webInstallKey = RK.OpenSubKey("SOFTWARE\\Valdezo Technologies\\ValdezoChart");
+					if (webInstallKey == null)
 					{
-						webInstallmode = RK.CreateSubKey("SOFTWARE\\Valdezo Technologies\\ValdezoChart");
+						webInstallKey = RK.CreateSubKey("SOFTWARE\\Valdezo Technologies\\ValdezoChart");
 					}
-					webInstallDirectory = (String) webInstallmode.GetValue("Install_Directory");
+					webInstallDirectory = (String) webInstallKey.GetValue("Install_Directory");
 					if (webInstallDirectory == null)
 					{
 						MDebug.Log("Registry Entry could not find/generate an Install Directory", MDebug.Level.Red);
@@ -70,12 +70,12 @@ namespace Valdezo.Glib.Design.Configuration
 				if( webTempDirectory == null)
 				{
 					RegistryKey RK = Registry.LocalMachine;		
-					RegistryKey webInstallmode = RK.OpenSubKey("SOFTWARE\\Valdezo Technologies\\ValdezoChart");
-					if (webInstallmode == null)
+					RegistryKey webInstallKey = RK.OpenSubKey("SOFTWARE\\Valdezo Technologies\\ValdezoChart");
+					if (webInstallKey == null)
 					{
-						webInstallmode = RK.CreateSubKey("SOFTWARE\\Valdezo Technologies\\ValdezoChart");
+						webInstallKey = RK.CreateSubKey("SOFTWARE\\Valdezo Technologies\\ValdezoChart");
 					}
-					webTempDirectory = (String) webInstallmode.GetValue("WebTemp_Directory");
+					webTempDirectory = (String) webInstallKey.GetValue("WebTemp_Directory");
 					if (webTempDirectory == null)
 					{
 						MDebug.Log("Registry Entry could not find/generate a Web Temp Directory", MDebug.Level.Red);
