@@ -139,22 +139,22 @@ namespace Valdezo.Glib.Design.UIEditors
 				newItems.Keys.CopyTo(keys,0);
 				Array.Sort(keys);
 
-				bool bDisplayToggled = true;
+				bool bAllChecked = true;
 				this.checkedListBox1.Items.Add("All",CheckState.Unchecked);
 				for (int i = 0; i < newItems.Count; i++)
 				{
-					bool v = (bool) newItems[keys[i]];
-					items.Add(keys[i], v);
+					bool bChecked = (bool) newItems[keys[i]];
+					items.Add(keys[i], bChecked);
 
-					checkedListBox1.Items.Add(keys[i], v);
-					if (!v)
+					checkedListBox1.Items.Add(keys[i], bChecked);
+					if (!bChecked)
 					{
-						if (bDisplayToggled)
-							bDisplayToggled = false;
+						if (bAllChecked)
+							bAllChecked = false;
 					}
 				}
 
-				if (bDisplayToggled)
+				if (bAllChecked)
 					this.checkedListBox1.SetItemChecked(0,true);
 			}
 			catch(Exception e)
