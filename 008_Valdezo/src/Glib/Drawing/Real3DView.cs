@@ -43,10 +43,10 @@ namespace Valdezo.Glib.Drawing
                 EventHandler comparand;
                 do
                 {
-                    comparand = em;
+                    comparand = valueChangedHandler;
                     handler = (EventHandler)(Delegate.Combine(comparand, value));
                 }
-                while (!ReferenceEquals(System.Threading.Interlocked.CompareExchange(ref em, handler, comparand), comparand));
+                while (!ReferenceEquals(System.Threading.Interlocked.CompareExchange(ref valueChangedHandler, handler, comparand), comparand));
             }
             remove
             {
@@ -54,10 +54,10 @@ namespace Valdezo.Glib.Drawing
                 EventHandler comparand;
                 do
                 {
-                    comparand = em;
+                    comparand = valueChangedHandler;
                     handler = (EventHandler)(Delegate.Remove(comparand, value));
                 }
-                while (!ReferenceEquals(System.Threading.Interlocked.CompareExchange(ref em, handler, comparand), comparand));
+                while (!ReferenceEquals(System.Threading.Interlocked.CompareExchange(ref valueChangedHandler, handler, comparand), comparand));
             }
         }
         #endregion
@@ -176,8 +176,8 @@ namespace Valdezo.Glib.Drawing
 		#region events
         private void Value_Changed(EventArgs e)
         {
-            if (this.em != null)
-                this.em(this, e);
+            if (this.valueChangedHandler != null)
+                this.valueChangedHandler(this, e);
         }
         #endregion
 
@@ -226,7 +226,7 @@ namespace Valdezo.Glib.Drawing
         #endregion
 
         #region privates
-        private EventHandler em;
+        private EventHandler valueChangedHandler;
         #endregion
 
     }

@@ -107,10 +107,10 @@ namespace Valdezo.Glib.Design.UIEditors
 		private System.Windows.Forms.Button okButton;
 		private bool onInit  ;
 		private int oldHorizontal , oldVertical , oldZoom  ;
-		event EventHandler eb;
+		event EventHandler valueChangedHandler;
 		public event EventHandler ValueChanged {
-			add {eb = (EventHandler)System.Delegate.Combine(eb ,value);}
-			remove {eb = (EventHandler)System.Delegate.Remove (eb ,value);}
+			add {valueChangedHandler = (EventHandler)System.Delegate.Combine(valueChangedHandler ,value);}
+			remove {valueChangedHandler = (EventHandler)System.Delegate.Remove (valueChangedHandler ,value);}
 		}
 		public ScrollBarUI(IValdezoChart mchart , int horizontal , int vertical , int zoom)
 		{
@@ -374,8 +374,8 @@ namespace Valdezo.Glib.Design.UIEditors
 
 		private void okButton_Click(object sender , EventArgs e) 
 		{
-			if (eb != null)
-				eb(this , EventArgs.Empty)  ;
+			if (valueChangedHandler != null)
+				valueChangedHandler(this , EventArgs.Empty)  ;
 		}
 
 		public int Horizontal
