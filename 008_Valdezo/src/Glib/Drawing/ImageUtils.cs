@@ -35,7 +35,7 @@ namespace Valdezo.Glib.Drawing
 		{
 			ImageAttributes attrib = new ImageAttributes();
 
-			float[][] ptsArray ={
+			float[][] matrixRows ={
 								new float[] {1, 0, 0, 0, 0,},
 								new float[] {0, 1, 0, 0, 0,},
 								new float[] {0, 0, 1, 0, 0,},
@@ -43,7 +43,7 @@ namespace Valdezo.Glib.Drawing
 								new float[] {oldColor.R/255f, oldColor.G/255f, oldColor.B/255f, 0, 1,}
 							   };
 
-			ColorMatrix clrMatrix = new ColorMatrix(ptsArray);
+			ColorMatrix clrMatrix = new ColorMatrix(matrixRows);
 
 			 attrib.SetColorMatrix(clrMatrix,
 				ColorMatrixFlag.Default,
