@@ -148,27 +148,27 @@ namespace Valdezo.Glib.Drawing.Drawing2D
 
 			int length = topPoints.Length;
 			int bLength = bottomPoints.Length;
-			PointF[] tp1 = GenerateInvertedPoint(topPoints, depth, fromZOrder);
-			PointF[] bp1 = GenerateInvertedPoint(bottomPoints, depth, fromZOrder);
-			PointF[] tp2 = GenerateInvertedPoint(tp1, depth);
-			PointF[] bp2 = GenerateInvertedPoint(bp1, depth);
+			PointF[] topFront = GenerateInvertedPoint(topPoints, depth, fromZOrder);
+			PointF[] bottomFront = GenerateInvertedPoint(bottomPoints, depth, fromZOrder);
+			PointF[] topBack = GenerateInvertedPoint(topFront, depth);
+			PointF[] bottomBack = GenerateInvertedPoint(bottomFront, depth);
 
 			for (int i = 0; i < bLength; i++)
 			{
-				g.DrawLine(borderPen, bp1[i], bp2[i]);
+				g.DrawLine(borderPen, bottomFront[i], bottomBack[i]);
 			}
-			g.DrawLine(borderPen, bp2[0], tp2[0]);
-			g.DrawLines(borderPen, bp2);
-			g.DrawLines(borderPen, tp2);
-			g.DrawLine(borderPen, bp2[bLength - 1], tp2[length - 1]);
+			g.DrawLine(borderPen, bottomBack[0], topBack[0]);
+			g.DrawLines(borderPen, bottomBack);
+			g.DrawLines(borderPen, topBack);
+			g.DrawLine(borderPen, bottomBack[bLength - 1], topBack[length - 1]);
 			for (int i = 0; i < length; i++)
 			{
-				g.DrawLine(borderPen, tp1[i], tp2[i]);
+				g.DrawLine(borderPen, topFront[i], topBack[i]);
 			}
-			g.DrawLine(borderPen, bp1[0], tp1[0]);
-			g.DrawLines(borderPen, bp1);
-			g.DrawLines(borderPen, tp1);
-			g.DrawLine(borderPen, bp1[bLength - 1], tp1[length - 1]);
+			g.DrawLine(borderPen, bottomFront[0], topFront[0]);
+			g.DrawLines(borderPen, bottomFront);
+			g.DrawLines(borderPen, topFront);
+			g.DrawLine(borderPen, bottomFront[bLength - 1], topFront[length - 1]);
 		}
 
 		/// <summary>
