@@ -135,7 +135,7 @@ namespace Valdezo.Elements.Background
 				this.ForeColor = System.Drawing.ColorTranslator.FromHtml( xmlDoc[ "ForeColor" ].InnerXml );
 				this.Gradient = (GradientType) Enum.Parse( typeof(GradientType), xmlDoc[ "Gradient" ].InnerXml );
 
-				this.GradientStyle.RetrieveXmlStyle( Valdezo.Utils.Serialization.SerializeUtils.QueryXml( xmlDoc, (IStyleSerializer) this.GradientStyle ) );
+				this.GradientStyle.RetrieveXmlStyle( Valdezo.Utils.Serialization.SerializeUtils.QueryXml( xmlDoc, this.GradientStyle ) );
 
 				return true;
 			}
@@ -291,7 +291,7 @@ namespace Valdezo.Elements.Background
 			}
 			set
 			{
-				if( (object)gradient != (object)value )
+				if( gradient != value )
 				{
 					this.gradient.ValueChanged -= new EventHandler( this.BackFill_Gradient_ValueChanged );
 					this.gradient = value;
@@ -552,8 +552,8 @@ namespace Valdezo.Elements.Background
 
                             float cx1 = gradient.Center.X*0.01f*(testWinRect.Left+testWinRect.Right);
                             float cy1 = gradient.Center.Y*0.01f*(testWinRect.Top+testWinRect.Bottom);
-                            float min1 = (float)(testWinRect.Width*size*0.01f);
-                            float max1 = (float)(testWinRect.Height*size*0.01f);
+                            float min1 = testWinRect.Width*size*0.01f;
+                            float max1 = testWinRect.Height*size*0.01f;
 
 
                             GraphicsPath gp1 = new GraphicsPath();						
@@ -696,7 +696,7 @@ namespace Valdezo.Elements.Background
 											
 						using( System.Drawing.Imaging.ImageAttributes imageAtt = this.GetImageAttributes(alpha) )
 						{
-							g.DrawImage(this.backgroundImage, new Rectangle(((int)bound.Left +(int)(bound.Width/2 - this.backgroundImage.Width/2f)) ,(int)(bound.Top +bound.Height/2 - this.backgroundImage.Height/2f), (int)this.backgroundImage.Width, (int)this.backgroundImage.Height ) , 0, 0, backgroundImage.Width, backgroundImage.Height, GraphicsUnit.Pixel, imageAtt);
+							g.DrawImage(this.backgroundImage, new Rectangle(((int)bound.Left +(int)(bound.Width/2 - this.backgroundImage.Width/2f)) ,(int)(bound.Top +bound.Height/2 - this.backgroundImage.Height/2f), this.backgroundImage.Width, this.backgroundImage.Height ) , 0, 0, backgroundImage.Width, backgroundImage.Height, GraphicsUnit.Pixel, imageAtt);
 						}
 						return ;
 					}
@@ -754,7 +754,7 @@ namespace Valdezo.Elements.Background
 							float cx = gradient.Center.X*0.01f*(bound.Left+bound.Right);
 							float cy = gradient.Center.Y*0.01f*(bound.Top+bound.Bottom);
 							
-							float maxr = Border*0.01f*(float)Math.Min(bound.Width,bound.Height);
+							float maxr = Border*0.01f*Math.Min(bound.Width,bound.Height);
 							maxr = StarSize*0.01f*maxr;
 		
 							float r1 = gradient.Start *0.01f * maxr;
@@ -815,8 +815,8 @@ namespace Valdezo.Elements.Background
 
 							float cx1 = this.gradient.Center.X*0.01f*(bound.Left+bound.Right);
 							float cy1 = this.gradient.Center.Y*0.01f*(bound.Top+bound.Bottom);
-							float min1 = (float)(bound.Width*size*0.01f);
-							float max1 = (float)(bound.Height*size*0.01f);
+							float min1 = bound.Width*size*0.01f;
+							float max1 = bound.Height*size*0.01f;
 
 							GraphicsPath gp1 = new GraphicsPath();						
 							gp1.AddEllipse(cx1-min1/2, cy1-max1/2, min1, max1);
@@ -844,7 +844,7 @@ namespace Valdezo.Elements.Background
 							}
 							float cx2 = gradient.Center.X*0.01f*(bound.Left+bound.Right);
 							float cy2 = gradient.Center.Y*0.01f*(bound.Top+bound.Bottom);
-							float min2 = size2*0.01f*(float)Math.Min(bound.Width,bound.Height);
+							float min2 = size2*0.01f*Math.Min(bound.Width,bound.Height);
 														
 							GraphicsPath gp2 = new GraphicsPath();						
 							gp2.AddEllipse(cx2-min2/2, cy2-min2/2, min2, min2);
@@ -1020,7 +1020,7 @@ namespace Valdezo.Elements.Background
 							float cx = gradient.Center.X*0.01f*(bound.Left+bound.Right);
 							float cy = gradient.Center.Y*0.01f*(bound.Top+bound.Bottom);
 							
-							float  maxr= Border*0.01f*(float)Math.Min(bound.Width,bound.Height);
+							float  maxr= Border*0.01f*Math.Min(bound.Width,bound.Height);
 
 							int StarSize;
 
@@ -1090,8 +1090,8 @@ namespace Valdezo.Elements.Background
 
 							float cx1 = this.gradient.Center.X*0.01f*(bound.Left+bound.Right);
 							float cy1 = this.gradient.Center.Y*0.01f*(bound.Top+bound.Bottom);
-							float min1 = (float)(bound.Width*size*0.01f);
-							float max1 = (float)(bound.Height*size*0.01f);
+							float min1 = bound.Width*size*0.01f;
+							float max1 = bound.Height*size*0.01f;
 
 							GraphicsPath gp1 = new GraphicsPath();						
 							gp1.AddEllipse(cx1-min1/2, cy1-max1/2, min1, max1);
@@ -1119,7 +1119,7 @@ namespace Valdezo.Elements.Background
 							}
 							float cx2 = gradient.Center.X*0.01f*(bound.Left+bound.Right);
 							float cy2 = gradient.Center.Y*0.01f*(bound.Top+bound.Bottom);
-							float min2 = size2*0.01f*(float)Math.Min(bound.Width,bound.Height);
+							float min2 = size2*0.01f*Math.Min(bound.Width,bound.Height);
 							
 							GraphicsPath gp2 = new GraphicsPath();						
 							gp2.AddEllipse(cx2-min2/2, cy2-min2/2, min2, min2);
