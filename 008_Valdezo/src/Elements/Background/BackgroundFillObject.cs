@@ -552,12 +552,12 @@ namespace Valdezo.Elements.Background
 
                             float cx1 = gradient.Center.X*0.01f*(testWinRect.Left+testWinRect.Right);
                             float cy1 = gradient.Center.Y*0.01f*(testWinRect.Top+testWinRect.Bottom);
-                            float min1 = testWinRect.Width*size*0.01f;
-                            float max1 = testWinRect.Height*size*0.01f;
+                            float ellipseWidth = testWinRect.Width*size*0.01f;
+                            float ellipseHeight = testWinRect.Height*size*0.01f;
 
 
                             GraphicsPath gp1 = new GraphicsPath();						
-                            gp1.AddEllipse(cx1-min1/2, cy1-max1/2, min1, max1);
+                            gp1.AddEllipse(cx1-ellipseWidth/2, cy1-ellipseHeight/2, ellipseWidth, ellipseHeight);
                             PathGradientBrush pgb1 = new PathGradientBrush(gp1);
                             pgb1.CenterPoint = new PointF(cx1, cy1);
                             pgb1.CenterColor = Color.FromArgb((int)alpha, this.ForeColor);
@@ -815,11 +815,11 @@ namespace Valdezo.Elements.Background
 
 							float cx1 = this.gradient.Center.X*0.01f*(bound.Left+bound.Right);
 							float cy1 = this.gradient.Center.Y*0.01f*(bound.Top+bound.Bottom);
-							float min1 = bound.Width*size*0.01f;
-							float max1 = bound.Height*size*0.01f;
+							float ellipseWidth = bound.Width*size*0.01f;
+							float ellipseHeight = bound.Height*size*0.01f;
 
 							GraphicsPath gp1 = new GraphicsPath();						
-							gp1.AddEllipse(cx1-min1/2, cy1-max1/2, min1, max1);
+							gp1.AddEllipse(cx1-ellipseWidth/2, cy1-ellipseHeight/2, ellipseWidth, ellipseHeight);
 							PathGradientBrush pgb1 = new PathGradientBrush(gp1);
 							pgb1.CenterPoint = new PointF(cx1, cy1);
 							pgb1.CenterColor = Color.FromArgb((int)alpha, this.ForeColor);
@@ -1090,11 +1090,11 @@ namespace Valdezo.Elements.Background
 
 							float cx1 = this.gradient.Center.X*0.01f*(bound.Left+bound.Right);
 							float cy1 = this.gradient.Center.Y*0.01f*(bound.Top+bound.Bottom);
-							float min1 = bound.Width*size*0.01f;
-							float max1 = bound.Height*size*0.01f;
+							float ellipseWidth = bound.Width*size*0.01f;
+							float ellipseHeight = bound.Height*size*0.01f;
 
 							GraphicsPath gp1 = new GraphicsPath();						
-							gp1.AddEllipse(cx1-min1/2, cy1-max1/2, min1, max1);
+							gp1.AddEllipse(cx1-ellipseWidth/2, cy1-ellipseHeight/2, ellipseWidth, ellipseHeight);
 							PathGradientBrush pgb1 = new PathGradientBrush(gp1);
 							pgb1.CenterPoint = new PointF(cx1, cy1);
 							pgb1.CenterColor = Color.FromArgb((int)alpha, this.ForeColor);
