@@ -460,10 +460,10 @@ namespace Valdezo.Elements.ToolTip
 		
 		private bool ShouldSerializeToolTipFont()
 		{
-			Font font1 = new Font("Tahoma",8.0f);
-			bool flag= !font1.Equals(this.font);
-			font1.Dispose();
-			return flag;
+			Font defaultFont = new Font("Tahoma",8.0f);
+			bool differs= !defaultFont.Equals(this.font);
+			defaultFont.Dispose();
+			return differs;
 		}
 
         #endregion
