@@ -366,7 +366,7 @@ namespace Valdezo.Elements.ToolTip
 			{
 				if(this[i].HitTest(hitpoint))
 				{
-					hitInfo = this[i] as HitTestInfo;
+					hitInfo = this[i];
 					break;
 				}
 				else
