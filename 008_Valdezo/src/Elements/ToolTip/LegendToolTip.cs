@@ -214,7 +214,7 @@ namespace Valdezo.Elements.ToolTip
 		private void DrawToolTips (Graphics g, Font font, LegendHitTestInfo hitInfo, PointF hitpoint) {
 
 			float offset = 5;
-			float offset2 = 10;
+			float balloonOffset = 10;
 			
 			float extraSpace = 0;
 			SizeF sz = g.MeasureString (hitInfo.ToString (), this.font);
@@ -227,7 +227,7 @@ namespace Valdezo.Elements.ToolTip
 			SolidBrush shadowbrush = new SolidBrush (foreColor);
 			RectangleF tooltipLabel = new RectangleF (mousepoint, sz);
 			tooltipLabel.Inflate (offset, offset);
-			tooltipLabel.Offset (offset2, offset2);
+			tooltipLabel.Offset (balloonOffset, balloonOffset);
 
 			GraphicsPath path;
 			
@@ -255,7 +255,7 @@ namespace Valdezo.Elements.ToolTip
 		private void DrawToolTip (Graphics g, string txt, Font font, PointF location) {
 
 			float offset = 5;
-			float offset2 = 10;
+			float balloonOffset = 10;
 
 			float extraSpace = 0;
 			SizeF sz = g.MeasureString (txt, font);
@@ -265,7 +265,7 @@ namespace Valdezo.Elements.ToolTip
 
 			RectangleF tooltipLabel = new RectangleF (location, sz);
 			tooltipLabel.Inflate (offset, offset);
-			tooltipLabel.Offset (offset2, offset2);
+			tooltipLabel.Offset (balloonOffset, balloonOffset);
 			
 			GraphicsPath path;
 	
