@@ -224,7 +224,7 @@ namespace Valdezo.Elements.ToolTip
 			PointF mousepoint = hitpoint;
 			
 			
-			SolidBrush shadowbrush = new SolidBrush (foreColor);
+			SolidBrush textbrush = new SolidBrush (foreColor);
 			RectangleF tooltipLabel = new RectangleF (mousepoint, sz);
 			tooltipLabel.Inflate (offset, offset);
 			tooltipLabel.Offset (balloonOffset, balloonOffset);
@@ -245,10 +245,10 @@ namespace Valdezo.Elements.ToolTip
 			/// Apply Border 
 			backgroundObject.BorderObject.ApplyBorder (g, backgroundObject.Alpha, path);
 			tooltipLabel.Inflate (-(offset+extraSpace), -offset);
-			g.DrawString (hitInfo.ToString (), font, shadowbrush, tooltipLabel);
+			g.DrawString (hitInfo.ToString (), font, textbrush, tooltipLabel);
 
 			path.Dispose();
-			shadowbrush.Dispose();
+			textbrush.Dispose();
 		}
 
 
