@@ -931,18 +931,18 @@ namespace Valdezo.Elements.Legend
         /// <param name="alignment">item alignment</param>
         private PointF GetVerticalSingleItemStartPosition(SizeF size, SizeF itemSize, StringAlignment alignment)
         {
-            float startX = this.location.X + (float)1 + (size.Width - (float)itemSize.Width) / 2;
+            float startX = this.location.X + (float)1 + (size.Width - itemSize.Width) / 2;
             if (alignment == StringAlignment.Center)
             {
                 return new PointF(
                     startX,
-                    location.Y + ((float)size.Height) / 2 - (float)itemSize.Height / 2);
+                    location.Y + size.Height / 2 - itemSize.Height / 2);
             }
             else if (alignment == StringAlignment.Far)
             {
                 return new PointF(
                    startX,
-                   location.Y + ((float)size.Height) - (float)itemSize.Height);
+                   location.Y + size.Height - itemSize.Height);
             }
             else
             {
@@ -957,13 +957,13 @@ namespace Valdezo.Elements.Legend
             if (alignment == StringAlignment.Center)
             {
                 return new PointF(
-                    location.X + (float)size.Width / 2 - itemSize.Width / 2,
+                    location.X + size.Width / 2 - itemSize.Width / 2,
                     startY);
             }
             else if (alignment == StringAlignment.Far)
             {
                 return new PointF(
-                   location.X + ((float)size.Width) - (float)itemSize.Width,
+                   location.X + size.Width - itemSize.Width,
                    startY);
             }
             else
