@@ -559,7 +559,7 @@ namespace Valdezo.Elements.Frame {
                 return (float)Width.Value;
             }
             set {
-                Width = new Unit((float)value);
+                Width = new Unit(value);
             }
         }
 
@@ -574,7 +574,7 @@ namespace Valdezo.Elements.Frame {
                 return (float)Height.Value;
             }
             set {
-                Height = new Unit((float)value);
+                Height = new Unit(value);
             }
         }
 
