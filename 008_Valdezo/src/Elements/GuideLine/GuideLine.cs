@@ -848,12 +848,12 @@ namespace Valdezo.Elements.GuideLine
                     Valdezo.Glib.Drawing.Drawing2D.Graphics2D content = plot as Valdezo.Glib.Drawing.Drawing2D.Graphics2D;
                     float x, y, x_0, y_0, x_diff, y_diff;
                     
-                    PointF currentScreen = content.Screen2World(currentMousePosition);
-                    x = currentScreen.X;
-                    y = currentScreen.Y;
+                    PointF currentWorld = content.Screen2World(currentMousePosition);
+                    x = currentWorld.X;
+                    y = currentWorld.Y;
 
-                    PointF backupScreen = content.Screen2World(backupMousePosition);
-                    x_0 = backupScreen.X;
+                    PointF backupWorld = content.Screen2World(backupMousePosition);
+                    x_0 = backupWorld.X;
                     y_0 = content.Screen2World(backupMousePosition).Y;
                     
                     
@@ -961,15 +961,15 @@ namespace Valdezo.Elements.GuideLine
         /// <param name="g"></param>
         private void DrawFocusArea(Graphics g)
         {
-            SolidBrush diff = new SolidBrush(Color.FromArgb(100, backColor));
+            SolidBrush focusBrush = new SolidBrush(Color.FromArgb(100, backColor));
             Pen p = new Pen(foreColor);
             RectangleF rect = GetFocusArea();
 
-            g.FillRectangle(diff, rect);
+            g.FillRectangle(focusBrush, rect);
             g.DrawRectangle(p, Rectangle.Round(rect));
 
             p.Dispose();
-            diff.Dispose();
+            focusBrush.Dispose();
         }
 
         /// <summary>
