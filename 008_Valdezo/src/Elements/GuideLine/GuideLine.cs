@@ -699,10 +699,9 @@ namespace Valdezo.Elements.GuideLine
             PointF p1 = graphics.Screen2World(oldMousePosition);
             PointF p2 = graphics.Screen2World(currentMousePosition);
 
-            Rectangle value = new Rectangle((int)p1.X, (int)p1.Y
+            return new Rectangle((int)p1.X, (int)p1.Y
                 , (int)(p2.X - p1.X),
                 (int)(p2.Y - p1.Y));
-            return value;
         }
 
         /// <summary>
