@@ -63,12 +63,12 @@ namespace Valdezo.Elements.Markers
 			// height 5.
 			if(size.Width > 0 && size.Height > 0)
 			{
-				Rectangle tmpsize = new Rectangle(0,0,0,0);
-				tmpsize.X = point.X - size.Width / 2;
-				tmpsize.Y = point.Y - size.Height / 2;
-				tmpsize.Width = size.Width;
-				tmpsize.Height = size.Height;
-				DrawMarker( g , tmpsize , color );
+				Rectangle markerRect = new Rectangle(0,0,0,0);
+				markerRect.X = point.X - size.Width / 2;
+				markerRect.Y = point.Y - size.Height / 2;
+				markerRect.Width = size.Width;
+				markerRect.Height = size.Height;
+				DrawMarker( g , markerRect , color );
 			}
 		}
 		#endregion Methods
