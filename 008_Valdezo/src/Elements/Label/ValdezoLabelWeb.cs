@@ -387,9 +387,9 @@ namespace Valdezo.Elements.Label
         {
             if (this.LabelStyle.Visible)
             {
-                Rectangle temp = Rectangle.Round(LayoutUtils.GetBounds(this));
-                this.LabelStyle.Location = temp.Location;
-                this.LabelStyle.Size = temp.Size;
+                Rectangle bounds = Rectangle.Round(LayoutUtils.GetBounds(this));
+                this.LabelStyle.Location = bounds.Location;
+                this.LabelStyle.Size = bounds.Size;
             }
         }
 
