@@ -527,10 +527,10 @@ namespace Valdezo.Elements.Background
                                 else
                                 {
                                     Color[] surrondColors = new Color[pt.Length];
-                                    int idx = gradient.SurroundColors.Length;
+                                    int colorCount = gradient.SurroundColors.Length;
                                     for(int i=0;i<pt.Length;i++)
                                     {
-                                        surrondColors[i] = Color.FromArgb((int)alpha,gradient.SurroundColors[i%idx]);
+                                        surrondColors[i] = Color.FromArgb((int)alpha,gradient.SurroundColors[i%colorCount]);
                                     }
 
                                     pgb.SurroundColors = surrondColors;
@@ -616,11 +616,11 @@ namespace Valdezo.Elements.Background
                             }
                             else
                             {
-                                int idx = gradient.SurroundColors.Length;
+                                int colorCount = gradient.SurroundColors.Length;
                                 Color[] surrondColors = new Color[4];
                                 for(int i=0;i<4;i++)
                                 {
-                                    surrondColors[i] = Color.FromArgb((int)alpha,gradient.SurroundColors[i%idx]);
+                                    surrondColors[i] = Color.FromArgb((int)alpha,gradient.SurroundColors[i%colorCount]);
                                 }
                                 pgb4.SurroundColors = surrondColors;
                             }
@@ -784,10 +784,10 @@ namespace Valdezo.Elements.Background
 							else
 							{
 								Color[] surrondColors = new Color[pt.Length];
-								int idx = gradient.SurroundColors.Length;
+								int colorCount = gradient.SurroundColors.Length;
 								for(int i=0;i<pt.Length;i++)
 								{
-									surrondColors[i] = Color.FromArgb((int)alpha,gradient.SurroundColors[i%idx]);
+									surrondColors[i] = Color.FromArgb((int)alpha,gradient.SurroundColors[i%colorCount]);
 								}
 
 								pgb.SurroundColors = surrondColors;
@@ -888,11 +888,11 @@ namespace Valdezo.Elements.Background
 							}
 							else
 							{
-								int idx = gradient.SurroundColors.Length;
+								int colorCount = gradient.SurroundColors.Length;
 								Color[] surrondColors = new Color[4];
 								for(int i=0;i<4;i++)
 								{
-									surrondColors[i] = Color.FromArgb((int)alpha,gradient.SurroundColors[i%idx]);
+									surrondColors[i] = Color.FromArgb((int)alpha,gradient.SurroundColors[i%colorCount]);
 								}
 								pgb4.SurroundColors = surrondColors;
 							}
@@ -1059,10 +1059,10 @@ namespace Valdezo.Elements.Background
 							else
 							{
 								Color[] surrondColors = new Color[pt.Length];
-								int idx = gradient.SurroundColors.Length;
+								int colorCount = gradient.SurroundColors.Length;
 								for(int i=0;i<pt.Length;i++)
 								{
-									surrondColors[i] = Color.FromArgb((int)alpha,gradient.SurroundColors[i%idx]);
+									surrondColors[i] = Color.FromArgb((int)alpha,gradient.SurroundColors[i%colorCount]);
 								}
 
 								pgb.SurroundColors = surrondColors;
@@ -1163,11 +1163,11 @@ namespace Valdezo.Elements.Background
 							}
 							else
 							{
-								int idx = gradient.SurroundColors.Length;
+								int colorCount = gradient.SurroundColors.Length;
 								Color[] surrondColors = new Color[4];
 								for(int i=0;i<4;i++)
 								{
-									surrondColors[i] = Color.FromArgb((int)alpha,gradient.SurroundColors[i%idx]);
+									surrondColors[i] = Color.FromArgb((int)alpha,gradient.SurroundColors[i%colorCount]);
 								}
 								pgb4.SurroundColors = surrondColors;
 							}
