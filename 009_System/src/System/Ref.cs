@@ -531,10 +531,10 @@ namespace System {
                         {
                             rProperty.Items.AddItem((object)XtmlKeys.Type, (object)"IEnumerable");
                             Ref rEnumeration = new Ref(XtmlKeys.Enumeration);
-                            System.Collections.IEnumerator nmrtrctrntly = ((System.Collections.IEnumerable)value).GetEnumerator();
-                            while (nmrtrctrntly.MoveNext())
+                            System.Collections.IEnumerator enumerator = ((System.Collections.IEnumerable)value).GetEnumerator();
+                            while (enumerator.MoveNext())
                             {
-                                object enumeratorCurrent = nmrtrctrntly.Current;
+                                object enumeratorCurrent = enumerator.Current;
                                 object[] nAttributes = enumeratorCurrent.GetType().GetCustomAttributes(typeof(RefElement), false);
                                 //
                                 //in enumerations, we need to explicitely CAST Eliment Properties o check
@@ -549,7 +549,7 @@ namespace System {
                                 }
                                 else
                                 {
-                                    Result objresult = CloneElement(nmrtrctrntly.Current);
+                                    Result objresult = CloneElement(enumerator.Current);
                                     if (objresult.IsOK)
                                         rEnumeration.Nodes.AddItem(objresult.Content as IRef);
                                 }
