@@ -353,7 +353,7 @@ namespace System {
             try
             {
                 foreach (Ref kv in this.Items)
-                    result.Items.AddItem((IRef)(Ref)kv.Clone());
+                    result.Items.AddItem((Ref)kv.Clone());
             }
             catch (Exception oEx)
             {
@@ -365,7 +365,7 @@ namespace System {
             try
             {
                 foreach (Ref kv in this.Nodes)
-                    result.Nodes.AddItem((IRef)(Ref)kv.Clone());
+                    result.Nodes.AddItem((Ref)kv.Clone());
             }
             catch (Exception oEx)
             {
@@ -505,8 +505,8 @@ namespace System {
                 if (oAttributes.Length > 0)
                 {
                     rRef = new Ref(otype.Name);
-                    rRef.Items.AddItem((object)XtmlKeys.Type, (object)otype.Name);
-                    rRef.Items.AddItem((object)XtmlKeys.Namespace, (object)otype.Namespace);
+                    rRef.Items.AddItem(XtmlKeys.Type, otype.Name);
+                    rRef.Items.AddItem(XtmlKeys.Namespace, otype.Namespace);
 
                     Ref rCollectionOps = new Ref(XtmlKeys.Properties);
                     PropertyInfo[] properties = otype.GetProperties(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
@@ -526,10 +526,10 @@ namespace System {
                             continue;
 
                         Ref rProperty = new Ref(XtmlKeys.Property);
-                        rProperty.Items.AddItem((object)XtmlKeys.Name, (object)propInfo.Name);
+                        rProperty.Items.AddItem(XtmlKeys.Name, propInfo.Name);
                         if (value.GetType().GetInterface("ICollection", true) != null)
                         {
-                            rProperty.Items.AddItem((object)XtmlKeys.Type, (object)"IEnumerable");
+                            rProperty.Items.AddItem(XtmlKeys.Type, "IEnumerable");
                             Ref rEnumeration = new Ref(XtmlKeys.Enumeration);
                             System.Collections.IEnumerator enumerator = ((System.Collections.IEnumerable)value).GetEnumerator();
                             while (enumerator.MoveNext())
@@ -542,10 +542,10 @@ namespace System {
                                 if (nAttributes.Length <= 0)
                                 {
                                     Ref rEnumerationProperty = new Ref(XtmlKeys.Property);
-                                    rEnumerationProperty.Items.AddItem((object)XtmlKeys.Name, (object)enumeratorCurrent.GetType().Name);
-                                    rEnumerationProperty.Items.AddItem((object)XtmlKeys.Value, enumeratorCurrent);
-                                    rEnumerationProperty.Items.AddItem((object)XtmlKeys.Type, (object)enumeratorCurrent.GetType().ToString());
-                                    rEnumeration.Nodes.AddItem((IRef)rEnumerationProperty);
+                                    rEnumerationProperty.Items.AddItem(XtmlKeys.Name, enumeratorCurrent.GetType().Name);
+                                    rEnumerationProperty.Items.AddItem(XtmlKeys.Value, enumeratorCurrent);
+                                    rEnumerationProperty.Items.AddItem(XtmlKeys.Type, enumeratorCurrent.GetType().ToString());
+                                    rEnumeration.Nodes.AddItem(rEnumerationProperty);
                                 }
                                 else
                                 {
@@ -554,7 +554,7 @@ namespace System {
                                         rEnumeration.Nodes.AddItem(objresult.Content as IRef);
                                 }
                             }
-                            rProperty.Nodes.AddItem((IRef)rEnumeration);
+                            rProperty.Nodes.AddItem(rEnumeration);
                         }
                         else
                         {
@@ -564,8 +564,8 @@ namespace System {
                             //
                             if (rAttributes.Length <= 0)
                             {
-                                rProperty.Items.AddItem((object)XtmlKeys.Value, value);
-                                rProperty.Items.AddItem((object)XtmlKeys.Type, (object)value.GetType().ToString());
+                                rProperty.Items.AddItem(XtmlKeys.Value, value);
+                                rProperty.Items.AddItem(XtmlKeys.Type, value.GetType().ToString());
                             }
                             else
                             {
@@ -574,9 +574,9 @@ namespace System {
                                     rProperty.Nodes.AddItem(objresult.Content as IRef);
                             }
                         }
-                        rCollectionOps.Nodes.AddItem((IRef)rProperty);
+                        rCollectionOps.Nodes.AddItem(rProperty);
                     }
-                    rRef.Nodes.AddItem((IRef)rCollectionOps);
+                    rRef.Nodes.AddItem(rCollectionOps);
                 }
                 else
                     return Result.Return(Result.Values.OkNull);
