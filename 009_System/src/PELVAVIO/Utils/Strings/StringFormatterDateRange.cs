@@ -79,16 +79,16 @@ namespace PELVAVIO.Utils.Strings
                     result = Tracer.Developer("Local [ collection ] IsNull", Result.Values.ErrNull);
                 if (result.IsOK)
                 {
-                    foreach (string slctd in collection)
+                    foreach (string collected in collection)
                     {
-                        string sr = tag1 + slctd + tag2;
-                        string dstMN = string.Empty;
-                        string[] arrSlctd = slctd.Split(',');
-                        if (arrSlctd.Length == 2)
+                        string found = tag1 + collected + tag2;
+                        string replacement = string.Empty;
+                        string[] arrCollected = collected.Split(',');
+                        if (arrCollected.Length == 2)
                         {
-                            dstMN = tag1 + arrSlctd[0] + "," + dt + formats[1].Trim() + dt + tag2;
-                            if (!dictReplaceFunctionSet.ContainsKey(sr))
-                                dictReplaceFunctionSet.Add(sr, dstMN);
+                            replacement = tag1 + arrCollected[0] + "," + dt + formats[1].Trim() + dt + tag2;
+                            if (!dictReplaceFunctionSet.ContainsKey(found))
+                                dictReplaceFunctionSet.Add(found, replacement);
                         }
                         else
                         {
@@ -137,19 +137,19 @@ namespace PELVAVIO.Utils.Strings
                     result = Tracer.Developer("Local [ collection ] IsNull", Result.Values.ErrNull);
                 if (result.IsOK)
                 {
-                    foreach (string slctd in collection)
+                    foreach (string collected in collection)
                     {
-                        string sr = tag1 + slctd + tag2;
-                        string dstMN = string.Empty;
-                        string slctdl = slctd.ToLower();
-                        dstMN = tag1 + dt + formats[1].Trim();
-                        if (slctdl.Contains("start"))
-                            dstMN += "Start";
-                        else if (slctdl.Contains("end"))
-                            dstMN += "End";
-                        dstMN += dt + tag2;
-                        if (!dictReplaceFunctionSet.ContainsKey(sr))
-                            dictReplaceFunctionSet.Add(sr, dstMN);
+                        string found = tag1 + collected + tag2;
+                        string replacement = string.Empty;
+                        string collectedLower = collected.ToLower();
+                        replacement = tag1 + dt + formats[1].Trim();
+                        if (collectedLower.Contains("start"))
+                            replacement += "Start";
+                        else if (collectedLower.Contains("end"))
+                            replacement += "End";
+                        replacement += dt + tag2;
+                        if (!dictReplaceFunctionSet.ContainsKey(found))
+                            dictReplaceFunctionSet.Add(found, replacement);
                     }
                 }
                 if (result.IsOK)
