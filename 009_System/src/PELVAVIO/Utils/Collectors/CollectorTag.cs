@@ -9,8 +9,8 @@ namespace PELVAVIO.Utils.Collectors
 	public class CollectorTag : ICollector
 	{
 		#region Attributes
-		string m_sA = null;
-		string m_sB = null;
+		string m_sOpenTag = null;
+		string m_sCloseTag = null;
 		StringComparison m_eComparisonType = 
 			    StringComparison.CurrentCultureIgnoreCase;
 		/// <summary>
@@ -26,12 +26,12 @@ namespace PELVAVIO.Utils.Collectors
 		/// <summary>
 		/// Constructor takes parameters.
 		/// </summary>
-		/// <param name="sA">First tag.</param>
-		/// <param name="sB">Second tag.</param>
-		public CollectorTag(string sA, string sB)
+		/// <param name="sOpenTag">First tag.</param>
+		/// <param name="sCloseTag">Second tag.</param>
+		public CollectorTag(string sOpenTag, string sCloseTag)
 		{
-		  m_sA = sA;
-		  m_sB = sB;
+		  m_sOpenTag = sOpenTag;
+		  m_sCloseTag = sCloseTag;
 		}
 		#endregion Constructor
 		#region Methods
@@ -58,17 +58,17 @@ namespace PELVAVIO.Utils.Collectors
 			  try
 			  {
 				// Find first tag
-				i = sObject.IndexOf(m_sA, 
+				i = sObject.IndexOf(m_sOpenTag, 
 					    i, 
 					    m_eComparisonType);
 				if(i != -1 &&
-				    i + 1 + m_sA.Length <= sObject.Length)
+				    i + 1 + m_sOpenTag.Length <= sObject.Length)
 				{
 				  // found tag	
-				  i += m_sA.Length - 1;
+				  i += m_sOpenTag.Length - 1;
 
 				  // Find second tag
-				  j = sObject.IndexOf(m_sB, i + 1, 
+				  j = sObject.IndexOf(m_sCloseTag, i + 1, 
 					  m_eComparisonType);
 				  if(j != -1)
 				  {
