@@ -452,12 +452,12 @@ namespace System
                         {
                             EvnoVia.TRACE_TYPE eTraceType = EvnoVia.TRACE_TYPE.PELVAVIO_TRACE_TYPE_INFO;
                             string tempMessage = string.Empty;
-                            foreach (KeyValuePair<TracerItem.Keys, string> trcrKV in tracerItem.Elements)
+                            foreach (KeyValuePair<TracerItem.Keys, string> element in tracerItem.Elements)
                             {
-                                tempMessage += trcrKV.Key.ToString() + " : " + trcrKV.Value.ToString() + "\n\r";
-                                if (trcrKV.Key == TracerItem.Keys.TracerType)
+                                tempMessage += element.Key.ToString() + " : " + element.Value.ToString() + "\n\r";
+                                if (element.Key == TracerItem.Keys.TracerType)
                                 {
-                                    TracerItemTypes titCheck = (TracerItemTypes)Enum.Parse(typeof(TracerItemTypes), trcrKV.Value, true);
+                                    TracerItemTypes titCheck = (TracerItemTypes)Enum.Parse(typeof(TracerItemTypes), element.Value, true);
                                     switch (titCheck)
                                     {
                                         case TracerItemTypes.Report:
