@@ -64,7 +64,7 @@ namespace PELVAVIO.Utils.Strings
 	  while(oCE.MoveNext())
 	  {
 		bool bIsAllowedChar = true;
-		cC = (char) oCE.Current;
+		cC = oCE.Current;
 		if(cC == '"')
 		{
 		  if(!bIsInCsvDataSection)
@@ -126,7 +126,7 @@ namespace PELVAVIO.Utils.Strings
 	  while(oCE.MoveNext())
 	  {
 		bool bIsEscapeChar = false;
-		char cC = (char) oCE.Current;
+		char cC = oCE.Current;
 		switch(cC)
 		{
 		  case '\r':
