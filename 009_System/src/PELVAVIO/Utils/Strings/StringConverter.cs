@@ -193,8 +193,7 @@ namespace PELVAVIO.Utils.Strings
 		public static byte[] ToUTF8(string value)
 		{
 			UTF8Encoding lE = new UTF8Encoding();
-			byte[] lValue = lE.GetBytes(value);
-			return lValue;
+			return lE.GetBytes(value);
 		}
 		#endregion ToUTF8
 

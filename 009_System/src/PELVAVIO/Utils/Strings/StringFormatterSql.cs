@@ -121,8 +121,7 @@ namespace PELVAVIO.Utils.Strings
             //
             //Replaces "Single Quote" in a string with &apos; for correct SQL Xml Parsing
             //
-            string oStrOUT = oSrIN.Replace("\'", "&apos;");
-            return oStrOUT;
+            return oSrIN.Replace("\'", "&apos;");
         }
     }
 }
