@@ -95,9 +95,9 @@ namespace PELVAVIO.Data.Converters
                 Ref oItemContainer = null;
                 ListOfXtmlKeys = new Dictionary<object, XtmlKeys>();
 
-                foreach (XtmlKeys m_oEnum in Enum.GetValues(typeof(XtmlKeys)))
+                foreach (XtmlKeys eKey in Enum.GetValues(typeof(XtmlKeys)))
                 {
-                    ListOfXtmlKeys.Add(m_oEnum.ToString(), m_oEnum);
+                    ListOfXtmlKeys.Add(eKey.ToString(), eKey);
                 }
 
                 string sContent = (string)Value;
