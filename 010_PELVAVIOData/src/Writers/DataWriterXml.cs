@@ -166,8 +166,8 @@ namespace PELVAVIO.Data.Writers
                 if (oRef.Content is System.IRef)
                 {
                     oWriter.WriteStartElement("Content");    // Write the Header
-                    System.IRef oCollection = oRef.Content as System.IRef;
-                    oResult = this._WriteRefData(oCollection, oWriter);
+                    System.IRef oChildRef = oRef.Content as System.IRef;
+                    oResult = this._WriteRefData(oChildRef, oWriter);
                     oWriter.WriteEndElement();
                     bProcessedContent = true;
                 }
@@ -392,10 +392,10 @@ namespace PELVAVIO.Data.Writers
                     {
                         
                         bool bAdded = false;
-                        System.IRef oC = oItem.Items.GetItem(System.XtmlKeys.Content);
-                        if (oC != null)
+                        System.IRef oContentItem = oItem.Items.GetItem(System.XtmlKeys.Content);
+                        if (oContentItem != null)
                         {
-                            if (oC.HasContent) bAdded = true;
+                            if (oContentItem.HasContent) bAdded = true;
                         }
 
                        if (iColumn > 0) sLocValue += ",";
@@ -404,16 +404,16 @@ namespace PELVAVIO.Data.Writers
                         {
                             if (nRow == 0)
                             {
-                                sLocValue += string.Format(new PELVAVIO.Utils.Strings.StringFormatterCsv(), "{0:csv-clearEscapes}", oC.Content.ToString());
+                                sLocValue += string.Format(new PELVAVIO.Utils.Strings.StringFormatterCsv(), "{0:csv-clearEscapes}", oContentItem.Content.ToString());
                             }
                             else
                             { 
-                                if (oC.Content.GetType() == typeof(string))
+                                if (oContentItem.Content.GetType() == typeof(string))
                                 { 
-                                    sLocValue += string.Format(new PELVAVIO.Utils.Strings.StringFormatterCsv(), "{0:csv-quote}", oC.Content.ToString());
+                                    sLocValue += string.Format(new PELVAVIO.Utils.Strings.StringFormatterCsv(), "{0:csv-quote}", oContentItem.Content.ToString());
                                 }
                                 else
-                                    sLocValue += oC.Content.ToString();
+                                    sLocValue += oContentItem.Content.ToString();
                             }
                         }
                         iColumn++;
