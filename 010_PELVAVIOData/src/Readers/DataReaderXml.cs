@@ -137,7 +137,7 @@ namespace PELVAVIO.Data.Readers
         }
 
         xmlReader.Read();
-        if (xmlReader.HasValue && xmlReader.NodeType != System.Xml.XmlNodeType.Whitespace) oSection.Content = ((System.String)xmlReader.Value);
+        if (xmlReader.HasValue && xmlReader.NodeType != System.Xml.XmlNodeType.Whitespace) oSection.Content = xmlReader.Value;
         long Result = _ToDataContainer_Element(oSection, xmlReader);
         while (Result != -3 && !xmlReader.EOF)
         {
