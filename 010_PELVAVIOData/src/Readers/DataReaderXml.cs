@@ -138,11 +138,11 @@ namespace PELVAVIO.Data.Readers
 
         xmlReader.Read();
         if (xmlReader.HasValue && xmlReader.NodeType != System.Xml.XmlNodeType.Whitespace) oSection.Content = xmlReader.Value;
-        long Result = _ToDataContainer_Element(oSection, xmlReader);
-        while (Result != -3 && !xmlReader.EOF)
+        long iResult = _ToDataContainer_Element(oSection, xmlReader);
+        while (iResult != -3 && !xmlReader.EOF)
         {
           xmlReader.Read();
-          Result = _ToDataContainer_Element(oSection, xmlReader);
+          iResult = _ToDataContainer_Element(oSection, xmlReader);
         }
         parent.Nodes.Add(oSection);
         return 0;
