@@ -69,7 +69,7 @@ namespace PELVAVIO.Data.Converters
                     }
                     finally
                     {
-                        if (oStringWriter != null) ((IDisposable)oStringWriter).Dispose();
+                        if (oStringWriter != null) oStringWriter.Dispose();
                     }
                 }
             }
@@ -108,7 +108,7 @@ namespace PELVAVIO.Data.Converters
                 }
                 finally
                 {
-                    if (oMemoryReader != null) ((IDisposable)oMemoryReader).Dispose();
+                    if (oMemoryReader != null) oMemoryReader.Dispose();
                 }
             }
             catch (Exception oException)
