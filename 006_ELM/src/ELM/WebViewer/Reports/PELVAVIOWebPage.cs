@@ -473,8 +473,8 @@ namespace ELM.WebViewer.Reports
 		{
 			get
 			{
-				TNTRELib.ITNTDatabase3 t3 = (TNTRELib.ITNTDatabase3)ELMSession.PELVAVIOSession.Database;
-				return( t3.DatabaseFailover == 1 );
+				TNTRELib.ITNTDatabase3 pITNTDatabase3 = (TNTRELib.ITNTDatabase3)ELMSession.PELVAVIOSession.Database;
+				return( pITNTDatabase3.DatabaseFailover == 1 );
 			}
 		}
 
@@ -485,8 +485,8 @@ namespace ELM.WebViewer.Reports
 		{
 			get
 			{
-				TNTRELib.ITNTDatabase3 t3 = (TNTRELib.ITNTDatabase3)ELMSession.PELVAVIOSession.Database;
-				return( t3.DatabaseStoreUnavailable == 1 );
+				TNTRELib.ITNTDatabase3 pITNTDatabase3 = (TNTRELib.ITNTDatabase3)ELMSession.PELVAVIOSession.Database;
+				return( pITNTDatabase3.DatabaseStoreUnavailable == 1 );
 			}
 		}
 
