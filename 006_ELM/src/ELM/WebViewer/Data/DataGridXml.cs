@@ -166,7 +166,7 @@ namespace ELM.WebViewer.Data
 				{
 					DataRow dr = objDataSet.Tables[0].Rows[i];
 
-					string sKeyValue = (string) dr[m_sGroupByColumn].ToString();
+					string sKeyValue = dr[m_sGroupByColumn].ToString();
 					string sCompareValue = sKeyValue;
 
 
