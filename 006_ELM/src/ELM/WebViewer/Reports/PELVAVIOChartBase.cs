@@ -65,9 +65,9 @@ namespace ELM.WebViewer.Reports
 		{
 			get
 			{
-                int y = int.Parse(XmlHelper.ChildAttributeValue(m_objXMLNode, "Legend", "width", "120"));
-                int x = int.Parse(XmlHelper.ChildAttributeValue(m_objXMLNode, "Legend", "height", "70"));
-				return new Size(y,x);
+                int iWidth = int.Parse(XmlHelper.ChildAttributeValue(m_objXMLNode, "Legend", "width", "120"));
+                int iHeight = int.Parse(XmlHelper.ChildAttributeValue(m_objXMLNode, "Legend", "height", "70"));
+				return new Size(iWidth,iHeight);
 			}
 		}
 
@@ -75,9 +75,9 @@ namespace ELM.WebViewer.Reports
 		{
 			get
 			{
-                int y = int.Parse(XmlHelper.ChildAttributeValue(m_objXMLNode, "Legend", "width", "70"));
-                int x = int.Parse(XmlHelper.ChildAttributeValue(m_objXMLNode, "Legend", "height", "70"));
-				return new Size(y,x);
+                int iWidth = int.Parse(XmlHelper.ChildAttributeValue(m_objXMLNode, "Legend", "width", "70"));
+                int iHeight = int.Parse(XmlHelper.ChildAttributeValue(m_objXMLNode, "Legend", "height", "70"));
+				return new Size(iWidth,iHeight);
 			}
 		}
 
