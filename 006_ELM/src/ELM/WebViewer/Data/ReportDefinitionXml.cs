@@ -116,17 +116,17 @@ namespace ELM.WebViewer.Data
 
         public class WriteLock : IDisposable
         {
-            private ReportDefinitionXml obj;
-            public WriteLock(ReportDefinitionXml obj)
+            private ReportDefinitionXml m_report;
+            public WriteLock(ReportDefinitionXml report)
             {
-                this.obj = obj;
-                obj.AcquireWriteLock();
+                m_report = report;
+                report.AcquireWriteLock();
             }
 
             public void Dispose()
             {
-                if (obj != null)
-                    obj.ReleaseWriteLock();
+                if (m_report != null)
+                    m_report.ReleaseWriteLock();
             }
         }
 
