@@ -185,8 +185,8 @@ namespace ELM.WebViewer.Reports
             // The stored time is formatted the same way so FindByText can match it; a time off the
             // 15-minute grid, such as 09:10, finds nothing and the first item, 12:00 AM, is
             // selected.
-            string temp = jobDescription.FrequencyTime.ToString("hh:mm tt");
-            ListItem li = m_timeDropDownList.Items.FindByText( temp );
+            string sFindText = jobDescription.FrequencyTime.ToString("hh:mm tt");
+            ListItem li = m_timeDropDownList.Items.FindByText( sFindText );
             if( li == null )
             {
                 li = m_timeDropDownList.Items[0];
@@ -205,8 +205,8 @@ namespace ELM.WebViewer.Reports
 
             // ToString gives the member name, matching an item; a value with no named member finds
             // nothing and the first name is selected.
-            temp = jobDescription.Frequency.ToString();
-            li = m_freqDropDownList.Items.FindByText( temp );
+            sFindText = jobDescription.Frequency.ToString();
+            li = m_freqDropDownList.Items.FindByText( sFindText );
             if( li == null )
             {
                 li = m_freqDropDownList.Items[ 0 ];
