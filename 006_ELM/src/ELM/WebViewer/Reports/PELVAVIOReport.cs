@@ -426,8 +426,7 @@ public class PELVAVIOReport : WebControl, INamingContainer
 			return null;
 
 		XmlDocument objXmlDocument = DocumentManagerXml.Load(sFilePath + sFileName);
-		XmlNode objXmlNode = objXmlDocument.SelectSingleNode("/");
-		return objXmlNode;
+		return objXmlDocument.SelectSingleNode("/");
 	}
 
 	private void AddReportReference(TNTWZLib.ITNTItem pITNTItem)
