@@ -79,14 +79,12 @@ namespace PELVAVIO.Data.Converters
 
         public virtual System.Result Execute(object[] oAr)
         {
-            System.Result oResult = new System.Result();
-            return oResult;
+            return new System.Result();
         }
 
         public virtual System.Result Close()
         {
-            System.Result oResult = new System.Result();
-            return oResult;
+            return new System.Result();
         }
     }
 }
