@@ -208,7 +208,7 @@ namespace ELM.WebViewer.Data
 
 		public static XmlDocument LoadXml(TNTWZLib.ITNTItem pITNTItem)
 		{
-			return LoadXml(pITNTItem, 4);
+			return LoadXml(pITNTItem, (int)XmlXformType.xform_xml);
 		}
 		public static XmlDocument LoadXml(TNTWZLib.ITNTItem pITNTItem, int nFlags)
 		{
