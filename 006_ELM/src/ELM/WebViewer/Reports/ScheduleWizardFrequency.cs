@@ -232,8 +232,7 @@ namespace ELM.WebViewer.Reports
             jobDescription.FrequencyTime = Convert.ToDateTime(m_timeDropDownList.SelectedValue);
 
             // Parsing ignores case; the value is always one of the names added in CustomizePage.
-            enumFreqType e_temp = (enumFreqType)Enum.Parse(typeof(enumFreqType),m_freqDropDownList.SelectedValue,true);
-            jobDescription.Frequency = e_temp;
+            jobDescription.Frequency = (enumFreqType)Enum.Parse(typeof(enumFreqType),m_freqDropDownList.SelectedValue,true);
 
 			jobDescription.FrequencyDate = m_startCalendar.SelectedDate;
 
