@@ -15,8 +15,7 @@ namespace ELM.WebViewer.Data {
         public ScheduleJobResultXml(XmlNode rootNode) {
             this.rootNode = rootNode;
             if (rootNode.NodeType != XmlNodeType.Element) {
-                string sMsg = string.Format("Invalid XML node type: {0}", rootNode.NodeType.ToString());
-                throw new Exception(sMsg);
+                throw new Exception(string.Format("Invalid XML node type: {0}", rootNode.NodeType.ToString()));
             }
         }
 
@@ -84,8 +83,7 @@ namespace ELM.WebViewer.Data {
         }
         public string Duration {
             get {
-                TimeSpan ts = Completed - Started;
-                return ts.ToString();
+                return (Completed - Started).ToString();
             }
         }
         public string ResultLink {
