@@ -641,18 +641,15 @@ Current Folder - <B> {1}</B>
 						string sLength;
 						if(rfile.Length < 1024)
 						{
-							long l = rfile.Length;
-							sLength = l.ToString("D") + "B";
+							sLength = rfile.Length.ToString("D") + "B";
 						}
 						else  if(rfile.Length < 1024 * 1024)
 						{
-							long l = (rfile.Length/1024); 
-							sLength = l.ToString("D") + "KB";
+							sLength = (rfile.Length/1024).ToString("D") + "KB";
 						}
 						else
 						{
-							long l = (rfile.Length/1024/1024);
-							sLength = l.ToString("D") + "MB";
+							sLength = (rfile.Length/1024/1024).ToString("D") + "MB";
 
 						}
 	                    string sReportPath = strSubfolder + "/" + rfile.Name;
