@@ -36,8 +36,7 @@ namespace ELM.WebViewer.Data
             get
             {
                 // Defaults to "false"; only "true" in any letter case turns stacking on.
-                string sTemp = XmlHelper.AttributeValue( m_objXMLNode, "stacked", "false" ).ToLower();
-                if( sTemp == "true" )
+                if( XmlHelper.AttributeValue( m_objXMLNode, "stacked", "false" ).ToLower() == "true" )
                     return true;
                 return false;
             }
