@@ -647,14 +647,12 @@ namespace ELM.WebViewer.Data
         /// <returns></returns>
         public bool AgentInUse(string sGuid)
         {
-            XmlNode objXmlNode = m_objXMLReportDefinition.SelectSingleNode(String.Format("//TNTAGENTS/Category[.='{0}']", sGuid));
-            return objXmlNode != null;
+            return m_objXMLReportDefinition.SelectSingleNode(String.Format("//TNTAGENTS/Category[.='{0}']", sGuid)) != null;
         }
 
         public bool MonitorItemInUse(string sGuid)
         {
-            XmlNode objXmlNode = m_objXMLReportDefinition.SelectSingleNode(String.Format("//{0}[@id='{1}']", MONITORITEM, sGuid));
-            return objXmlNode != null;
+            return m_objXMLReportDefinition.SelectSingleNode(String.Format("//{0}[@id='{1}']", MONITORITEM, sGuid)) != null;
         }
 
         public bool Configured
