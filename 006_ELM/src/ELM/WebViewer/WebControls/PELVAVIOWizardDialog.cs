@@ -11,7 +11,7 @@ namespace ELM.WebViewer.WebControls
 	{
 		//currently displayed wizard page
 		private PELVAVIOWizardControl WizardControl;
-		private PELVAVIOWizardControl _temp;
+		private PELVAVIOWizardControl m_placeholderPage;
 
 		//number of the last page
 		public int MaxPage;
@@ -68,9 +68,9 @@ namespace ELM.WebViewer.WebControls
 		/// <param name="nPage">Requested page number</param>
 		protected virtual PELVAVIOWizardControl GetPage(int nPage)
 		{
-			_temp = new PELVAVIOWizardControl();
-			_temp.Controls.Add(new LiteralControl("<p>WizardDialog page " + nPage.ToString() + " override GetPage()"));
-			return _temp;
+			m_placeholderPage = new PELVAVIOWizardControl();
+			m_placeholderPage.Controls.Add(new LiteralControl("<p>WizardDialog page " + nPage.ToString() + " override GetPage()"));
+			return m_placeholderPage;
 		}
 
 		/// <summary>
