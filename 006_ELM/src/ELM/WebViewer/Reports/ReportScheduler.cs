@@ -166,9 +166,9 @@ namespace ELM.WebViewer.Reports
     /// </summary>
     public void ReportSchedulerThread()
     {
-      using (PELVAVIOTrace tms = new PELVAVIOTrace(GetType(), "ReportSchedulerThread"))
+      using (PELVAVIOTrace objTrace = new PELVAVIOTrace(GetType(), "ReportSchedulerThread"))
       {
-        tms.DebugTrace("Begin");
+        objTrace.DebugTrace("Begin");
 
         // Cleans the cache periodically
         DateTime purgeDate = DateTime.Now;
@@ -185,12 +185,12 @@ namespace ELM.WebViewer.Reports
           }
 
           ArrayList jobs = ReportDefinitionManager.GetScheduleJobDescriptions(null);
-          tms.DebugTrace(string.Format("iterating over {0} schedule jobs", jobs.Count));
+          objTrace.DebugTrace(string.Format("iterating over {0} schedule jobs", jobs.Count));
           foreach (ScheduleJobDescriptionXml job in jobs)
           {
             try
             {
-              tms.DebugTrace(string.Format("job {0} frequency {1} data {2}", job.Name, job.Frequency.ToString(), job.FrequencyDate.ToString()));
+              objTrace.DebugTrace(string.Format("job {0} frequency {1} data {2}", job.Name, job.Frequency.ToString(), job.FrequencyDate.ToString()));
               if (job.Frequency == enumFreqType.Once && job.FrequencyCompleted)
                 continue;
 
