@@ -71,9 +71,9 @@ public class _default : PELVAVIOWebPage
 	}
 	protected override void CreateChildControls()
 	{
-		using( CalbeNia.ELM.PELVAVIOTrace t = new CalbeNia.ELM.PELVAVIOTrace(this.GetType(), "CreateChildControls" )) 
+		using( CalbeNia.ELM.PELVAVIOTrace objTrace = new CalbeNia.ELM.PELVAVIOTrace(this.GetType(), "CreateChildControls" )) 
 		{
-			t.DebugTrace("Begin");
+			objTrace.DebugTrace("Begin");
 		}
 		// Output top portion of the main document template
 		Controls.Add( new System.Web.UI.LiteralControl(
