@@ -36,14 +36,14 @@ namespace ELM.Containers
 		protected override bool InternalPopulateNecessaryProperties()
 		{
 			// get the status (we have a session, we need to get the XML retrieved from the ELM server)
-			string							sTemp			= string.Empty;
-			bool							bWorked			= GetELMServerStatusXMLFromSession(this.ELMSession, out sTemp);
+			string							sXML			= string.Empty;
+			bool							bWorked			= GetELMServerStatusXMLFromSession(this.ELMSession, out sXML);
 
 			// verify did we get the information from the server
-			if (bWorked && sTemp.Trim() != string.Empty)
+			if (bWorked && sXML.Trim() != string.Empty)
 			{
 				// ok, worked, set the XML
-				this.Xml = sTemp;
+				this.Xml = sXML;
 				// we are done
 			}
 			else
