@@ -101,8 +101,8 @@ namespace ELM.WebViewer.Reports
 			{
 				iDateDatabaseLastWritten			= ELMSession.PELVAVIOSession.get_DateDatabaseLastWritten(sServerAndDatabase);
 			}
-			DateTime dtTemp							= m_PELVAVIOReport.EndDate(iDateDatabaseLastWritten);
-			if (dtTemp.AddDays(-1) > m_PELVAVIOReport.StartDate(iDateDatabaseLastWritten))
+			DateTime dtEndDate							= m_PELVAVIOReport.EndDate(iDateDatabaseLastWritten);
+			if (dtEndDate.AddDays(-1) > m_PELVAVIOReport.StartDate(iDateDatabaseLastWritten))
 			{
 				sbXml.AppendFormat("<small><small>{0} - {1}</small></small>",
 					m_PELVAVIOReport.StartDate(iDateDatabaseLastWritten).ToShortDateString(),
