@@ -24,8 +24,7 @@ namespace ELM.WebViewer.Data
             {
                 // A missing attribute defaults to "true"; the text is lowercased, so "TRUE"
                 // counts, while anything else, such as "yes", gives false.
-                string sTemp = XmlHelper.AttributeValue( m_objXMLNode, "curved", "true" ).ToLower();
-                if( sTemp == "true" )
+                if( XmlHelper.AttributeValue( m_objXMLNode, "curved", "true" ).ToLower() == "true" )
                     return true;
                 return false;
             }
