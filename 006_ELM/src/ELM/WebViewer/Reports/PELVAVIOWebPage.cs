@@ -497,15 +497,15 @@ namespace ELM.WebViewer.Reports
 		/// </summary>
 		protected static string GetFootStripHtml()
 		{
-			string stTmp = String.Empty;
+			string sFooterHtml = String.Empty;
 
-			stTmp += String.Format( "<DIV ID='{0}'> \n", "PageFooter" );
+			sFooterHtml += String.Format( "<DIV ID='{0}'> \n", "PageFooter" );
 
-			stTmp +=  ELM.Common.HTML.PageFooter.GetHTMLFooterStrip( @"images\" );
+			sFooterHtml +=  ELM.Common.HTML.PageFooter.GetHTMLFooterStrip( @"images\" );
 
-			stTmp +=  String.Format( "</DIV > \n", "PageHeader" );
+			sFooterHtml +=  String.Format( "</DIV > \n", "PageHeader" );
 
-			return stTmp ;
+			return sFooterHtml ;
 		}
 
 		public virtual void ShowPageHeading()
