@@ -269,8 +269,8 @@ namespace ELM.WebViewer.WebControls
 		
 		#region Event	
 		private void button_ServerClick(object sender, System.EventArgs e)
-		{	HtmlInputButton s = (HtmlInputButton)sender;
-			ButtonType	type = (ButtonType)System.Enum.Parse(typeof(ButtonType), s.ID);
+		{	HtmlInputButton button = (HtmlInputButton)sender;
+			ButtonType	type = (ButtonType)System.Enum.Parse(typeof(ButtonType), button.ID);
 
 			switch(type)
 			{	case ButtonType.OK:	OnOk();	break;
