@@ -273,14 +273,14 @@ namespace ELM
 
 		public static void ShowHeading(System.Web.UI.Page p, string sTitleLeft, string sTitleRight) 
 		{
-			System.Text.StringBuilder s = new StringBuilder();
-			System.IO.StringWriter sw = new StringWriter(s);
+			System.Text.StringBuilder sb = new StringBuilder();
+			System.IO.StringWriter sw = new StringWriter(sb);
 
 			ShowHeading(sw, p.Request.ApplicationPath, sTitleLeft, sTitleRight, p.Request, p.Server);
 			
 			sw.Close();
 
-			p.Controls.Add(new LiteralControl(s.ToString()));
+			p.Controls.Add(new LiteralControl(sb.ToString()));
 
 
 		}
@@ -340,16 +340,16 @@ namespace ELM
 		public static string GetHeaderStripHtml( string sLeftTitle, string sRightTitle, string sImageHtml)
 		{
 			sLeftTitle = "<B>" + sLeftTitle + "</B>";
-			string s = string.Empty;
-			s += String.Format("<DIV ID='{0}'> \n","PageHeader");
+			string sHeaderHtml = string.Empty;
+			sHeaderHtml += String.Format("<DIV ID='{0}'> \n","PageHeader");
 			string sTableHtml = string.Empty;
 
 			ELM.Common.HTML.PageHeader.GetHeadingTableHtml(sLeftTitle, sRightTitle, sImageHtml,true,out sTableHtml);
-			s += sTableHtml;
+			sHeaderHtml += sTableHtml;
 			
-			s += String.Format("</DIV > \n","PageHeader");
+			sHeaderHtml += String.Format("</DIV > \n","PageHeader");
 
-			return s;
+			return sHeaderHtml;
 		}
 		
 		/**
