@@ -322,9 +322,7 @@ namespace ELM
 
 			}
 
-			string s = GetHeaderStripHtml( sTitleLeft, sTitleRight, HelpMenuHtml);
-
-			w.WriteLine(s); 
+			w.WriteLine(GetHeaderStripHtml( sTitleLeft, sTitleRight, HelpMenuHtml)); 
 
 
 		}
