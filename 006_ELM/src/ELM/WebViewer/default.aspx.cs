@@ -86,9 +86,9 @@ public class _default : PELVAVIOWebPage
 ", ELMSession.PELVAVIOSession.ItemName)));
 
 		{
-            string s = HelpPageScript;
-            if (s != string.Empty)
-			    Controls.Add(new System.Web.UI.LiteralControl(s));
+            string sHelpScript = HelpPageScript;
+            if (sHelpScript != string.Empty)
+			    Controls.Add(new System.Web.UI.LiteralControl(sHelpScript));
 
 			if( (Request.QueryString.Count > 0)
 			&&  (Request.QueryString[0].ToLower() != "reportspane"))
