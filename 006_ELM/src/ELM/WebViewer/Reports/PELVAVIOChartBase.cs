@@ -115,8 +115,8 @@ namespace ELM.WebViewer.Reports
 		{
 			get
 			{
-                string  s = XmlHelper.AttributeValue(m_objXMLNode, "chartview", "View3D");
-				switch (s.ToLower())
+                string  view = XmlHelper.AttributeValue(m_objXMLNode, "chartview", "View3D");
+				switch (view.ToLower())
 				{
                     case "view3d":	return ChartViews.View3D;
                     case "real3d": return ChartViews.Real3D;
