@@ -8,8 +8,8 @@ namespace ELM.WebViewer.Utilities
 	{       
 		public virtual void Dispose()
 		{
-			foreach ( ITNTItem o in this )
-				if (Marshal.IsComObject(o)) Marshal.ReleaseComObject(o);
+			foreach ( ITNTItem pITNTItem in this )
+				if (Marshal.IsComObject(pITNTItem)) Marshal.ReleaseComObject(pITNTItem);
 		}
 	}
 }
