@@ -36,10 +36,10 @@ namespace ELM.WebViewer.WebControls
 		
         public PopupMenu Clone()
         {
-            PopupMenu c = new PopupMenu();
-            c.Name = this.Name;
-            c.MenuItems = (ArrayList)MenuItems.Clone();
-            return c;
+            PopupMenu copy = new PopupMenu();
+            copy.Name = this.Name;
+            copy.MenuItems = (ArrayList)MenuItems.Clone();
+            return copy;
         }
         // generates a DIV with style=none after all of the context menu item objects
         // the isClientScriptBlockRegistered condition ensures that the JavaScript for
