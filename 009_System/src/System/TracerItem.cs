@@ -195,43 +195,43 @@ namespace System
 			if(oStackFrame == null)
 			  return Result.Return(Result.Values.ErrNull);
 
-			string sNS = string.Empty;
+			string sValue = string.Empty;
 
-			MethodBase oMB = oStackFrame.GetMethod();
-			if(oMB != null)
+			MethodBase oMethod = oStackFrame.GetMethod();
+			if(oMethod != null)
 			{
-			  sNS = oMB.DeclaringType.Namespace;
-			  if(sNS != null)
-				Elements.Add(Keys.ObjectNamespace, sNS);
-			  sNS = oMB.DeclaringType.Name;
-			  if(sNS != null)
-				Elements.Add(Keys.ObjectName, sNS);
+			  sValue = oMethod.DeclaringType.Namespace;
+			  if(sValue != null)
+				Elements.Add(Keys.ObjectNamespace, sValue);
+			  sValue = oMethod.DeclaringType.Name;
+			  if(sValue != null)
+				Elements.Add(Keys.ObjectName, sValue);
 			}
 
-			if(oMB != null)
+			if(oMethod != null)
 			  Elements.Add(Keys.ObjectMethod,
-					oMB.Name);
+					oMethod.Name);
 
-			if(oMB != null)
+			if(oMethod != null)
 			{
-			  Assembly oA = oMB.DeclaringType.Assembly;
-			  if(oA != null)
+			  Assembly oAssembly = oMethod.DeclaringType.Assembly;
+			  if(oAssembly != null)
 			  {
-				sNS = oA.GetName().Version.ToString();
-				if(sNS != null)
-				  Elements.Add(Keys.AssemblyVersion, sNS);
-				sNS = oA.Location.ToString();
-				if(sNS != null)
-				  Elements.Add(Keys.AssemblyLocation, sNS);
+				sValue = oAssembly.GetName().Version.ToString();
+				if(sValue != null)
+				  Elements.Add(Keys.AssemblyVersion, sValue);
+				sValue = oAssembly.Location.ToString();
+				if(sValue != null)
+				  Elements.Add(Keys.AssemblyLocation, sValue);
 			  }
 			}
 
-			sNS = oStackFrame.GetFileName();
-			if(sNS != null)
-			  Elements.Add(Keys.SourceFileName, sNS);
-			sNS = oStackFrame.GetFileLineNumber().ToString();
-			if(sNS != null)
-			  Elements.Add(Keys.SourceFileLine, sNS);
+			sValue = oStackFrame.GetFileName();
+			if(sValue != null)
+			  Elements.Add(Keys.SourceFileName, sValue);
+			sValue = oStackFrame.GetFileLineNumber().ToString();
+			if(sValue != null)
+			  Elements.Add(Keys.SourceFileLine, sValue);
 		  }
 		  catch
 		  {
