@@ -301,9 +301,9 @@ namespace System {
                     }
                     else
                     {
-                        Type typeT = Key.GetType().GetInterface("ICloneable",true);
+                        Type cloneableInterface = Key.GetType().GetInterface("ICloneable",true);
 
-                        if (typeT != null)
+                        if (cloneableInterface != null)
                         {
                             ICloneable temp = (ICloneable)Key;
                             result.Key = temp.Clone();
@@ -331,9 +331,9 @@ namespace System {
                     }
                     else
                     {
-                        Type typeT = Content.GetType().GetInterface("ICloneable",true);
+                        Type cloneableInterface = Content.GetType().GetInterface("ICloneable",true);
 
-                        if (typeT != null)
+                        if (cloneableInterface != null)
                         {
                             ICloneable temp = (ICloneable)Content;
                             result.Content = temp.Clone();
