@@ -116,9 +116,9 @@ namespace ELM.WebViewer.Utilities
 			try
 			{
 				ITNTItemCollection pCollection = (ITNTItemCollection)pCategories.Find(sCategory);
-				foreach (ITNTItem pX in pCollection)
+				foreach (ITNTItem pAgent in pCollection)
 				{
-					agents.Add (pX.ItemIndex, pX.ItemName);
+					agents.Add (pAgent.ItemIndex, pAgent.ItemName);
 				}
 			}
 			catch
