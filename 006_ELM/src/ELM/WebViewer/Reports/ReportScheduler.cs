@@ -323,9 +323,9 @@ namespace ELM.WebViewer.Reports
         sTitle = "WriteFile: <a target=_blank href='../{0}'>{0}</a>";
         RecordLog(sTitle, sSavedFileName);
 
-        HtmlRequest sr = new HtmlRequest();
-        sr.AuthenticationRequired = true;
-        sr.SavePageArchive(sSavedFileName, HtmlRequest.FileStorage.Memory, sURL);
+        HtmlRequest htmlRequest = new HtmlRequest();
+        htmlRequest.AuthenticationRequired = true;
+        htmlRequest.SavePageArchive(sSavedFileName, HtmlRequest.FileStorage.Memory, sURL);
 
         sjrInProgress.Result = ScheduleJobResultXml.COMPLETED;
         sjrInProgress.Value = string.Empty;
