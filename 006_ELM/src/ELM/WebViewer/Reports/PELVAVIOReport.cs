@@ -626,8 +626,8 @@ public class PELVAVIOReport : WebControl, INamingContainer
                         if (objXmlNode == null)
                         {
                             this.Context.Trace.Write("no xml node\n");
-                            string sMessage1 = LocalizedString.FormatMessage("IDS_ERROR_LOADING_MONITOR_ITEM_DEFINITION", sGuid);
-                            throw new System.SystemException(sMessage1);
+                            string sMessage = LocalizedString.FormatMessage("IDS_ERROR_LOADING_MONITOR_ITEM_DEFINITION", sGuid);
+                            throw new System.SystemException(sMessage);
                         }
                         try
                         {
@@ -655,10 +655,10 @@ public class PELVAVIOReport : WebControl, INamingContainer
                                 sItemName = String.Format("Unknown({0})", sGuid);
                             else
                                 sItemName = String.Format("{0}({1})", sItemName, sGuid);
-                            String sMessage1 = String.Format("{0}, {1}",
+                            String sMessage = String.Format("{0}, {1}",
                                 LocalizedString.FormatMessage("IDS_ERROR_IMPORTING_MONITOR_ITEM", sItemName),
                                 e.Message);
-                            throw new System.SystemException(sMessage1);
+                            throw new System.SystemException(sMessage);
                         }
                         if (pITNTItem == null)
                         {
@@ -668,8 +668,8 @@ public class PELVAVIOReport : WebControl, INamingContainer
                                 sItemName = String.Format("Null unknown({0})", sGuid);
                             else
                                 sItemName = String.Format("Null {0}({1})", sItemName, sGuid);
-                            string sMessage1 = LocalizedString.FormatMessage("IDS_ERROR_IMPORTING_MONITOR_ITEM", sItemName);
-                            throw new System.SystemException(sMessage1);
+                            string sMessage = LocalizedString.FormatMessage("IDS_ERROR_IMPORTING_MONITOR_ITEM", sItemName);
+                            throw new System.SystemException(sMessage);
                         }
 
                         // if it's a performance item - make sure the tables exist - if they don't create a default table
