@@ -425,7 +425,7 @@ namespace ELM.WebViewer.Reports
 </tr>";
             page.AddLiteral(sHTMFirst);
 
-            string sHTMFirst2 = @"
+            string sHTMOptionsHeading = @"
 <tr> 
        <th style='font-size:7pt;'>&nbsp;Options</th> 
 </tr>
@@ -439,8 +439,8 @@ namespace ELM.WebViewer.Reports
 
 
             string sHTMFirst3 = string.Empty;
-            string sHTMFirst4 = string.Empty;
-            string sHTMFirst5 = string.Empty;
+            string sHTMScheduler = string.Empty;
+            string sHTMDirectory = string.Empty;
             if (bInMain)
             {
                 sHTMFirst3 = @"
@@ -452,19 +452,19 @@ namespace ELM.WebViewer.Reports
 </tr> 
 ";
                 page.AddLiteral(sHTMFirst3);
-                page.AddLiteral(sHTMFirst2);
+                page.AddLiteral(sHTMOptionsHeading);
 
-                sHTMFirst4 = @"<tr>
+                sHTMScheduler = @"<tr>
 <td nowrap style='font-size:8pt;'>
 	       <span class='arrow'>4</span> 
        <a href='Reports/SchedulerPage.aspx?{0}'>{1}</a>&nbsp;<br>";
-                sHTMFirst4 = string.Format(sHTMFirst4, sServerAndDatabaseQueryString, LocalizedString.GetLocalizedStringByID("IDS_SCHEDULER"));
-                page.AddLiteral(sHTMFirst4);
-                sHTMFirst5 = @"
+                sHTMScheduler = string.Format(sHTMScheduler, sServerAndDatabaseQueryString, LocalizedString.GetLocalizedStringByID("IDS_SCHEDULER"));
+                page.AddLiteral(sHTMScheduler);
+                sHTMDirectory = @"
        <span class='arrow'>4</span> 
            <a href='./Default.aspx?reportsfolder=Reports{0}'>{1}</a>&nbsp;<br>";
-                sHTMFirst5 = string.Format(sHTMFirst5 , sServerAndDatabaseQueryString, "Directory");
-                page.AddLiteral(sHTMFirst5);
+                sHTMDirectory = string.Format(sHTMDirectory , sServerAndDatabaseQueryString, "Directory");
+                page.AddLiteral(sHTMDirectory);
             }
             else
             {
@@ -477,21 +477,21 @@ namespace ELM.WebViewer.Reports
 </tr> 
 ";
                 page.AddLiteral(sHTMFirst3);
-                page.AddLiteral(sHTMFirst2);
+                page.AddLiteral(sHTMOptionsHeading);
 
 
-                sHTMFirst4 = @"<tr>
+                sHTMScheduler = @"<tr>
 <td nowrap style='font-size:8pt;'>
 	<span class='arrow'>4</span> 
    <a href='SchedulerPage.aspx?{0}'>{1}</a>&nbsp;<br/> 
 ";
-                sHTMFirst4 = string.Format(sHTMFirst4, sServerAndDatabaseQueryString, LocalizedString.GetLocalizedStringByID("IDS_SCHEDULER"));
-                page.AddLiteral(sHTMFirst4);
-                sHTMFirst5 = @"
+                sHTMScheduler = string.Format(sHTMScheduler, sServerAndDatabaseQueryString, LocalizedString.GetLocalizedStringByID("IDS_SCHEDULER"));
+                page.AddLiteral(sHTMScheduler);
+                sHTMDirectory = @"
 <span class='arrow'>4</span> 
    <a href='../Default.aspx?reportsfolder=Reports{0}'>{1}</a>&nbsp;<br>";
-                sHTMFirst5 = string.Format(sHTMFirst5, sServerAndDatabaseQueryString, "Directory");
-                page.AddLiteral(sHTMFirst5);
+                sHTMDirectory = string.Format(sHTMDirectory, sServerAndDatabaseQueryString, "Directory");
+                page.AddLiteral(sHTMDirectory);
             }
 
 
