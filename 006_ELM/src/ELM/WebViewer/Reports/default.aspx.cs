@@ -267,9 +267,9 @@ namespace ELM.WebViewer.Reports
                             " onmouseover=\"status='Report is configured to View';return true;\" href='javascript:void(0)'><b>{1}</b></a></p></td>\n";
                     AddLiteral(sLink, rd.FileName, rd.Title);
 
-                    string sLink2 = "<td width='66%' valign=top><p><a onclick=\"javascript:fnShow('Menu1','{0}');\" oncontextmenu=\"javascript:fnShow('Menu1','{0}');\"" +
+                    string sDescriptionLink = "<td width='66%' valign=top><p><a onclick=\"javascript:fnShow('Menu1','{0}');\" oncontextmenu=\"javascript:fnShow('Menu1','{0}');\"" +
                             " onmouseover=\"status='Report is configured to View';return true;\" href='javascript:void(0)'>{1}</a>";
-                    AddLiteral(sLink2, rd.FileName, rd.Description);
+                    AddLiteral(sDescriptionLink, rd.FileName, rd.Description);
                 }
                 else
                 {
@@ -278,9 +278,9 @@ namespace ELM.WebViewer.Reports
                             " onmouseover=\"status='Report Settings are not configured to View';return true;\" href='javascript:void(0)'>{1}</a></p></td>\n";
                     AddLiteral(sLink, rd.FileName, rd.Title);
 
-                    string sLink2 = "<td width='66%' valign=top><p><a onclick=\"javascript:fnShow('Menu1','{0}');\" oncontextmenu=\"javascript:fnShow('Menu1','{0}');\"" +
+                    string sDescriptionLink = "<td width='66%' valign=top><p><a onclick=\"javascript:fnShow('Menu1','{0}');\" oncontextmenu=\"javascript:fnShow('Menu1','{0}');\"" +
                             " onmouseover=\"status='Report Settings are not configured to View';return true;\" href='javascript:void(0)'>{1}</a>";
-                    AddLiteral(sLink2, rd.FileName, rd.Description);
+                    AddLiteral(sDescriptionLink, rd.FileName, rd.Description);
                 }
 
 
@@ -295,8 +295,8 @@ namespace ELM.WebViewer.Reports
                         {
                             sLast = string.Format("{0} created {1}", sjdx.Name, sjrx.Completed.ToString());
 
-                        string sLink4 = "</p><p style='margin-left:10;'><img src='../Images/OnlineReport.gif' border=0 width=8 height=8><a {0}>{1}</a>";
-                        AddLiteral(sLink4, "href='SchedulerPage.aspx?" + PELVAVIOReport.IDS_REPORTFILE + "=" +
+                        string sLastResultLink = "</p><p style='margin-left:10;'><img src='../Images/OnlineReport.gif' border=0 width=8 height=8><a {0}>{1}</a>";
+                        AddLiteral(sLastResultLink, "href='SchedulerPage.aspx?" + PELVAVIOReport.IDS_REPORTFILE + "=" +
                             sjdx.Report + "&" + PELVAVIOReport.IDS_SCHEDULEDJOB + "=" + sjrx.ID + 
                             "&viewschedulejobresults=.mht' target=_blank", sLast);
                         }
