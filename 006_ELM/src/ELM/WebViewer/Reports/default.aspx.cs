@@ -101,14 +101,14 @@ namespace ELM.WebViewer.Reports
             sHTMReportDirectory = string.Format(sHTMReportDirectory, "Directory", "View scheduled report results saved to disk.");
             AddLiteral(sHTMReportDirectory);
 
-            string sHTM2 = @"<br/> 
+            string sHTMSeparator = @"<br/> 
 <tr> 
     <td colspan=2> 
         <hr/> 
     </td> 
 </tr> 
 ";
-            AddLiteral(sHTM2);
+            AddLiteral(sHTMSeparator);
 
             XmlNodeList xmlnodelistCategories = ReportDefinitionManager.Categories;
             foreach (XmlNode xmlnode in xmlnodelistCategories)
@@ -164,12 +164,12 @@ namespace ELM.WebViewer.Reports
                 ClientScript.RegisterClientScriptBlock(this.GetType(), key, fnDialog_ScriptBlock);
             }
 
-            string sHTM3 = @"</table> 
+            string sHTMTableEnd = @"</table> 
         </td> 
     </tr> 
 </table> 
 ";
-            AddLiteral(sHTM3);
+            AddLiteral(sHTMTableEnd);
 
         }//ShowReportCategories
 
@@ -506,11 +506,11 @@ namespace ELM.WebViewer.Reports
             page.AddLiteral(sHTMFirst3);
 
 
-            string sHTM3 = @"
+            string sHTMCellStart = @"
 <tr> 
    <td nowrap style='font-size:8pt;'> 
 ";
-            page.AddLiteral(sHTM3);
+            page.AddLiteral(sHTMCellStart);
 
             for (int index = 0; index < xmlnodelistCategories.Count; index++)
             {
