@@ -103,9 +103,9 @@ lock(typeof(ErrorDetails))
 					{
 						writer = new StreamWriter(Context.Server.MapPath(TEST_ERRORS_FILE), true);
 						writer.Write("<p><b>{0}</b><br><font color=#ff0033>{1}</font><br>{2}</p>", DateTime.Now, e.Message, e.StackTrace);
-						for (Exception e2 = e.InnerException; e2 != null; e2 = e2.InnerException)
+						for (Exception inner = e.InnerException; inner != null; inner = inner.InnerException)
 						{
-							writer.Write("<p><font color=#ff0033>{0}</font><br>{1}</p>", e2.Message, e2.StackTrace);
+							writer.Write("<p><font color=#ff0033>{0}</font><br>{1}</p>", inner.Message, inner.StackTrace);
 						} // for
 						writer.Close();
 					}
