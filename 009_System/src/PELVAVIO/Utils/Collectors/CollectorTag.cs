@@ -89,9 +89,9 @@ namespace PELVAVIO.Utils.Collectors
 				else
 				  i = -1;
 			  }
-			  catch(Exception ex1)
+			  catch(Exception ex)
 			  {
-				oResult = Tracer.Exception(null, ex1);
+				oResult = Tracer.Exception(null, ex);
 			  }
 
 			  if(i > sObject.Length)
