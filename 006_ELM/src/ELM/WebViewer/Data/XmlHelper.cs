@@ -344,16 +344,16 @@ namespace ELM.WebViewer.Data
 					node.RemoveChild(child.NextSibling);
 				}
 			
-				XmlWhitespace tab1 = node.OwnerDocument.CreateWhitespace(sTabs + " ");
-				node.InsertBefore(tab1,child);
+				XmlWhitespace childIndent = node.OwnerDocument.CreateWhitespace(sTabs + " ");
+				node.InsertBefore(childIndent,child);
 
 				FormatXml(child);
 			}
 
 			if(list.Count > 0) 
 			{
-				XmlWhitespace tab2 = node.OwnerDocument.CreateWhitespace(sTabs);
-				node.AppendChild(tab2);
+				XmlWhitespace closingIndent = node.OwnerDocument.CreateWhitespace(sTabs);
+				node.AppendChild(closingIndent);
 			}
 
 			if(node.NextSibling == null)
