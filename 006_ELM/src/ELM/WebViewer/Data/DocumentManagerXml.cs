@@ -104,15 +104,15 @@ namespace ELM.WebViewer.Data
 			}
 
 			public static DateTime GetLastModified(TNTWZLib.ITNTItem pITNTItem) {
-				DateTime _dtValue = DateTime.MinValue;
-				object _oValue = "";
+				DateTime dtModifiedTime = DateTime.MinValue;
+				object oModifiedTime = "";
 				try {
-					_oValue = pITNTItem.get_Properties(PELVAVIOPropertyIdEnum.PELVAVIOPropertyIdModifiedTime);
+					oModifiedTime = pITNTItem.get_Properties(PELVAVIOPropertyIdEnum.PELVAVIOPropertyIdModifiedTime);
 				} catch {}
-				if(_oValue.GetType() == typeof(DateTime)) {
-					_dtValue = (DateTime)_oValue;
+				if(oModifiedTime.GetType() == typeof(DateTime)) {
+					dtModifiedTime = (DateTime)oModifiedTime;
 				}
-				return _dtValue;
+				return dtModifiedTime;
 			}
 
 			public XmlDocument XmlDocument
