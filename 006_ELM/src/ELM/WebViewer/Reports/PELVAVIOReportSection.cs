@@ -249,11 +249,11 @@ namespace ELM.WebViewer.Reports
                         catch (Exception ex)
                         {
                             string sMessage = "";
-                            Exception _ex = ex;
-                            while (_ex != null)
+                            Exception exCurrent = ex;
+                            while (exCurrent != null)
                             {
-                                sMessage = sMessage + _ex.Message + "<br>";
-                                _ex = _ex.InnerException;
+                                sMessage = sMessage + exCurrent.Message + "<br>";
+                                exCurrent = exCurrent.InnerException;
                             }
                             Controls.Add(new LiteralControl(string.Format("<b><small><em>{0}</em><small></b>", sMessage)));
                             return null;
