@@ -65,22 +65,22 @@ namespace PELVAVIO.Data.Formatters
             if (oTableNode != null)
             {
               List<string> oListColumnNames = new List<string>();
-              System.Ref oRows = null;
-              oRows = oTableNode.Nodes.FindByKeyPropertyValue(System.XtmlKeys.DATA, System.XtmlKeys.ROW_INDEX, 0);
-              if (oRows != null)
+              System.Ref oHeaderRow = null;
+              oHeaderRow = oTableNode.Nodes.FindByKeyPropertyValue(System.XtmlKeys.DATA, System.XtmlKeys.ROW_INDEX, 0);
+              if (oHeaderRow != null)
               {
-                if (oRows.HasNodes)
+                if (oHeaderRow.HasNodes)
                 {
-                  foreach (System.Ref oRowChild in oRows.Nodes)
+                  foreach (System.Ref oRowChild in oHeaderRow.Nodes)
                   {
                     if (oRowChild.HasItems)
                     {
-                      foreach (System.Ref oColumns in oRowChild.Items)
+                      foreach (System.Ref oColumn in oRowChild.Items)
                       {
-                        if (oColumns.HasKey)
+                        if (oColumn.HasKey)
                         {
-                          if ((System.XtmlKeys)oColumns.Key == System.XtmlKeys.Column)
-                            oListColumnNames.Add(oColumns.Content.ToString());
+                          if ((System.XtmlKeys)oColumn.Key == System.XtmlKeys.Column)
+                            oListColumnNames.Add(oColumn.Content.ToString());
                         }
                       }
                     }
