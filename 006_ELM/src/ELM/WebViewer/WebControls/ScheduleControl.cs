@@ -100,15 +100,15 @@ namespace ELM.WebViewer.WebControls {
                     if (Request.QueryString[PELVAVIOReport.IDS_SCHEDULEID] == null || Request.FilePath.IndexOf(@"ReportSettings.aspx") != -1 || descr.ID == Request.QueryString[PELVAVIOReport.IDS_SCHEDULEID]) {
                         ArrayList arrScheduleJobResults = descr.ScheduleJobResults;
 
-                        string names = "Menu1";
-                        if (arrScheduleJobResults.Count == 0) names = "Menu2";
+                        string sMenuName = "Menu1";
+                        if (arrScheduleJobResults.Count == 0) sMenuName = "Menu2";
 
                         string link;
                         if (Request.QueryString[PELVAVIOReport.IDS_SCHEDULEID] == null || Request.FilePath.IndexOf(@"ReportSettings.aspx") != -1) {
                             link = String.Format(@"<a onclick=""javascript:fnShow('{2}','{0}');"" oncontextmenu=""javascript:fnShow('{2}','{0}');"" href='javascript:void(0)'><img height=8 width=8 src='../images/ReportArchive.gif' border=0>{1}</a>",
                          PELVAVIOReport.IDS_REPORTFILE + "=" + descr.Report + "&" + PELVAVIOReport.IDS_SCHEDULEID + "=" + descr.ID,
                          HttpUtility.HtmlEncode(descr.Name),
-                         names
+                         sMenuName
                                  );
                             AddLiteral("<tr><td>{0}</td>", link);
                         }
