@@ -193,8 +193,8 @@ namespace ELM.AdvisorClient
                     break;
 
                 case WM_POPUP_WINDOW_CALLBACK:
-                    // LParam holds the callback code. Codes 1027 and 1028 are both treated as
-                    // closed, and any other code is ignored.
+                    // LParam holds the callback code. NIN_BALLOONHIDE (1027) and NIN_BALLOONTIMEOUT (1028) are both
+                    // treated as closed, and any other code is ignored.
                     switch ((int)message.LParam)
                     {
                         case Win32Support.PELVAVIOWin32Support.NIN_BALLOONSHOW:
