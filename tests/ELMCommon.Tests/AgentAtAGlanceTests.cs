@@ -35,6 +35,11 @@ namespace ELMCommon.Tests
 			Assert.True(page.ShowNormalAgentAtAGlance());
 			Assert.Contains(typeof(CurrentOutagesContainer), Shown(page));
 			Assert.Contains(typeof(AgentLastReportContainer), Shown(page));
+			foreach (HtmlObject container in page.containers.OfType<HtmlObject>().Where(c => c is AgentLastReportContainer || c is AgentDashboardContainer))
+			{
+				container.CreateMenu(null, EventArgs.Empty);
+				Assert.Contains(container.ContextMenuStrip.Items.Cast<System.Windows.Forms.ToolStripItem>(), item => item.Text == "Agent Properties");
+			}
 
 			page.containers.Clear();
 			Assert.True(page.ShowInventoryAtAGlance());

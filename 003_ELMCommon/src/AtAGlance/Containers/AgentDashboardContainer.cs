@@ -384,6 +384,7 @@ namespace ELM.Common.AtAGlance.Containers
         {
             m_pMenuAgentProperties = new System.Windows.Forms.ToolStripMenuItem("Agent Properties", null, new EventHandler(OnAgentProperties));
             m_pMenuAgentProperties.Enabled = false;
+            ContextMenuStrip.Items.Add(m_pMenuAgentProperties);
         }
 
         private void AgentLastReportContainer_OnContextMenu(object sender, mshtml.IHTMLEventObj e)

@@ -85,6 +85,7 @@ namespace ELM.Common.AtAGlance.Containers
         {
             m_pMenuAgentProperties = new ToolStripMenuItem("Agent Properties", null, new EventHandler(this.OnAgentProperties));
             m_pMenuAgentProperties.Enabled = false;
+            ContextMenuStrip.Items.Add(m_pMenuAgentProperties);
         }
 
         private void AgentLastReportContainer_OnContextMenu(Object sender, IHTMLEventObj e)
