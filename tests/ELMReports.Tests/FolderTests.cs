@@ -28,6 +28,7 @@ namespace ELMReports.Tests
 			ReportFolderEntry entry = folder.CreateNew(FolderEntryType.Report);
 			entry.ReportName = "Alerts";
 			entry.ReportDefinition.AddReportSection(ReportTests.Section("Intro", ReportSectionStyle.Html, "<p>Alerts</p>"));
+			entry.ReportDefinition.Description = "Alerts of the week";
 			entry.Save();
 			Assert.Equal("<p>Alerts</p>", ReportTests.Stored(session, entry.Id).SelectSingleNode("//ReportSection/Html").InnerText);
 
@@ -35,6 +36,7 @@ namespace ELMReports.Tests
 			reread.RootFolder(session, Guid.Empty);
 			ReportFolderEntry rereadEntry = (ReportFolderEntry)reread["Alerts"];
 			Assert.Equal(entry.Id, rereadEntry.Id);
+			Assert.Equal("Alerts of the week", rereadEntry.ReportDefinition.Description);
 
 			string xml = rereadEntry.Xml;
 			Assert.True(rereadEntry.Delete(0));

@@ -1080,6 +1080,12 @@ namespace ELM.Reports.CustomReports
                         this.ContainerType = new Guid(sContainerType);
                     }
 
+                    XmlNode xnDescription = xnDefNode.SelectSingleNode("Description");
+                    if (bGood && xnDescription != null)
+                    {
+                        this.Description = xnDescription.InnerText;
+                    }
+
                     XmlNodeList listReportSections = null;
                     if (bGood)
                     {
@@ -1152,6 +1158,7 @@ namespace ELM.Reports.CustomReports
             writer.WriteAttributeString(ReportDefinition.CONST_STRING_ATTRIBUTE_ID, this.Id.ToString());
             writer.WriteAttributeString(ReportDefinition.CONST_STRING_ATTRIBUTE_FOLDER, this.Folder.ToString());
             writer.WriteAttributeString(ReportDefinition.CONST_STRING_ATTRIBUTE_CONTAINER_TYPE, this.ContainerType.ToString());
+            writer.WriteElementString("Description", this.Description);
 
 
             writer.WriteStartElement("ReportSections");
