@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
 using ELM.Common;
@@ -208,6 +209,9 @@ namespace ELMReports.Tests
 			entry.Keyword = "SLA";
 			entry.Description = "Service level";
 			glossary.GlossaryEntries.Add(entry);
+			Entry second = new Entry();
+			second.Keyword = "KPI";
+			glossary.GlossaryEntries.Add(second);
 			source.Glossary = glossary;
 			DataGridView grid = (DataGridView)source.Controls.Find("dgvGlossaryEntries", true)[0];
 			Form form = new Form();
@@ -221,6 +225,13 @@ namespace ELMReports.Tests
 			target.Glossary = new Glossary();
 			Assert.True((bool)typeof(GlossaryDataGridView).GetMethod("PasteFromClipboard", flags).Invoke(target, null));
 			Assert.Equal("SLA", target.Glossary.GlossaryEntries[0].Keyword);
+
+			// A cut leaves the other entry and the blank row for a new one; a shorter glossary set later is kept whole.
+			Assert.True((bool)typeof(GlossaryDataGridView).GetMethod("CutSelectedRowsToClipboard", flags).Invoke(source, null));
+			Assert.Equal(new[] { "KPI" }, source.Glossary.GlossaryEntries.Select(e => e.Keyword));
+			Assert.Equal(2, grid.RowCount);
+			source.Glossary = target.Glossary;
+			Assert.Equal(new[] { "SLA" }, source.Glossary.GlossaryEntries.Select(e => e.Keyword));
 		}
 	}
 }

@@ -310,8 +310,9 @@ namespace ELM.Reports.CustomReports.ReportGlossary
                 }
                 if (bReturn)
                 {
-                    // Sets the grid's row count back to the entry count after the removals.
-                    dgvGlossaryEntries.RowCount = m_pgGlossary.EntryCount;
+                    // Sets the grid's row count back to the entry count and the blank last row
+                    // after the removals.
+                    dgvGlossaryEntries.RowCount = m_pgGlossary.EntryCount + 1;
                 }
             }
             catch(Exception err)
