@@ -171,6 +171,22 @@ namespace ELM.Wizards
                             bValid = AppSettings.IsEmail(objValue);
                             break;
                         }
+                    case PELVAVIOControlValidationType.PhoneNumberOnly:
+                        {
+                            // Digit groups joined by dashes, as the phone mask builds them.
+                            bValid = System.Text.RegularExpressions.Regex.IsMatch(objValue.ToString(), @"^\d+(-\d+)*$");
+                            break;
+                        }
+                    case PELVAVIOControlValidationType.IPAddressOnly:
+                        {
+                            bValid = System.Text.RegularExpressions.Regex.IsMatch(objValue.ToString(), @"^((25[0-5]|2[0-4]\d|1?\d?\d)\.){3}(25[0-5]|2[0-4]\d|1?\d?\d)$");
+                            break;
+                        }
+                    case PELVAVIOControlValidationType.FileOnly:
+                        {
+                            bValid = objValue.ToString().IndexOfAny(System.IO.Path.GetInvalidPathChars()) < 0;
+                            break;
+                        }
                     case PELVAVIOControlValidationType.ControlGroupAtLeastOneSelected:
                         {
                             if (objValue is Control.ControlCollection &&

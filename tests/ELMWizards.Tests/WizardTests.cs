@@ -115,6 +115,14 @@ namespace ELMWizards.Tests
 			text.ControlType = PELVAVIOBaseUserControl.PELVAVIOControlValidationType.EmailFormat;
 			text.Text = "nobody";
 			Assert.Equal("Enter a valid e-mail address.", ValidationMessage(text));
+			text.ControlType = PELVAVIOBaseUserControl.PELVAVIOControlValidationType.PhoneNumberOnly;
+			text.Text = "555-12a";
+			Assert.Equal("Enter a valid phone number.", ValidationMessage(text));
+			text.ControlType = PELVAVIOBaseUserControl.PELVAVIOControlValidationType.IPAddressOnly;
+			text.Text = "1.ab5";
+			Assert.Equal("Enter a valid IP address.", ValidationMessage(text));
+			text.Text = "10.1.2.255";
+			text.ValidateInput();
 
 			PELVAVIOComboBox combo = new PELVAVIOComboBox();
 			combo.ControlType = PELVAVIOBaseUserControl.PELVAVIOControlValidationType.IntegerOnly;
