@@ -228,8 +228,12 @@ namespace ELM.Advisor.Tests
 			using (ELMAdvisorForm form = LoadedForm("nosuchhost.invalid"))
 			{
 				Assert.ThrowsAny<Exception>(() => Get<ServersCollection>(form, "m_servers")[0].Connect(true));
+				// An earlier, other error of the same server was shown: this one is shown too.
+				Set(form, "m_sLastErrorServer", Get<ServersCollection>(form, "m_servers")[0].Name);
+				Set(form, "m_sLastErrorMessage", "an earlier error");
 				Call(form, "UpdateIcon");
 				Assert.Same(IconFor(form, 3), TrayIcon(form));
+				Assert.NotEqual("an earlier error", Get<string>(form, "m_sLastErrorMessage"));
 
 				Click(form, "mnuViewConnectHistory_Click");
 				NotificationData.ConnectEventsDataTable history = Get<NotificationData>(form, "m_notificationDataSet").ConnectEvents;

@@ -2591,7 +2591,7 @@ namespace ELM.AdvisorClient
 				if( server.State != AdvisorLibrary.ServerState.Connected)
 				{
 					AdvisorLibrary.ConnectEvent lastError = server.ConnectEvents.GetLastError();
-					if(lastError != null && server.Name.CompareTo(m_sLastErrorServer) != 0 && lastError.Message.CompareTo(m_sLastErrorMessage) != 0)
+					if(lastError != null && (server.Name.CompareTo(m_sLastErrorServer) != 0 || lastError.Message.CompareTo(m_sLastErrorMessage) != 0))
 					{
 						m_sLastErrorServer = server.Name;
 						m_sLastErrorMessage = lastError.Message;
