@@ -76,10 +76,11 @@ namespace Valdezo.Glib.Drawing
 		public Real3DView( int horizontal, int vertical, int zoom)
 		{
             real3DKeyRotate = Keys.Alt;
-			hRotate = -30;
-			vRotate = 45;
-			this.zoom = 20;
+			hRotate = horizontal;
+			vRotate = vertical;
+			this.zoom = zoom;
 			z = 18;
+            this.xmlname = "Real3DView";
 		}
 		#endregion
 		#region public Properties
