@@ -292,10 +292,10 @@ namespace Valdezo.Glib.Drawing.Drawing3D{
 			else
 				this.WorldBound = new RectangleF(-25,-25, 50, 50);
 			if( x > z)		
-				this.internalBound = new Box3D(new Point3DF(xmin, ymin, zmin), Math.Max(z,y), ymax, zmax);	
+				this.internalBound = new Box3D(new Point3DF(xmin, ymin, zmin), Math.Max(z,y), y, z);	
 			else if(x == y && y == z || (x ==z))
 				this.internalBound = new Box3D(new Point3DF(0.0f,0.0f,0.0f), 10.0f, 10.0f, 10.0f);	
-			else		this.internalBound = new Box3D(new Point3DF(xmin, ymin, 0.0f),xmax,ymax, Math.Max(x,y));	
+			else		this.internalBound = new Box3D(new Point3DF(xmin, ymin, 0.0f),x,y, Math.Max(x,y));	
 		}
 		#region	Primitive Drawing
 		public void DrawObject3D(Graphics g, Object3D o3D, bool wireframe, bool samecolor)
