@@ -239,5 +239,33 @@ namespace Valdezo.Tests
             one.DataSetBucket = singleSource;
             Assert.Equal(8, one.GetValue(0, 0));
         }
+    
+
+        [Fact]
+        public void ThreeDViewsAndTwoSidedOutlinesTakeTheGivenSizes()
+        {
+            // the view keeps the angles and zoom it is made with, under its own style name
+            Valdezo.Glib.Drawing.Real3DView view = new Valdezo.Glib.Drawing.Real3DView(10, 20, 30);
+            Assert.Equal(new object[] { "Real3DView", 10, 20, 30 }, new object[] { view.XmlName, view.Horizontal_Rotate, view.Vertical_Rotate, view.RealCamera });
+
+            // a Y range of 50..150 keeps its height of 100 in the fixed bound
+            Valdezo.Glib.Drawing.Drawing3D.Graphics3D plot3D = new Valdezo.Glib.Drawing.Drawing3D.Graphics3D(new Rectangle(0, 0, 200, 200));
+            plot3D.SetWorld3DBound(0, 10, 50, 150, 0, 5);
+            Valdezo.Glib.Drawing.Drawing3D.Box3D inner = (Valdezo.Glib.Drawing.Drawing3D.Box3D)typeof(Valdezo.Glib.Drawing.Drawing3D.Graphics3D)
+                .GetProperty("InternalWorld3DBound", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(plot3D);
+            Assert.Equal(150f, inner.Bottom);
+
+            // an outline from Z order 0 to 50 puts its back half the depth (20, 20) behind the front
+            using (Bitmap canvas = new Bitmap(120, 100))
+            using (Graphics g = Graphics.FromImage(canvas))
+            using (Pen pen = new Pen(Color.Black))
+            {
+                g.Clear(Color.White);
+                new Valdezo.Glib.Drawing.Drawing2D.Graphics2D(new Rectangle(0, 0, 120, 100)).Draw2SidePerspectiveArea(g, pen,
+                    new[] { new PointF(10, 60), new PointF(50, 60) }, new[] { new PointF(10, 40), new PointF(50, 40) }, new Size(40, 40), 0, 50);
+                Assert.True(Same(Color.Black, canvas.GetPixel(60, 40)), "the back bottom edge is not at half the depth");
+                Assert.True(Same(Color.White, canvas.GetPixel(85, 5)), "the back is drawn at the full depth");
+            }
+        }
     }
 }

@@ -100,8 +100,8 @@ namespace Valdezo.Glib.Drawing.Drawing2D
 			int bLength = bottomPoints.Length;
 			PointF[] topFront = GenerateInvertedPoint(topPoints, depth, fromZOrder);
 			PointF[] bottomFront = GenerateInvertedPoint(bottomPoints, depth, fromZOrder);
-			PointF[] topBack = GenerateInvertedPoint(topFront, depth);
-			PointF[] bottomBack = GenerateInvertedPoint(bottomFront, depth);
+			PointF[] topBack = GenerateInvertedPoint(topFront, depthF);
+			PointF[] bottomBack = GenerateInvertedPoint(bottomFront, depthF);
 
 			for (int i = 0; i < bLength; i++)
 			{
@@ -150,8 +150,8 @@ namespace Valdezo.Glib.Drawing.Drawing2D
 			int bLength = bottomPoints.Length;
 			PointF[] topFront = GenerateInvertedPoint(topPoints, depth, fromZOrder);
 			PointF[] bottomFront = GenerateInvertedPoint(bottomPoints, depth, fromZOrder);
-			PointF[] topBack = GenerateInvertedPoint(topFront, depth);
-			PointF[] bottomBack = GenerateInvertedPoint(bottomFront, depth);
+			PointF[] topBack = GenerateInvertedPoint(topFront, depthF);
+			PointF[] bottomBack = GenerateInvertedPoint(bottomFront, depthF);
 
 			for (int i = 0; i < bLength; i++)
 			{
