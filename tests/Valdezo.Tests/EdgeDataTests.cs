@@ -267,5 +267,37 @@ namespace Valdezo.Tests
                 Assert.True(Same(Color.White, canvas.GetPixel(85, 5)), "the back is drawn at the full depth");
             }
         }
+
+        // Drags the guide line of a new 20-category bar chart with focus on both axes and returns the world area it reports.
+        static Rectangle DraggedFocus(Point from, Point to)
+        {
+            BaseChart chart = ChartFactory.MakeChart(ChartTypes.VerticalBar, false);
+            chart.Size = new Size(600, 400);
+            ((ChartStyle)chart.Style).Focus.X = true;
+            ((ChartStyle)chart.Style).Focus.Y = true;
+            string[] columns = new string[20];
+            double[,] data = new double[20, 1];
+            for (int i = 0; i < 20; i++)
+            {
+                columns[i] = "C" + i;
+                data[i, 0] = i * 5;
+            }
+            chart.BindData(new AutoDataSet(new[] { "S1" }, columns, data).GetValdezoDataSet(), new ValdezoDataLayout());
+            ChartRenderTests.Render(chart, "VerticalBar_Focus");
+            Rectangle focus = Rectangle.Empty;
+            chart.GuideLine.FocusChanged += (sender, e) => focus = e.WorldValue;
+            chart.GuideLine.MouseDown(chart, new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1, from.X, from.Y, 0));
+            chart.GuideLine.MouseMove(chart, new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 0, to.X, to.Y, 0));
+            chart.GuideLine.MouseUp(chart, new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1, to.X, to.Y, 0));
+            return focus;
+        }
+
+        [Fact]
+        public void FocusDraggedUpAndLeftGivesTheSameWorldAreaAsDownAndRight()
+        {
+            Rectangle downRight = DraggedFocus(new Point(200, 150), new Point(400, 300));
+            Assert.NotEqual(0, downRight.Height);
+            Assert.Equal(downRight, DraggedFocus(new Point(400, 300), new Point(200, 150)));
+        }
     }
 }

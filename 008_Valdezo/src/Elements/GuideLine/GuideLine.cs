@@ -696,8 +696,8 @@ namespace Valdezo.Elements.GuideLine
             Utils.Debug.MDebug.Log(" (GuideLine) Get WorldFocus" + plot.WorldBound.ToString());
             RectangleF realBound = GetFocusArea();
             Valdezo.Glib.Drawing.Drawing2D.Graphics2D graphics = Plot as Valdezo.Glib.Drawing.Drawing2D.Graphics2D;
-            PointF p1 = graphics.Screen2World(oldMousePosition);
-            PointF p2 = graphics.Screen2World(currentMousePosition);
+            PointF p1 = graphics.Screen2World(realBound.Location);
+            PointF p2 = graphics.Screen2World(new PointF(realBound.Right, realBound.Bottom));
 
             return new Rectangle((int)p1.X, (int)p1.Y
                 , (int)(p2.X - p1.X),
