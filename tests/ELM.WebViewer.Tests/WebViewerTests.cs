@@ -227,5 +227,24 @@ namespace ELM.WebViewer.Tests
 			Assert.Contains("Report Filter Settings", page);
 			Assert.Contains("Non-digit characters are not allowed", page);
 		}
+
+		[Fact]
+		public void ChartElementImagesAreServedAndTheirOldFilesRemoved()
+		{
+			// A page of the application with the chart library's label, frame and legend.
+			File.WriteAllText(Path.Combine(m_host.AppFolder, "ChartElements.aspx"), "<%@ Page Language=\"C#\" %><script runat=\"server\">void Page_Load(object sender, EventArgs e) {"
+				+ " foreach (System.Web.UI.WebControls.Image image in new System.Web.UI.WebControls.Image[] { new Valdezo.Elements.Label.ValdezoLabelWeb(), new Valdezo.Elements.Frame.ValdezoFrameWeb(), new Valdezo.Elements.Legend.ValdezoLegendWeb() })"
+				+ " { image.Width = 100; image.Height = 30; form1.Controls.Add(image); } }</script><html><body><form id=\"form1\" runat=\"server\"></form></body></html>");
+			string temp = Path.Combine(m_host.AppFolder, "Temp");
+			Directory.CreateDirectory(temp);
+			string page = null;
+			for (int i = 0; i < 12; i++)
+				page = Fetch("ChartElements.aspx");
+			System.Text.RegularExpressions.MatchCollection images = System.Text.RegularExpressions.Regex.Matches(page, "src=\"([^\"]+)\"");
+			Assert.Equal(3, images.Count);
+			foreach (System.Text.RegularExpressions.Match image in images)
+				Fetch(image.Groups[1].Value);
+			Assert.True(Directory.GetFiles(temp).Length < 12, "the images of earlier requests stay");
+		}
 	}
 }

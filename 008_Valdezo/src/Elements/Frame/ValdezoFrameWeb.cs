@@ -97,8 +97,9 @@ namespace Valdezo.Elements.Frame {
         // XmlName name of the Element. It is incremented number of child element before inserting it as a child.
         private String xmlname = String.Empty;
         private ResourceUtils ru;
-        private ArrayList oldImageFilename;
-        private string fullPath;
+        // Shared by every render, as each request makes a new control.
+        private static ArrayList oldImageFilename = new ArrayList();
+        private static string fullPath;
 
         /// <summary>
         /// Frame constructor.
@@ -111,9 +112,6 @@ namespace Valdezo.Elements.Frame {
         /// </example>
         public ValdezoFrameWeb() : base() {
             location = PointF.Empty;
-            //Initialize Collection Object
-            oldImageFilename = new ArrayList();
-
             //Create New Sub-Class Object.
             roundCorner = new FrameRoundCorner();
             frameColor = Color.DimGray;
@@ -667,12 +665,14 @@ namespace Valdezo.Elements.Frame {
         #region Render
 
         protected override void Render( HtmlTextWriter output ) {
+            lock (oldImageFilename) {
             // Remember old file for deletion
             if (fullPath != null && !fullPath.Equals( string.Empty ))
                 oldImageFilename.Add( fullPath );
             // Clean Up Image Temporary files
             if (oldImageFilename.Count > 10)
                 CleanUpImageTemp( ref oldImageFilename );
+            }
             // End Clean
 
             // Bitmap for create background box
@@ -699,11 +699,9 @@ namespace Valdezo.Elements.Frame {
 
             Draw( webGraphics );
 
-            fullPath = ConfigurationManager.WebInstallDirectory
-                + "\\Temp\\" + this.UniqueID.ToString() + DateTime.Now.Ticks.ToString() + ".PNG";
+            ImageUrl = "~/Temp/" + this.UniqueID.ToString() + DateTime.Now.Ticks.ToString() + ".PNG";
+            fullPath = Context.Server.MapPath( ImageUrl );
             bitmap.Save( fullPath, System.Drawing.Imaging.ImageFormat.Png );
-
-            ImageUrl = fullPath;
 
             // render base
             base.Render( output );

@@ -25,7 +25,8 @@ namespace Valdezo.Elements.Label
 
         private ElementStyle labelStyle;
 
-        private ArrayList oldImageFilename;
+        // Shared by every render, as each request makes a new control.
+        private static ArrayList oldImageFilename = new ArrayList();
 
 		[
 		  Description("Occurs when the Style of this control is changed.")
@@ -36,7 +37,6 @@ namespace Valdezo.Elements.Label
         public ValdezoLabelWeb()
         {
             InitializeComponent();
-            this.oldImageFilename = new ArrayList();
         }
 
         private void InitializeComponent()
@@ -309,11 +309,14 @@ namespace Valdezo.Elements.Label
 
         protected override void Render(HtmlTextWriter output)
         {
-            if (this.fullPath != null && !this.fullPath.Equals(string.Empty))
-                this.oldImageFilename.Add(this.fullPath);
+            lock (oldImageFilename)
+            {
+            if (fullPath != null && !fullPath.Equals(string.Empty))
+                oldImageFilename.Add(fullPath);
 
-            if (this.oldImageFilename.Count > 10)
+            if (oldImageFilename.Count > 10)
                 this.CleanUpImageTemp(ref oldImageFilename);
+            }
 
             System.Drawing.Image img = null;
             Graphics gf = null;
@@ -323,10 +326,9 @@ namespace Valdezo.Elements.Label
             img = new Bitmap((int)this.Width.Value, (int)this.Height.Value);
             gf = System.Drawing.Graphics.FromImage(img);
 			this.Draw (gf);
-            this.fullPath = ConfigurationManager.WebInstallDirectory + "\\Temp\\" + this.UniqueID.ToString() + DateTime.Now.Ticks.ToString() + ".PNG";
-            img.Save(this.fullPath, System.Drawing.Imaging.ImageFormat.Png);
-
-            this.ImageUrl = this.fullPath;
+            this.ImageUrl = "~/Temp/" + this.UniqueID.ToString() + DateTime.Now.Ticks.ToString() + ".PNG";
+            fullPath = this.Context.Server.MapPath(this.ImageUrl);
+            img.Save(fullPath, System.Drawing.Imaging.ImageFormat.Png);
 
             base.Render(output);
             }
@@ -393,6 +395,6 @@ namespace Valdezo.Elements.Label
             }
         }
 
-		private string fullPath;
+		private static string fullPath;
     }
 }

@@ -40,7 +40,6 @@ namespace Valdezo.Elements.Legend
         public ValdezoLegendWeb()
         {
             InitializeComponent();
-            oldImageFilename = new ArrayList();
 
         }
         void InitializeComponent()
@@ -463,11 +462,12 @@ namespace Valdezo.Elements.Legend
         #endregion
 
         #region Render 
-        ArrayList oldImageFilename;
+        // Shared by every render, as each request makes a new control.
+        static ArrayList oldImageFilename = new ArrayList();
         /// <summary>
         ///  Image on disk temp file path 
         /// </summary>
-        string fullPath;
+        static string fullPath;
 
         /// <summary>
         /// 绘制图例并生成通过ImageUrl指定的临时图像文件
@@ -475,6 +475,8 @@ namespace Valdezo.Elements.Legend
         /// <param name="output">指定绘制控件HTML 文本流</param>
         protected override void Render(HtmlTextWriter output)
         {
+            lock (oldImageFilename)
+            {
             if (fullPath != null && !fullPath.Equals(String.Empty))
             {
                 oldImageFilename.Add(fullPath);
@@ -482,6 +484,7 @@ namespace Valdezo.Elements.Legend
             if (oldImageFilename.Count > 10)
             {
                 CleanUpImageTemp(ref oldImageFilename);
+            }
             }
 
             //换出图像并释放资源
@@ -491,17 +494,16 @@ namespace Valdezo.Elements.Legend
             {
             Draw(gs);
 
-            fullPath =
-                ConfigurationManager.WebInstallDirectory
-                + "\\Temp\\"
+            ImageUrl =
+                "~/Temp/"
                 + this.UniqueID.ToString()
                 + System.DateTime.Now.Ticks.ToString()
                 + ".PNG";
+            fullPath = Context.Server.MapPath(ImageUrl);
 
            
             im.Save(fullPath, ImageFormat.Png);
 
-            ImageUrl = fullPath;
             base.Render(output);
             }
             finally
