@@ -239,7 +239,6 @@ namespace Valdezo.Tests
             one.DataSetBucket = singleSource;
             Assert.Equal(8, one.GetValue(0, 0));
         }
-    
 
         [Fact]
         public void ThreeDViewsAndTwoSidedOutlinesTakeTheGivenSizes()
